@@ -1,0 +1,26 @@
+using Assets._SuperSpellSaga.Scripts.Components.Common.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Signals;
+using GameUtilities.Communication.Commands.api;
+using GameUtilities.Communication.Registries.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Components.Common.Commands
+{
+    public class JoinedRoomCommand : ICommand
+    {
+        private readonly ConnectionModel model;
+
+        public JoinedRoomCommand(ConnectionModel model)
+        {
+            this.model = model;
+        }
+
+        public void Execute()
+        {
+            // Stored before dispatch so listeners that read the model, rather than the signal
+            // payload, see the same state.
+            model.ConnectionState = EConnectionState.Room;
+            GlobalContext.GetSignal<ConnectionStateUpdatedSignal>().Dispatch(model.ConnectionState);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Assets._SuperSpellSaga.Scripts.Components.Matchmaking.Services;
+using GameUtilities.Communication.Configs.api;
+using GameUtilities.Communication.Registries.api;
+
+namespace Assets._SuperSpellSaga.Scripts.Components.Matchmaking.Config
+{
+    public class MatchmakingConfig : IConfigEntry
+    {
+        public void Bind(IBinder binder)
+        {
+            binder.BindService<MatchmakingService>(new MatchmakingService());
+        }
+    }
+}

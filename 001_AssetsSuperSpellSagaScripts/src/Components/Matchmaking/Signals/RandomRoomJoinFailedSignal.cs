@@ -1,0 +1,8 @@
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Components.Matchmaking.Signals {
+    /// <summary>
+    /// Carries the Photon error code, cast to short, from a failed random join.
+    /// </summary>
+    public class RandomRoomJoinFailedSignal : Signal<short> { }
+}

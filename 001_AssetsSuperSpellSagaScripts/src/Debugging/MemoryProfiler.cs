@@ -1,0 +1,48 @@
+using Debug = UnityEngine.Debug;
+using Galbezo.Scripts.Logger;
+
+namespace Assets._SuperSpellSaga.Scripts.Debugging
+{
+	/// <summary>
+	/// Debug-only helper for measuring heap changes. Each public entry point tags its log with a
+	/// one-letter kind: "f" for a function, "d" for a dialog, "s" for a schedule.
+	/// </summary>
+	public static class MemoryProfiler
+	{
+		private static readonly IGalbezoLogger LOGGER = LogManager.GetLogger(typeof(MemoryProfiler));
+
+		private static float delta;
+
+		private static float used;
+
+		private static float pool;
+
+		public static void LogFunctionDelta(string function, long startHeap)
+		{
+			EmitLog("f", function, startHeap);
+		}
+
+		public static void LogDialogDelta(string dialog, long startHeap)
+		{
+			EmitLog("d", dialog, startHeap);
+		}
+
+		/// <summary>
+		/// Only the schedule variant passes its own pressure threshold and warning flag. The other
+		/// entry points use the defaults of 0 and false.
+		/// </summary>
+		public static void LogScheduleDelta(string interval, long startHeap, float pressureThreshold, bool warningOnly)
+		{
+			EmitLog("s", interval, startHeap, pressureThreshold, warningOnly);
+		}
+
+		private static void EmitLog(string type, string source, long startHeap, float pressureThreshold = 0f, bool warningOnly = false)
+		{
+		}
+
+		public static long GetHeapSize()
+		{
+			return 0L;
+		}
+	}
+}

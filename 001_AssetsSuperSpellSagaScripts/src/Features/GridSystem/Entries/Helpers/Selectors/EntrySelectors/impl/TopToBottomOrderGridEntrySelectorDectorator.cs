@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.GridEntrySelectors.EntrySelectors.api;
+using Assets._SuperSpellSaga.Scripts.Features.Tutorial;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Entries.Helpers.Selectors.EntrySelectors.impl
+{
+    /// <summary>
+    /// Sorts by Y descending, so the highest Y comes first.
+    /// </summary>
+    public class TopToBottomOrderGridEntrySelectorDectorator : IGridEntrySelector
+    {
+        private readonly IGridEntrySelector selector;
+
+        public TopToBottomOrderGridEntrySelectorDectorator(IGridEntrySelector selector)
+        {
+            this.selector = selector;
+        }
+
+        public void SelectEntries(IGameGrid grid, GridCoordinates sourceCoordinate, List<IGridEntry> result)
+        {
+            selector.SelectEntries(grid, sourceCoordinate, result);
+            result.Sort(delegate (IGridEntry a, IGridEntry b) { return b.Coordinates.Y - a.Coordinates.Y; });
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals
+{
+    /// <summary>
+    /// Parameterless trigger for the next wave.
+    /// </summary>
+    public class SpawnNextWaveSignal : Signal
+    {
+    }
+}

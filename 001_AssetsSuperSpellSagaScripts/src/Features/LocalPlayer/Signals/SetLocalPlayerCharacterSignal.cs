@@ -1,0 +1,7 @@
+using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals
+{
+    public class SetLocalPlayerCharacterSignal : Signal<Hero> { }
+}

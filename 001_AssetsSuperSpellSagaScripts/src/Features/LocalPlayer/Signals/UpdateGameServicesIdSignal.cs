@@ -1,0 +1,6 @@
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals
+{
+    public class UpdateGameServicesIdSignal : Signal { }
+}

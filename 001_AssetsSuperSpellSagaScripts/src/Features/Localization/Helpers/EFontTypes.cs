@@ -1,0 +1,11 @@
+namespace Assets._SuperSpellSaga.Scripts.Features.Localization.Helpers
+{
+    /// <summary>
+    /// Medium is 0 and is the default value.
+    /// </summary>
+    public enum EFontTypes
+    {
+        Medium,
+        Bold
+    }
+}

@@ -1,0 +1,11 @@
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals
+{
+    public class PlayerGridInputFinishedSignal : Signal
+    {
+        public PlayerGridInputFinishedSignal()
+        {
+        }
+    }
+}

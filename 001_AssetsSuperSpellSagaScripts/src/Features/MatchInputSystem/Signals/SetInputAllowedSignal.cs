@@ -1,0 +1,9 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals
+{
+	public class SetInputAllowedSignal : Signal<ObscuredBool>
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals
+{
+    /// <summary>
+    /// Carries the paused state as an ObscuredBool.
+    /// </summary>
+    public class MatchPausedSignal : Signal<ObscuredBool>
+    {
+    }
+}

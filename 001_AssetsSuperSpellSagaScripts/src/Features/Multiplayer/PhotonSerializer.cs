@@ -1,0 +1,7 @@
+namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer
+{
+    public static class PhotonSerializer
+    {
+        private static byte currentCode = 1;
+    }
+}

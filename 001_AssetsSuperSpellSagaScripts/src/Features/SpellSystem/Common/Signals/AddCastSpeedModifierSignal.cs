@@ -1,0 +1,12 @@
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Helpers.CastSpeedModifier;
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Signals
+{
+    /// <summary>
+    /// Carries the player and the cast speed modifier to add.
+    /// </summary>
+    public class AddCastSpeedModifierSignal : Signal<SuperSpellPlayer, CastSpeedModifier>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityUtilities.Communication.Signals.impl;
+using Assets._SuperSpellSaga.Scripts.Features.Progression.Definition;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Signals
+{
+    /// <summary>
+    /// Carries the level definition of the tutorial match that finished.
+    /// </summary>
+    public class FinishTutorialMatchSignal : Signal<TutorialLevelDefinition>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.KTplay.Signals
+{
+  /// <summary>
+  /// Bool payload giving the new login state.
+  /// </summary>
+  public class KTplayLoginStatusChangedSignal : Signal<bool>
+  {
+  }
+}

@@ -1,0 +1,24 @@
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
+using Assets._SuperSpellSaga.Scripts.Network.RemoteRequests;
+using RSG;
+using Galbezo.Network;
+
+namespace Assets._SuperSpellSaga.Scripts.Network.Requests
+{
+    /// <summary>
+    /// Path and method only; sent through the base class.
+    /// </summary>
+    public class GetClanRequest : ASuperSpellBackendRequest<GetClanRequest>
+    {
+        public override string Path
+        {
+            get { return "clan/get"; }
+        }
+
+        public override EHttpMethodType MethodType
+        {
+            get { return EHttpMethodType.POST; }
+        }
+    }
+}

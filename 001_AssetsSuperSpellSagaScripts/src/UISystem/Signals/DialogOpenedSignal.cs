@@ -1,0 +1,12 @@
+using System;
+using UnityUtilities.Communication.Signals.impl;
+
+namespace Assets._SuperSpellSaga.Scripts.UISystem.Signals
+{
+	/// <summary>
+	/// The payload is the type of the dialog that opened.
+	/// </summary>
+	public class DialogOpenedSignal : Signal<Type>
+	{
+	}
+}
