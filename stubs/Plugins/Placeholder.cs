@@ -1,0 +1,2 @@
+// Stand-ins for outside SDKs: namespace root.
+namespace Plugins { }

@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine: namespace root.
+namespace UnityEngine { }
