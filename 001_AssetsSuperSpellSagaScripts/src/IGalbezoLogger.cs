@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace Galbezo.Scripts.Logger;
+
 
 /// <summary>
 /// Deferred argument. It is invoked only after the level check passes, so costly strings are never

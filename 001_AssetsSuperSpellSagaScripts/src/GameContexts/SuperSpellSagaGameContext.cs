@@ -1,9 +1,8 @@
-using Assets._SuperSpellSaga.Scripts.Features.Core.Bootstrapper;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
 using UnityUtilities.Communication;
-using GameUtilities.Communication;
+using Registries = GameUtilities.Communication.Registries;
 
 namespace Assets._SuperSpellSaga.Scripts.GameContexts
 {

@@ -12,7 +12,7 @@ namespace GameUtilities.Types {
 			var collectedTypes = new List<Type>();
 			foreach(var assembly in assemblies) {
 				try {
-					foreach(var type in AssemblyExtensions.GetTypesOfBaseType<T>(assembly)) {
+					foreach(var type in ClassExtensions.Extensions.AssemblyExtensions.GetTypesOfBaseType<T>(assembly)) {
 						if(checkPredicate.Invoke(type)) {
 							collectedTypes.Add(type);
 						}

@@ -59,4 +59,13 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Shop
 
     public PromoTypeContext( SpecialOfferEvent @event ) { Event = @event; }
   }
+
+  /// <summary>
+  /// What kind of shop package this is and the id it is known by within that kind.
+  /// </summary>
+  public interface IShopPackageTypeContext
+  {
+    EShopPackageType Type { get; }
+    string Id { get; }
+  }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Assets._SuperSpellSaga.Scripts.Network.Data
+namespace Assets._SuperSpellSaga.Scripts.Network
 {
     public class NoInternetException : Exception
     {

@@ -1,5 +1,4 @@
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement;
-using Assets._SuperSpellSaga.Scripts.Constants.Scenes;
 using GameUtilities.Communication.Commands.api;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
@@ -24,7 +23,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Core.Commands {
 			// Unloading is skipped while a scene loads or the loading screen is active, and then
 			// only a warning is logged.
 			if (!GlobalContext.GetModel<ISceneModel>().IsLoadingScene) {
-				if (SceneManager.GetActiveScene().name != LoadingScreen.SceneName) {
+				if (SceneManager.GetActiveScene().name != Constants.Scenes.LoadingScreen.SceneName) {
 					LOGGER.LogInfo("Force garbage collection and asset unloading.");
 					Resources.UnloadUnusedAssets();
 					System.GC.Collect();

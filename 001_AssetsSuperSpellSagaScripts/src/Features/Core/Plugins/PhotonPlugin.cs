@@ -2,7 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Photon;
 using GameUtilities.Communication.Services.api;
 using UnityEngine;
 
-namespace Assets._SuperSpellSaga.Scripts.Features.Core.Plugins
+namespace Assets._SuperSpellSaga.Scripts.Photon
 {
     /// <summary>
     /// Service that creates the persistent GameObject hosting PhotonGameObject; Dispose leaves that

@@ -13,6 +13,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Tutorial.impl;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Game.Match;
+using Assets._SuperSpellSaga.Scripts.Game.Match.Conditions;
 using Assets.GameToolBox.GameUtilities.Conditions.api;
 using Assets.GameToolBox.GameUtilities.Conditions.impl;
 using CodeStage.AntiCheat.ObscuredTypes;

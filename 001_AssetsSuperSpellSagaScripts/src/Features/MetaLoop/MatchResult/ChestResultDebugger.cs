@@ -2,6 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWidgets
 using Assets._SuperSpellSaga.Scripts.Features.Debugging;
 using Assets.Prefabed.Runtime;
 using Packages.Syrarel.Runtime.Attributes;
+using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;

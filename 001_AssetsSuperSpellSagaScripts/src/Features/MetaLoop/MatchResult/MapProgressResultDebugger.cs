@@ -1,6 +1,7 @@
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWidgets;
 using Assets._SuperSpellSaga.Scripts.Features.Debugging;
 using Packages.Syrarel.Runtime.Attributes;
+using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;

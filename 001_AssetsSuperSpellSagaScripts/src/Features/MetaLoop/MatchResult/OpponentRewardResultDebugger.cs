@@ -2,6 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Cards.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWidgets;
 using Assets._SuperSpellSaga.Scripts.Features.Debugging;
 using Packages.Syrarel.Runtime.Attributes;
+using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards.Debugging;
 using UnityEngine;

@@ -17,7 +17,7 @@ using GameUtilities.Communication.Registries.impl;
 using Galbezo.Scripts.Logger;
 using UnityUtilities.Persistence.Serializers.api;
 
-namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Entities
+namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs
 {
 	public class User
 	{

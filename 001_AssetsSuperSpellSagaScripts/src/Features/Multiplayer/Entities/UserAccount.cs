@@ -1,6 +1,6 @@
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 
-namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Entities
+namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs
 {
 	public class UserAccount
 	{

@@ -22,7 +22,7 @@ namespace GameUtilities.AttributeSystem.impl {
                 // Example: flat 10 with multiplier 1.5 gives 15; flat 5 with 0.5 gives 2.5, which
                 // Math.Round makes 2.
                 var result = flatValue.Value * percentualValue.Value;
-                return (float)Math.Round(Math.Max(0, result));
+                return (float)System.Math.Round(System.Math.Max(0, result));
             }
         }
 

@@ -39,6 +39,7 @@ namespace GameUtilities.StateMachines.Linear
                 // Set to -1 because NextState increments before indexing, so the first state
                 // entered is index 0.
                 currentIndex = -1;
+                State = EStateMachineStates.Running;
                 NextState();
             }
         }
@@ -47,8 +48,6 @@ namespace GameUtilities.StateMachines.Linear
         {
             if (IsRunning)
             {
-                // Only called while IsRunning, yet nothing in this class sets Running, so this
-                // exit is not reached from here.
                 ActiveState.ExitState();
                 ActiveState = null;
             }

@@ -17,7 +17,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Observable;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.Network;
 using GameUtilities.Communication.Registries.impl;
 using Galbezo.Network.Connection;

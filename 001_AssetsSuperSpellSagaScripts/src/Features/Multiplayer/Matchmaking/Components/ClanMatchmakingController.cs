@@ -9,7 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks;
 using Assets._SuperSpellSaga.Scripts.Features.Social.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Game.FightScene.VOs;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.Game.Models;
 using Assets._SuperSpellSaga.Scripts.Game.Services.Gateway.api;
 using Assets._SuperSpellSaga.Scripts.Game.Services.Gateway.requests;

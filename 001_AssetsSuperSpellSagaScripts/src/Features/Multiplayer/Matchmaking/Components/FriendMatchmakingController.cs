@@ -9,7 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Helper;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks;
 using Assets._SuperSpellSaga.Scripts.Features.Social.Entities;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using GameUtilities.Communication.Registries.impl;
 using Galbezo.Scripts.Logger;
 using System;

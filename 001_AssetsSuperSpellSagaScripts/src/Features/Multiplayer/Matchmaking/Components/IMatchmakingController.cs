@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Observable;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components
 {

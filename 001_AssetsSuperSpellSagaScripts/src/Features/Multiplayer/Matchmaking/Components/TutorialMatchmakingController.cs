@@ -9,7 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Assets._SuperSpellSaga.Scripts.Features.Observable;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components
 {

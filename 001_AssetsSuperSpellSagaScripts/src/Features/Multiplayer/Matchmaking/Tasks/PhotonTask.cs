@@ -1,7 +1,7 @@
 using System;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Observable;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.Photon;
 using GameUtilities.Communication.Registries.impl;
 using Galbezo.Scripts.Logger;

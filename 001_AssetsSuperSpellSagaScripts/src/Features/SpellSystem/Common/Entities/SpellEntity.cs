@@ -42,7 +42,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Entities
                 CastVos.Add(cast);
         }
 
-        public void FireTrigger(ESpellEffectTriggers trigger, SpellCastVO castVo, object triggerData)
+        public void FireTrigger(ESpellEffectTriggers trigger, SpellCastVO castVo, object triggerData = null)
         {
             if (trigger == ESpellEffectTriggers.OnCast)
             {

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace _SuperSpellSaga.Scripts.Emotes.api
 {
+    /// <summary>
+    /// MaximalEmotesPerPlayer caps how many emotes one player may hold.
+    /// </summary>
     public interface IEmoteDatabase
     {
         /// <summary>

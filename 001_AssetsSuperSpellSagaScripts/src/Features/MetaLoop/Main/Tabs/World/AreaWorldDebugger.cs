@@ -3,6 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World.Helpers;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Packages.Syrarel.Runtime.Attributes;
+using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using UnityEngine;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World

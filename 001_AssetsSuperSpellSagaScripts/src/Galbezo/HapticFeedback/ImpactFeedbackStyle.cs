@@ -1,0 +1,10 @@
+namespace Galbezo.HapticFeedback
+{
+    /// <summary>
+    /// The strength of an impact felt on the device.
+    /// </summary>
+    public enum ImpactFeedbackStyle
+    {
+        Light
+    }
+}

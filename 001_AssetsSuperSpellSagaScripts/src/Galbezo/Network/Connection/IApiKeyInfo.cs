@@ -1,0 +1,10 @@
+namespace Galbezo.Network.Connection
+{
+    /// <summary>
+    /// The API key sent with every request.
+    /// </summary>
+    public interface IApiKeyInfo
+    {
+        string ApiKey { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameUtilities.StateMachines.Enums
+{
+    public enum EStateMachineStates
+    {
+        Stopped,
+        Running
+    }
+}

@@ -1,0 +1,1 @@
+../../../001_AssetsSuperSpellSagaScripts/src/com/adjust/sdk/AdjustEnvironment.cs

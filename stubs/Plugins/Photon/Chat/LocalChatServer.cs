@@ -1,0 +1,118 @@
+// Stand-in for Photon Chat: the chat of this one process (channels with their history, connected users, friend status).
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon.Chat
+{
+    internal static class LocalChatServer
+    {
+        private class Channel
+        {
+            public readonly List<ChatClient> Subscribers = new List<ChatClient>();
+            public readonly List<string> Senders = new List<string>();
+            public readonly List<object> Messages = new List<object>();
+        }
+
+        private static readonly Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
+        private static readonly List<ChatClient> clients = new List<ChatClient>();
+
+        public static void Connect(ChatClient client)
+        {
+            if (!clients.Contains(client)) clients.Add(client);
+        }
+
+        /// <summary>The client leaves all its channels and its friends see it offline.</summary>
+        public static void Disconnect(ChatClient client)
+        {
+            foreach (Channel channel in channels.Values)
+            {
+                channel.Subscribers.Remove(client);
+            }
+            clients.Remove(client);
+            AnnounceStatus(client, false);
+        }
+
+        public static void Subscribe(ChatClient client, string channelName, int messagesFromHistory)
+        {
+            Channel channel = GetChannel(channelName);
+            if (!channel.Subscribers.Contains(client)) channel.Subscribers.Add(client);
+
+            int count = channel.Messages.Count;
+            int start = messagesFromHistory < 0 ? 0 : count - System.Math.Min(messagesFromHistory, count);
+            if (start >= count) return;
+            string[] senders = channel.Senders.GetRange(start, count - start).ToArray();
+            object[] messages = channel.Messages.GetRange(start, count - start).ToArray();
+            client.Deliver(listener => listener.OnGetMessages(channelName, senders, messages));
+        }
+
+        public static void Unsubscribe(ChatClient client, string channelName)
+        {
+            Channel channel;
+            if (channels.TryGetValue(channelName, out channel)) channel.Subscribers.Remove(client);
+        }
+
+        /// <summary>False if the sender is not subscribed to the channel.</summary>
+        public static bool Publish(ChatClient sender, string channelName, object message)
+        {
+            Channel channel;
+            if (!channels.TryGetValue(channelName, out channel) || !channel.Subscribers.Contains(sender)) return false;
+            channel.Senders.Add(sender.UserId);
+            channel.Messages.Add(message);
+            string[] senders = { sender.UserId };
+            object[] messages = { message };
+            foreach (ChatClient subscriber in channel.Subscribers)
+            {
+                subscriber.Deliver(listener => listener.OnGetMessages(channelName, senders, messages));
+            }
+            return true;
+        }
+
+        public static void SendPrivate(ChatClient sender, string target, object message)
+        {
+            string channelName = sender.UserId + ":" + target;
+            string senderId = sender.UserId;
+            sender.Deliver(listener => listener.OnPrivateMessage(senderId, message, channelName));
+            foreach (ChatClient client in clients)
+            {
+                if (client != sender && client.UserId == target)
+                    client.Deliver(listener => listener.OnPrivateMessage(senderId, message, channelName));
+            }
+        }
+
+        /// <summary>Tells every connected client that has this user as a friend about the user's status.</summary>
+        public static void AnnounceStatus(ChatClient user, bool online)
+        {
+            string userId = user.UserId;
+            int status = online ? user.Status : ChatClient.OfflineStatus;
+            object message = online ? user.StatusMessage : null;
+            foreach (ChatClient client in clients)
+            {
+                if (client != user && client.Friends.Contains(userId))
+                    client.Deliver(listener => listener.OnStatusUpdate(userId, status, online, message));
+            }
+        }
+
+        /// <summary>Tells the client the status of a friend who is connected and has set one.</summary>
+        public static void TellStatusOf(string friendId, ChatClient client)
+        {
+            foreach (ChatClient friend in clients)
+            {
+                if (friend == client || friend.UserId != friendId || friend.Status == ChatClient.OfflineStatus) continue;
+                int status = friend.Status;
+                object message = friend.StatusMessage;
+                client.Deliver(listener => listener.OnStatusUpdate(friendId, status, true, message));
+                return;
+            }
+        }
+
+        private static Channel GetChannel(string name)
+        {
+            Channel channel;
+            if (!channels.TryGetValue(name, out channel))
+            {
+                channel = new Channel();
+                channels.Add(name, channel);
+            }
+            return channel;
+        }
+    }
+}

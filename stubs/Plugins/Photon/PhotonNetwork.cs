@@ -1,0 +1,289 @@
+// Stand-in for Photon PUN: the network client, run against the rooms of this one process (no server).
+// Operations answer through the same callbacks PUN sends, on the engine player loop.
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.Lite;
+using UnityEngine;
+
+public static class PhotonNetwork
+{
+    public delegate void EventCallback(byte eventCode, object content, int senderId);
+
+    /// <summary>Raised for every event that reaches the local client.</summary>
+    public static EventCallback OnEventCall;
+
+    public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
+
+    public static PhotonLogLevel logLevel = PhotonLogLevel.ErrorsOnly;
+
+    /// <summary>When true, connecting and leaving a room end in the default lobby instead of on the master server.</summary>
+    public static bool autoJoinLobby = true;
+
+    public static bool automaticallySyncScene;
+
+    /// <summary>Seconds the connection is kept while the app is in the background; kept only.</summary>
+    public static float BackgroundTimeout = 60f;
+
+    /// <summary>With offline mode on, the client counts as connected and everything happens locally.</summary>
+    public static bool offlineMode;
+
+    private static readonly PhotonPlayer localPlayer = new PhotonPlayer();
+    private static ConnectionState state = ConnectionState.Disconnected;
+    private static bool onMasterServer;
+    private static bool inLobby;
+    private static Room currentRoom;
+    private static TypedLobby currentLobby = TypedLobby.Default;
+
+    public static PhotonPlayer player
+    {
+        get { return localPlayer; }
+    }
+
+    public static ConnectionState connectionState
+    {
+        get { return state; }
+    }
+
+    public static bool connected
+    {
+        get { return offlineMode || state == ConnectionState.Connected; }
+    }
+
+    public static bool connecting
+    {
+        get { return state == ConnectionState.Connecting; }
+    }
+
+    /// <summary>Connected and able to call operations: on the master server, in a lobby or in a room.</summary>
+    public static bool connectedAndReady
+    {
+        get { return offlineMode || (state == ConnectionState.Connected && onMasterServer); }
+    }
+
+    public static bool insideLobby
+    {
+        get { return inLobby; }
+    }
+
+    public static bool inRoom
+    {
+        get { return currentRoom != null; }
+    }
+
+    public static Room room
+    {
+        get { return currentRoom; }
+    }
+
+    public static TypedLobby lobby
+    {
+        get { return currentLobby; }
+    }
+
+    public static bool isMasterClient
+    {
+        get { return currentRoom != null && currentRoom.MasterClient == localPlayer; }
+    }
+
+    public static PhotonPlayer[] playerList
+    {
+        get { return currentRoom != null ? currentRoom.Players : new PhotonPlayer[0]; }
+    }
+
+    /// <summary>Starts connecting; false if the client is not disconnected.</summary>
+    public static bool ConnectUsingSettings(string gameVersion)
+    {
+        if (state != ConnectionState.Disconnected) return false;
+        offlineMode = false;
+        state = ConnectionState.Connecting;
+        PhotonHandler.Enqueue(() =>
+        {
+            // A Disconnect in between wins.
+            if (state != ConnectionState.Connecting) return;
+            state = ConnectionState.Connected;
+            SendMonoMessage(PhotonNetworkingMessage.OnConnectedToPhoton);
+            ArriveOnMasterServer();
+        });
+        return true;
+    }
+
+    public static void Disconnect()
+    {
+        if (state == ConnectionState.Disconnected)
+        {
+            if (!offlineMode) return;
+            offlineMode = false;
+            LeaveCurrentRoom();
+            PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton));
+            return;
+        }
+        state = ConnectionState.Disconnecting;
+        PhotonHandler.Enqueue(() =>
+        {
+            LeaveCurrentRoom();
+            inLobby = false;
+            onMasterServer = false;
+            state = ConnectionState.Disconnected;
+            SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton);
+        });
+    }
+
+    /// <summary>False if the client cannot call operations or is in a room; the result comes as OnCreatedRoom and OnJoinedRoom, or OnPhotonCreateRoomFailed.</summary>
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        if (!connectedAndReady || inRoom) return false;
+        PhotonHandler.Enqueue(() =>
+        {
+            Room created = LocalRoomServer.Create(roomName, roomOptions, typedLobby ?? currentLobby);
+            if (created == null)
+            {
+                SendMonoMessage(PhotonNetworkingMessage.OnPhotonCreateRoomFailed, new object[] { LocalRoomServer.GameIdAlreadyExists, "A game with the specified id already exists." });
+                return;
+            }
+            EnterRoom(created, typedLobby);
+            SendMonoMessage(PhotonNetworkingMessage.OnCreatedRoom);
+            SendMonoMessage(PhotonNetworkingMessage.OnJoinedRoom);
+        });
+        return true;
+    }
+
+    /// <summary>False if the client cannot call operations or is in a room; the result comes as OnJoinedRoom or OnPhotonRandomJoinFailed.</summary>
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
+    {
+        if (!connectedAndReady || inRoom) return false;
+        PhotonHandler.Enqueue(() =>
+        {
+            Room found = LocalRoomServer.FindRandom(typedLobby ?? currentLobby, expectedMaxPlayers, expectedCustomRoomProperties);
+            if (found == null)
+            {
+                SendMonoMessage(PhotonNetworkingMessage.OnPhotonRandomJoinFailed, new object[] { LocalRoomServer.NoRandomMatchFound, "No match found" });
+                return;
+            }
+            EnterRoom(found, typedLobby);
+            SendMonoMessage(PhotonNetworkingMessage.OnJoinedRoom);
+        });
+        return true;
+    }
+
+    /// <summary>False outside a room. The client is out of the room at once; OnLeftRoom follows, then the client is back on the master server.</summary>
+    public static bool LeaveRoom(bool becomeInactive = true)
+    {
+        if (currentRoom == null) return false;
+        LeaveCurrentRoom();
+        PhotonHandler.Enqueue(() =>
+        {
+            SendMonoMessage(PhotonNetworkingMessage.OnLeftRoom);
+            if (state == ConnectionState.Connected) ArriveOnMasterServer();
+        });
+        return true;
+    }
+
+    /// <summary>
+    /// False outside a room or for the reserved codes from 200. The event reaches the local client
+    /// (through OnEventCall, sent by its own actor number) when it is among the receivers; there are no other clients.
+    /// </summary>
+    public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
+    {
+        if (currentRoom == null || eventCode >= 200) return false;
+        options = options ?? RaiseEventOptions.Default;
+        bool toLocal;
+        if (options.TargetActors != null)
+            toLocal = Array.IndexOf(options.TargetActors, localPlayer.ID) >= 0;
+        else
+            toLocal = options.Receivers == ReceiverGroup.All || (options.Receivers == ReceiverGroup.MasterClient && isMasterClient);
+        if (toLocal)
+        {
+            int senderId = localPlayer.ID;
+            PhotonHandler.Enqueue(() =>
+            {
+                EventCallback callback = OnEventCall;
+                if (callback != null) callback(eventCode, eventContent, senderId);
+            });
+        }
+        return true;
+    }
+
+    /// <summary>Runs the RPC on the view's own object when the local client is among the targets.</summary>
+    internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
+    {
+        if (currentRoom == null)
+        {
+            Debug.LogError("PhotonView.RPC(" + methodName + ") needs a room; not sent.");
+            return;
+        }
+        bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && isMasterClient);
+        if (toLocal) view.ExecuteRpc(methodName, parameters);
+    }
+
+    internal static void OnRoomPropertiesSet(Room changedRoom, Hashtable changes)
+    {
+        if (changedRoom != currentRoom) return;
+        Hashtable copy = Copy(changes);
+        PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonCustomRoomPropertiesChanged, copy));
+    }
+
+    internal static void OnPlayerPropertiesSet(PhotonPlayer changedPlayer, Hashtable changes)
+    {
+        if (currentRoom == null) return;
+        object[] playerAndUpdatedProps = { changedPlayer, Copy(changes) };
+        PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerPropertiesChanged, playerAndUpdatedProps));
+    }
+
+    private static void ArriveOnMasterServer()
+    {
+        onMasterServer = true;
+        if (autoJoinLobby)
+        {
+            inLobby = true;
+            SendMonoMessage(PhotonNetworkingMessage.OnJoinedLobby);
+        }
+        else
+        {
+            SendMonoMessage(PhotonNetworkingMessage.OnConnectedToMaster);
+        }
+    }
+
+    private static void EnterRoom(Room target, TypedLobby typedLobby)
+    {
+        inLobby = false;
+        if (typedLobby != null) currentLobby = typedLobby;
+        target.AddPlayer(localPlayer);
+        currentRoom = target;
+    }
+
+    private static void LeaveCurrentRoom()
+    {
+        if (currentRoom == null) return;
+        LocalRoomServer.Leave(currentRoom, localPlayer);
+        currentRoom = null;
+    }
+
+    private static Hashtable Copy(Hashtable table)
+    {
+        Hashtable copy = new Hashtable();
+        foreach (KeyValuePair<object, object> entry in table) copy[entry.Key] = entry.Value;
+        return copy;
+    }
+
+    /// <summary>Calls the named callback on every active MonoBehaviour that has it, as PUN does.</summary>
+    private static void SendMonoMessage(PhotonNetworkingMessage message, object parameter = null)
+    {
+        HashSet<GameObject> receivers = new HashSet<GameObject>();
+        foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+        {
+            receivers.Add(behaviour.gameObject);
+        }
+        string methodName = message.ToString();
+        foreach (GameObject receiver in receivers)
+        {
+            receiver.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
+
+/// <summary>The client's connection to the server; here it only keeps its debug level.</summary>
+public class NetworkingPeer
+{
+    public DebugLevel DebugOut { get; set; }
+}

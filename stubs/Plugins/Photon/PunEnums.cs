@@ -1,0 +1,1 @@
+../../../001_AssetsSuperSpellSagaScripts/src/Enums.cs

@@ -1,2 +1,0 @@
-// Stand-in for the Unity engine: namespace root.
-namespace UnityEngine { }
