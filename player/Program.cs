@@ -1,2 +1,103 @@
-// The start: does the engine's part for the first scene.
-public static class Program { public static int Main(string[] args) { return 0; } }
+// The start: does the engine's part for the first scene and no more. It builds the scene's objects in
+// code, fills their serialized fields the way the engine's scene loader does, activates the scene and
+// runs frames until the game asks to quit or the frame limit (first argument, default 600) is reached.
+using System;
+using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.GameContexts;
+using GameUtilities.Communication.Registries.impl;
+using UnityEngine;
+using UnityUtilities.Communication;
+
+public static class Program
+{
+    private const int DefaultFrameLimit = 600;
+
+    // Scripts the scene names that are not always in the build: they are looked up by name, as the
+    // engine's loader resolves the scene's script references.
+    private const string CoreContextDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Common.Definitions.CoreContextDefinition";
+    private const string LocalizationConfigType = "Assets._SuperSpellSaga.Scripts.Features.Localization.LocalizationConfig";
+    private const string LoadingScreenStartType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.LoadingScreenStart";
+    private const string DialogControllerType = "Assets._SuperSpellSaga.Scripts.UISystem.Controllers.DialogController";
+    private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.MenuGameLoader";
+
+    public static int Main(string[] args)
+    {
+        int frameLimit = args.Length > 0 ? int.Parse(args[0]) : DefaultFrameLimit;
+
+        GameObject root = BuildScene();
+        root.SetActive(true);
+        Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
+
+        int frame = 0;
+        while (frame < frameLimit && !Engine.QuitRequested)
+        {
+            Engine.Frame();
+            frame++;
+        }
+
+        Engine.Quit();
+        Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
+        return 0;
+    }
+
+    /// <summary>
+    /// The first scene: the context root with its core context asset, and the loading screen.
+    /// Everything is built under an inactive root so no Awake runs before the fields are filled.
+    /// </summary>
+    private static GameObject BuildScene()
+    {
+        GameObject root = new GameObject("SuperSpellSagaGameContext");
+        root.SetActive(false);
+
+        SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
+        SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
+        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext());
+
+        Type loadingScreenStart = FindType(LoadingScreenStartType);
+        Type dialogController = FindType(DialogControllerType);
+        Type gameLoader = FindType(GameLoaderType);
+        if (loadingScreenStart != null && dialogController != null && gameLoader != null)
+        {
+            GameObject loadingScreen = new GameObject("LoadingScreen");
+            loadingScreen.transform.SetParent(root.transform);
+            Component start = loadingScreen.AddComponent(loadingScreenStart);
+            SetField(start, loadingScreenStart, "dialogController", loadingScreen.AddComponent(dialogController));
+            SetField(start, loadingScreenStart, "gameLoader", loadingScreen.AddComponent(gameLoader));
+        }
+
+        return root;
+    }
+
+    /// <summary>
+    /// The core context asset: CoreContextDefinition when it is in the build, else the plain
+    /// definition (no configs of its own).
+    /// </summary>
+    private static GameContextDefinition CreateCoreContext()
+    {
+        Type coreType = FindType(CoreContextDefinitionType) ?? typeof(GameContextDefinition);
+        GameContextDefinition core = (GameContextDefinition)ScriptableObject.CreateInstance(coreType);
+        core.name = "CoreContext";
+        SetField(core, typeof(GameContextDefinition), "contextName", "CoreContext");
+        SetField(core, typeof(GameContextDefinition), "configs", new AConfigDefinition[0]);
+
+        Type localizationConfig = FindType(LocalizationConfigType);
+        FieldInfo localizationField = coreType.GetField("LocalizationConfig");
+        if (localizationConfig != null && localizationField != null)
+        {
+            localizationField.SetValue(core, ScriptableObject.CreateInstance(localizationConfig));
+        }
+
+        return core;
+    }
+
+    private static Type FindType(string fullName)
+    {
+        return typeof(GameContextComponent).Assembly.GetType(fullName);
+    }
+
+    private static void SetField(object target, Type declaringType, string fieldName, object value)
+    {
+        FieldInfo field = declaringType.GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        field.SetValue(target, value);
+    }
+}

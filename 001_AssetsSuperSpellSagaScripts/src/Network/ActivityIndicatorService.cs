@@ -36,7 +36,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
         private const float minActivityIndicatorVisibility = 0.5f;
         
         private EStates state = EStates.Inactive;
-        private readonly AnchoredBool isEnabled = new AnchoredBool();
+        private readonly AnchoredBool isEnabled = new AnchoredBool(false);
         private bool minimalDurationReached;
 
         private TimerHandle timerHandle;
@@ -59,7 +59,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
                         minimalDurationReached = false;
                         // The overlay toggle goes out at once, before the delay, while the dialog
                         // itself waits for the timer.
-                        GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(toolbar: true);
+                        GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(indicator: true);
                         timerHandle = GlobalContext.GetService<TimerService>().AddTimer(EnableIndicator, activityIndicatorDelay);
                     }
                     else if (state == EStates.DelayInactive)
@@ -117,7 +117,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
             state = EStates.Active;
             timerHandle = GlobalContext.GetService<TimerService>().AddTimer(FinishDelay, minActivityIndicatorVisibility);
             GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<OverlayDialog>();
-            GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(toolbar: true);
+            GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(indicator: true);
         }
 
         private void FinishDelay()
@@ -166,7 +166,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
             KillTimer();
             state = EStates.Inactive;
             GlobalContext.GetSignal<CloseDialogSignal>().Dispatch<OverlayDialog>();
-            GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(toolbar:false, showToolbar:false);
+            GlobalContext.GetSignal<ToggleOverlaySignal>().Dispatch(indicator:false, blocker:false);
 
             // Resolvers are copied first because resolving can run callbacks that call
             // StopIndicator and add to promises during iteration.

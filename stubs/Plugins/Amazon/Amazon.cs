@@ -51,10 +51,12 @@ namespace Amazon.CognitoIdentity
 
         public RegionEndpoint Region { get; private set; }
 
-        /// <summary>No identity service is reachable here: the answer carries an error.</summary>
+        /// <summary>No identity service is reachable here: the answer, on the engine player loop, carries an error.</summary>
         public void GetIdentityIdAsync(AmazonCognitoIdentityCallback<string> callback)
         {
-            if (callback != null) callback(new AmazonCognitoIdentityResult<string>(null, new InvalidOperationException("No AWS credentials are available")));
+            if (callback == null) return;
+            AmazonCognitoIdentityResult<string> result = new AmazonCognitoIdentityResult<string>(null, new InvalidOperationException("No AWS credentials are available"));
+            PlayerLoopQueue.Enqueue(() => callback(result));
         }
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredBool : IEquatable<ObscuredBool>, IComparable<ObscuredBool>, IComparable<bool>, IComparable
+    public struct ObscuredBool : IEquatable<ObscuredBool>, IComparable<ObscuredBool>, IComparable
     {
         private bool value;
 
@@ -31,7 +31,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool Equals(ObscuredBool obj) { return value == obj.value; }
         public int CompareTo(ObscuredBool other) { return value.CompareTo(other.value); }
-        public int CompareTo(bool other) { return value.CompareTo(other); }
 
         public int CompareTo(object obj)
         {

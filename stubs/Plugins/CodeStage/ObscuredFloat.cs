@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>, IComparable<float>, IComparable, IFormattable
+    public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>, IComparable, IFormattable
     {
         private float value;
 
@@ -33,7 +33,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool Equals(ObscuredFloat obj) { return value.Equals(obj.value); }
         public int CompareTo(ObscuredFloat other) { return value.CompareTo(other.value); }
-        public int CompareTo(float other) { return value.CompareTo(other); }
 
         public int CompareTo(object obj)
         {
@@ -46,7 +45,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
         public string ToString(string format) { return value.ToString(format); }
-        public string ToString(IFormatProvider provider) { return value.ToString(provider); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 }

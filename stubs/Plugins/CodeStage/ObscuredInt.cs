@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>, IComparable<int>, IComparable, IFormattable
+    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>, IComparable, IFormattable
     {
         private int value;
 
@@ -37,7 +37,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool Equals(ObscuredInt obj) { return value == obj.value; }
         public int CompareTo(ObscuredInt other) { return value.CompareTo(other.value); }
-        public int CompareTo(int other) { return value.CompareTo(other); }
 
         public int CompareTo(object obj)
         {
@@ -50,7 +49,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
         public string ToString(string format) { return value.ToString(format); }
-        public string ToString(IFormatProvider provider) { return value.ToString(provider); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IComparable<long>, IComparable, IFormattable
+    public struct ObscuredLong : IEquatable<ObscuredLong>, IComparable<ObscuredLong>, IComparable, IFormattable
     {
         private long value;
 
@@ -30,7 +30,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool Equals(ObscuredLong obj) { return value == obj.value; }
         public int CompareTo(ObscuredLong other) { return value.CompareTo(other.value); }
-        public int CompareTo(long other) { return value.CompareTo(other); }
 
         public int CompareTo(object obj)
         {
@@ -43,7 +42,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
         public string ToString(string format) { return value.ToString(format); }
-        public string ToString(IFormatProvider provider) { return value.ToString(provider); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 }

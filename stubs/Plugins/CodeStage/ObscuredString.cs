@@ -4,7 +4,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public sealed class ObscuredString : IEquatable<ObscuredString>, IComparable<ObscuredString>, IComparable<string>, IComparable
+    public sealed class ObscuredString : IEquatable<ObscuredString>, IComparable<ObscuredString>, IComparable
     {
         private readonly string value;
 
@@ -49,7 +49,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool Equals(ObscuredString other) { return other != null && value == other.value; }
         public int CompareTo(ObscuredString other) { return string.CompareOrdinal(value, other == null ? null : other.value); }
-        public int CompareTo(string other) { return string.CompareOrdinal(value, other); }
 
         public int CompareTo(object obj)
         {

@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): initialises, but the user is never logged in; login and Graph requests answer with an error.
+// Stand-in for the Facebook SDK (Facebook.Unity): initialises, but the user is never logged in; login and Graph requests answer
+// with an error. Answers come on the engine player loop, never inside the call.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -43,22 +44,32 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
-            IsInitialized = true;
-            if (onInitComplete != null) onInitComplete();
+            PlayerLoopQueue.Enqueue(() =>
+            {
+                IsInitialized = true;
+                if (onInitComplete != null) onInitComplete();
+            });
         }
 
         public static void ActivateApp() { }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            if (callback != null) callback(new FacebookResult(NotAvailable));
+            Answer(callback);
         }
 
         public static void LogOut() { }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
-            if (callback != null) callback(new FacebookResult(NotAvailable));
+            Answer(callback);
+        }
+
+        private static void Answer<T>(FacebookDelegate<T> callback) where T : IResult
+        {
+            if (callback == null) return;
+            T result = (T)(IResult)new FacebookResult(NotAvailable);
+            PlayerLoopQueue.Enqueue(() => callback(result));
         }
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the IronSource ads SDK: no ad is ever available; a show request fails through onRewardedVideoAdShowFailedEvent.
+// Stand-in for the IronSource ads SDK: no ad is ever available; a show request fails through onRewardedVideoAdShowFailedEvent
+// (on the engine player loop, as the SDK's answers never come inside the call).
 using System;
 using UnityEngine;
 
@@ -34,10 +35,11 @@ public class IronSource
         return false;
     }
 
-    /// <summary>There is no ad to show, so the show fails at once.</summary>
+    /// <summary>There is no ad to show, so the show fails.</summary>
     public void showRewardedVideo(string placementName)
     {
-        IronSourceEvents.RaiseShowFailed(new IronSourceError(0, "No ad available for placement " + placementName));
+        IronSourceError error = new IronSourceError(0, "No ad available for placement " + placementName);
+        PlayerLoopQueue.Enqueue(() => IronSourceEvents.RaiseShowFailed(error));
     }
 }
 

@@ -1,5 +1,8 @@
 // Stand-in for the KTplay community SDK: the overlay never shows and no user is ever signed in.
-public static class KTPlay
+using UnityEngine;
+
+/// <summary>The SDK's component on a kept scene object; the overlay itself is never shown here.</summary>
+public class KTPlay : MonoBehaviour
 {
     public static bool IsShowing()
     {

@@ -25,7 +25,7 @@ public static class PhotonNetwork
     /// <summary>Seconds the connection is kept while the app is in the background; kept only.</summary>
     public static float BackgroundTimeout = 60f;
 
-    /// <summary>With offline mode on, the client counts as connected and everything happens locally.</summary>
+    /// <summary>With offline mode on, the client counts as connected and ready without any connection.</summary>
     public static bool offlineMode;
 
     private static readonly PhotonPlayer localPlayer = new PhotonPlayer();
@@ -97,7 +97,7 @@ public static class PhotonNetwork
         if (state != ConnectionState.Disconnected) return false;
         offlineMode = false;
         state = ConnectionState.Connecting;
-        PhotonHandler.Enqueue(() =>
+        PlayerLoopQueue.Enqueue(() =>
         {
             // A Disconnect in between wins.
             if (state != ConnectionState.Connecting) return;
@@ -115,11 +115,11 @@ public static class PhotonNetwork
             if (!offlineMode) return;
             offlineMode = false;
             LeaveCurrentRoom();
-            PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton));
+            PlayerLoopQueue.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton));
             return;
         }
         state = ConnectionState.Disconnecting;
-        PhotonHandler.Enqueue(() =>
+        PlayerLoopQueue.Enqueue(() =>
         {
             LeaveCurrentRoom();
             inLobby = false;
@@ -133,7 +133,7 @@ public static class PhotonNetwork
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!connectedAndReady || inRoom) return false;
-        PhotonHandler.Enqueue(() =>
+        PlayerLoopQueue.Enqueue(() =>
         {
             Room created = LocalRoomServer.Create(roomName, roomOptions, typedLobby ?? currentLobby);
             if (created == null)
@@ -152,7 +152,7 @@ public static class PhotonNetwork
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
     {
         if (!connectedAndReady || inRoom) return false;
-        PhotonHandler.Enqueue(() =>
+        PlayerLoopQueue.Enqueue(() =>
         {
             Room found = LocalRoomServer.FindRandom(typedLobby ?? currentLobby, expectedMaxPlayers, expectedCustomRoomProperties);
             if (found == null)
@@ -171,7 +171,7 @@ public static class PhotonNetwork
     {
         if (currentRoom == null) return false;
         LeaveCurrentRoom();
-        PhotonHandler.Enqueue(() =>
+        PlayerLoopQueue.Enqueue(() =>
         {
             SendMonoMessage(PhotonNetworkingMessage.OnLeftRoom);
             if (state == ConnectionState.Connected) ArriveOnMasterServer();
@@ -195,7 +195,7 @@ public static class PhotonNetwork
         if (toLocal)
         {
             int senderId = localPlayer.ID;
-            PhotonHandler.Enqueue(() =>
+            PlayerLoopQueue.Enqueue(() =>
             {
                 EventCallback callback = OnEventCall;
                 if (callback != null) callback(eventCode, eventContent, senderId);
@@ -220,14 +220,14 @@ public static class PhotonNetwork
     {
         if (changedRoom != currentRoom) return;
         Hashtable copy = Copy(changes);
-        PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonCustomRoomPropertiesChanged, copy));
+        PlayerLoopQueue.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonCustomRoomPropertiesChanged, copy));
     }
 
     internal static void OnPlayerPropertiesSet(PhotonPlayer changedPlayer, Hashtable changes)
     {
         if (currentRoom == null) return;
         object[] playerAndUpdatedProps = { changedPlayer, Copy(changes) };
-        PhotonHandler.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerPropertiesChanged, playerAndUpdatedProps));
+        PlayerLoopQueue.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerPropertiesChanged, playerAndUpdatedProps));
     }
 
     private static void ArriveOnMasterServer()

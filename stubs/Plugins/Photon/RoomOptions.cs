@@ -23,6 +23,9 @@ public class RoomOptions
     public Hashtable CustomRoomProperties { get; set; }
 
     public string[] CustomRoomPropertiesForLobby { get; set; }
+
+    /// <summary>Server plugins the room asks for; there is no server here, so none runs.</summary>
+    public string[] Plugins { get; set; }
 }
 
 public class TypedLobby

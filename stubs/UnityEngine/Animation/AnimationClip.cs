@@ -9,16 +9,7 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; } = string.Empty;
-        public string stringParameter { get; set; } = string.Empty;
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
-        public SendMessageOptions messageOptions { get; set; }
         public AnimationState animationState { get { return null; } }
-        public AnimatorStateInfo animatorStateInfo { get { return new AnimatorStateInfo(); } }
-        public AnimatorClipInfo animatorClipInfo { get { return new AnimatorClipInfo(); } }
-        public bool isFiredByAnimator { get { return false; } }
-        public bool isFiredByLegacy { get { return false; } }
     }
 
     public sealed class AnimationClip : Object
@@ -28,23 +19,13 @@ namespace UnityEngine
         public AnimationClip() { }
 
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
-        public bool empty { get { return length <= 0f; } }
         public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
-        public Bounds localBounds { get; set; }
         public AnimationEvent[] events
         {
             get { return m_Events.ToArray(); }
             set { m_Events.Clear(); if (value != null) m_Events.AddRange(value); }
         }
-
-        public void AddEvent(AnimationEvent evt) { if (evt != null) m_Events.Add(evt); }
-        public void SampleAnimation(GameObject go, float time) { }
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
-        public void ClearCurves() { }
-        public void EnsureQuaternionContinuity() { }
     }
 
     public sealed class AnimationState
@@ -61,12 +42,10 @@ namespace UnityEngine
             set { time = value * length; }
         }
         public float speed { get; set; } = 1f;
-        public float normalizedSpeed { get; set; } = 1f;
         public float length { get { return m_Clip == null ? 0f : m_Clip.length; } }
         public int layer { get; set; }
         public AnimationClip clip { get { return m_Clip; } }
         public string name { get { return m_Name; } set { m_Name = value; } }
-        public AnimationBlendMode blendMode { get; set; }
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -81,9 +60,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-        public bool animatePhysics { get; set; }
-        public AnimationCullingType cullingType { get; set; }
-        public Bounds localBounds { get; set; }
 
         public bool isPlaying
         {
@@ -106,8 +82,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetClipCount() { return m_States.Count; }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             if (clip == null) return;
@@ -115,13 +89,6 @@ namespace UnityEngine
         }
 
         public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-        public void RemoveClip(AnimationClip clip)
-        {
-            foreach (KeyValuePair<string, AnimationState> p in new List<KeyValuePair<string, AnimationState>>(m_States))
-                if (p.Value.m_Clip == clip) m_States.Remove(p.Key);
-        }
-        public void RemoveClip(string clipName) { m_States.Remove(clipName); }
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 
         public bool Play() { return m_Clip != null && Play(m_Clip.name); }
         public bool Play(PlayMode mode) { return Play(); }
@@ -137,16 +104,8 @@ namespace UnityEngine
             s.time = 0f;
             return true;
         }
-
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
         public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
         public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-        public void Blend(string animation) { }
-        public void Blend(string animation, float targetWeight) { }
-        public void Blend(string animation, float targetWeight, float fadeLength) { }
 
         public bool IsPlaying(string name) { return isPlaying && m_Playing != null && m_Playing.name == name; }
 
@@ -163,6 +122,4 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States.Values).GetEnumerator(); }
     }
-
-    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 }

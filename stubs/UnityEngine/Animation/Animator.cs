@@ -8,17 +8,12 @@ namespace UnityEngine
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
     public class AnimatorControllerParameter
     {
         public string name { get; set; }
-        public int nameHash { get { return Animator.StringToHash(name); } }
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -30,23 +25,11 @@ namespace UnityEngine
         internal float m_Length;
         internal float m_Speed;
         internal bool m_Loop;
-
-        public int fullPathHash { get { return m_FullPath; } }
         public int shortNameHash { get { return m_Name; } }
-        [Obsolete("Use AnimatorStateInfo.fullPathHash instead.")]
-        public int nameHash { get { return m_FullPath; } }
-        public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return m_Loop; } }
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == m_FullPath || h == m_Name;
-        }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
     }
 
     public struct AnimatorClipInfo
@@ -57,37 +40,9 @@ namespace UnityEngine
         public float weight { get { return m_Weight; } }
     }
 
-    public struct AnimatorTransitionInfo
-    {
-        public int fullPathHash { get { return 0; } }
-        public int nameHash { get { return 0; } }
-        public float normalizedTime { get { return 0f; } }
-        public bool IsName(string name) { return false; }
-    }
-
     public class RuntimeAnimatorController : Object
     {
         [NonSerialized] internal readonly List<AnimationClip> m_Clips = new List<AnimationClip>();
-        public AnimationClip[] animationClips { get { return m_Clips.ToArray(); } }
-    }
-
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        private readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public AnimationClip this[string name]
-        {
-            get { AnimationClip c; return m_Overrides.TryGetValue(name, out c) ? c : null; }
-            set { m_Overrides[name] = value; }
-        }
-        public AnimationClip this[AnimationClip clip]
-        {
-            get { return clip == null ? null : this[clip.name]; }
-            set { if (clip != null) this[clip.name] = value; }
-        }
-        public int overridesCount { get { return m_Overrides.Count; } }
     }
 
     public sealed class Animator : Behaviour
@@ -143,19 +98,9 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { m_UpdateMode = value; } }
-        public AnimatorCullingMode cullingMode { get { return m_CullingMode; } set { m_CullingMode = value; } }
-        public bool applyRootMotion { get { return m_ApplyRootMotion; } set { m_ApplyRootMotion = value; } }
         public bool isInitialized { get { return isActiveAndEnabled; } }
-        public bool hasBoundPlayables { get { return m_Controller != null; } }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
         public bool fireEvents { get; set; } = true;
-        public bool logWarnings { get; set; } = true;
-        public bool isOptimizable { get { return false; } }
-        public bool isHuman { get { return false; } }
-        public float playbackTime { get; set; }
-        public int layerCount { get { return 1; } }
-        public Avatar avatar { get; set; }
 
         public AnimatorControllerParameter[] parameters
         {
@@ -168,8 +113,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public int parameterCount { get { return m_Floats.Count + m_Ints.Count + m_Bools.Count; } }
 
         private static string NameOf(int hash)
         {
@@ -198,12 +141,6 @@ namespace UnityEngine
         public void SetTrigger(int id) { m_Triggers.Add(id); }
         public void ResetTrigger(string name) { m_Triggers.Remove(StringToHash(name)); }
         public void ResetTrigger(int id) { m_Triggers.Remove(id); }
-
-        // Not in the engine's API: lets the stand-in and tests read a trigger that was set and not yet consumed.
-        internal bool IsTriggerSet(int id) { return m_Triggers.Contains(id); }
-
-        public bool IsParameterControlledByCurve(string name) { return false; }
-        public bool IsParameterControlledByCurve(int id) { return false; }
 
         private LayerState Layer(int layer)
         {
@@ -234,20 +171,6 @@ namespace UnityEngine
             s.StartTime = Time.timeAsDouble - normalizedTime * StateLength / (m_Speed == 0f ? 1f : m_Speed);
         }
 
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) { Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StateLength); }
-        public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity) { Play(stateNameHash, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StateLength); }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(StringToHash(stateName), -1, 0f); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(StringToHash(stateName), layer, 0f); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(StringToHash(stateName), layer, normalizedTimeOffset); }
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration) { Play(stateHashName, -1, 0f); }
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) { Play(stateHashName, layer, 0f); }
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateHashName, layer, normalizedTimeOffset); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { Play(StringToHash(stateName), -1, 0f); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer) { Play(StringToHash(stateName), layer, 0f); }
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration) { Play(stateHashName, -1, 0f); }
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer) { Play(stateHashName, layer, 0f); }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             LayerState s = Layer(layerIndex);
@@ -263,18 +186,11 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
         public bool IsInTransition(int layerIndex) { return false; }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
         public void GetCurrentAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips) { clips.Clear(); }
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-        public int GetCurrentAnimatorClipInfoCount(int layerIndex) { return 0; }
         public int GetNextAnimatorClipInfoCount(int layerIndex) { return 0; }
-        public bool HasState(int layerIndex, int stateID) { return true; }
-        public string GetLayerName(int layerIndex) { return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex; }
-        public int GetLayerIndex(string layerName) { return layerName == "Base Layer" ? 0 : -1; }
-        public float GetLayerWeight(int layerIndex) { return Layer(layerIndex).Weight; }
-        public void SetLayerWeight(int layerIndex, float weight) { Layer(layerIndex).Weight = weight; }
         public AnimatorControllerParameter GetParameter(int index) { return parameters[index]; }
 
         public void Rebind()
@@ -284,20 +200,9 @@ namespace UnityEngine
         }
 
         public void Update(float deltaTime) { }
-        public void StartPlayback() { }
         public void StopPlayback() { }
         public void StartRecording(int frameCount) { }
         public void StopRecording() { }
-        public void WriteDefaultValues() { }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
-    }
-
-    public class Avatar : Object
-    {
-        public bool isValid { get { return false; } }
-        public bool isHuman { get { return false; } }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -305,9 +210,5 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 }

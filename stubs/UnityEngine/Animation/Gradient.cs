@@ -29,24 +29,6 @@ namespace UnityEngine
 
         public GradientMode mode { get; set; }
 
-        public GradientColorKey[] colorKeys
-        {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-            set { m_ColorKeys = SortColor(value); }
-        }
-
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { m_AlphaKeys = SortAlpha(value); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = SortColor(colorKeys);
-            m_AlphaKeys = SortAlpha(alphaKeys);
-        }
-
         private static GradientColorKey[] SortColor(GradientColorKey[] keys)
         {
             GradientColorKey[] k = keys == null ? new GradientColorKey[0] : (GradientColorKey[])keys.Clone();

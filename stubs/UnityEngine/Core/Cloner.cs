@@ -72,6 +72,7 @@ namespace UnityEngine
             }
 
             if (root.activeInHierarchy) Lifecycle.RefreshGameObject(root);
+            if (parent != null) Lifecycle.Send(parent.m_GameObject, m => m.OnTransformChildrenChanged, false);
             return srcComp != null ? map[srcComp] : root;
         }
 
@@ -131,15 +132,15 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != null && !IsCoreType(t) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
             {
-                bool engineType = t.Assembly == s_EngineAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    bool serialized = engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false);
+                    bool byReference = f.IsDefined(typeof(SerializeReference), false);
+                    bool serialized = f.IsPublic || byReference || f.IsDefined(typeof(SerializeField), false);
                     if (!serialized) continue;
                     object value = f.GetValue(src);
-                    object copy = CopyValue(value, f.FieldType, map, depth, engineType || f.IsDefined(typeof(SerializeReference), false));
+                    object copy = CopyValue(value, f.FieldType, map, depth, byReference);
                     if (ReferenceEquals(copy, s_Skip)) continue;
                     f.SetValue(dst, copy);
                 }

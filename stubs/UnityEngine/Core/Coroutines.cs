@@ -29,8 +29,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -154,7 +152,12 @@ namespace UnityEngine
                 if (!moved)
                 {
                     c.m_Stack.Pop();
-                    if (c.m_Stack.Count == 0) { Finish(c); return; }
+                    if (c.m_Stack.Count == 0)
+                    {
+                        Finish(c);
+                        ResumeWaiters(c);
+                        return;
+                    }
                     continue;
                 }
                 object y = top.Current;
@@ -180,6 +183,19 @@ namespace UnityEngine
                 if (inner != null && inner.m_Done) { c.m_Waiting = s_NextFrame; return; }
                 c.m_Waiting = y ?? s_NextFrame;
                 return;
+            }
+        }
+
+        // A coroutine waiting on one that has just finished goes on in the same frame.
+        private static void ResumeWaiters(Coroutine finished)
+        {
+            foreach (Coroutine w in s_Running.ToArray())
+            {
+                if (w.m_Done || !ReferenceEquals(w.m_Waiting, finished)) continue;
+                MonoBehaviour owner = w.m_Owner;
+                if (owner.m_Destroyed || ReferenceEquals(owner.m_GameObject, null) || !owner.m_GameObject.activeInHierarchy) continue;
+                w.m_Waiting = null;
+                Step(w);
             }
         }
 

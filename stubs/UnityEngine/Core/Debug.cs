@@ -20,24 +20,6 @@ namespace UnityEngine
         public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingComponentException : Exception
-    {
-        public MissingComponentException() { }
-        public MissingComponentException(string message) : base(message) { }
-    }
-
-    public class UnassignedReferenceException : Exception
-    {
-        public UnassignedReferenceException() { }
-        public UnassignedReferenceException(string message) : base(message) { }
-    }
-
     public static class Debug
     {
         private static readonly object s_Lock = new object();

@@ -62,6 +62,7 @@ namespace UnityEngine
                 if (mb.m_Destroyed || !mb.gameObject.activeInHierarchy) continue;
                 Lifecycle.Invoke(mb, Lifecycle.For(mb.GetType()).OnApplicationQuit, null);
             }
+            Application.RaiseQuitting();
         }
 
         public static void SendApplicationPause(bool paused)
@@ -77,6 +78,7 @@ namespace UnityEngine
         public static void SendApplicationFocus(bool focused)
         {
             object[] args = { focused };
+            Application.RaiseFocusChanged(focused);
             foreach (MonoBehaviour mb in LiveBehaviours())
             {
                 if (mb.m_Destroyed || !mb.gameObject.activeInHierarchy) continue;
@@ -157,8 +159,6 @@ namespace UnityEngine
                 yield return o;
             }
         }
-
-        internal static IEnumerable<Object> AllObjects() { return s_Objects.ToArray(); }
 
         internal static void ScheduleDestroy(Object obj, float t)
         {

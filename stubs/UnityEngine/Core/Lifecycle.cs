@@ -12,7 +12,8 @@ namespace UnityEngine
         internal sealed class Messages
         {
             public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy;
-            public MethodInfo OnApplicationPause, OnApplicationFocus, OnApplicationQuit, OnValidate, OnTransformParentChanged;
+            public MethodInfo OnApplicationPause, OnApplicationFocus, OnApplicationQuit;
+            public MethodInfo OnBeforeTransformParentChanged, OnTransformParentChanged, OnTransformChildrenChanged, OnRectTransformDimensionsChange;
         }
 
         private static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
@@ -36,7 +37,10 @@ namespace UnityEngine
                 OnApplicationPause = Find(type, "OnApplicationPause", s_BoolArg),
                 OnApplicationFocus = Find(type, "OnApplicationFocus", s_BoolArg),
                 OnApplicationQuit = Find(type, "OnApplicationQuit", s_NoArgs),
+                OnBeforeTransformParentChanged = Find(type, "OnBeforeTransformParentChanged", s_NoArgs),
                 OnTransformParentChanged = Find(type, "OnTransformParentChanged", s_NoArgs),
+                OnTransformChildrenChanged = Find(type, "OnTransformChildrenChanged", s_NoArgs),
+                OnRectTransformDimensionsChange = Find(type, "OnRectTransformDimensionsChange", s_NoArgs),
             };
             s_Cache[type] = m;
             return m;
@@ -68,6 +72,25 @@ namespace UnityEngine
                 Debug.LogException(e, target);
             }
             return null;
+        }
+
+        // ---- Transform messages (sent to the scripts of active objects) ----
+
+        internal static void Send(GameObject go, Func<Messages, MethodInfo> pick, bool recurse)
+        {
+            if (ReferenceEquals(go, null) || go.m_Destroyed || go.m_Destroying) return;
+            if (go.activeInHierarchy)
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (mb == null || mb.m_Destroyed || !mb.m_Awoken) continue;
+                    MethodInfo m = pick(For(mb.GetType()));
+                    if (m != null) Invoke(mb, m, null);
+                }
+            }
+            if (!recurse) return;
+            foreach (Transform child in go.m_Transform.m_Children.ToArray()) Send(child.m_GameObject, pick, true);
         }
 
         // ---- Activation ----
@@ -198,9 +221,11 @@ namespace UnityEngine
             DisableTree(go);
             DestroyTree(go);
             Transform t = go.m_Transform;
-            if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
+            Transform parent = t.m_Parent;
+            if (parent != null) parent.m_Children.Remove(t);
             else if (go.m_Scene != null) go.m_Scene.roots.Remove(go);
             t.m_Parent = null;
+            if (parent != null) Send(parent.m_GameObject, m => m.OnTransformChildrenChanged, false);
         }
 
         private static void DisableTree(GameObject go)

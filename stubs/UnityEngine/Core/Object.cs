@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public int GetInstanceID() { return m_InstanceID; }
 
-        internal bool IsAlive { get { return !m_Destroyed; } }
-
         internal static bool IsNullOrDestroyed(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
         public static bool operator ==(Object x, Object y)

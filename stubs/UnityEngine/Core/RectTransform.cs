@@ -114,10 +114,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; hasChanged = true; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; hasChanged = true; } }
+        public Vector2 anchorMin { get { return m_AnchorMin; } set { Vector2 size = rect.size; m_AnchorMin = value; hasChanged = true; CheckSize(size); } }
+        public Vector2 anchorMax { get { return m_AnchorMax; } set { Vector2 size = rect.size; m_AnchorMax = value; hasChanged = true; CheckSize(size); } }
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; hasChanged = true; } }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; hasChanged = true; } }
+        public Vector2 sizeDelta { get { return m_SizeDelta; } set { Vector2 size = rect.size; m_SizeDelta = value; hasChanged = true; CheckSize(size); } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; hasChanged = true; } }
 
         public Vector3 anchoredPosition3D
@@ -168,11 +168,13 @@ namespace UnityEngine
             Vector2 min = m_AnchorMin, max = m_AnchorMax;
             min[axis] = anchorValue;
             max[axis] = anchorValue;
+            Vector2 before = rect.size;
             m_AnchorMin = min;
             m_AnchorMax = max;
+            CheckSize(before);
             Vector2 sd = m_SizeDelta;
             sd[axis] = size;
-            m_SizeDelta = sd;
+            sizeDelta = sd;
             Vector2 pos = m_AnchoredPosition;
             pos[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
             anchoredPosition = pos;
@@ -203,9 +205,31 @@ namespace UnityEngine
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
 
-        internal static void SendReapplyDrivenProperties(RectTransform driven)
+        // ---- OnRectTransformDimensionsChange ----
+
+        private static int s_NotifyDepth;
+
+        private void CheckSize(Vector2 before)
         {
-            if (reapplyDrivenProperties != null) reapplyDrivenProperties(driven);
+            if (rect.size != before) NotifyDimensionsChanged();
+        }
+
+        internal override void OnParentChanged() { NotifyDimensionsChanged(); }
+
+        private void NotifyDimensionsChanged()
+        {
+            if (s_NotifyDepth > 32 || ReferenceEquals(m_GameObject, null)) return;
+            s_NotifyDepth++;
+            try
+            {
+                Lifecycle.Send(m_GameObject, m => m.OnRectTransformDimensionsChange, false);
+                foreach (Transform child in m_Children.ToArray())
+                {
+                    RectTransform rt = child as RectTransform;
+                    if (rt != null && (rt.m_AnchorMin.x != rt.m_AnchorMax.x || rt.m_AnchorMin.y != rt.m_AnchorMax.y)) rt.NotifyDimensionsChanged();
+                }
+            }
+            finally { s_NotifyDepth--; }
         }
     }
 }

@@ -246,11 +246,13 @@ namespace UnityEngine
                 Debug.LogError("Cannot make a transform a child of itself or of one of its children.");
                 return;
             }
+            GameObject go = m_GameObject;
+            Lifecycle.Send(go, m => m.OnBeforeTransformParentChanged, true);
             Vector3 worldPos = position;
             Quaternion worldRot = rotation;
             Vector3 worldScale = lossyScale;
+            Transform oldParent = m_Parent;
 
-            GameObject go = m_GameObject;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             else if (go.m_Scene != null) go.m_Scene.roots.Remove(go);
 
@@ -274,8 +276,12 @@ namespace UnityEngine
                 m_LocalScale = DivideSafe(worldScale, parentScale);
             }
             m_HasChanged = true;
+            if (go.m_Destroyed) return;
+            Lifecycle.RefreshGameObject(go);
+            Lifecycle.Send(go, m => m.OnTransformParentChanged, true);
+            if (oldParent != null) Lifecycle.Send(oldParent.m_GameObject, m => m.OnTransformChildrenChanged, false);
+            if (parent != null) Lifecycle.Send(parent.m_GameObject, m => m.OnTransformChildrenChanged, false);
             OnParentChanged();
-            if (!go.m_Destroyed) Lifecycle.RefreshGameObject(go);
         }
 
         internal virtual void OnParentChanged() { }
@@ -367,8 +373,11 @@ namespace UnityEngine
             if (m_Parent != null)
             {
                 List<Transform> list = m_Parent.m_Children;
+                int old = list.IndexOf(this);
                 list.Remove(this);
-                list.Insert(Mathf.Clamp(index, 0, list.Count), this);
+                int target = Mathf.Clamp(index, 0, list.Count);
+                list.Insert(target, this);
+                if (old != target) Lifecycle.Send(m_Parent.m_GameObject, m => m.OnTransformChildrenChanged, false);
             }
             else if (m_GameObject.m_Scene != null)
             {
@@ -376,7 +385,6 @@ namespace UnityEngine
                 list.Remove(m_GameObject);
                 list.Insert(Mathf.Clamp(index, 0, list.Count), m_GameObject);
             }
-            OnParentChanged();
         }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }

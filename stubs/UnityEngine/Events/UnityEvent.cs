@@ -11,24 +11,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public enum PersistentListenerMode
-    {
-        EventDefined = 0,
-        Void = 1,
-        Object = 2,
-        Int = 3,
-        Float = 4,
-        String = 5,
-        Bool = 6
-    }
-
-    public enum UnityEventCallState
-    {
-        Off = 0,
-        EditorAndRuntime = 1,
-        RuntimeOnly = 2
-    }
-
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -49,22 +31,11 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { m_Listeners.Clear(); }
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return string.Empty; }
-        public Object GetPersistentTarget(int index) { return null; }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-
         internal int ListenerCount { get { return m_Listeners.Count; } }
 
         protected static void Report(Exception e)
         {
             Debug.LogException(e);
-        }
-
-        public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
-        {
-            if (obj == null) return null;
-            return obj.GetType().GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, argumentTypes, null);
         }
 
         public override string ToString() { return base.ToString() + " " + GetType().FullName; }

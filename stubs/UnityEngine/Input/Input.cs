@@ -5,25 +5,16 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
     public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
-    public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float maximumPossiblePressure { get; set; }
         public TouchType type { get; set; }
         public float radius { get; set; }
-        public float radiusVariance { get; set; }
-        public float altitudeAngle { get; set; }
-        public float azimuthAngle { get; set; }
     }
 
     public sealed class Input
@@ -33,32 +24,14 @@ namespace UnityEngine
         public static bool touchSupported { get { return false; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool mousePresent { get { return false; } }
-        public static bool stylusTouchSupported { get { return false; } }
-        public static bool touchPressureSupported { get { return false; } }
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return s_NoTouches; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static bool anyKey { get { return false; } }
-        public static bool anyKeyDown { get { return false; } }
-        public static string inputString { get { return string.Empty; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static int accelerationEventCount { get { return 0; } }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Portrait; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString { get { return string.Empty; } }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static bool backButtonLeavesApp { get; set; }
-        public static bool compensateSensors { get; set; } = true;
 
         public static Touch GetTouch(int index)
         {
             throw new ArgumentException("Index out of bounds.");
         }
-
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
@@ -66,12 +39,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
-        public static void ResetInputAxes() { }
     }
 
     public enum KeyCode

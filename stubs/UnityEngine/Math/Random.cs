@@ -61,16 +61,6 @@ namespace UnityEngine
             return min + (int)(Next() * ((long)max - min));
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = Next() * Math.PI * 2.0;
-                double r = Math.Sqrt(Next());
-                return new Vector2((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r));
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -91,8 +81,6 @@ namespace UnityEngine
         {
             get { return Quaternion.Euler(value * 360f, value * 360f, value * 360f); }
         }
-
-        public static Quaternion rotationUniform { get { return rotation; } }
 
         public static Color ColorHSV() { return ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f); }
         public static Color ColorHSV(float hueMin, float hueMax) { return ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f); }

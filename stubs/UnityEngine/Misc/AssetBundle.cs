@@ -11,25 +11,14 @@ namespace UnityEngine
 
     public class AssetBundleRequest : ResourceRequest
     {
-        public Object[] allAssets { get { return new Object[0]; } }
     }
 
     public sealed class AssetBundle : Object
     {
         private AssetBundle() { }
-
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-
-        public static AssetBundle LoadFromFile(string path) { return null; }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return null; }
-        public static AssetBundle LoadFromFile(string path, uint crc, ulong offset) { return null; }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return null; }
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return null; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return Pending(); }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return Pending(); }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) { return Pending(); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return Pending(); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) { return Pending(); }
 
         private static AssetBundleCreateRequest Pending()
         {
@@ -38,26 +27,13 @@ namespace UnityEngine
             return r;
         }
 
-        public static AssetBundle[] GetAllLoadedAssetBundles() { return new AssetBundle[0]; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
-
         public bool Contains(string name) { return false; }
         public Object LoadAsset(string name) { return null; }
         public Object LoadAsset(string name, Type type) { return null; }
         public T LoadAsset<T>(string name) where T : Object { return null; }
-        public Object[] LoadAllAssets() { return new Object[0]; }
-        public Object[] LoadAllAssets(Type type) { return new Object[0]; }
-        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
-        public AssetBundleRequest LoadAssetAsync(string name) { return PendingAsset(); }
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return PendingAsset(); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return PendingAsset(); }
         public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name) { return PendingAsset(); }
         public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name, Type type) { return PendingAsset(); }
         public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) { return PendingAsset(); }
-        public Object[] LoadAssetWithSubAssets(string name) { return new Object[0]; }
-        public T[] LoadAssetWithSubAssets<T>(string name) where T : Object { return new T[0]; }
-        public AssetBundleRequest LoadAllAssetsAsync() { return PendingAsset(); }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() { return PendingAsset(); }
 
         private static AssetBundleRequest PendingAsset()
         {
@@ -65,18 +41,7 @@ namespace UnityEngine
             r.CompleteNextFrame(null);
             return r;
         }
-
-        public string[] GetAllAssetNames() { return new string[0]; }
-        public string[] GetAllScenePaths() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { Destroy(this); }
-    }
-
-    public class AssetBundleManifest : Object
-    {
-        public string[] GetAllAssetBundles() { return new string[0]; }
-        public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
-        public string[] GetDirectDependencies(string assetBundleName) { return new string[0]; }
-        public Hash128 GetAssetBundleHash(string assetBundleName) { return new Hash128(); }
     }
 
     [Serializable]
@@ -100,19 +65,6 @@ namespace UnityEngine
             string s = hashString.PadRight(32, '0');
             h.m_u64_0 = Convert.ToUInt64(s.Substring(0, 16), 16);
             h.m_u64_1 = Convert.ToUInt64(s.Substring(16, 16), 16);
-            return h;
-        }
-
-        public static Hash128 Compute(string data)
-        {
-            Hash128 h = new Hash128();
-            unchecked
-            {
-                ulong a = 14695981039346656037UL, b = 1099511628211UL * 31;
-                foreach (char c in data ?? string.Empty) { a = (a ^ c) * 1099511628211UL; b = (b ^ c) * 14029467366897019727UL; }
-                h.m_u64_0 = a;
-                h.m_u64_1 = b;
-            }
             return h;
         }
 

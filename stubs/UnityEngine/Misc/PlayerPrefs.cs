@@ -4,11 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public class PlayerPrefs
     {
         private static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();

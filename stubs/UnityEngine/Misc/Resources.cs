@@ -9,9 +9,6 @@ namespace UnityEngine
         public static Object Load(string path) { return null; }
         public static Object Load(string path, Type systemTypeInstance) { return null; }
         public static T Load<T>(string path) where T : Object { return null; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
@@ -31,21 +28,5 @@ namespace UnityEngine
             op.CompleteNextFrame(null);
             return op;
         }
-
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            List<Object> list = new List<Object>();
-            foreach (Object o in Engine.EnumerateObjects(type, true)) list.Add(o);
-            return list.ToArray();
-        }
-
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.EnumerateObjects(typeof(T), true)) list.Add((T)o);
-            return list.ToArray();
-        }
-
-        public static T GetBuiltinResource<T>(string path) where T : Object { return null; }
     }
 }

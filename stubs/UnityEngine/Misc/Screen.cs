@@ -16,14 +16,6 @@ namespace UnityEngine
 
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
-    }
-
     public sealed class Screen
     {
         private static int s_Width = 1080;
@@ -33,16 +25,9 @@ namespace UnityEngine
         public static int height { get { return s_Height; } }
         public static float dpi { get { return 320f; } }
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
         public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
-        public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {

@@ -7,14 +7,9 @@ namespace UnityEngine
     public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
     public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
     public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
-    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, SingleSidedEdge = 12, Rectangle = 18 }
-
-    [Serializable]
-    public struct ParticleSystemMinMaxCurveValue { }
 
     public partial class ParticleSystem
     {
@@ -35,12 +30,7 @@ namespace UnityEngine
 
             public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
-            public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float curveMultiplier { get { return m_CurveMultiplier; } set { m_CurveMultiplier = value; } }
             public AnimationCurve curve { get { return m_CurveMax; } set { m_CurveMax = value; } }
-            public AnimationCurve curveMin { get { return m_CurveMin; } set { m_CurveMin = value; } }
-            public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
 
             public float Evaluate(float time) { return Evaluate(time, 1f); }
 
@@ -77,11 +67,7 @@ namespace UnityEngine
 
             public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
-            public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-            public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
             public Gradient gradient { get { return m_GradientMax; } set { m_GradientMax = value; } }
-            public Gradient gradientMin { get { return m_GradientMin; } set { m_GradientMin = value; } }
-            public Gradient gradientMax { get { return m_GradientMax; } set { m_GradientMax = value; } }
 
             public Color Evaluate(float time) { return Evaluate(time, 1f); }
 
@@ -120,13 +106,8 @@ namespace UnityEngine
 
             public Vector3 position { get { return m_Position; } set { m_Position = value; } }
             public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-            public Vector3 animatedVelocity { get { return m_AnimatedVelocity; } }
-            public Vector3 totalVelocity { get { return m_Velocity + m_AnimatedVelocity; } }
-            public Vector3 axisOfRotation { get { return m_AxisOfRotation; } set { m_AxisOfRotation = value; } }
             public float rotation { get { return m_Rotation.z; } set { m_Rotation = new Vector3(0f, 0f, value); } }
             public Vector3 rotation3D { get { return m_Rotation; } set { m_Rotation = value; } }
-            public float angularVelocity { get { return m_AngularVelocity.z; } set { m_AngularVelocity = new Vector3(0f, 0f, value); } }
-            public Vector3 angularVelocity3D { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
             public float startSize { get { return m_StartSize.x; } set { m_StartSize = new Vector3(value, value, value); } }
             public Vector3 startSize3D { get { return m_StartSize; } set { m_StartSize = value; } }
             public Color32 startColor { get { return m_StartColor; } set { m_StartColor = value; } }
@@ -135,9 +116,6 @@ namespace UnityEngine
             public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
             [Obsolete("Please use Particle.remainingLifetime instead. (UnityUpgradable) -> UnityEngine.ParticleSystem/Particle.remainingLifetime", false)]
             public float lifetime { get { return m_Lifetime; } set { m_Lifetime = value; } }
-            public float GetCurrentSize(ParticleSystem system) { return m_StartSize.x; }
-            public Vector3 GetCurrentSize3D(ParticleSystem system) { return m_StartSize; }
-            public Color32 GetCurrentColor(ParticleSystem system) { return m_StartColor; }
         }
 
         public struct EmitParams
@@ -154,18 +132,11 @@ namespace UnityEngine
             public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; m_LifetimeSet = true; } }
             public float startSize { get { return m_StartSize.x; } set { m_StartSize = new Vector3(value, value, value); m_StartSizeSet = true; } }
             public Vector3 startSize3D { get { return m_StartSize; } set { m_StartSize = value; m_StartSizeSet = true; } }
-            public Vector3 axisOfRotation { get; set; }
             public float rotation { get { return m_Rotation.z; } set { m_Rotation = new Vector3(0f, 0f, value); m_RotationSet = true; } }
             public Vector3 rotation3D { get { return m_Rotation; } set { m_Rotation = value; m_RotationSet = true; } }
-            public float angularVelocity { get; set; }
-            public Vector3 angularVelocity3D { get; set; }
             public Color32 startColor { get { return m_StartColor; } set { m_StartColor = value; m_StartColorSet = true; } }
             public uint randomSeed { get; set; }
             public void ResetPosition() { m_PositionSet = false; }
-            public void ResetVelocity() { m_VelocitySet = false; }
-            public void ResetStartSize() { m_StartSizeSet = false; }
-            public void ResetStartColor() { m_StartColorSet = false; }
-            public void ResetStartLifetime() { m_LifetimeSet = false; }
         }
 
         public struct MainModule
@@ -175,39 +146,15 @@ namespace UnityEngine
 
             public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
             public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
-            public bool prewarm { get; set; }
             public MinMaxCurve startDelay { get { return m_System.m_StartDelay; } set { m_System.m_StartDelay = value; } }
-            public float startDelayMultiplier { get { return m_System.m_StartDelay.constant; } set { MinMaxCurve c = m_System.m_StartDelay; c.constant = value; m_System.m_StartDelay = c; } }
             public MinMaxCurve startLifetime { get { return m_System.m_StartLifetime; } set { m_System.m_StartLifetime = value; } }
-            public float startLifetimeMultiplier { get { return m_System.m_StartLifetime.constant; } set { MinMaxCurve c = m_System.m_StartLifetime; c.constant = value; m_System.m_StartLifetime = c; } }
-            public MinMaxCurve startSpeed { get { return m_System.m_StartSpeed; } set { m_System.m_StartSpeed = value; } }
-            public float startSpeedMultiplier { get { return m_System.m_StartSpeed.constant; } set { MinMaxCurve c = m_System.m_StartSpeed; c.constant = value; m_System.m_StartSpeed = c; } }
             public MinMaxCurve startSize { get { return m_System.m_StartSize; } set { m_System.m_StartSize = value; } }
-            public float startSizeMultiplier { get { return m_System.m_StartSize.constant; } set { MinMaxCurve c = m_System.m_StartSize; c.constant = value; m_System.m_StartSize = c; } }
             public bool startSize3D { get; set; }
-            public MinMaxCurve startRotation { get { return m_System.m_StartRotation; } set { m_System.m_StartRotation = value; } }
             public MinMaxGradient startColor { get { return m_System.m_StartColor; } set { m_System.m_StartColor = value; } }
-            public MinMaxCurve gravityModifier { get { return m_System.m_GravityModifier; } set { m_System.m_GravityModifier = value; } }
-            public float gravityModifierMultiplier { get { return m_System.m_GravityModifier.constant; } set { MinMaxCurve c = m_System.m_GravityModifier; c.constant = value; m_System.m_GravityModifier = c; } }
             public ParticleSystemSimulationSpace simulationSpace { get { return m_System.m_SimulationSpace; } set { m_System.m_SimulationSpace = value; } }
-            public Transform customSimulationSpace { get; set; }
-            public float simulationSpeed { get { return m_System.m_SimulationSpeed; } set { m_System.m_SimulationSpeed = value; } }
-            public bool useUnscaledTime { get { return m_System.m_UseUnscaledTime; } set { m_System.m_UseUnscaledTime = value; } }
             public ParticleSystemScalingMode scalingMode { get; set; }
             public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
             public int maxParticles { get { return m_System.m_MaxParticles; } set { m_System.m_MaxParticles = Math.Max(0, value); } }
-            public ParticleSystemStopAction stopAction { get; set; }
-        }
-
-        public struct EmissionModule
-        {
-            private readonly ParticleSystem m_System;
-            internal EmissionModule(ParticleSystem system) { m_System = system; }
-            public bool enabled { get { return m_System.m_EmissionEnabled; } set { m_System.m_EmissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return m_System.m_RateOverTime; } set { m_System.m_RateOverTime = value; } }
-            public float rateOverTimeMultiplier { get { return m_System.m_RateOverTime.constant; } set { MinMaxCurve c = m_System.m_RateOverTime; c.constant = value; m_System.m_RateOverTime = c; } }
-            public MinMaxCurve rateOverDistance { get; set; }
-            public int burstCount { get { return 0; } }
         }
 
         public struct ShapeModule
@@ -215,7 +162,6 @@ namespace UnityEngine
             private readonly ParticleSystem m_System;
             internal ShapeModule(ParticleSystem system) { m_System = system; }
             public bool enabled { get { return m_System.m_ShapeEnabled; } set { m_System.m_ShapeEnabled = value; } }
-            public ParticleSystemShapeType shapeType { get; set; }
             public float radius { get; set; }
             public float angle { get; set; }
             public Vector3 position { get; set; }
@@ -289,7 +235,6 @@ namespace UnityEngine
         }
 
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
 
         public float time
@@ -315,22 +260,9 @@ namespace UnityEngine
                 return (Now - m_PlayStart) * m_SimulationSpeed < m_Duration || m_Particles.Count > 0;
             }
         }
-
-        public bool isEmitting
-        {
-            get
-            {
-                Advance();
-                return m_Playing && !m_Paused && (m_Loop || (Now - m_PlayStart) * m_SimulationSpeed < m_Duration);
-            }
-        }
-
-        public bool isStopped { get { return !isPlaying && !m_Paused && particleCount == 0; } }
         public bool isPaused { get { return m_Paused; } }
         public int particleCount { get { Advance(); return m_Particles.Count; } }
         public uint randomSeed { get; set; }
-        public bool useAutoRandomSeed { get; set; } = true;
-        public bool proceduralSimulationSupported { get { return true; } }
 
         public void Play() { Play(true); }
 
@@ -469,8 +401,6 @@ namespace UnityEngine
             m_Particles = list;
         }
 
-        public void TriggerSubEmitter(int subEmitterIndex) { }
-
         private void ForChildren(Action<ParticleSystem> action)
         {
             foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
@@ -484,13 +414,6 @@ namespace UnityEngine
     {
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
-        public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
         public Vector3 pivot { get; set; }
-        public Material trailMaterial { get; set; }
-        public SpriteMaskInteraction maskInteraction { get; set; }
-        public float sortingFudge { get; set; }
     }
 }

@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine
 {
+    public delegate void AndroidJavaRunnable();
+
     public class AndroidJavaObject : IDisposable
     {
         private readonly string m_ClassName;
@@ -18,9 +20,6 @@ namespace UnityEngine
         public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
         public void Set<FieldType>(string fieldName, FieldType val) { }
         public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { }
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
-        public IntPtr GetRawClass() { return IntPtr.Zero; }
         public void Dispose() { }
         public override string ToString() { return m_ClassName ?? base.ToString(); }
     }
@@ -28,18 +27,5 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly AndroidJavaClass javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
-        public AndroidJavaProxy(AndroidJavaClass javaInterface) { this.javaInterface = javaInterface; }
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args) { return null; }
-    }
-
-    public sealed class AndroidJavaException : Exception
-    {
-        public AndroidJavaException(string message) : base(message) { }
     }
 }

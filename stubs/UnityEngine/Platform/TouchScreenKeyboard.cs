@@ -23,7 +23,6 @@ namespace UnityEngine
         }
 
         public static bool isSupported { get { return false; } }
-        public static bool hideInput { get; set; }
         public static bool visible { get { return s_Current != null && s_Current.m_Active && s_Current.m_Status == Status.Visible; } }
         public static Rect area { get { return new Rect(0f, 0f, 0f, 0f); } }
 
@@ -39,13 +38,9 @@ namespace UnityEngine
         }
         public Status status { get { return m_Status; } }
         public bool done { get { return m_Status == Status.Done; } }
-        public bool wasCanceled { get { return m_Status == Status.Canceled; } }
         public int characterLimit { get; set; }
-        public bool canGetSelection { get { return false; } }
-        public bool canSetSelection { get { return false; } }
         public RangeInt selection { get; set; }
         public TouchScreenKeyboardType type { get; private set; }
-        public int targetDisplay { get; set; }
 
         public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, string.Empty, 0); }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, string.Empty, 0); }

@@ -8,13 +8,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public enum MonoOrStereoscopicEye { Left = 0, Right = 1, Mono = 2 }
-
-        public delegate void CameraCallback(Camera cam);
-        public static CameraCallback onPreCull;
-        public static CameraCallback onPreRender;
-        public static CameraCallback onPostRender;
-
         [SerializeField] private bool m_Orthographic;
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private float m_FieldOfView = 60f;
@@ -41,37 +34,9 @@ namespace UnityEngine
         }
 
         public static Camera current { get { return null; } }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Object o in Engine.EnumerateObjects(typeof(Camera), false)) if (((Camera)o).enabled) list.Add((Camera)o);
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-        public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
-        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
-        public int targetDisplay { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
-        public TransparencySortMode transparencySortMode { get; set; }
-        public int eventMask { get; set; } = -1;
-        public bool useOcclusionCulling { get; set; } = true;
 
         public Rect pixelRect
         {
@@ -116,9 +81,6 @@ namespace UnityEngine
             }
             set { }
         }
-
-        public void ResetProjectionMatrix() { }
-        public void ResetAspect() { }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
@@ -173,11 +135,6 @@ namespace UnityEngine
             Vector3 far = ViewportToWorldPoint(new Vector3(pos.x, pos.y, m_NearClipPlane + 1f));
             return new Ray(near, far - near);
         }
-
-        public void Render() { }
-        public void RenderWithShader(Shader shader, string replacementTag) { }
-        public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
         public void CopyFrom(Camera other)
         {
             if (other == null) return;
@@ -186,11 +143,6 @@ namespace UnityEngine
             m_BackgroundColor = other.m_BackgroundColor; m_ClearFlags = other.m_ClearFlags; m_CullingMask = other.m_CullingMask;
         }
     }
-
-    [Flags]
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-
-    public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
 
     public struct Ray
     {
@@ -203,41 +155,5 @@ namespace UnityEngine
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
         public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
         public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
-    }
-
-    public struct Ray2D
-    {
-        private Vector2 m_Origin;
-        private Vector2 m_Direction;
-
-        public Ray2D(Vector2 origin, Vector2 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-
-        public Vector2 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector2 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector2 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-    }
-
-    public struct Plane
-    {
-        private Vector3 m_Normal;
-        private float m_Distance;
-
-        public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-        public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
-        public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-
-        public bool Raycast(Ray ray, out float enter)
-        {
-            float vdot = Vector3.Dot(ray.direction, m_Normal);
-            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Mathf.Approximately(vdot, 0f)) { enter = 0f; return false; }
-            enter = ndot / vdot;
-            return enter > 0f;
-        }
     }
 }

@@ -51,16 +51,6 @@ namespace UnityEngine
 
         public bool isSupported { get { return true; } }
         public int renderQueue { get { return 2000; } }
-        public int maximumLOD { get; set; }
-
-        public static void SetGlobalFloat(string name, float value) { s_GlobalFloats[PropertyToID(name)] = value; }
-        public static void SetGlobalFloat(int nameID, float value) { s_GlobalFloats[nameID] = value; }
-        public static float GetGlobalFloat(string name) { float v; return s_GlobalFloats.TryGetValue(PropertyToID(name), out v) ? v : 0f; }
-        public static void SetGlobalVector(string name, Vector4 value) { s_GlobalVectors[PropertyToID(name)] = value; }
-        public static void SetGlobalColor(string name, Color value) { s_GlobalVectors[PropertyToID(name)] = value; }
-        public static void EnableKeyword(string keyword) { s_GlobalKeywords.Add(keyword); }
-        public static void DisableKeyword(string keyword) { s_GlobalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_GlobalKeywords.Contains(keyword); }
     }
 
     public class Material : Object
@@ -100,15 +90,9 @@ namespace UnityEngine
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         public int renderQueue { get { return m_RenderQueue < 0 && m_Shader != null ? m_Shader.renderQueue : m_RenderQueue; } set { m_RenderQueue = value; } }
-        public string[] shaderKeywords { get { return new List<string>(m_Keywords).ToArray(); } set { m_Keywords = new HashSet<string>(value ?? new string[0]); } }
-        public int passCount { get { return 1; } }
-        public bool enableInstancing { get; set; }
-        public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
         public bool HasProperty(int nameID)
@@ -128,25 +112,12 @@ namespace UnityEngine
         public void SetColor(int nameID, Color value) { m_Vectors[nameID] = value; }
         public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
         public Color GetColor(int nameID) { Vector4 v; return m_Vectors.TryGetValue(nameID, out v) ? (Color)v : new Color(0f, 0f, 0f, 0f); }
-        public void SetVector(string name, Vector4 value) { m_Vectors[Shader.PropertyToID(name)] = value; }
-        public void SetVector(int nameID, Vector4 value) { m_Vectors[nameID] = value; }
         public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
         public Vector4 GetVector(int nameID) { Vector4 v; return m_Vectors.TryGetValue(nameID, out v) ? v : Vector4.zero; }
         public void SetTexture(string name, Texture value) { m_Textures[Shader.PropertyToID(name)] = value; }
         public void SetTexture(int nameID, Texture value) { m_Textures[nameID] = value; }
         public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
         public Texture GetTexture(int nameID) { Texture t; return m_Textures.TryGetValue(nameID, out t) ? t : null; }
-        public void SetTextureOffset(string name, Vector2 value) { m_TextureOffsets[Shader.PropertyToID(name)] = value; }
-        public void SetTextureOffset(int nameID, Vector2 value) { m_TextureOffsets[nameID] = value; }
-        public Vector2 GetTextureOffset(string name) { Vector2 v; return m_TextureOffsets.TryGetValue(Shader.PropertyToID(name), out v) ? v : Vector2.zero; }
-        public void SetTextureScale(string name, Vector2 value) { m_TextureScales[Shader.PropertyToID(name)] = value; }
-        public void SetTextureScale(int nameID, Vector2 value) { m_TextureScales[nameID] = value; }
-        public Vector2 GetTextureScale(string name) { Vector2 v; return m_TextureScales.TryGetValue(Shader.PropertyToID(name), out v) ? v : Vector2.one; }
-
-        public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-        public bool SetPass(int pass) { return true; }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -163,15 +134,5 @@ namespace UnityEngine
             foreach (KeyValuePair<int, float> p in start.m_Floats) m_Floats[p.Key] = Mathf.Lerp(p.Value, end.GetFloat(p.Key), t);
             foreach (KeyValuePair<int, Vector4> p in start.m_Vectors) m_Vectors[p.Key] = Vector4.Lerp(p.Value, end.GetVector(p.Key), t);
         }
-    }
-
-    [Flags]
-    public enum MaterialGlobalIlluminationFlags
-    {
-        None = 0,
-        RealtimeEmissive = 1,
-        BakedEmissive = 2,
-        AnyEmissive = 3,
-        EmissiveIsBlack = 4
     }
 }

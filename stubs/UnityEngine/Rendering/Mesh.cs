@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-
     public sealed class Mesh : Object
     {
         private Vector3[] m_Vertices = new Vector3[0];
@@ -34,8 +32,6 @@ namespace UnityEngine
         }
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-        public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-        public Vector4[] tangents { get { return (Vector4[])m_Tangents.Clone(); } set { m_Tangents = value == null ? new Vector4[0] : (Vector4[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
         public Vector2[] uv2 { get { return (Vector2[])m_UV2.Clone(); } set { m_UV2 = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
         public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value == null ? new Color[0] : (Color[])value.Clone(); } }
@@ -45,10 +41,7 @@ namespace UnityEngine
             set { m_Colors = new Color[value == null ? 0 : value.Length]; for (int i = 0; i < m_Colors.Length; i++) m_Colors[i] = value[i]; }
         }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
-        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
-        public bool isReadable { get { return true; } }
 
         public void Clear() { Clear(true); }
 
@@ -60,7 +53,6 @@ namespace UnityEngine
         }
 
         public void SetVertices(List<Vector3> inVertices) { m_Vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { m_Normals = inNormals.ToArray(); }
         public void SetTangents(List<Vector4> inTangents) { m_Tangents = inTangents.ToArray(); }
         public void SetColors(List<Color> inColors) { m_Colors = inColors.ToArray(); }
         public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
@@ -68,15 +60,6 @@ namespace UnityEngine
         public void SetUVs(int channel, List<Vector4> uvs) { }
         public void SetTriangles(List<int> triangles, int submesh) { m_Triangles = triangles.ToArray(); }
         public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) { triangles = indices; }
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public int[] GetIndices(int submesh) { return triangles; }
-        public void GetVertices(List<Vector3> vertices) { vertices.Clear(); vertices.AddRange(m_Vertices); }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void RecalculateNormals() { }
-        public void RecalculateTangents() { }
-        public void Optimize() { }
 
         public void RecalculateBounds()
         {

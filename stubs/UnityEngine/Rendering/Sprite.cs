@@ -4,8 +4,6 @@ using System;
 namespace UnityEngine
 {
     public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-    public enum SpritePackingMode { Tight = 0, Rectangle = 1 }
-    public enum SpriteAlignment { Center = 0, TopLeft = 1, TopCenter = 2, TopRight = 3, LeftCenter = 4, RightCenter = 5, BottomLeft = 6, BottomCenter = 7, BottomRight = 8, Custom = 9 }
 
     public sealed class Sprite : Object
     {
@@ -36,15 +34,10 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { return m_Texture; } }
-        public Texture2D associatedAlphaSplitTexture { get { return null; } }
         public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
-        public Vector2 textureRectOffset { get { return Vector2.zero; } }
         public Vector2 pivot { get { return m_Pivot; } }
         public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
         public Vector4 border { get { return m_Border; } }
-        public bool packed { get { return false; } }
-        public SpritePackingMode packingMode { get { return SpritePackingMode.Rectangle; } }
 
         public Bounds bounds
         {

@@ -9,8 +9,6 @@ namespace UnityEngine
         RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20,
         ETC_RGB4 = 34, ETC2_RGBA8 = 47, ASTC_4x4 = 48
     }
-
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public enum RenderTextureFormat
@@ -30,12 +28,7 @@ namespace UnityEngine
 
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(m_Width == 0 ? 0f : 1f / m_Width, m_Height == 0 ? 0f : 1f / m_Height); } }
-        public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
     }
 
     public class Texture2D : Texture
@@ -58,13 +51,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get { return m_Format; } }
-        public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
-        public bool alphaIsTransparency { get; set; }
-        public bool isReadable { get { return true; } }
-
-        public static Texture2D whiteTexture { get { return Filled(Color.white); } }
-        public static Texture2D blackTexture { get { return Filled(Color.black); } }
-        public static Texture2D normalTexture { get { return Filled(new Color(0.5f, 0.5f, 1f, 0.5f)); } }
 
         private static Texture2D Filled(Color c)
         {
@@ -86,11 +72,6 @@ namespace UnityEngine
             x = Mathf.Clamp(x, 0, m_Width - 1);
             y = Mathf.Clamp(y, 0, m_Height - 1);
             return m_Pixels[y * m_Width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel(Mathf.FloorToInt(u * m_Width), Mathf.FloorToInt(v * m_Height));
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -124,19 +105,6 @@ namespace UnityEngine
                 for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
 
-        public Color32[] GetPixels32()
-        {
-            Color32[] r = new Color32[m_Pixels.Length];
-            for (int i = 0; i < r.Length; i++) r[i] = m_Pixels[i];
-            return r;
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < colors.Length; i++) m_Pixels[i] = colors[i];
-        }
-
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -155,26 +123,6 @@ namespace UnityEngine
             m_MipChain = hasMipMap;
             return Resize(width, height);
         }
-
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-
-        public byte[] GetRawTextureData()
-        {
-            byte[] data = new byte[m_Pixels.Length * 4];
-            for (int i = 0; i < m_Pixels.Length; i++)
-            {
-                Color32 c = m_Pixels[i];
-                data[i * 4] = c.r; data[i * 4 + 1] = c.g; data[i * 4 + 2] = c.b; data[i * 4 + 3] = c.a;
-            }
-            return data;
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-            int n = Math.Min(m_Pixels.Length, data.Length / 4);
-            for (int i = 0; i < n; i++) m_Pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-        }
     }
 
     public class RenderTexture : Texture
@@ -191,20 +139,10 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; }
         public bool isCreated { get; private set; }
         public static RenderTexture active { get; set; }
 
         public bool Create() { isCreated = true; return true; }
         public void Release() { isCreated = false; }
-        public bool IsCreated() { return isCreated; }
-        public void DiscardContents() { }
-
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 }

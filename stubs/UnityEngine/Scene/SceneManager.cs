@@ -182,6 +182,17 @@ namespace UnityEngine.SceneManagement
             s_DontDestroy = null;
         }
 
+        // Handlers run one by one; an exception is logged, as the engine does, and the others still run.
+        private static void Raise(Delegate handlers, params object[] args)
+        {
+            if (handlers == null) return;
+            foreach (Delegate d in handlers.GetInvocationList())
+            {
+                try { d.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            }
+        }
+
         // ---- Queries ----
 
         public static int sceneCount
@@ -202,8 +213,7 @@ namespace UnityEngine.SceneManagement
             }
             SceneData old = s_Active;
             s_Active = d;
-            if (!ReferenceEquals(old, d) && activeSceneChanged != null)
-                activeSceneChanged(old == null ? default(Scene) : old.Handle, d.Handle);
+            if (!ReferenceEquals(old, d)) Raise(activeSceneChanged, old == null ? default(Scene) : old.Handle, d.Handle);
             return true;
         }
 
@@ -360,9 +370,9 @@ namespace UnityEngine.SceneManagement
                 SceneData old = s_Active;
                 s_Active = scene;
                 Time.MarkLevelLoad();
-                if (activeSceneChanged != null) activeSceneChanged(old == null ? default(Scene) : old.Handle, scene.Handle);
+                Raise(activeSceneChanged, old == null ? default(Scene) : old.Handle, scene.Handle);
             }
-            if (sceneLoaded != null) sceneLoaded(scene.Handle, mode);
+            Raise(sceneLoaded, scene.Handle, mode);
         }
 
         private static void UnloadNow(SceneData d)
@@ -373,7 +383,7 @@ namespace UnityEngine.SceneManagement
             d.roots.Clear();
             s_Scenes.Remove(d);
             if (ReferenceEquals(s_Active, d)) s_Active = null;
-            if (sceneUnloaded != null) sceneUnloaded(d.Handle);
+            Raise(sceneUnloaded, d.Handle);
         }
     }
 }

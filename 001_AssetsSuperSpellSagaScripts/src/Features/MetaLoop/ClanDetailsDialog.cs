@@ -135,7 +135,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
                 return;
             }
 
-            GlobalContext.GetService<ClanService>().JoinHandler.JoinClan(clan.Tag, string.Empty, allowAutomaticError: true)
+            GlobalContext.GetService<ClanService>().JoinHandler.JoinClan(clan.Tag, string.Empty, true)
                 .Then(OnClanJoined)
                 .Catch(ex =>
                 {
@@ -147,7 +147,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
                         return;
                     }
 
-                    GlobalContext.GetService<Features_ErrorHandling_ErrorService>().ShowError(Constants_ErrorCodes.Default, ex, allowAutomaticError: true);
+                    GlobalContext.GetService<Features_ErrorHandling_ErrorService>().ShowError(Constants_ErrorCodes.Default, ex, true);
                 });
         }
 
@@ -168,7 +168,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
                     // missing internet is skipped.
                     if (!(ex is Network_NoInternetException))
                     {
-                        GlobalContext.GetService<Features_ErrorHandling_ErrorService>().ShowError(Constants_ErrorCodes.Exception, ex, allowAutomaticError: true);
+                        GlobalContext.GetService<Features_ErrorHandling_ErrorService>().ShowError(Constants_ErrorCodes.Exception, ex, true);
                     }
                 });
         }

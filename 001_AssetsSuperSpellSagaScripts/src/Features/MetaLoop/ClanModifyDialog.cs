@@ -267,7 +267,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             ClanModificationData mods = GetMods();
 
             // On success only the dialog closes; any failure goes to OnCreationFailed.
-            GlobalContext.GetService<ClanService>().CreateHandler.CreateClan(name, mods, allowAutomaticError: true)
+            GlobalContext.GetService<ClanService>().CreateHandler.CreateClan(name, mods, true)
                 .Then((x) => RequestClose())
                 .Catch(OnCreationFailed);
         }
@@ -281,7 +281,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
                 .Then(() => RequestClose())
                 .Catch(ex =>
                 {
-                    GlobalContext.GetService<ErrorService>().ShowError(ErrorCodes.Default, ex, allowAutomaticError: true);
+                    GlobalContext.GetService<ErrorService>().ShowError(ErrorCodes.Default, ex, true);
                 });
         }
 

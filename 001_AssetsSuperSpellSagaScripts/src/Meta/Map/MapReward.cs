@@ -50,12 +50,19 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Map
 
         public int BonusCounter { get; set; }
 
+        /// <summary>
+        /// A preview of a reward the player has not reached yet (a slot of a later stage); it
+        /// cannot be collected.
+        /// </summary>
+        public bool IsLocked { get; private set; }
+
         public string SeasonId { get; set; }
 
-        public MapReward(string id, MapSlot owner)
+        public MapReward(string id, MapSlot owner, bool isLocked = false)
         {
             Id = id;
             Owner = owner;
+            IsLocked = isLocked;
             TimeLeft = -1;
             HeroSlots = new List<ManaDefinition>();
             AssignedHeroes = new List<Hero>();

@@ -38,5 +38,20 @@ namespace UnityUtilities.Animation
         {
             animator.Play(stateHash, layer, 0f);
         }
+
+        /// <summary>
+        /// Sets the bool only if the animator has a bool parameter of that name.
+        /// </summary>
+        public static void SetBoolSafe(this Animator animator, string name, bool value)
+        {
+            foreach (var parameter in animator.parameters)
+            {
+                if (parameter.type == AnimatorControllerParameterType.Bool && parameter.name == name)
+                {
+                    animator.SetBool(name, value);
+                    return;
+                }
+            }
+        }
     }
 }

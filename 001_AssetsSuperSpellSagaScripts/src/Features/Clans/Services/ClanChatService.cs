@@ -194,7 +194,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Services
             {
                 foreach (ClanMember member in playerClan.MemberStorage.GetMembers())
                 {
-                    if (member.Tag != playerTag && member.Status.status != EPresenceStatus.Offline)
+                    if (member.Tag != playerTag && member.Status.status != Chat.Enums.EPlayerStatus.OFFLINE)
                     {
                         onlineCount++;
                     }

@@ -50,7 +50,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Commands
                         // service lists them.
                         if (!spellChain.ContainsEntry(entry))
                         {
-                            candidateState = candidatesList.Contains(entry) ? ECandidateStates.Candidate : ECandidateStates.None;
+                            candidateState = candidatesList.Contains(entry) ? ECandidateStates.IsCandidate : ECandidateStates.None;
                         }
                         // Every tile gets a state on each run, so a tile that stops being a
                         // candidate is cleared too.

@@ -138,7 +138,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes {
 
                 foreach(var cs in CurrentTutorialLevel.PredefinedPlayerDeck) {
                     deck.Add(new SimpleSpellCard(
-                        spell: cs,
+                        spellDefinition: cs,
                         level: 1
                         ));
                 }

@@ -18,6 +18,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs
             get { return Entries.Count; }
         }
 
+        /// <summary>
+        /// The entry at the given position of the chain.
+        /// </summary>
+        public IGridEntry this[int index]
+        {
+            get { return Entries[index]; }
+        }
+
         public IGridEntry First
         {
             get { return Entries.Count > 0 ? Entries[0] : null; }

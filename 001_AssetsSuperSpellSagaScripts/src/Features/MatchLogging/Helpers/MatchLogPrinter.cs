@@ -14,7 +14,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchLogging.Helpers
     /// </summary>
     public class MatchLogPrinter
     {
-        public void PrintMatchLog(MatchLog log, bool sharedOnly)
+        public void PrintMatchLog(MatchLog log, bool sharedOnly = false)
         {
             FormatLog(log, sharedOnly, Debug.Log);
         }

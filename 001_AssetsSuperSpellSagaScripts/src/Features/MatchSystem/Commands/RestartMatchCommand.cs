@@ -15,7 +15,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Commands
         public void Execute()
         {
             // Only OFFLINE is checked, so every other connection mode goes to the game scene.
-            if (GlobalContext.GetModel<IMatchConfigurationModel>().GameMode.ConnectionMode == MatchConfiguration.GameModes.api.IGameMode.Enum_ConnectionMode.OFFLINE)
+            if (GlobalContext.GetModel<IMatchConfigurationModel>().GameMode.ConnectionMode == MatchConfiguration.Helpers.EConnectionModes.Offline)
             {
                 GlobalContext.GetSignal<LoadSceneSignal>().Dispatch(new LoadSceneVO(Scenes.Matchmaking));
             }

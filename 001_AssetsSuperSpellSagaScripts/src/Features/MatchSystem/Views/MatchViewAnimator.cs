@@ -1,6 +1,6 @@
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
-using GameUtilities.Communication.Registries;
+using impl = GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Views

@@ -1,4 +1,4 @@
-using Assets._SuperSpellSaga.Scripts.Features.Core.Services.InputService;
+using static Assets._SuperSpellSaga.Scripts.Features.Core.Services.InputService;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.api;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using TMPro;

@@ -1,6 +1,6 @@
 using System;
 using _SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
-using Assets._SuperSpellSaga.Scripts.Constants.Scenes;
+using static Assets._SuperSpellSaga.Scripts.Constants.Scenes;
 using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;

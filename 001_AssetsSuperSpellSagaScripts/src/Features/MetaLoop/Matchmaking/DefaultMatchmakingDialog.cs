@@ -26,7 +26,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SoundSystem;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View;

@@ -12,7 +12,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Match.Participants;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;

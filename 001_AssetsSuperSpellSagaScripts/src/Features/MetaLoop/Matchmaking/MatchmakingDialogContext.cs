@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking.INtros;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.api;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking

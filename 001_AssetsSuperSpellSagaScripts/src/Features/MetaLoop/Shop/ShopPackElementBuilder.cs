@@ -46,32 +46,32 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
 
         /// <summary>
         /// Dispatches on the runtime type of the context; each provider gets the same context and
-        /// widget, and its return value is discarded.
+        /// widget.
         /// </summary>
         private void SetContext(IShopPackageContext context, ShopPackElement widget)
         {
             switch (context)
             {
                 case CurrencyShopPackageContext:
-                    _ = currency.Setup(context, widget);
+                    currency.Setup(context, widget);
                     break;
                 case AreaPackShopPackageContext:
-                    _ = areaPack.Setup(context, widget);
+                    areaPack.Setup(context, widget);
                     break;
                 case SpellbookShopPackageContext:
-                    _ = spellBook.Setup(context, widget);
+                    spellBook.Setup(context, widget);
                     break;
                 case SpellpointShopPackageContext:
-                    _ = spellPoints.Setup(context, widget);
+                    spellPoints.Setup(context, widget);
                     break;
                 case AdOfferShopPackageContext:
-                    _ = adOffer.Setup(context, widget);
+                    adOffer.Setup(context, widget);
                     break;
                 case SkinFragmentShopPackageContext:
-                    _ = skin.Setup(context, widget);
+                    skin.Setup(context, widget);
                     break;
                 case KeyShopPackageContext:
-                    _ = keyPack.Setup(context, widget);
+                    keyPack.Setup(context, widget);
                     break;
                 // Unknown or null contexts clear the item art, so a reused tile does not keep the
                 // art of a previous offer.

@@ -25,7 +25,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Config
             var mcm = GlobalContext.GetModel<IMatchConfigurationModel>();
             // MatchPhotonService is bound only for configured online Photon modes; the handshake
             // commands are bound in every mode.
-            if (mcm != null && mcm.IsConfigured && mcm.GameMode.ConnectionMode == EConnectionModes.OnlinePhoton)
+            if (mcm != null && mcm.IsConfigured && mcm.GameMode.ConnectionMode == MatchConfiguration.Helpers.EConnectionModes.Online)
                 binder.BindService(new MatchPhotonService());
 
             var signalRegistry = GlobalContext.Signals;

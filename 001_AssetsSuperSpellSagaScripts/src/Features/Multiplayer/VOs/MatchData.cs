@@ -80,20 +80,20 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs
             Players.Add(new MatchPlayerData(data.playerOne,
                                             result switch
                                             {
-                                                EMatchInfoResults.PlayerOne => EMatchResults.Win,
-                                                EMatchInfoResults.PlayerTwo => EMatchResults.Loss,
+                                                EMatchInfoResults.PlayerOne => EMatchResults.Victory,
+                                                EMatchInfoResults.PlayerTwo => EMatchResults.Defeat,
                                                 EMatchInfoResults.Draw => EMatchResults.Draw,
-                                                EMatchInfoResults.Cancelled => EMatchResults.Loss,
-                                                _ => EMatchResults.Win
+                                                EMatchInfoResults.Cancelled => EMatchResults.Defeat,
+                                                _ => EMatchResults.Victory
                                             }));
 
             Players.Add(new MatchPlayerData(data.playerTwo, result switch
             {
-                EMatchInfoResults.PlayerOne => EMatchResults.Loss,
-                EMatchInfoResults.PlayerTwo => EMatchResults.Win,
+                EMatchInfoResults.PlayerOne => EMatchResults.Defeat,
+                EMatchInfoResults.PlayerTwo => EMatchResults.Victory,
                 EMatchInfoResults.Draw => EMatchResults.Draw,
-                EMatchInfoResults.Cancelled => EMatchResults.Loss,
-                _ => EMatchResults.Win
+                EMatchInfoResults.Cancelled => EMatchResults.Defeat,
+                _ => EMatchResults.Victory
             }));
 
             // Replay is only parsed for supported versions. Otherwise the previous Replay value is

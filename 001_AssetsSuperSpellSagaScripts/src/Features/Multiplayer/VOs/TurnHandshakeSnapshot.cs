@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Models.HandshakeModel;
+using static Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Models.HandshakeModel;
 using UnityUtilities.Extensions;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs

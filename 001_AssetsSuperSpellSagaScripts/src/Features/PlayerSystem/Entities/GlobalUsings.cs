@@ -8,3 +8,4 @@ global using GridVisualizer = Assets._SuperSpellSaga.Scripts.Features.GridSystem
 global using EMatchmakingAbortedReason = Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes.EMatchmakingAbortedReason;
 global using EMatchmakingFailedReason = Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes.EMatchmakingFailedReason;
 global using MatchLogger = Assets._SuperSpellSaga.Scripts.Features.MatchLogging.MatchLogger;
+global using ArenaDefinition = Assets._SuperSpellSaga.Scripts.Features.MatchArena.ArenaDefinition;

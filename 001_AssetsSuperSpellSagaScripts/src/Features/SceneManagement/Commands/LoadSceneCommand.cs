@@ -5,7 +5,7 @@ using Galbezo.Scripts.Logger;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.VOs;
-using Assets._SuperSpellSaga.Scripts.Constants.Scenes;
+using static Assets._SuperSpellSaga.Scripts.Constants.Scenes;
 using System;
 using GameUtilities.Communication.Registries.impl;
 

@@ -7,7 +7,7 @@ using GameUtilities.Communication.Services.api;
 namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Services
 {
     /// <summary>
-    /// Turns cast speeds, execution speeds and active effect durations into match ticks, as the
+    /// Turns cast speeds, execution speeds, active effect durations and token life times into match ticks, as the
     /// duration tables give them.
     /// </summary>
     public class SpellDurationService : IService
@@ -32,6 +32,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Services
         public ObscuredInt GetStatusEffectTicks(EActiveSpellEffectDurations duration)
         {
             return definitions.StatusEffectDurations[duration];
+        }
+
+        public ObscuredInt GetTokenLifeTimeTicks(ETokenLifeTimes lifeTime)
+        {
+            return definitions.TokenLifeTimes[lifeTime];
         }
     }
 }

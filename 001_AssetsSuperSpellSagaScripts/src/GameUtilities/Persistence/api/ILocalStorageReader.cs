@@ -1,9 +1,11 @@
+using GameUtilities.Communication.Services.api;
+
 namespace GameUtilities.Persistence.api
 {
     /// <summary>
     /// Reads values stored on the device by key; a missing key gives the default value.
     /// </summary>
-    public interface ILocalStorageReader
+    public interface ILocalStorageReader : IService
     {
         bool HasValue(string key);
         int GetInt(string key, int defaultValue);

@@ -1,9 +1,11 @@
+using GameUtilities.Communication.Services.api;
+
 namespace GameUtilities.Persistence.api
 {
     /// <summary>
     /// Stores values on the device by key.
     /// </summary>
-    public interface ILocalStorageWriter
+    public interface ILocalStorageWriter : IService
     {
         void SetInt(string key, int value);
         void SetFloat(string key, float value);

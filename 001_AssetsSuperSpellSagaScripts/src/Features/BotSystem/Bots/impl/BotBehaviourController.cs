@@ -445,7 +445,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Bots.impl
         {
             // The emote chance equals the share of maximum health taken by the hit.
             float chance = damageVo.AppliedDamage / (float)damageVo.Target.MaxHitpoints;
-            ShowEmote(damageVo.DamageDealer == Player ? EmoteDefinition.EmoteContext.BOT_WIN : EmoteDefinition.EmoteContext.BOT_LOSE, chance);
+            ShowEmote(damageVo.DamageDealer == Player ? EmoteDefinition.EmoteContext.POSITIVE : EmoteDefinition.EmoteContext.NEGATIVE, chance);
         }
 
         private void OnSpellBlocked(DamageBlockVO blockVo)
@@ -453,13 +453,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Bots.impl
             if (blockVo.IsBlockedCompletely)
             {
                 float chance = blockVo.OriginalDamage / (float)blockVo.DamageVo.Target.MaxHitpoints;
-                ShowEmote(blockVo.DamageVo.DamageDealer == Player ? EmoteDefinition.EmoteContext.BOT_LOSE : EmoteDefinition.EmoteContext.BOT_WIN, chance);
+                ShowEmote(blockVo.DamageVo.DamageDealer == Player ? EmoteDefinition.EmoteContext.NEGATIVE : EmoteDefinition.EmoteContext.POSITIVE, chance);
             }
         }
 
         private void OnMatchFinished(MatchResultVO result)
         {
-            ShowEmote(result.Winner == Player ? EmoteDefinition.EmoteContext.BOT_WIN : EmoteDefinition.EmoteContext.BOT_LOSE, 0.33f);
+            ShowEmote(result.Winner == Player ? EmoteDefinition.EmoteContext.POSITIVE : EmoteDefinition.EmoteContext.NEGATIVE, 0.33f);
         }
 
         /// <summary>
@@ -630,7 +630,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Bots.impl
                     continue;
                 }
 
-                if (!GlobalContext.GetModel<IMatchPlayerInputModel>().SpellChainRuleSet.IsSpellChainValid(knownSpellBuild.SpellChain))
+                if (!GlobalContext.GetModel<IMatchPlayerInputModel>().SpellChainRuleSet.IsSpellChainValid(knownSpellBuild.SpellChain, true))
                 {
                     knownSpellBuild.IsValid = false;
                     continue;
@@ -938,7 +938,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Bots.impl
             iterations += SearchGrid(grid.GetEntry(selection.Coordinates.X, selection.Coordinates.Y - 1), spellChain, results, rules, knownSpellBuilds);
 
             // iterations counts valid chains found in the whole subtree, including this one.
-            bool isSpellChainValid = rules.IsSpellChainValid(spellChain);
+            bool isSpellChainValid = rules.IsSpellChainValid(spellChain, true);
             if (isSpellChainValid)
             {
                 iterations++;

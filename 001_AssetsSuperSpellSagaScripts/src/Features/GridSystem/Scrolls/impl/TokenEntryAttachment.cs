@@ -1,4 +1,5 @@
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Entries.impl;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Helpers;
@@ -157,9 +158,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl
 
 		private void OnEntryEventOccured(IGridEntryEventVO eventVo)
 		{
-			// The effect attaches and the token registers only when the entry is about to join a
-			// scroll, not on grid attach.
-			if (eventVo.EventType == EGridEntryEventTypes.PreEntryAddedToScroll)
+			// The effect attaches and the token registers only when the entry spawns on the grid,
+			// not on grid attach.
+			if (eventVo.EventType == EGridEntryEventTypes.Spawn)
 			{
 				TokenEffect.AttachTo(this);
 				GlobalContext.GetSignal<RegisterTokenSignal>().Dispatch(this);
@@ -167,7 +168,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl
 		}
 
 		/// <summary>
-		/// Unregisters even if PreEntryAddedToScroll never arrived; the base detach runs last so
+		/// Unregisters even if the spawn event never arrived; the base detach runs last so
 		/// the entry is still linked during teardown.
 		/// </summary>
 		public override void DetachFrom(IGridEntry entry)

@@ -88,7 +88,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views
         {
             float spawnTime = Mathf.Max(nextSpawnTime, Time.time);
             nextSpawnTime = spawnTime;
-            if (spawnSource == ESpawnSources.WAVE_SPAWNER)
+            if (spawnSource == ESpawnSources.Wave)
             {
                 // Increase the next spawn time, for all other entries
                 nextSpawnTime += waveSpawnDelay;

@@ -9,6 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Match.Participants;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Production.RuleSets;
 using Assets._SuperSpellSaga.Scripts.Game.Match;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

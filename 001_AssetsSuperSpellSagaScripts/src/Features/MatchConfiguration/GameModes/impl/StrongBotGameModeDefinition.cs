@@ -3,15 +3,21 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Arena.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.InputRules;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.InputRules.api;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.InputRules.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Entities.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Loading.LoadingSteps;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.MatchResult.MatchEvents;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Match.Participants;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Production.RuleSets;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards.CollectedEvents;
 using UnityEngine;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.impl

@@ -1,12 +1,13 @@
 namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Cheating.Helpers
 {
     /// <summary>
-    /// Byte-backed. Value 1 is skipped: Obscured is 0 and Local_Hp is 2, so the members after it
-    /// run from 3 to 6.
+    /// Byte-backed; the values follow declaration order from 0 to 6.
     /// </summary>
     public enum EViolationTypes : byte
     {
         Obscured,
+
+        Tick,
         
         Local_Hp = 2,
 

@@ -116,7 +116,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Cheating.Services
             // Detection and observers only start for local connections; in other modes nothing is
             // recorded except through ReportViolation.
             var gameMode = GlobalContext.GetModel<IMatchConfigurationModel>().GameMode;
-            if (gameMode.ConnectionMode == EConnectionMode.Local)
+            if (gameMode.ConnectionMode == MatchConfiguration.Helpers.EConnectionModes.Offline)
             {
                 ObscuredCheatingDetector.StartDetection(OnObscuredViolationDetected);
                 // Detector settings are applied after StartDetection, on the instance that call

@@ -3,7 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using UnityEngine;
 
-namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Components
+namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets
 {
     public class ContinueOverlay : AWidget
     {

@@ -1,7 +1,7 @@
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets.Source.Prefabed;
 using System;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityUtilities.Animation;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
-using Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 using UnityEngine;
 using UnityUtilities.Extensions;
 

@@ -32,7 +32,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
       SlowConnectionTimeout = 1.5f;
     }
 
-    protected bool RequestedAbort => taskAbortReason != EMatchmakingAbortedReason.NONE;
+    protected bool RequestedAbort => taskAbortReason != EMatchmakingAbortedReason.None;
 
     public virtual void Abort(EMatchmakingAbortedReason reason)
     {
@@ -40,6 +40,22 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
       {
         taskAbortReason = reason;
       }
+    }
+
+    /// <summary>
+    /// Starts the task: the callbacks are kept until it finishes, aborts or fails, and the task
+    /// listens to Photon until then.
+    /// </summary>
+    public void Execute(Action onFinished, Action<EMatchmakingAbortedReason> onAborted, Action<EMatchmakingFailedReason> onFailed)
+    {
+      finishedAction = onFinished;
+      abortedAction = onAborted;
+      failedAction = onFailed;
+      taskAbortReason = EMatchmakingAbortedReason.None;
+
+      global::GameUtilities.Communication.Registries.impl.GlobalContext.GetService<PhotonPlugin>().PhotonGameObject.AddListener(this);
+      StartSlowConnectionTimer();
+      Execute();
     }
 
     protected abstract void Execute();

@@ -1,4 +1,4 @@
-using Assets._SuperSpellSaga.Scripts.Features.Collections.Filtering.api;
+using Collections.Filtering.api;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Helpers.Filters
 {

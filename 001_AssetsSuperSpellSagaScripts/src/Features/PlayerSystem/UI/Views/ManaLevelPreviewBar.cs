@@ -85,7 +85,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.UI.Views
       if (spellChain.Owner.HasMaxLevel || !spellChain.Owner.Equals(this.player))
         return;
 
-      if (actionType == MatchInputSystem.Helpers.EActionTypes.Add || actionType == MatchInputSystem.Helpers.EActionTypes.Deselect)
+      if (actionType == MatchInputSystem.Helpers.EActionTypes.Select || actionType == MatchInputSystem.Helpers.EActionTypes.Deselect)
         this.UpdateProgress(spellChain);
       else if (actionType == MatchInputSystem.Helpers.EActionTypes.LockIn)
       {

@@ -94,7 +94,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.UI.Views
             Int32 oldNextSpawnTick = nextSpawnTick;
             nextSpawnTick = GlobalContext.GetService<MatchTurnService>().GetStartTickOfTurn(nextSpawnTurn);
 
-            if (reason == EWaveTurnUpdateReasons.Spawned)
+            if (reason == EWaveTurnUpdateReasons.Spawn)
             {
                 ResetProgress();
                 return;

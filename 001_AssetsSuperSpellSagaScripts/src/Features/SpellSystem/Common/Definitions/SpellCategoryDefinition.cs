@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.AssetLoading;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Definitions;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;

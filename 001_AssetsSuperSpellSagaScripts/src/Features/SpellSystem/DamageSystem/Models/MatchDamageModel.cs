@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets._SuperSpellSaga.Scripts.Features.ClassExtensions.Extensions;
+using ClassExtensions.Extensions;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common;

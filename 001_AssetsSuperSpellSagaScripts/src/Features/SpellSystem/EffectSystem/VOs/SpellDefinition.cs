@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.AssetLoading;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Definitions;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions.SpellPowerModifier;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Helpers;
 using CodeStage.AntiCheat.ObscuredTypes;

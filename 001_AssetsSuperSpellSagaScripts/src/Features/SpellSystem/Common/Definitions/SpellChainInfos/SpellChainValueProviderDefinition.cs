@@ -10,6 +10,6 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions
     public abstract class SpellChainValueProviderDefinition : ScriptableObject, ISpellChainValueProvider
     {
         public abstract ILocalizedText GetValue(MatchInputSystem.VOs.ISpellChain spellChain);
-        public abstract ILocalizedText GetValue(VOs.SpellCastVO spellCast);
+        public abstract ILocalizedText GetValue(SpellSystem.VOs.SpellCastVO spellCast);
     }
 }

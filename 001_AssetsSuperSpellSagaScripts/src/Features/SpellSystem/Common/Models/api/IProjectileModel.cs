@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Models.impl.ProjectileModel;
+using static Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Models.impl.ProjectileModel;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Models.api;

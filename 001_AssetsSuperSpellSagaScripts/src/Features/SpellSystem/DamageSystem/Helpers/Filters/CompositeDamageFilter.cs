@@ -1,4 +1,4 @@
-using Assets._SuperSpellSaga.Scripts.Features.Collections.Filtering.api;
+using Collections.Filtering.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.DamageSystem.Helpers.Filters

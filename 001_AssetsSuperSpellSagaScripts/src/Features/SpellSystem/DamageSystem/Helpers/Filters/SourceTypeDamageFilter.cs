@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets._SuperSpellSaga.Scripts.Features.Collections.Filtering.api;
+using Collections.Filtering.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.DamageSystem.Helpers.Filters

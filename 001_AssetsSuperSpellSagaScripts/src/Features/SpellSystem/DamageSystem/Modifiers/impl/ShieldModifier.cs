@@ -1,5 +1,5 @@
 using System;
-using Assets._SuperSpellSaga.Scripts.Features.Collections.Filtering.api;
+using Collections.Filtering.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Entities.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;

@@ -1,0 +1,115 @@
+using System;
+using System.Collections;
+using Assets._SuperSpellSaga.Scripts.Features.AssetLoading;
+using Assets._SuperSpellSaga.Scripts.Features.Tutorial.api;
+using Assets._SuperSpellSaga.Scripts.Features.Tutorial.Controllers.api;
+using GameUtilities.Communication.Registries.impl;
+using UnityEngine;
+
+namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.General
+{
+    /// <summary>
+    /// Shows a hint panel with a title and a text (a null key hides that part), optionally a
+    /// context panel (whose areas stay clickable) and an image. Without a finish condition the
+    /// step ends when the player taps the panel; with one, when the condition holds. Taps are
+    /// ignored during the input delay.
+    /// </summary>
+    public class GuidedUiTutorialStep : ITutorialStep
+    {
+        private readonly string uiPanelPrefab;
+        private readonly string titleKey;
+        private readonly string textKey;
+        private readonly string contextPanelPrefab;
+        private readonly string imagePrefab;
+        private readonly Func<bool> finishCondition;
+        private readonly Action onStartDialogue;
+
+        private float inputDelay;
+
+        private Action<TutorialUiContextPanelScript> contextConfigCallback;
+
+        public GuidedUiTutorialStep(string uiPanelPrefab, string titleKey, string textKey,
+            string contextPanelPrefab = null, string imagePrefab = null, Func<bool> finishCondition = null,
+            Action OnStartDialogue = null)
+        {
+            this.uiPanelPrefab = uiPanelPrefab;
+            this.titleKey = titleKey;
+            this.textKey = textKey;
+            this.contextPanelPrefab = contextPanelPrefab;
+            this.imagePrefab = imagePrefab;
+            this.finishCondition = finishCondition;
+            onStartDialogue = OnStartDialogue;
+        }
+
+        /// <summary>
+        /// Seconds after showing the panel during which taps do not end the step.
+        /// </summary>
+        public GuidedUiTutorialStep SetInputDelay(float seconds)
+        {
+            inputDelay = seconds;
+            return this;
+        }
+
+        /// <summary>
+        /// Called with the context panel instance before it is shown, e.g. to tell it what to
+        /// point at.
+        /// </summary>
+        public GuidedUiTutorialStep SetContextConfigCallback(Action<TutorialUiContextPanelScript> callback)
+        {
+            contextConfigCallback = callback;
+            return this;
+        }
+
+        public IEnumerator Execute(ITutorialController controller)
+        {
+            AssetLoadingService assets = GlobalContext.GetService<AssetLoadingService>();
+            TutorialUIPanelScript panel = UnityEngine.Object.Instantiate(assets.LoadAsset<TutorialUIPanelScript>(uiPanelPrefab));
+            controller.AttachToCanvas(panel.gameObject);
+
+            if (!string.IsNullOrEmpty(contextPanelPrefab))
+            {
+                TutorialUiContextPanelScript contextPanel = panel.SetContextPanel(assets.LoadAsset<TutorialUiContextPanelScript>(contextPanelPrefab));
+                if (contextConfigCallback != null)
+                {
+                    contextConfigCallback(contextPanel);
+                }
+                contextPanel.OnShow();
+                panel.SetClickableAreas(contextPanel.ClickableAreas);
+            }
+            else
+            {
+                panel.SetClickableAreas(null);
+            }
+
+            if (!string.IsNullOrEmpty(imagePrefab))
+            {
+                UnityEngine.Object.Instantiate(assets.LoadAsset<GameObject>(imagePrefab), panel.ImagePanel, false);
+            }
+
+            panel.ShowText(titleKey, textKey);
+            if (onStartDialogue != null)
+            {
+                onStartDialogue();
+            }
+
+            float shownSince = Time.time;
+            bool clicked = false;
+            void OnClicked()
+            {
+                if (Time.time - shownSince >= inputDelay)
+                {
+                    clicked = true;
+                }
+            }
+            panel.OnClick.AddListener(OnClicked);
+
+            while (finishCondition != null ? !finishCondition() : !clicked)
+            {
+                yield return null;
+            }
+
+            panel.OnClick.RemoveListener(OnClicked);
+            UnityEngine.Object.Destroy(panel.gameObject);
+        }
+    }
+}

@@ -1,5 +1,0 @@
-// The first commit's files name this namespace in using directives; declaring it lets those
-// directives resolve.
-namespace Assets._SuperSpellSaga.Scripts.Meta.Helpers
-{
-}

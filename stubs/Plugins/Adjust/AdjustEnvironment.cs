@@ -1,1 +1,0 @@
-../../../001_AssetsSuperSpellSagaScripts/src/com/adjust/sdk/AdjustEnvironment.cs

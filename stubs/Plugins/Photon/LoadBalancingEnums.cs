@@ -1,1 +1,0 @@
-../../../001_AssetsSuperSpellSagaScripts/src/LoadBalancingEnums.cs
