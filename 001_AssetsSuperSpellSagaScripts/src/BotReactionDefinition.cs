@@ -172,7 +172,7 @@ public class BotReactionDefinition : ADefinition
 			var matchGridTokens = botGridTokens == null;
 			var matchGridSpells = botGridSpells == null;
 			IGridModel gridModel = GlobalContext.GetModel<IGridModel>();
-			IList<IGridEntry> gridEntries = gridModel.GetGrid(player).GetEntries();
+			var gridEntries = gridModel.GetGrid(player).GetEntries();
 			foreach (var gridEntry in gridEntries)
 			{
 				if (!matchGridTokens)

@@ -1,3 +1,4 @@
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 using Assets._SuperSpellSaga.Scripts.Network.RemoteRequests;
 using RSG;
 using Galbezo.Network;

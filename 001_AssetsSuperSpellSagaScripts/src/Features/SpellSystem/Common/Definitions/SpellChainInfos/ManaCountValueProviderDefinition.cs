@@ -108,7 +108,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions
         private int GetManaCount(IGameGrid grid, ManaDefinition manaType = null)
 		{
             int count = 0;
-            GridEntry[] entries = grid.GetEntries();
+            var entries = grid.GetEntries();
             foreach (GridEntry entry in entries)
             {
                 // A null manaType matches every entry, but only ManaEntryAttachment entries are

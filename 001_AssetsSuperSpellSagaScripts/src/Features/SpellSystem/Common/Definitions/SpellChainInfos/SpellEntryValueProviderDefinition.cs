@@ -1,6 +1,7 @@
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Entries.Helpers.Filters;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Entries.impl;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
@@ -107,7 +108,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions
                     filter.Add(new SpellCategoryGridEntryFilter(categories));
                 }
 
-                GridEntry[] entries = grid.GetEntries();
+                var entries = grid.GetEntries();
                 foreach (GridEntry entry in entries)
                 {
                     if (filter.Accepts(entry))

@@ -1,0 +1,168 @@
+// Stand-in for the game's backend server: its accounts, kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace SuperSpellSaga.Backend
+{
+    /// <summary>
+    /// The accounts by user id, each held as the user object the backend sends (the field names of
+    /// the game's BackendUser). Safe to use from several threads.
+    /// </summary>
+    public class AccountStore
+    {
+        private const string TAG_CHARACTERS = "0123456789ABCDEFGHJKLMNPQRSTUVWXYZ";
+        private const int TAG_LENGTH = 8;
+
+        private readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
+        private readonly NewPlayerSetup setup;
+        private readonly Random random = new Random();
+
+        public AccountStore(NewPlayerSetup setup)
+        {
+            this.setup = setup;
+        }
+
+        public int Count
+        {
+            get
+            {
+                lock (users)
+                {
+                    return users.Count;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Null when no account has the id.
+        /// </summary>
+        public JObject Find(string userId)
+        {
+            lock (users)
+            {
+                JObject user;
+                return userId != null && users.TryGetValue(userId, out user) ? user : null;
+            }
+        }
+
+        /// <summary>
+        /// Returns the account with the id; an empty id, or one this server does not know (its
+        /// accounts live only as long as it runs), gets a new account.
+        /// </summary>
+        public JObject Login(string userId)
+        {
+            lock (users)
+            {
+                JObject user = Find(userId);
+                if (user == null)
+                {
+                    user = CreateUser(string.IsNullOrEmpty(userId) ? Guid.NewGuid().ToString("N") : userId);
+                    users[(string)user["id"]] = user;
+                }
+                return user;
+            }
+        }
+
+        private JObject CreateUser(string userId)
+        {
+            string tag = CreateTag();
+            JObject score = new JObject
+            {
+                ["tag"] = tag,
+                ["clanTag"] = "",
+                ["name"] = setup.PlayerName,
+                ["heroId"] = setup.HeroDefinitionId,
+                ["skinId"] = setup.SkinDefinitionId,
+                ["score"] = 0,
+                ["hallOfFameScore"] = 0,
+                ["seasonResults"] = new JArray()
+            };
+            JObject hero = new JObject
+            {
+                ["id"] = Guid.NewGuid().ToString("N"),
+                ["heroDefinitionId"] = setup.HeroDefinitionId,
+                ["skinDefinitionId"] = setup.SkinDefinitionId,
+                ["level"] = 1,
+                ["xp"] = 0,
+                ["elo"] = 0,
+                ["skillElo"] = 0,
+                ["active"] = true,
+                ["skinIds"] = new JArray(setup.SkinDefinitionId),
+                ["skinIdToFragments"] = new JArray(),
+                ["spellTree"] = new JObject
+                {
+                    ["id"] = Guid.NewGuid().ToString("N"),
+                    ["spellTreeDefinitionId"] = setup.SpellTreeDefinitionId,
+                    ["spellSlotList"] = new JArray()
+                }
+            };
+
+            return new JObject
+            {
+                ["id"] = userId,
+                ["hash"] = Guid.NewGuid().ToString("N"),
+                ["accountLevel"] = "DEFAULT",
+                ["accountStatus"] = "DEFAULT",
+                ["logLevel"] = setup.LogLevel,
+                ["tag"] = tag,
+                ["friendToken"] = Guid.NewGuid().ToString("N"),
+                ["scoreObject"] = score,
+                ["friendObject"] = new JObject { ["tag"] = tag, ["score"] = 0 },
+                ["publicProfile"] = new JObject
+                {
+                    ["tag"] = tag,
+                    ["clanTag"] = "",
+                    ["createdAtTimestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                    ["playerStatList"] = new JArray(),
+                    ["matchList"] = new JArray()
+                },
+                ["softCurrency"] = setup.SoftCurrency,
+                ["hardCurrency"] = setup.HardCurrency,
+                ["credits"] = setup.Credits,
+                ["unlockTokens"] = setup.UnlockTokens,
+                ["renamingTokens"] = setup.RenamingTokens,
+                ["tutorialProgress"] = 0,
+                ["asynchronousTutorialProgress"] = new JArray(),
+                ["areaDefinitionId"] = setup.AreaDefinitionId,
+                ["stageDefinitionId"] = setup.StageDefinitionId,
+                ["nextHeroKeysTimeLeft"] = -1,
+                ["adOffers"] = new JArray(),
+                ["friendList"] = new JObject { ["friendList"] = new JArray(), ["scoreList"] = new JArray() },
+                ["heroList"] = new JArray(hero),
+                ["mapSlotList"] = new JArray(),
+                ["boughtNonConsumableProducts"] = new JArray(),
+                ["emotes"] = new JArray(setup.Emotes),
+                ["selectedEmotes"] = new JArray(setup.Emotes),
+                ["spellSharingData"] = new JObject()
+            };
+        }
+
+        /// <summary>
+        /// A player tag: '#' and eight characters, unique among the accounts.
+        /// </summary>
+        private string CreateTag()
+        {
+            while (true)
+            {
+                StringBuilder tag = new StringBuilder("#");
+                for (int i = 0; i < TAG_LENGTH; i++)
+                {
+                    tag.Append(TAG_CHARACTERS[random.Next(TAG_CHARACTERS.Length)]);
+                }
+
+                string candidate = tag.ToString();
+                bool taken = false;
+                foreach (JObject user in users.Values)
+                {
+                    taken |= (string)user["tag"] == candidate;
+                }
+                if (!taken)
+                {
+                    return candidate;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,242 @@
+// Stand-in for the game's backend server: a small HTTP server on 127.0.0.1 that answers the requests of the game's start flow.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+
+namespace SuperSpellSaga.Backend
+{
+    /// <summary>
+    /// Listens on 127.0.0.1 on a free port; its address is <see cref="Endpoint"/>, which goes into
+    /// the game's connection info. A request is "{endpoint}{path}?apiKey=..&amp;userId=..&amp;deviceId=..",
+    /// bodies both ways are encoded with <see cref="BackendCodec"/>. Answers the version check,
+    /// the login (creating an account for a new player), the user fetch, the name change and the
+    /// account and device updates; any other path is answered 404. An error reply carries
+    /// {"errorCode": name} where the game reads one.
+    /// </summary>
+    public class BackendServer : IDisposable
+    {
+        private readonly string apiKey;
+        private readonly BackendCodec codec;
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Dictionary<string, Func<Call, Reply>> routes = new Dictionary<string, Func<Call, Reply>>();
+        private Thread thread;
+
+        /// <param name="aesKey">The AES key of the connection info.</param>
+        /// <param name="apiKey">The API key of the connection info; requests with another key are refused (403).</param>
+        public BackendServer(string aesKey, string apiKey, NewPlayerSetup setup)
+        {
+            this.apiKey = apiKey;
+            codec = new BackendCodec(aesKey);
+            Accounts = new AccountStore(setup);
+
+            routes["user/login"] = Login;
+            routes["user/get"] = GetUser;
+            routes["user/setname"] = SetName;
+            routes["user/updateaccount"] = UpdateAccount;
+            routes["user/updatedeviceinfo"] = call => Reply.Empty;
+        }
+
+        public AccountStore Accounts { get; private set; }
+
+        /// <summary>
+        /// "http://127.0.0.1:{port}/" once started.
+        /// </summary>
+        public string Endpoint { get; private set; }
+
+        public void Start()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            Endpoint = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(Endpoint);
+            listener.Start();
+
+            thread = new Thread(Listen) { IsBackground = true, Name = "Backend stand-in" };
+            thread.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private void Listen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+
+                Reply reply;
+                try
+                {
+                    reply = Answer(context.Request);
+                }
+                catch (Exception)
+                {
+                    reply = Reply.Error(400, null);
+                }
+
+                context.Response.StatusCode = reply.StatusCode;
+                if (reply.Body != null)
+                {
+                    byte[] data = codec.Encode(reply.Body);
+                    context.Response.OutputStream.Write(data, 0, data.Length);
+                }
+                context.Response.Close();
+            }
+        }
+
+        private Reply Answer(HttpListenerRequest request)
+        {
+            if (!string.IsNullOrEmpty(apiKey) && request.QueryString["apiKey"] != apiKey)
+            {
+                return Reply.Error(403, null);
+            }
+
+            string path = request.Url.AbsolutePath.Trim('/');
+            if (path.StartsWith("version/") || path == "version")
+            {
+                // Every version the game names is taken as valid.
+                return path.Length > "version/".Length ? Reply.Empty : Reply.Error(400, "UpdateVersion");
+            }
+
+            Func<Call, Reply> route;
+            if (!routes.TryGetValue(path, out route))
+            {
+                return Reply.Error(404, null);
+            }
+
+            Call call = new Call
+            {
+                UserId = request.QueryString["userId"],
+                Body = codec.Decode(ReadBody(request))
+            };
+            if (path != "user/login")
+            {
+                call.User = Accounts.Find(call.UserId);
+                if (call.User == null)
+                {
+                    return Reply.Error(404, "NotExisting");
+                }
+            }
+            return route(call);
+        }
+
+        /// <summary>
+        /// Body: {valueOne: user id (none for a new player), valueTwo: language, valueThree: store}.
+        /// </summary>
+        private Reply Login(Call call)
+        {
+            JObject user = Accounts.Login(call.Value("valueOne"));
+            lock (user)
+            {
+                return Reply.Of(new JObject
+                {
+                    ["user"] = user.DeepClone(),
+                    ["clan"] = new JObject { ["tag"] = "" },
+                    ["eventList"] = new JArray()
+                });
+            }
+        }
+
+        private Reply GetUser(Call call)
+        {
+            lock (call.User)
+            {
+                return Reply.Of(call.User.DeepClone());
+            }
+        }
+
+        /// <summary>
+        /// Body: {valueOne: name, valueTwo: skip validation}; answers {valueOne: user, valueTwo: name}.
+        /// A name checked for validity must not be empty.
+        /// </summary>
+        private Reply SetName(Call call)
+        {
+            string name = call.Value("valueOne");
+            bool skipValidation = call.Body != null && call.Body.Value<bool?>("valueTwo") == true;
+            if (!skipValidation && string.IsNullOrWhiteSpace(name))
+            {
+                return Reply.Error(400, "InvalidCharacters");
+            }
+
+            lock (call.User)
+            {
+                call.User["scoreObject"]["name"] = name;
+                return Reply.Of(new JObject { ["valueOne"] = call.User.DeepClone(), ["valueTwo"] = name });
+            }
+        }
+
+        /// <summary>
+        /// Body: {valueOne: Apple id, valueTwo: Google id, valueThree: Facebook id}.
+        /// </summary>
+        private Reply UpdateAccount(Call call)
+        {
+            lock (call.User)
+            {
+                call.User["appleId"] = call.Value("valueOne");
+                call.User["googleId"] = call.Value("valueTwo");
+                call.User["facebookId"] = call.Value("valueThree");
+            }
+            return Reply.Empty;
+        }
+
+        private static byte[] ReadBody(HttpListenerRequest request)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                request.InputStream.CopyTo(stream);
+                return stream.ToArray();
+            }
+        }
+
+        private class Call
+        {
+            public string UserId;
+            public JToken Body;
+            public JObject User;
+
+            public string Value(string name)
+            {
+                return Body != null && Body.Type == JTokenType.Object ? Body.Value<string>(name) : null;
+            }
+        }
+
+        private class Reply
+        {
+            public static readonly Reply Empty = new Reply { StatusCode = 200 };
+
+            public int StatusCode;
+            public JToken Body;
+
+            public static Reply Of(JToken body)
+            {
+                return new Reply { StatusCode = 200, Body = body };
+            }
+
+            public static Reply Error(int statusCode, string errorCode)
+            {
+                return new Reply
+                {
+                    StatusCode = statusCode,
+                    Body = errorCode == null ? null : new JObject { ["errorCode"] = errorCode }
+                };
+            }
+        }
+    }
+}
