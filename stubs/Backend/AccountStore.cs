@@ -129,7 +129,6 @@ namespace SuperSpellSaga.Backend
                 ["stageDefinitionId"] = setup.StageDefinitionId,
                 ["nextHeroKeysTimeLeft"] = -1,
                 ["adOffers"] = new JArray(),
-                ["friendList"] = new JObject { ["friendList"] = new JArray(), ["scoreList"] = new JArray() },
                 ["heroList"] = new JArray(hero),
                 ["mapSlotList"] = new JArray(),
                 ["boughtNonConsumableProducts"] = new JArray(),

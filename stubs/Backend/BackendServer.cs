@@ -47,16 +47,31 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         public string Endpoint { get; private set; }
 
+        /// <summary>
+        /// Takes a port the system reports free; should another process take it first, the next
+        /// free port is tried.
+        /// </summary>
         public void Start()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            for (int attempt = 1; ; attempt++)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
 
-            Endpoint = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Endpoint);
-            listener.Start();
+                Endpoint = "http://127.0.0.1:" + port + "/";
+                listener.Prefixes.Clear();
+                listener.Prefixes.Add(Endpoint);
+                try
+                {
+                    listener.Start();
+                    break;
+                }
+                catch (HttpListenerException) when (attempt < 3)
+                {
+                }
+            }
 
             thread = new Thread(Listen) { IsBackground = true, Name = "Backend stand-in" };
             thread.Start();

@@ -15,7 +15,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
         /// Returns true only when the offline mock flag is clear and Unity reports some
         /// reachability; otherwise it optionally shows the no-connection error and returns false.
         /// </summary>
-        public bool InternetReachable(bool showPopup, bool requireReload)
+        public bool InternetReachable(bool showPopup = true, bool requireReload = false)
         {
             // Unity's reachability only tells which network type is available, so true here does
             // not guarantee the server answers.

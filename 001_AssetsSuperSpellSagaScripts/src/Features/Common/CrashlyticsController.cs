@@ -104,9 +104,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common
 		    impl.SetKeyValue("LogLevel", profile.LogLevel.ToString("G"));
 		    // Account details are optional on a profile, so the level key is only set when an
 		    // account exists.
-		    if (profile.UserAccount != null)
+		    if (profile.Account != null)
 		    {
-		        impl.SetKeyValue("AccountLevel", profile.UserAccount.AccountLevel.ToString());
+		        impl.SetKeyValue("AccountLevel", profile.Account.AccountLevel.ToString());
 		    }
 		}
 

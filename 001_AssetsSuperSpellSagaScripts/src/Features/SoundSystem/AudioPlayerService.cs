@@ -85,7 +85,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem
         /// Kept in a field so the timer receives the same delegate instance on every play.
         /// </summary>
         private readonly AudioPlayerHandleDel audioPlayerHandleDel;
-        private readonly AnchoredBool isAudioEnabled = new AnchoredBool(initialValue: true);
+        private readonly AnchoredBool isAudioEnabled = new AnchoredBool(defaultValue: true);
 
         private int nextAudioHandlerId = 0;
 

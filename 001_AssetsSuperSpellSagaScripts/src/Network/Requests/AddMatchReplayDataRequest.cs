@@ -18,7 +18,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// The replay is serialized to a string and paired with the match id.
         /// </summary>
-        public static IPromise SendRequest(MatchData matchData, bool withIndicator)
+        public static IPromise SendRequest(MatchData matchData, bool withIndicator = true)
         {
             var body = new BackendGenericPair<string, string>
             {

@@ -23,7 +23,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
             get { return EHttpMethodType.GET; }
         }
 
-        public static IPromise<Reward> SendRequest(bool withIndicator)
+        public static IPromise<Reward> SendRequest(bool withIndicator = true)
         {
             // Registered before sending so the handler can tie the reply to this update.
             var handle = BackendResponseHandler.RegisterUserUpdate();

@@ -23,7 +23,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
             get { return EHttpMethodType.GET; }
         }
 
-        public static IPromise<Reward> SendRequest(bool withIndicator)
+        public static IPromise<Reward> SendRequest(bool withIndicator = true)
         {
             // Taken before the request goes out so the reply is handled against this registration.
             var handle = BackendResponseHandler.RegisterUserUpdate();

@@ -1,3 +1,4 @@
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
 using Assets._SuperSpellSaga.Scripts.Network.RemoteRequests;
@@ -7,10 +8,19 @@ using Galbezo.Network;
 namespace Assets._SuperSpellSaga.Scripts.Network.Requests
 {
     /// <summary>
-    /// Path and method only; callers send through the base class.
+    /// Creates a clan with the given name and settings; the created clan becomes the player's
+    /// clan.
     /// </summary>
     public class CreateClanRequest : ASuperSpellBackendRequest<CreateClanRequest>
     {
+        public static IPromise<Clan> SendRequest(string clanName, ClanModificationData modifications, bool withIndicator)
+        {
+            BackendGenericPair<string, BackendClanModifyData> request =
+                new BackendGenericPair<string, BackendClanModifyData>(clanName, modifications.ToBackend());
+            return SendRequest<BackendClan>(request, withIndicator, DefaultExceptionHandler)
+                .Then(clan => BackendResponseHandler.HandleBackendClan(clan, true, true));
+        }
+
         public override string Path
         {
             get { return "clan/create"; }

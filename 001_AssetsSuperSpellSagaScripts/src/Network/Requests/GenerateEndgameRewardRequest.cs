@@ -27,7 +27,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
             get { return EHttpMethodType.POST; }
         }
 
-        public static IPromise SendRequest(string seasonId, bool withIndicator)
+        public static IPromise SendRequest(string seasonId, bool withIndicator = true)
         {
             var backendData = new BackendGenericValue<string>{value=seasonId};
             var handle = BackendResponseHandler.RegisterUserUpdate();

@@ -11,7 +11,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// Fetches another player's public profile, score and clan.
     /// </summary>
     public class GetPublicProfileBackendRequest : ASuperSpellBackendRequest<GetPublicProfileBackendRequest> {
-        public static IPromise<PublicPlayerProfile> SendRequest(string userTag, bool withIndicator) {
+        public static IPromise<PublicPlayerProfile> SendRequest(string userTag, bool withIndicator = true) {
             var data = new BackendGenericValue<string>();
             data.value = userTag;
             var returnPromise = new Promise<PublicPlayerProfile>();

@@ -12,7 +12,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// takes the raw promise.
     /// </summary>
     public class GetTopClansRequest : ASuperSpellBackendRequest<GetTopClansRequest> {
-        public static IPromise<List<Clan>> SendRequest(int limit, bool withIndicator) {
+        public static IPromise<List<Clan>> SendRequest(int limit, bool withIndicator = true) {
             return BackendResponseHandler.HandleBackendClanList(
                 SendRequest<BackendClanList>(new BackendGenericValue<int>() { value = limit }, withIndicator, DefaultExceptionHandler));
         }

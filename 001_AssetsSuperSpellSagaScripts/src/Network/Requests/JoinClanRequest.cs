@@ -9,10 +9,19 @@ using Galbezo.Network.Requests;
 
 namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// <summary>
-    /// Only the endpoint is declared. Requests are sent through the base class helpers by callers
-    /// outside this type.
+    /// Joins the clan with the given tag (the token admits to closed clans); the clan the backend
+    /// answers with becomes the player's clan.
     /// </summary>
     public class JoinClanRequest : ASuperSpellBackendRequest<JoinClanRequest> {
+        public static IPromise<Clan> SendRequest(string clanTag, string token, bool withIndicator) {
+            BackendJoinClanData request = new BackendJoinClanData {
+                clanTag = clanTag,
+                token = token
+            };
+            return SendRequest<BackendClan>(request, withIndicator, DefaultExceptionHandler)
+                .Then(clan => BackendResponseHandler.HandleBackendClan(clan, true, true));
+        }
+
         // COMMUNICATION DETAILS
 
         public override string Path {

@@ -28,7 +28,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// order.
         /// </summary>
         public static IPromise<BackendLoginResponse> SendRequest(string userId, string language,
-            bool withIndicator, Action<Exception> exceptionHandler)
+            bool withIndicator = false, Action<Exception> exceptionHandler = null)
         {
             BackendGenericTriple<string, string, string> body = new BackendGenericTriple<string, string, string>
             {

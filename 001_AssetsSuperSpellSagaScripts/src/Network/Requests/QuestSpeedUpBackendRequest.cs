@@ -13,7 +13,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// Spends hard currency to finish a quest in a map slot, and resolves with the quest reward.
     /// </summary>
     public class QuestSpeedUpBackendRequest : ASuperSpellBackendRequest<QuestSpeedUpBackendRequest> {
-        public static IPromise<Reward> SendRequest(MapSlot mapSlot, int hardCurrencyCost, bool withIndicator) {
+        public static IPromise<Reward> SendRequest(MapSlot mapSlot, int hardCurrencyCost, bool withIndicator = true) {
             var data = new BackendGenericPair<string, int>();
             data.valueOne = mapSlot.Id;
             // The client sends the cost it expects to pay, which pairs the price shown to the

@@ -9,9 +9,17 @@ using Galbezo.Network.Requests;
 
 namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// <summary>
-    /// Only the endpoint is declared. Callers send the request through the base class helpers.
+    /// Asks the clan for spell points for one spell slot of one of the player's heroes.
     /// </summary>
     public class RequestSpellPointsRequest : ASuperSpellBackendRequest<RequestSpellPointsRequest> {
+        /// <summary>
+        /// A null handler falls back to the default exception handler.
+        /// </summary>
+        public static IPromise SendRequest(string heroId, int spellSlotDefinitionId, bool withIndicator, System.Action<System.Exception> exceptionHandler) {
+            BackendGenericPair<string, int> request = new BackendGenericPair<string, int>(heroId, spellSlotDefinitionId);
+            return SendRequest(request, withIndicator, exceptionHandler ?? DefaultExceptionHandler);
+        }
+
 
         // COMMUNICATION DETAILS
 

@@ -20,7 +20,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// Starts the quest in the given map slot with the listed heroes.
         /// </summary>
-        public static IPromise SendRequest(MapSlot slot, List<Hero> heroes, bool withIndicator)
+        public static IPromise SendRequest(MapSlot slot, List<Hero> heroes, bool withIndicator = true)
         {
             BackendGenericPair<string, List<int>> request = new()
             {

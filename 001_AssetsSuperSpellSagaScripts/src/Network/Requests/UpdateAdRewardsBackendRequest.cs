@@ -17,7 +17,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// </summary>
         public override EHttpMethodType MethodType => EHttpMethodType.GET;
 
-        public static IPromise SendRequest(bool withIndicator)
+        public static IPromise SendRequest(bool withIndicator = true)
         {
             // The handle is registered before the call, so the returned user can be applied
             // through it.

@@ -17,7 +17,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// Sends the damage as a float wrapped in a value object.
         /// </summary>
-        public static IPromise SendRequest(float damageValue, bool withIndicator)
+        public static IPromise SendRequest(float damageValue, bool withIndicator = true)
         {
             BackendGenericValue<float> request = new()
             {

@@ -19,7 +19,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// Only the Facebook id of the profile is sent; the other BackendFriend fields keep their
         /// defaults.
         /// </summary>
-        public static IPromise SendRequest(Friend publicProfile, bool withIndicator)
+        public static IPromise SendRequest(Friend publicProfile, bool withIndicator = true)
         {
             BackendFriend request = new()
             {

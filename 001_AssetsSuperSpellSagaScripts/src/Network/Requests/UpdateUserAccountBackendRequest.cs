@@ -18,7 +18,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// Sends the three linked account ids as a triple.
         /// </summary>
-        public static IPromise SendRequest(UserAccount userAccount, bool withIndicator)
+        public static IPromise SendRequest(UserAccount userAccount, bool withIndicator = true)
         {
             // The order is Apple, then Google, then Facebook, and the backend reads them by
             // position.

@@ -15,6 +15,7 @@ using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.Native;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
+using Assets._SuperSpellSaga.Scripts.Network.Requests;
 using GameUtilities.Communication.Commands.api;
 using GameUtilities.Communication.Registries.impl;
 using GameUtilities.Persistence.api;
@@ -185,7 +186,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Commands
             // A clan with an empty tag means the player is in no clan, so it is not applied.
             if (!string.IsNullOrEmpty(loginResponse.clan.tag))
             {
-                BackendResponseHandler.HandleBackendClan(loginResponse.clan);
+                BackendResponseHandler.HandleBackendClan(loginResponse.clan, true, true);
             }
 
             BackendHero activebackendHero = NetworkParser.GetActiveHero(backendUser.heroList);

@@ -24,6 +24,8 @@ using Galbezo.Scripts.Logger;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes {
     /// <summary>

@@ -28,7 +28,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Components
         public void ShowPling(TutorialPlingData data)
         {
             // Any shape other than Circle uses the rectangular prefab.
-            RectTransform prefab = data.Shape == EPlingShape.Circle ? circlePlingPrefab : rectPlingPrefab;
+            RectTransform prefab = data.Shape == EPlingShapes.Circle ? circlePlingPrefab : rectPlingPrefab;
             // The prefab's own rect gives the base size that the target size is divided by.
             Vector2 originalSize = prefab.rect.size;
             Vector2 scale = GetScale(originalSize, data.Size, data.ScalingMode);

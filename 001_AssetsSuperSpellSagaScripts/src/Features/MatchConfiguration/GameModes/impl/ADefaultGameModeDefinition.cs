@@ -23,6 +23,7 @@ using Galbezo.Scripts.Logger;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.impl {
     /// <summary>

@@ -170,7 +170,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.DamageSystem.Model
 
 			public PlayerData()
 			{
-				IsImmortal = new AnchoredBool();
+				IsImmortal = new AnchoredBool(false);
 				DamageModifiers = new List<IDamageModifier>();
 				TokenEffects = new List<ITokenEffect>();
 			}

@@ -73,7 +73,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.SpellEffects.impl
         {
             // The active spell is cancelled before OnSpellBroken fires, and the hit is still
             // applied after the spell is broken.
-            GlobalContext.GetSignal<CancelActiveSpellEffectSignal>().Dispatch(targetVo, CancelActiveSpellReason.PROJECTILE);
+            GlobalContext.GetSignal<CancelActiveSpellEffectSignal>().Dispatch(new SpellBreakVO(targetVo, CancelActiveSpellReason.PROJECTILE));
             targetCastVo.SpellEntity.FireTrigger(ESpellEffectTriggers.OnSpellBroken, targetCastVo);
             ProcessSpellCastForTarget(targetCastVo);
         }
@@ -90,7 +90,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.SpellEffects.impl
             int powerBlocked = Mathf.Min((int) castVo.CastPower, GlobalContext.GetModel<ShieldModel>().GetStrongestShield(player).GetShieldPower());
             // No damage is dealt here. The damage VO exists only to describe the blocked amount in
             // SpellBlockedSignal.
-            var dealDamageVo = DealDamageVO.Create(castVo.Caster, player, (ObscuredInt) castVo.CastPower, new SpellDamageSource(castVo.Spell));
+            var dealDamageVo = DealDamageVO.Create(castVo.Caster, player, (ObscuredInt) castVo.CastPower, new SpellDamageSource(castVo.Card));
             var damageBlockVo = new DamageBlockVO(dealDamageVo, (int)castVo.CastPower, powerBlocked);
 
             GlobalContext.GetSignal<SpellBlockedSignal>().Dispatch(damageBlockVo);

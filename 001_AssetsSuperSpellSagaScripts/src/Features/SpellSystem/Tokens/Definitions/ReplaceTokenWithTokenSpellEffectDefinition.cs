@@ -7,6 +7,7 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effects.a
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effects.impl;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effects.ScriptableObjects;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.SpellEffects.impl;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectComponents;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 

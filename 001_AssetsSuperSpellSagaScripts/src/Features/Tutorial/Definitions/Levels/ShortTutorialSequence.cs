@@ -25,7 +25,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
         /// This is an iterator, so every line between two yields runs only when the controller asks
         /// for the next step. localPlayer and opponent are read lazily at those moments.
         /// </summary>
-        public override IEnumerable<api.ITutorialStep> GetTutorialSteps(ITutorialController controller)
+        public override IEnumerable<Tutorial.api.ITutorialStep> GetTutorialSteps(ITutorialController controller)
         {
             var localPlayer = GlobalContext.GetModel<Common.api.IPlayerModel>().GetLocalPlayer();
             // Waves, the bot and player input are all frozen before the match starts, so the

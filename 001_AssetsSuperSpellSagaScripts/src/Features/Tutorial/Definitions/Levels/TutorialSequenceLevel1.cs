@@ -83,7 +83,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             GlobalContext.GetSignal<SetInputAllowedSignal>().Dispatch(false);
             
             yield return new WaitForSpellCastTutorialStep();
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             // The sequence only moves on once the cast has actually hurt the opponent, not merely
             // when it was cast.
             yield return new WaitForPlayerDamagedTutorialStep(opponent);
@@ -104,7 +104,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             });
             
             yield return new WaitForSpellCastTutorialStep();
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             
             // The bot traces a three-cell path with no delay; the next step waits for the player's
             // earlier cast to block it.
@@ -131,7 +131,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             });
             
             yield return new WaitForSpellCastTutorialStep();
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             // Input is closed before the long bot path so the player cannot cast or block while it
             // lands and damages them.
             yield return new SetPlayerInputAllowedTutorialStep(false);
@@ -172,7 +172,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             });
             
             yield return new WaitForSpellCastTutorialStep();
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
 
             yield return new BotInputTutorialStep(0.25f, 
                 new GridCoordinates(1, 0), 
@@ -212,7 +212,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
                 // so each loop pass allows exactly one cast.
                 yield return new SetPlayerInputAllowedTutorialStep(true).Execute(null);
                 yield return new WaitForSpellCastTutorialStep().Execute(null);
-                yield return new HideGridPathTutorialStep().Execute(null);
+                yield return new HideGridArrowTutorialStep().Execute(null);
                 yield return new SetPlayerInputAllowedTutorialStep(false).Execute(null);
                 // Each pass waits for damage on the opponent before checking IsKilled again, which
                 // stops the loop from spawning waves back to back.

@@ -112,7 +112,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             // The sequence waits until the local player starts a cast, not until the cast
             // completes.
             yield return new GroupedTutorialStep(WaitForCast());
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             yield return new SetPlayerInputAllowedTutorialStep(false);
             
             yield return new WaitForPlayerDamagedTutorialStep(opponent);
@@ -212,7 +212,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
         private IEnumerable<ITutorialStep> RunNextWave(SuperSpellPlayer localPlayer, SuperSpellPlayer opponent, Action OnSpawnWave = null)
         {
             yield return new WaitForSpellCastTutorialStep();
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             yield return new SetPlayerInputAllowedTutorialStep(false);
             
             yield return new WaitForPlayerDamagedTutorialStep(opponent);

@@ -99,7 +99,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
                                                  || GlobalContext.GetModel<IMatchCastModel>()
                                                                   .GetNextQueuedSpell(localPlayer) != null, () => new SetPlayerInputAllowedTutorialStep(true).Execute(controllers));
             
-            yield return new HideGridPathTutorialStep();
+            yield return new HideGridArrowTutorialStep();
             yield return new SpawnNextWaveTutorialStep();
             // The bot casts from (1,0) to (0,0), then the delay gives that cast time to play out.
             yield return new BotInputTutorialStep(0.01f, new GridCoordinates(1, 0), new GridCoordinates(0, 0));

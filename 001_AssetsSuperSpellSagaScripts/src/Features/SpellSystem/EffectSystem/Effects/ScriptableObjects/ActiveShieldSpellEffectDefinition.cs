@@ -52,7 +52,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effec
             activeSpell.BlockPowerMode = this.blockPowerMode;
             activeSpell.ExecuteLastTick = this.executeLastTick;
             activeSpell.DamageFilter = new CompositeDamageFilter( 
-                new SourceTypeDamageFilter(EDamageSourceTypes.Spell),
+                new SourceTypeDamageFilter(new[] { EDamageSourceTypes.Spell }),
                 new BlockableDamageFilter()
             );
 
