@@ -68,7 +68,7 @@ public class TutorialLevelDefinition : ScriptableObject
     /// A missing sequence gives an empty step list instead of null, so callers can enumerate
     /// without checking.
     /// </summary>
-    public IEnumerable<ITutorialStep> TutorialSequence => tutorialSequence == null ? EnumerableUtility.Empty<ITutorialStep>() : tutorialSequence.GetTutorialSteps();
+    public IEnumerable<ITutorialStep> TutorialSequence => tutorialSequence == null ? EnumerableUtility.Empty<ITutorialStep>() : tutorialSequence.GetTutorialSteps(null);
 
     public List<TutorialWaveVO> PredefinedBotWaves { get {return predefinedBotWaves; }}
 

@@ -151,7 +151,7 @@ namespace Assets._SuperSpellSaga.Scripts.FlareSDK
 		    }
 	    }
 	    
-	    private void OnPlayerNameUpdated()
+	    private void OnPlayerNameUpdated(string oldName, string newName)
 	    {
 		    var playerName = (string)GlobalContext.GetModel<IGameState>().PlayerName;
 		    UpdateKTplayProfile(playerName);

@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.Profiling;
 using UnityUtilities.Common;
 using GameUtilities.Communication.Registries;
+using Registries = GameUtilities.Communication.Registries;
 using GameUtilities.Communication.Services.api;
 using Fabric.Crashlytics;
 

@@ -32,19 +32,19 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Icons
         /// With returnDefault set, a missing id falls back to the first entry; otherwise null is
         /// returned.
         /// </summary>
-        public IconLayerDefinition GetIcon(int id, bool returnDefault) {
+        public IconLayerDefinition GetIcon(int id, bool returnDefault = true) {
             return Get(icons, id, returnDefault);
         }
 
-        public IconLayerDefinition GetEmblem(int id, bool returnDefault) {
+        public IconLayerDefinition GetEmblem(int id, bool returnDefault = true) {
             return Get(emblems, id, returnDefault);
         }
 
-        public IconLayerDefinition GetGem(int id, bool returnDefault) {
+        public IconLayerDefinition GetGem(int id, bool returnDefault = true) {
             return Get(gems, id, returnDefault);
         }
 
-        public ColorGradientDefinition GetGradient(int id, bool returnDefault) {
+        public ColorGradientDefinition GetGradient(int id, bool returnDefault = true) {
             return Get(colorGradients, id, returnDefault);
         }
 

@@ -218,7 +218,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             // Scrolls with a one-second linear animation to the local player's row, matched by
             // player tag.
             memberListWidget.Scroller.ScrollToTarget<Features.MetaLoop.Clans.Data.ClanMemberCellData>(data => data.ClanMember.Tag == userTag,
-                                                                                                       ScrollParams.Create(animationTime: 1, ease: DG.Tweening.Ease.Linear));
+                                                                                                       ScrollParams.Create(duration: 1, ease: DG.Tweening.Ease.Linear));
 
             // The search dialog is closed once a clan has been joined.
             dialogController.CloseDialog<ClanSearchDialog>();

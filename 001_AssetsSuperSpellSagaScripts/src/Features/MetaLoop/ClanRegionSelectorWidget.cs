@@ -34,7 +34,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             popupList.OnOptionChanged += OnOptionChanged;
         }
 
-        public void UpdateRegions(bool includeUndefined, ClanRegion selectedRegion)
+        public void UpdateRegions(bool includeUndefined, ClanRegion selectedRegion = null)
         {
             var regionDatabase = GlobalContext.GetModel<GameDatabaseModel>().Database.ClanRegionDatabase;
             // A null selection falls back to Undefined when that option is listed, otherwise to

@@ -367,7 +367,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             }
             else
             {
-                GlobalContext.GetService<IGameServices>().LoginToGameServices(restoreAccount: true)
+                GlobalContext.GetService<IGameServices>().LoginToGameServices(forced: true)
                     .Then(() =>
                     {
                         GlobalContext.GetSignal<ShowToastSignal>()

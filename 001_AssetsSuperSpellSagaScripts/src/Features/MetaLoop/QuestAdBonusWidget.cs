@@ -230,7 +230,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
         /// </summary>
         private void Event_ApplyBonus()
         {
-            bonusWidget.AnimateAdBonus(bonusWidget.GetTotalBonus(isAdBonus:false), bonusWidget.GetTotalBonus(isAdBonus:true));
+            bonusWidget.AnimateAdBonus(bonusWidget.GetTotalBonus(hasAdBonus:false), bonusWidget.GetTotalBonus(hasAdBonus:true));
         }
     }
 }

@@ -17,8 +17,8 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.UnlockTokens;
-using Assets._SuperSpellSaga.Scripts.GameUtilities;
-using Assets._SuperSpellSaga.Scripts.GameUtilities.Communication.Registries.impl;
+using GameUtilities;
+using GameUtilities.Communication.Registries.impl;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
@@ -528,7 +528,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop {
         /// Starts from the definition and the spell's level, then attaches the spell and the change
         /// flag.
         /// </summary>
-        public static SpellDetailsDialogContext CreateFromSpellVo(SpellVO spell, bool allowChanges) {
+        public static SpellDetailsDialogContext CreateFromSpellVo(SpellVO spell, bool allowChanges = true) {
             var context = CreateFromSpellDefinition(spell.SpellDefinition, spell.Level);
             context.Spell = spell;
             context.AllowChanges = allowChanges;

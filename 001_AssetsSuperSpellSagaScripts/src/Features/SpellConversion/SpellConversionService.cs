@@ -19,7 +19,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellConversion
         /// A null or empty request is rejected before any network call; backend failures are routed
         /// to the error service by the Catch.
         /// </summary>
-        public IPromise<Reward> ConvertSpells(SpellConversionRequest request, bool withIndicator)
+        public IPromise<Reward> ConvertSpells(SpellConversionRequest request, bool withIndicator = true)
         {
             if (request == null || request.EntryCount == 0)
                 return Promise<Reward>.Rejected(new Exception("Invalid request!"));

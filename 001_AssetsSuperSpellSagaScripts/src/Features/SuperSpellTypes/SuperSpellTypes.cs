@@ -1,4 +1,4 @@
-namespace Assets._SuperSpellSaga.Scripts.Features.SuperSpellTypes
+namespace Assets._SuperSpellSaga.Scripts
 {
     public static class SuperSpellTypes
     {

@@ -74,7 +74,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial
             }
 
             // Once the player starts a chain the hint hides, but it can return.
-            if (actionType == EActionTypes.SetDirection)
+            if (actionType == EActionTypes.Select)
             {
                 if (spellChain.ChainLength == 1)
                 {

@@ -87,7 +87,7 @@ namespace Assets._SuperSpellSaga.Scripts.KTplay.Interface
 			OnActivityStatusChanged.TryInvoke(false);
 		}
 
-		[ExposeToEditor("Start sound", groupName: "Sound")]
+		[ExposeToEditor("Start sound", group: "Sound")]
 		private void StartSound()
         {
 			// Keeps start and stop paired, so the service never receives two mutes or two unmutes
@@ -102,7 +102,7 @@ namespace Assets._SuperSpellSaga.Scripts.KTplay.Interface
 			OnStartSound.TryInvoke();
 		}
 		
-		[ExposeToEditor("Stop sound", groupName: "Sound")]
+		[ExposeToEditor("Stop sound", group: "Sound")]
 		private void StopSound()
 		{
 			if(!isSoundRunning)

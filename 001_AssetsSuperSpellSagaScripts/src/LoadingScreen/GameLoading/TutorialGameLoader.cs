@@ -36,7 +36,7 @@ namespace Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading
         {
           MatchLoadParameters loadParameters = new MatchLoadParameters(tutorialGameMode, participants);
           GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(loadParameters);
-        });
+        }, null, null);
     }
   }
 }

@@ -11,7 +11,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// Claims the reward for a finished online match, identified by its id.
     /// </summary>
     public class GetMatchRewardBackendRequest : ASuperSpellBackendRequest<GetMatchRewardBackendRequest> {
-        public static IPromise<MatchReward> SendRequest(string matchId, EMatchTypes matchType, bool withIndicator) {
+        public static IPromise<MatchReward> SendRequest(string matchId, EMatchTypes matchType, bool withIndicator = true) {
             var data = new BackendGenericValue<string>();
             data.value = matchId;
             // The user-update handle is registered before the request is sent, so the response

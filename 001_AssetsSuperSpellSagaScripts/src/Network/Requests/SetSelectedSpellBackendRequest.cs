@@ -21,7 +21,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// Sends the spell ids in deck slot order, so reordering DeckSlots changes what is sent.
         /// </summary>
-        public static IPromise SendRequest(ObscuredString heroId, SpellTreeVO spellTree, bool withIndicator)
+        public static IPromise SendRequest(ObscuredString heroId, SpellTreeVO spellTree, bool withIndicator = true)
         {
             List<int> spellIds = new();
 

@@ -17,7 +17,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// <summary>
         /// Upgrades one spell for a hero and applies the updated user that comes back.
         /// </summary>
-        public static IPromise SendRequest(string heroId, string spellId, bool withIndicator)
+        public static IPromise SendRequest(string heroId, string spellId, bool withIndicator = true)
         {
             // The hero id comes first and the spell id second.
             BackendGenericPair<string, string> request = new()

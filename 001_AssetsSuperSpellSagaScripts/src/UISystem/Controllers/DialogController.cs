@@ -163,7 +163,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
         /// <summary>
         /// Does not open a dialog if it is closed
         /// </summary>
-        public T GetDialog<T>(bool forceInstantiating)
+        public T GetDialog<T>(bool forceInstantiating = false)
             where T : ADialog
         {
             return GetDialog(typeof(T), forceInstantiating) as T;
@@ -309,7 +309,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
             return GetHighestSortingIndex() + 1000;
         }
 
-        public void BringDialogToFront(Type dialogType, bool openIfClosed, IDialogContext optionalContext = null)
+        public void BringDialogToFront(Type dialogType, bool openIfClosed = false, IDialogContext optionalContext = null)
         {
             // When openIfClosed is true and the dialog is closed, GetDialog(..., true) below
             // creates it if needed; Open() is not called on that path.
@@ -369,7 +369,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
         /// <summary>
         /// Closes all dialogs in front of the specified dialog and brings it to front.
         /// </summary>
-        public void CloseDialogsInFront(Type dialogType, bool openIfClosed, IDialogContext optionalContext = null)
+        public void CloseDialogsInFront(Type dialogType, bool openIfClosed = false, IDialogContext optionalContext = null)
         {
             if (foregroundDialog != null && foregroundDialog.GetType() == dialogType)
             {

@@ -15,12 +15,12 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Extensions
             return widget.RequireComponent<WidgetVisualizer>();
         }
 
-        public static void Show(this AWidget widget, bool instant)
+        public static void Show(this AWidget widget, bool instant = false)
         {
             widget.GetWidgetVisualier().Show(instant);
         }
         
-        public static void Hide(this AWidget widget, bool instant)
+        public static void Hide(this AWidget widget, bool instant = false)
         {
             widget.GetWidgetVisualier().Hide(instant);
         }

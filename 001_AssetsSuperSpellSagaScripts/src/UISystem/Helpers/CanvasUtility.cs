@@ -8,7 +8,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Helpers
         /// Returns the outermost active and enabled canvas among the component and its parents, or
         /// null when none qualifies.
         /// </summary>
-        public static Canvas GetRootCanvas (Component component)
+        public static Canvas GetRootCanvas (this Component component)
         {
             var canvases = component.GetComponentsInParent<Canvas>();
             var rootCanvas = default(Canvas);

@@ -9,7 +9,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Helpers
         /// The rect starts at the origin, so the bounds always include (0,0) and an empty mesh
         /// gives a zero rect.
         /// </summary>
-        public static Rect GetMeshBounds (VertexHelper vh)
+        public static Rect GetMeshBounds (this VertexHelper vh)
         {
             var rect = new Rect();
             var vertex = new UIVertex();
@@ -62,7 +62,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Helpers
             return new Vector2((position.x - rect.xMin) / rect.width, (position.y - rect.yMin) / rect.height);
         }
 
-        public static Rect GetUVRect(VertexHelper vh)
+        public static Rect GetUVRect(this VertexHelper vh)
         {
             var rect = new Rect();
             // Unlike GetMeshBounds, this seeds from the first vertex, so it excludes the origin

@@ -21,5 +21,20 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Signals
 		{
 			Dispatch(new OpenDialogVO(typeof(T)) {Context = context});
 		}
+
+		/// <summary>
+		/// Opens the dialog that DialogRegisterer finds for the context's type; a context without a
+		/// dialog is only logged.
+		/// </summary>
+		public void Dispatch(IDialogContext context)
+		{
+			var dialogType = DialogRegisterer.GetDialogType(context);
+			if (dialogType == null)
+			{
+				UnityEngine.Debug.LogWarning(string.Format("[OpenDialogSignal] No dialog for context '{0}'", context));
+				return;
+			}
+			Dispatch(new OpenDialogVO(dialogType) {Context = context});
+		}
 	}
 }

@@ -9,6 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Emotes.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Emotes.VOs;
 using ClassExtensions.Extensions;
 using GameUtilities.Communication;
+using Registries = GameUtilities.Communication.Registries;
 using UnityEngine;
 
 namespace _SuperSpellSaga.Scripts

@@ -90,7 +90,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Characters.Definitions
         /// matching Id wins. defaultSkin and skins are read without null checks, so both must be
         /// assigned.
         /// </summary>
-        public SkinDefinition GetSkin(int skinId, bool autoReturnDefault)
+        public SkinDefinition GetSkin(int skinId, bool autoReturnDefault = true)
         {
             if (defaultSkin.Id == skinId)
             {

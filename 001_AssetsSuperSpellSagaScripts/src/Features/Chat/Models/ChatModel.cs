@@ -60,7 +60,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Chat.Models
 			return new FriendOnlineStatusVo(tag, EPlayerStatus.OFFLINE, EPlayerStatus.OFFLINE, null);
 		}
 
-		public void SetFriendStatus(string tag, EPlayerStatus status, string statusMessage)
+		public void SetFriendStatus(string tag, EPlayerStatus status, string statusMessage = null)
 		{
 			var oldStatus = EPlayerStatus.OFFLINE;
 			if (friendStates.ContainsKey(tag))

@@ -8,5 +8,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Chat.Signals
     /// </summary>
     public class ChangeClientOnlineStatusSignal : Signal<EPlayerStatus, string>
     {
+        public void Dispatch(EPlayerStatus status)
+        {
+            Dispatch(status, null);
+        }
     }
 }

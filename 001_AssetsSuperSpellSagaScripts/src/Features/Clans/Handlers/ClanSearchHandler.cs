@@ -19,7 +19,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Handlers {
       return true;
     }
 
-    public IPromise<List<Clan>> SearchClans(ClanFilter filter, bool withIndicator) {
+    public IPromise<List<Clan>> SearchClans(ClanFilter filter, bool withIndicator = true) {
       if (!IsValidFilter(filter)) {
         return Promise<List<Clan>>.Rejected(new Exception("Invalid filter."));
       }

@@ -31,8 +31,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Handlers {
       runningPromises = new Dictionary<string, IPromise<Clan>>();
     }
 
-    public IPromise<Clan> GetClan(string clanTag, int memberVersion, bool withIndicator, bool showNoInternetPopup,
-      bool showError) {
+    public IPromise<Clan> GetClan(string clanTag, int memberVersion = -1, bool withIndicator = true, bool showNoInternetPopup = true,
+      bool showError = true) {
       // Returned before the reachability check, so a pending lookup is reused even if the
       // connection has dropped since.
       if (runningPromises.TryGetValue(clanTag, out IPromise<Clan> existingPromise)) {

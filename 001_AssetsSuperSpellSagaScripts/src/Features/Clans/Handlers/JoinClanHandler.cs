@@ -32,7 +32,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Handlers {
       this.clanService = clanService;
     }
 
-    public IPromise<Clan> JoinClan(string clanTag, string token, bool withIndicator) {
+    public IPromise<Clan> JoinClan(string clanTag, string token = "", bool withIndicator = true) {
       if (isJoining) {
         return Promise<Clan>.Rejected(new Exception("Already joining."));
       }

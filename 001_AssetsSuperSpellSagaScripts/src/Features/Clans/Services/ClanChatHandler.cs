@@ -50,7 +50,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Services
             var chatService = GlobalContext.GetModel<IChatModel>();
             chatChannel = chatService.SubscribeToChannel("Clan_" + clan.Tag, this, messagesFromHistory);
             chatChannel.AddMessageListener(OnChatMessageReceived);
-            updateChannel = chatService.SubscribeToChannel("ClanUpdate_" + clan.Tag);
+            updateChannel = chatService.SubscribeToChannel("ClanUpdate_" + clan.Tag, this);
             updateChannel.AddMessageListener(OnUpdateMessageReceived);
             GlobalContext.GetService<ChatService>().UpdateFriends();
         }

@@ -4,6 +4,7 @@ using GameUtilities.Communication.Commands.api;
 using UnityEngine;
 using Assets._SuperSpellSaga.Scripts.Features.Options;
 using GameUtilities.Communication.Registries;
+using Registries = GameUtilities.Communication.Registries;
 using Galbezo.Scripts.Logger;
 
 #endregion

@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using GameUtilities.Communication.Commands.api;
 using GameUtilities.Communication.Registries;
+using Registries = GameUtilities.Communication.Registries;
 using Galbezo.Scripts.Logger;
 
 #endregion

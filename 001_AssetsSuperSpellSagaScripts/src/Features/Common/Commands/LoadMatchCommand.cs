@@ -7,6 +7,7 @@ using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.VOs;
 using GameUtilities.Communication.Commands.api;
 using GameUtilities.Communication.Registries;
+using Registries = GameUtilities.Communication.Registries;
 using Galbezo.Scripts.Logger;
 
 #endregion

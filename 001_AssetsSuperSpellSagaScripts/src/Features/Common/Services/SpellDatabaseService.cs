@@ -6,6 +6,7 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using GameUtilities.Communication.Registries;
+using Registries = GameUtilities.Communication.Registries;
 using Assets._SuperSpellSaga.Scripts.GameData.Bots;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Tools;
@@ -145,7 +146,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 
 			// Shared across every card so each power roll can take the strength given so far into
 			// account.
-			FloatObject deckStrength = new FloatObject(0.0f);
+			FloatObject deckStrength = new FloatObject(0);
 			foreach (int spell in deckSpells)
 			{
 				ObscuredInt powerLevel = Registries.impl.GlobalContext.GetService<BotDefintionService>().GetPowerLevelByElo(botPowerElo, deckStrength, randomnessFactor * 0.25f, true);
@@ -190,7 +191,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 		/// Gathers spells from both sources, then drops those failing the mana filter and the
 		/// category filter; a null or empty filter keeps everything.
 		/// </summary>
-		public List<SpellDefinition> GetFilteredSpellList(SpellDefinition[] sourceSpells, SpellTreeDefinition[] sourceSpellTrees, ManaDefinition manaFilter, SpellCategoryDefinition[] categoryFilter, EEffectMetaInformation[] metaFilter)
+		public List<SpellDefinition> GetFilteredSpellList(SpellDefinition[] sourceSpells, SpellTreeDefinition[] sourceSpellTrees, ManaDefinition manaFilter, SpellCategoryDefinition[] categoryFilter = null, EEffectMetaInformation[] metaFilter = null)
 		{
 			List<SpellDefinition> list = new List<SpellDefinition>();
 

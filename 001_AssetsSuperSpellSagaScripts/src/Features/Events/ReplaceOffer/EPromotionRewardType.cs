@@ -7,6 +7,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Events.ReplaceOffer
     {
         DefinitionReward,
         DefinedReward,
-        DefinedSpellbookReward
+        DefinedSpellbookReward,
+        DefinedShopPackageReward
     }
 }

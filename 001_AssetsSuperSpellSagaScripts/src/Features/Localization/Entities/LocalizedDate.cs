@@ -15,13 +15,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Localization.Entities
         public DateTime Date;
         public bool IncludeTime;
 
-        public LocalizedDate(DateTime date, bool includeTime)
+        public LocalizedDate(DateTime date, bool includeTime = false)
         {
             Date = date;
             IncludeTime = includeTime;
         }
 
-        public static LocalizedDate FromMilliseconds(long milliseconds, bool includeTime)
+        public static LocalizedDate FromMilliseconds(long milliseconds, bool includeTime = false)
         {
             return new LocalizedDate(DateTimeUtility.MillisToDateTime(milliseconds), includeTime);
         }

@@ -22,7 +22,6 @@ using Assets.GameToolBox.GameUtilities.Conditions.api;
 using Assets.GameToolBox.GameUtilities.Conditions.impl;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
-using Promise.Extensions;
 using Galbezo.Scripts.Logger;
 using System.Collections.Generic;
 using UnityEngine;

@@ -262,7 +262,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroSelection
                 ref upgradeCount,
                 ref usedCurrencyCount);
                 
-            upgradeWidget.SetUpgradeAmount(upgradeCount);
+            upgradeWidget.SetUpgradeAmount(upgradeCount, true);
             upgradeWidget.SetAnimated(HeroNotifications.HasSpellNotifications(CellData));
 
             var skinNotificationCount = HeroNotifications.GetSkinNotificationCount(CellData);

@@ -199,7 +199,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main
             // Checked before opening the keyboard so the player does not type a message that
             // cannot be sent.
             if (!GlobalContext.GetService<NetworkService>()
-                              .InternetReachable(showErrorOnAccessFailure: true, disableUserInput: false))
+                              .InternetReachable(true, false))
             {
                 return;
             }
@@ -224,9 +224,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main
                              },
                              "",
                              TouchScreenKeyboardType.Default,
-                             characterLimit: 200,
-                             multiline: false,
-                             alert: true);
+                             charLimit: 200,
+                             multiline: false);
         }
 
         private void OnSendEmote()

@@ -58,7 +58,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main
 
         public MainMenuTabs Tabs { get { return tabInstances; } }
 
-        public void ShowTab(EMainDialogTabs tab, bool playSound)
+        public void ShowTab(EMainDialogTabs tab, bool playSound = true)
         {
             // Tab switching is skipped entirely while dragging is disabled, so callers such as the
             // back button do nothing in that state.

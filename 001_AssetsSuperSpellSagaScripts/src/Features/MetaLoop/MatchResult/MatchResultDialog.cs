@@ -66,7 +66,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
             base.OnOpen();
             
             // hide other notifications
-            GlobalContext.GetSignal<HideIngameNotificationsSignal>().Dispatch(ENotificationType.Challenge);
+            GlobalContext.GetSignal<HideIngameNotificationsSignal>().Dispatch(ENotificationType.Challenge, false);
             
             var context = GetContext<MatchResultDialogContext>();
             resultShownCallback = context.ResultShownCallback;

@@ -14,6 +14,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Popups.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SoundSystem.Helpers;
+using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.UISystem.Extensions;
 using Assets._SuperSpellSaga.Scripts.UISystem.Settings;

@@ -125,7 +125,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.QuestRewardDialog
         /// Clears texts and hides every button. With instant, the Burn state jumps almost to its
         /// end instead of being triggered.
         /// </summary>
-        public void Burn(bool instant)
+        public void Burn(bool instant = false)
         {
             upgradeArrow.SetVisible(false);
             

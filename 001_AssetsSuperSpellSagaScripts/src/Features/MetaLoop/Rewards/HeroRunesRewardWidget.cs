@@ -13,6 +13,7 @@ using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityUtilities.Animation;
+using AnimationEvents = UnityUtilities.Animation.AnimationEvents;
 using UnityUtilities.Extensions;
 using UnityUtilities.UI.impl;
 

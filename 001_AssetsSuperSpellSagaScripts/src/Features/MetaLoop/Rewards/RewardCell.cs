@@ -40,7 +40,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards
         /// Coroutine order: set up at 0, play Show, wait for it to end, pause countUpDelay, then
         /// count up to the reward amount.
         /// </summary>
-        public IEnumerator ShowReward(IReward reward, bool isBonus)
+        public IEnumerator ShowReward(IReward reward, bool isBonus = false)
         {
             SetupShow(reward);
             SetAmount(0);
@@ -54,7 +54,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards
             yield return StartCoroutine(CountUp(isBonus, 0, amount));
         }
 
-        public void ShowInstant(IReward reward, bool withBonus)
+        public void ShowInstant(IReward reward, bool withBonus = false)
         {
             StopAllCoroutines();
 

@@ -22,6 +22,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GameUtilities.Communication;
+using Registries = GameUtilities.Communication.Registries;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards
 {

@@ -122,7 +122,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading
         /// Non-instant updates only raise the target, so a late smaller value never moves the bar
         /// backwards; instant updates can set any value.
         /// </summary>
-        public void SetLoadingProgress(int progress, bool instant)
+        public void SetLoadingProgress(int progress, bool instant = false)
         {
             if (instant)
             {
@@ -136,7 +136,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading
             }
         }
 
-        public void ShowLoadingIndicator(bool isVisible)
+        public void ShowLoadingIndicator(bool isVisible = true)
         {
             loadingIndicator.SetActive(isVisible);
         }

@@ -13,7 +13,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading
         public bool Async;
         public bool ShouldUpdate;
 
-        public SceneLoadingDialogContext(bool async, bool update, Action dialogVisibleCallback)
+        public SceneLoadingDialogContext(bool async = true, bool update = true, Action dialogVisibleCallback = null)
         {
             DialogVisibleCallback = dialogVisibleCallback;
             Async = async;

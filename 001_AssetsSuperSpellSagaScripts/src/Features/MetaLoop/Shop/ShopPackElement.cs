@@ -148,7 +148,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
                 default:
                     // Connectivity is checked only for packages that can be bought. Locked,
                     // sold-out and cooldown states show their toast even when offline.
-                    if (!GlobalContext.GetService<NetworkService>().InternetReachable(toast: true))
+                    if (!GlobalContext.GetService<NetworkService>().InternetReachable(true))
                     {
                         return;
                     }
@@ -300,7 +300,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
 
         #region Development
 
-        [ExposeToEditor("Auto Setup", addSeparator: true)]
+        [ExposeToEditor("Auto Setup")]
         private void InspectorSetup()
         {
             // This overwrites the serialized references with the first matching component found on

@@ -53,7 +53,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection
             animationData.Callback = callback;
             
             var currencyAnimationData = CurrencyAnimationData.CreateStatic()
-                .Add(CurrencyAnimationEntry.Create(ERewardType.CREDITS, newCredits));
+                .Add(CurrencyAnimationEntry.Create(ERewardType.CREDITS, newCredits, newCredits >= previousCredits));
             
             GlobalContext.GetSignal<AnimateCurrencyCollectionSignal>().Dispatch(currencyAnimationData);
 

@@ -8,6 +8,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Social.Entities;
 using Assets.GameToolBox.UnityUtilities.UI.Layout.Renderers;
 using Assets.Source.Prefabed;
 using GameUtilities.Communication;
+using Registries = GameUtilities.Communication.Registries;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

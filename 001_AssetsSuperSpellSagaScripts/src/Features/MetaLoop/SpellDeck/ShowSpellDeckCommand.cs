@@ -26,7 +26,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellDeck
         public int SkinDefinitionId;
         public ISpellCardDeck Cards;
 
-        public SharedSpellDeck([CanBeNull] string playerName, [NotNull] ISpellCardDeck cards, int heroDefinitionId, int skinDefinitionId)
+        public SharedSpellDeck([CanBeNull] string playerName, [NotNull] ISpellCardDeck cards, int heroDefinitionId, int skinDefinitionId = -1)
         {
             PlayerName = playerName;
             HeroDefinitionId = heroDefinitionId;

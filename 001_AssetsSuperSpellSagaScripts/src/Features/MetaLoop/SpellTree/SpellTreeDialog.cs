@@ -126,7 +126,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
         {
             base.InitializeView();
             Banderole = new("label_banderole_spellTree");
-            CurrencyBar = new(showGemBar: true, false, 0f);
+            CurrencyBar = new(isVisible: true, false, 0f);
             assignmentWidget.gameObject.SetActive(true);
 
             collectionWidget.SetSpellClickCallback(OnCollectionSpellSelected);

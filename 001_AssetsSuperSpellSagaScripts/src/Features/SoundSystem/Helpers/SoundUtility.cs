@@ -15,7 +15,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem.Helpers {
         /// </summary>
         private static readonly List<AnimationKeyAudioPlayer> keyPlayerList = new List<AnimationKeyAudioPlayer>();
 
-        public static void StopAllSounds( Animator animator ) {
+        public static void StopAllSounds( this Animator animator ) {
 
             animator.GetComponents( keyPlayerList );
 

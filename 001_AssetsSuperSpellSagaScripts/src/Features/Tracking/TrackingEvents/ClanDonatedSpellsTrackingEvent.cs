@@ -2,7 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Helpers;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
-using GameUtilities.Communication.Registries;
+using impl = GameUtilities.Communication.Registries.impl;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
-using GameUtilities.Communication.Registries;
+using impl = GameUtilities.Communication.Registries.impl;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -115,7 +115,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tracking.TrackingEvents
 		
 		    // The 0f fallback keeps a value even when there is no match reward.
 		    matchData.ObjectAttributes.Add("skill_rank_bonus_applied", matchReward == null ? 0f : matchReward.ConsumedTeamBonus);
-		    matchData.ObjectAttributes.Add("daily_summoning_cooldown", WinCountRewardHelper.GetState(user.WinCountRewardTimePassed.Value) ==
+		    matchData.ObjectAttributes.Add("daily_summoning_cooldown", WinCountRewardHelper.GetState(user.WinCountRewardTimePassed.Value, user.WinCountRewardVictoryCount.Value) ==
 		            EWinCountRewardStates.Cooldown);
 
             

@@ -71,7 +71,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tracking.TrackingEvents
 
             // A main hero exists only once the quest has left AVAILABLE. Slot 0 is taken as the
             // main hero.
-            if (quest.GetState() != EMapRewardState.AVAILABLE)
+            if (quest.GetState() != MapReward.ERewardStates.NotStarted)
             {
                 trackingData.Attributes.Add("main_hero", quest.AssignedHeroes[0].Definition.Id.ToString());
             }

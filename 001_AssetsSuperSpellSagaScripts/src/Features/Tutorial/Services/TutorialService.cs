@@ -149,7 +149,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Services
         /// <param name="tabs">Either one or more MainDialog tabs to use</param>
         /// <returns>The iterator for the inner tutorial steps</returns>
         public IEnumerable<ITutorialStep> WaitForMainDialogTransition(object interactionAnchor,
-            bool reEnableInteraction,
+            bool reEnableInteraction = false,
             params EMainDialogTabs[] tabs)
         {
             // No tabs means waiting for the Map tab.
@@ -174,7 +174,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Services
             }
         }
         
-        public void SetMainDialogInteraction(object interactionAnchor, bool setInteractionEnabled)
+        public void SetMainDialogInteraction(object interactionAnchor, bool setInteractionEnabled = true)
         {
             // This throws if no main dialog is open, because GetMainDialog can return null.
             GetMainDialog().InteractionController.SetInteractable(interactionAnchor, setInteractionEnabled);

@@ -30,7 +30,7 @@ namespace Assets._SuperSpellSaga.Scripts.Game.Match.Observer {
             // Guarded so that repeated Start calls never add a second timer.
             if (!IsRunning) {
                 LOGGER.LogInfo("Starting ConnectionObserver!");
-                this.connectionCheckHandle = GlobalContext.GetService<TimerService>().AddTimer(CheckConnection, CONNECTION_CHECK_INTERVAL, isLooping: true, startDelay: -1f, callOnceInstantly: false);
+                this.connectionCheckHandle = GlobalContext.GetService<TimerService>().AddTimer(CheckConnection, CONNECTION_CHECK_INTERVAL, true, -1f, false);
                 IsRunning = true;
             }
         }

@@ -11,7 +11,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Common.PopUp
         public ILocalizedText ButtonLabelKey;
         public Action ButtonCallback;
 
-        public PopUpDialogButtonVO(ILocalizedText buttonLabelKey, Action buttonCallback)
+        public PopUpDialogButtonVO(ILocalizedText buttonLabelKey, Action buttonCallback = null)
         {
             ButtonLabelKey = buttonLabelKey;
             ButtonCallback = buttonCallback;

@@ -6,6 +6,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Services;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Meta.Map;
 using GameUtilities.Communication;
+using Registries = GameUtilities.Communication.Registries;
 using JetBrains.Annotations;
 
 namespace _SuperSpellSaga.Scripts.Helpers

@@ -177,7 +177,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs
                         new LocalizedText(stringToLocalize, friend.Name),
                         new LocalizedText("label_notification_challenge"),
                         new LocalizedText("label_normal_fight"),
-                        ENotificationType.Challenge, OnAcceptPvPChallenge, custom: new object[] {friend});
+                        ENotificationType.Challenge, OnAcceptPvPChallenge, data: new object[] {friend});
                     GlobalContext.GetSignal<ShowIngameNotificationSignal>().Dispatch(context);
                 }
             }

@@ -40,7 +40,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 			addAnimation = new AddAnimation(UpdateAmount);
 		}
 
-		public void SetVisible (bool isVisible, bool instant)
+		public void SetVisible (bool isVisible, bool instant = false)
 		{
 			animator.SetBool(AnimatorParameters.IsVisible, isVisible);
 			if (instant)

@@ -25,7 +25,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 
 		private int targetState;
 
-		public void SetVisible (bool isVisible, bool instant)
+		public void SetVisible (bool isVisible, bool instant = false)
 		{
 			animator.SetBool(AnimatorParameters.IsVisible, isVisible);
 			if (instant)

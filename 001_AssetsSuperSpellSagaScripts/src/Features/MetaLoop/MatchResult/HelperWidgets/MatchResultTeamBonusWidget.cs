@@ -38,7 +38,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 			changeAnimation = new ChangeAnimation(this);
 		}
 
-		public void SetVisible (bool isVisible, bool instant)
+		public void SetVisible (bool isVisible, bool instant = false)
 		{
 			animator.SetBool(AnimatorParameters.IsVisible, isVisible);
 			if (instant)

@@ -3,7 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons;
 using Assets._SuperSpellSaga.Scripts.Pages.ViewBase;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
-using Assets._SuperSpellSaga.Scripts.UnityUtilities.Extensions;
+using UnityUtilities.Extensions;
 using Assets.Source.Prefabed;
 using UnityEngine;
 

@@ -10,6 +10,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.RewardWidgets
     using Galbezo.Scripts.Logger;
     using UnityEngine;
     using UnityEngine.EventSystems;
+    using UnityUtilities.Animation;
     using UnityUtilities.Animation.AnimationEvents.Helpers;
     using Object = UnityEngine.Object;
 

@@ -113,7 +113,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking.QueryHandle
 			}
 
 			LOGGER.LogInfo("SpellDeck Menu action scheduled.");
-			var spellDeck = new SharedSpellDeck(playerName: playerName, spellDeck: deck, heroId: heroID);
+			var spellDeck = new SharedSpellDeck(playerName: playerName, cards: deck, heroDefinitionId: heroID);
 			MenuActionService menuActionService = GlobalContext.GetService<MenuActionService>();
 			menuActionService.ScheduleAction(new ShowSpellDeckMenuAction(spellDeck));
 		}

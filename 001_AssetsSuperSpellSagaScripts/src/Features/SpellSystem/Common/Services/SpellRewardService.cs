@@ -172,7 +172,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Services
         /// <summary>
         /// With the option off, confirmation runs at once and no popup opens.
         /// </summary>
-        public void ShowSpellInventoryFullWarning(Action confirmedCallback, Action canceledCallback)
+        public void ShowSpellInventoryFullWarning(Action confirmedCallback, Action canceledCallback = null)
         {
             if (GlobalContext.GetService<GameOptionsService>().GetOption("spellsFullWarning", true))
             {

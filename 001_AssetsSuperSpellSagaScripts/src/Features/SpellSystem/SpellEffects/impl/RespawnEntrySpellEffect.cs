@@ -39,7 +39,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.SpellEffects.impl
             {
                 // Each player is passed both as the spawn source and as the owner of the grid
                 // being spawned into.
-                effectComponent.Execute(player, player, ESpawnSources.ActiveSpell, entry, coordinate);
+                effectComponent.Execute(castVo.Caster, player, player, ESpawnSources.ActiveSpell, entry, coordinate);
             }
             ListPool<SuperSpellPlayer>.Pool(targets);
             

@@ -68,7 +68,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             // is released only by the matching call with this same token.
             object scrollAnchor = new object();
             foreach (ITutorialStep waitingStep in GlobalContext.GetService<TutorialService>()
-                .WaitForMainDialogTransition(interactionAnchor, ignoreWhenClosed: false,
+                .WaitForMainDialogTransition(interactionAnchor, reEnableInteraction: false,
                     EMainDialogTabs.Map, EMainDialogTabs.Shop))
                 yield return waitingStep;
             yield return openingDialogue;
@@ -108,7 +108,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
                 // Scrolling is enabled only for the tab switch and hero scroll, then locked again
                 // so the player cannot leave the hero list during the hint.
                 mainDialog.SetScrollable(true);
-                mainDialog.ShowTab(EMainDialogTabs.HeroSelection, animate: true);
+                mainDialog.ShowTab(EMainDialogTabs.HeroSelection, playSound: true);
                 mainDialog.Tabs.HeroSelectionTab.HeroList.ScrollToActiveHero();
                 mainDialog.SetScrollable(false);
             });

@@ -23,7 +23,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
         {
             object interactionAnchor = new object();
             foreach (ITutorialStep waitingStep in GlobalContext.GetService<TutorialService>()
-                .WaitForMainDialogTransition(interactionAnchor, ignoreWhenClosed: false))
+                .WaitForMainDialogTransition(interactionAnchor, reEnableInteraction: false))
                 yield return waitingStep;
             yield return openingDialogue;
             yield return CustomTutorialStep.Create(() =>

@@ -31,7 +31,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts
         /// Buttons are kept in the order they are added. The list can only be replaced from inside
         /// this class.
         /// </summary>
-        public void AddButton(ILocalizedText label, Action callback)
+        public void AddButton(ILocalizedText label, Action callback = null)
         {
             Buttons.Add(new PopUpDialogButtonVO(label, callback));
         }

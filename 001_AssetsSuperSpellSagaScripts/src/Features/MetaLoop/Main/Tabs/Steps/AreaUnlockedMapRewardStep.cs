@@ -42,7 +42,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Steps
             // switched away here at construction, before the step starts.
             if (newAreaDefinition.IsEndgame())
             {
-                config.MapTabPanel.SetupHud(isWorldWidget: false);
+                config.MapTabPanel.SetupHud(isEndgame: false);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Steps
 
             if (newAreaDefinition.IsEndgame())
             {
-                config.MapTabPanel.SetupHud(isWorldWidget: true);
+                config.MapTabPanel.SetupHud(isEndgame: true);
             }
 
             // Scroll to new position

@@ -29,7 +29,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Steps
         [Serializable]
         public class Data
         {
-            public IPositionGetter SourcePositionGetter;
+            public MapRewardStepPositionGetter SourcePositionGetter;
             public Func<Vector2> TargetPositionGetter;
         }
 

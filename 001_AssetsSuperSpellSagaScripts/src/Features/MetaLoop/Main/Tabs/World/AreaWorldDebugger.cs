@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Packages.Syrarel.Runtime.Attributes;
 using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using UnityEngine;
+using CONTEXT = GameUtilities.Communication.Registries.impl.GlobalContext;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World
 {

@@ -17,7 +17,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Context
         /// </summary>
         public float AutoHide { get; }
 
-        public CurrencyBarContext(bool? isVisible, bool isDimmed, float autoHide = 0)
+        public CurrencyBarContext(bool? isVisible = true, bool isDimmed = false, float autoHide = 0)
         {
             IsVisible = isVisible;
             IsDimmed = isDimmed;

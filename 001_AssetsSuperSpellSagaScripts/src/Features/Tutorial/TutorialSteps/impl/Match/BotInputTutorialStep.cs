@@ -25,7 +25,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ma
         private readonly float inputDelay;
         private readonly GridCoordinates[] inputCoordinates;
 
-        public BotInputTutorialStep (float inputDelay, GridCoordinates[] inputCoordinates)
+        public BotInputTutorialStep (float inputDelay, params GridCoordinates[] inputCoordinates)
         {
             this.inputDelay = inputDelay;
             this.inputCoordinates = inputCoordinates;

@@ -10,6 +10,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Social.Frie
     using TMPro;
     using UnityEngine;
     using UnityEngine.UI;
+    using CONTEXT = GameUtilities.Communication.Registries.impl.GlobalContext;
 
     public class FacebookConnectWidget : AWidget
     {

@@ -71,13 +71,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Social.Frie
                 // Passes the new profile total rather than the reward amount, so the animation
                 // runs up to the final balance.
                 int softCurrency = receivedReward.NewProfileState.GetCurrencyAmount(ERewardType.SOFT_CURRENCY);
-                currencyAnimationData.Add(ERewardType.SOFT_CURRENCY, softCurrency, compressValues: true);
+                currencyAnimationData.Add(ERewardType.SOFT_CURRENCY, softCurrency, isPositive: true);
             }
 
             if (receivedReward.GetRewardAmount(ERewardType.HARD_CURRENCY) > 0)
             {
                 int hardCurrency = receivedReward.NewProfileState.GetCurrencyAmount(ERewardType.HARD_CURRENCY);
-                currencyAnimationData.Add(ERewardType.HARD_CURRENCY, hardCurrency, compressValues: true);
+                currencyAnimationData.Add(ERewardType.HARD_CURRENCY, hardCurrency, isPositive: true);
             }
 
             CONTEXT.GetSignal<AnimateCurrencyCollectionSignal>().Dispatch(currencyAnimationData);

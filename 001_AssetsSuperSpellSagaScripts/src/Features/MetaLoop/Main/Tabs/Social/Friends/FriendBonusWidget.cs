@@ -13,11 +13,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Social.Frie
     using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
     using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
     using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
-    using Assets._SuperSpellSaga.Scripts.Source.Prefabed;
+    using Assets.Source.Prefabed;
     using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
     using UnityEngine;
     using UnityEngine.UI;
     using UnityUtilities.UI.impl;
+    using CONTEXT = GameUtilities.Communication.Registries.impl.GlobalContext;
 
     /// <summary>
     /// Shows friend-bonus progress toward the next reward tier, the cooldown timer and the collect

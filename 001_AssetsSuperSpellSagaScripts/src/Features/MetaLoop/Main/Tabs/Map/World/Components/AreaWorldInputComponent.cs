@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Extensions;
 using UnityUtilities.Extensions;
+using _SuperSpellSaga.Scripts.Game.UI;
 using System;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.Components

@@ -1,5 +1,5 @@
 // The first commit's files name this namespace in using directives; declaring it lets those
 // directives resolve.
-namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.MainMenu
+namespace _SuperSpellSaga.Scripts.Features.MetaLoop.Social.Dialogs
 {
 }

@@ -1,0 +1,49 @@
+using System.IO;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.MatchLogging.LogEvents;
+using Assets._SuperSpellSaga.Scripts.Features.Tutorial;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Match
+{
+    /// <summary>
+    /// Match log events written to and read back from the binary log.
+    /// </summary>
+    public class MatchLogEventTests
+    {
+        private static T RoundTrip<T>(IMatchLogEvent logEvent) where T : IMatchLogEvent, new()
+        {
+            var stream = new MemoryStream();
+            logEvent.Serialize(new BinaryWriter(stream));
+            stream.Position = 0;
+            var read = new T();
+            read.Deserialize(new BinaryReader(stream));
+            Assert.Equal(stream.Length, stream.Position);
+            return read;
+        }
+
+        [Fact]
+        public void AScheduledActionReadsBackAsWritten()
+        {
+            var written = new ScheduleActionEvent(EActionTypes.LockIn, 4, 12);
+
+            var read = RoundTrip<ScheduleActionEvent>(written);
+
+            Assert.Equal(written.CreateLog(), read.CreateLog());
+            Assert.Contains("turn 12", read.CreateLog());
+        }
+
+        [Fact]
+        public void ASpawnWithoutSpawnerIsLoggedForPlayerMinusOne()
+        {
+            var written = new EntrySpawnEvent(new GridCoordinates(2, 3), null, ESpawnSources.Wave, 5, EAttachmentTypes.Mana);
+
+            var read = RoundTrip<EntrySpawnEvent>(written);
+
+            Assert.Equal(written.CreateLog(), read.CreateLog());
+            Assert.Contains("player -1", read.CreateLog());
+        }
+    }
+}
