@@ -1,10 +1,13 @@
 // The start: does the engine's part for the first scene and no more. It builds the scene's objects in
 // code, fills their serialized fields the way the engine's scene loader does, activates the scene and
 // runs frames until the game asks to quit or the frame limit (first argument, default 600) is reached.
+// The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
+// connection info asset the player fills, never from an address in the code.
 using System;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using GameUtilities.Communication.Registries.impl;
+using SuperSpellSaga.Backend;
 using UnityEngine;
 using UnityUtilities.Communication;
 
@@ -19,24 +22,36 @@ public static class Program
     private const string LoadingScreenStartType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.LoadingScreenStart";
     private const string DialogControllerType = "Assets._SuperSpellSaga.Scripts.UISystem.Controllers.DialogController";
     private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.MenuGameLoader";
+    private const string NetworkConfigType = "Assets._SuperSpellSaga.Scripts.Network.Config.NetworkConfigDefinition";
+    private const string ConnectionProviderType = "Assets._SuperSpellSaga.Scripts.Network.ConnectionProvider.BestHttpAwsConnectionProvider";
+    private const string ConnectionInfoType = "Galbezo.Network.ConnectionProvider.AwsConnectionInfo";
 
     public static int Main(string[] args)
     {
         int frameLimit = args.Length > 0 ? int.Parse(args[0]) : DefaultFrameLimit;
 
-        GameObject root = BuildScene();
-        root.SetActive(true);
-        Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
-
-        int frame = 0;
-        while (frame < frameLimit && !Engine.QuitRequested)
+        // Keys of this run only, shared by the server and the connection info.
+        string apiKey = Guid.NewGuid().ToString("N");
+        string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
+        using (BackendServer backend = new BackendServer(aesKey, apiKey, new NewPlayerSetup()))
         {
-            Engine.Frame();
-            frame++;
-        }
+            backend.Start();
+            Console.WriteLine("Backend stand-in at " + backend.Endpoint);
 
-        Engine.Quit();
-        Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
+            GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
+            root.SetActive(true);
+            Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
+
+            int frame = 0;
+            while (frame < frameLimit && !Engine.QuitRequested)
+            {
+                Engine.Frame();
+                frame++;
+            }
+
+            Engine.Quit();
+            Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
+        }
         return 0;
     }
 
@@ -44,14 +59,14 @@ public static class Program
     /// The first scene: the context root with its core context asset, and the loading screen.
     /// Everything is built under an inactive root so no Awake runs before the fields are filled.
     /// </summary>
-    private static GameObject BuildScene()
+    private static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
     {
         GameObject root = new GameObject("SuperSpellSagaGameContext");
         root.SetActive(false);
 
         SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
-        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext());
+        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext(endpoint, apiKey, aesKey));
 
         Type loadingScreenStart = FindType(LoadingScreenStartType);
         Type dialogController = FindType(DialogControllerType);
@@ -70,15 +85,18 @@ public static class Program
 
     /// <summary>
     /// The core context asset: CoreContextDefinition when it is in the build, else the plain
-    /// definition (no configs of its own).
+    /// definition (no configs of its own). Its config list holds the network config when that is in
+    /// the build.
     /// </summary>
-    private static GameContextDefinition CreateCoreContext()
+    private static GameContextDefinition CreateCoreContext(string endpoint, string apiKey, string aesKey)
     {
         Type coreType = FindType(CoreContextDefinitionType) ?? typeof(GameContextDefinition);
         GameContextDefinition core = (GameContextDefinition)ScriptableObject.CreateInstance(coreType);
         core.name = "CoreContext";
         SetField(core, typeof(GameContextDefinition), "contextName", "CoreContext");
-        SetField(core, typeof(GameContextDefinition), "configs", new AConfigDefinition[0]);
+        AConfigDefinition networkConfig = CreateNetworkConfig(endpoint, apiKey, aesKey);
+        SetField(core, typeof(GameContextDefinition), "configs",
+            networkConfig != null ? new[] { networkConfig } : new AConfigDefinition[0]);
 
         Type localizationConfig = FindType(LocalizationConfigType);
         FieldInfo localizationField = coreType.GetField("LocalizationConfig");
@@ -88,6 +106,34 @@ public static class Program
         }
 
         return core;
+    }
+
+    /// <summary>
+    /// The network config with its live connection provider and the connection info pointing at the
+    /// backend stand-in; null while these scripts are out of the build.
+    /// </summary>
+    private static AConfigDefinition CreateNetworkConfig(string endpoint, string apiKey, string aesKey)
+    {
+        Type configType = FindType(NetworkConfigType);
+        Type providerType = FindType(ConnectionProviderType);
+        Type infoType = FindType(ConnectionInfoType);
+        if (configType == null || providerType == null || infoType == null)
+        {
+            return null;
+        }
+
+        ScriptableObject info = ScriptableObject.CreateInstance(infoType);
+        SetField(info, infoType, "stage", "local");
+        SetField(info, infoType, "endpoint", endpoint);
+        SetField(info, infoType, "apiKey", apiKey);
+        SetField(info, infoType, "aesKey", aesKey);
+
+        ScriptableObject provider = ScriptableObject.CreateInstance(providerType);
+        SetField(provider, providerType, "defaultConnection", info);
+
+        ScriptableObject config = ScriptableObject.CreateInstance(configType);
+        SetField(config, configType, "liveConnectionProvider", provider);
+        return (AConfigDefinition)config;
     }
 
     private static Type FindType(string fullName)

@@ -17,6 +17,7 @@ using JetBrains.Annotations;
 using RSG;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Network.Requests;
 
 
 namespace Assets._SuperSpellSaga.Scripts

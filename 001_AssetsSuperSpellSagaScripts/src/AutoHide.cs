@@ -1,5 +1,5 @@
 using UnityEngine;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets.CurrencyBarWidget;
+using static Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets.CurrencyBarWidget;
 
 /// <summary>
 /// Counts down the Animator's AutoHide float from state entry, then hides the bar once.

@@ -7,6 +7,7 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl;
+using Helpers = Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Actions.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Actions.impl;
@@ -249,7 +250,7 @@ public class GridSelectionManager : MonoBehaviour
             return;
         }
 
-        if (entry.Attachment.Type == Helpers.EAttachmentTypes.SpellCard)
+        if (entry.Attachment.Type == Helpers.EAttachmentTypes.Spell)
         {
             SpellEntryAttachment spellEntryAttachment = (SpellEntryAttachment)entry.Attachment;
             ISpellCard spell = ((SpellEntryAttachment)spellEntryAttachment).Spell;

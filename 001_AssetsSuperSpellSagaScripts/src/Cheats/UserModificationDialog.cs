@@ -8,6 +8,7 @@ using RSG;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Cheats
 {

@@ -2,6 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Tracking;
 using GameUtilities.Communication.Registries.impl;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Ads.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.Events.Flare;
 
 namespace Assets._SuperSpellSaga.Scripts.FlareSDK
 {

@@ -195,10 +195,11 @@ public static class PhotonNetwork
         if (toLocal)
         {
             int senderId = localPlayer.ID;
+            object received = PhotonPeer.OverTheWire(eventContent);
             PlayerLoopQueue.Enqueue(() =>
             {
                 EventCallback callback = OnEventCall;
-                if (callback != null) callback(eventCode, eventContent, senderId);
+                if (callback != null) callback(eventCode, received, senderId);
             });
         }
         return true;

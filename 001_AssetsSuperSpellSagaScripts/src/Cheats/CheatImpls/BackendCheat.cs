@@ -6,6 +6,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Galbezo.Scripts.Logger;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls
 {

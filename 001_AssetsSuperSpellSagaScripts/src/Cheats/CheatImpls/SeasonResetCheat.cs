@@ -14,6 +14,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Facebook.Unity;
+using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 
 namespace Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls
 {

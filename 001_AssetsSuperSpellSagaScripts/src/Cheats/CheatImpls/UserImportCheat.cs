@@ -13,6 +13,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.Common.PopUp;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Facebook;
 
 namespace Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls
 {

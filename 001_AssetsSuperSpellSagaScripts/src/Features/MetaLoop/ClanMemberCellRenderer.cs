@@ -113,7 +113,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
 
         private void UpdateOnlineState()
         {
-            onlineStatusWidget.SetState(data.ClanMember.Status.status != Chat.Enums.EPlayerStatus.OFFLINE ? OnlineStatusWidget.States.Online : OnlineStatusWidget.States.Away);
+            onlineStatusWidget.SetState(data.ClanMember.Status.status != Chat.Enums.EPlayerStatus.OFFLINE ? OnlineStatusWidget.States.Online : OnlineStatusWidget.States.Offline);
         }
 
         private void OnMemberStatusChanged(ClanMember member)

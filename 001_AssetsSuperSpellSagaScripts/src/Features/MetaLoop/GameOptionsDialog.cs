@@ -35,6 +35,7 @@ using Assets.Source.Prefabed;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
 using UnityUtilities.FluentDoTween;
+using Assets._SuperSpellSaga.Scripts.Facebook;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
 {

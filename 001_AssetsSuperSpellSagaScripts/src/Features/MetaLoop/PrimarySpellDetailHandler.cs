@@ -24,8 +24,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             widget.SetIcon(data.Category.CategoryIcon);
             widget.SetDetails(null);
             widget.SetUpgradeable(false);
-            // Rows of type None show only the category, with no value text.
-            if (data.Category.ValueType == SpellDetailsCategoryDefinition.ECategoryValueTypes.None)
+            // Rows of type CategoryOnly show only the category, with no value text.
+            if (data.Category.ValueType == SpellDetailsCategoryDefinition.ECategoryValueTypes.CategoryOnly)
             {
                 widget.Setup(data.Category);
                 return;

@@ -37,7 +37,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             widget.SetIcon(data.Category.CategoryIcon);
             widget.SetUpgradeable(upgradeAvailable && HasUpgradeableValue(data));
             widget.SetDetails(data.DetailedInformation);
-            if (data.Category.ValueType == SpellDetailsCategoryDefinition.ECategoryValueTypes.None)
+            if (data.Category.ValueType == SpellDetailsCategoryDefinition.ECategoryValueTypes.CategoryOnly)
             {
                 widget.Setup(data.Category);
                 return;
@@ -52,9 +52,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
 
         public override void Update(int spellLevel, bool upgradeAvailable)
         {
-            // Every row except None is rebuilt, because the text can contain level-scaled
+            // Every row except CategoryOnly is rebuilt, because the text can contain level-scaled
             // parameters.
-            if (entry != null && entry.Category.ValueType != SpellDetailsCategoryDefinition.ECategoryValueTypes.None)
+            if (entry != null && entry.Category.ValueType != SpellDetailsCategoryDefinition.ECategoryValueTypes.CategoryOnly)
             {
                 widget.SetUpgradeable(upgradeAvailable && HasUpgradeableValue(entry));
                 widget.UpdateValueText(entry.Value.CreateText(spellLevel, upgradeAvailable));

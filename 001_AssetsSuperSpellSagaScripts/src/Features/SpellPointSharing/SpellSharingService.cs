@@ -100,7 +100,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing
         {
             var userState = spell.GetUnlockState();
 
-            if (userState < ESpellUnlockState.UNLOCKABLE)
+            if (userState < ESpellUnlockStates.Unlockable)
             {
                 return ESpellSharingRequestState.NotRequestable;
             }

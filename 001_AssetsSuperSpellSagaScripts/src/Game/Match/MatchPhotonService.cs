@@ -16,6 +16,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using MatchResult = Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Signals;
@@ -426,7 +427,7 @@ namespace Assets._SuperSpellSaga.Scripts.Game.Match
         {
             switch (failReason)
             {
-                case EReconnectionFailReason.GetRoomFailed:
+                case EReconnectionFailReason.RoomDoesNotExist:
                 case EReconnectionFailReason.UserDoesNotExistInRoom:
                     GetOwnRoom();
                     break;

@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityUtilities.Common;
 using ILogger = Galbezo.Scripts.Logger.IGalbezoLogger;
 using Galbezo.Scripts.Logger;
+using Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking;
 
 namespace Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading
 {

@@ -24,7 +24,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests
         /// Any of the three account ids may be passed as given; the server receives all three in
         /// one triple, in Google, Game Center, Facebook order.
         /// </summary>
-        public static IPromise<CloudData> SendRequest(string googleId, string gameCenterId, string facebookId, bool withIndicator, Action<Exception> exceptionHandler)
+        public static IPromise<CloudData> SendRequest(string googleId, string gameCenterId, string facebookId, bool withIndicator = true, Action<Exception> exceptionHandler = null)
         {
             BackendGenericTriple<string, string, string> triple = new BackendGenericTriple<string, string, string>
             {

@@ -24,7 +24,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Barriers
             IGameState gameState = GlobalContext.GetModel<IGameState>();
             // Reads heroes from the global game state, not from the user passed to
             // GetFeatureStatus.
-            Hero[] heroes = gameState.User.HeroStorage.GetHeroes();
+            System.Collections.Generic.List<Hero> heroes = gameState.User.HeroStorage.GetHeroes();
 
             foreach (Hero hero in heroes)
             {

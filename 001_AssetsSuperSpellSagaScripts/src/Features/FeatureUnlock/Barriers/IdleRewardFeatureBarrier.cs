@@ -14,7 +14,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Barriers
     {
         public EFeatureStatus GetFeatureStatus(User user)
         {
-            IdleRewardStorage storage = user.IdleRewardStorage;
+            var storage = user.IdleRewardStorage;
             GameDatabaseModel databaseModel = GlobalContext.GetModel<GameDatabaseModel>();
             bool stored = storage.Cooldown.IsRunning || user.AreaDefinitionId.Value !=
                           (int) databaseModel.Database.FirstArea.Id;

@@ -7,6 +7,7 @@ using Assets._SuperSpellSaga.Scripts.Network.Requests;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.EmoteSelection
 {

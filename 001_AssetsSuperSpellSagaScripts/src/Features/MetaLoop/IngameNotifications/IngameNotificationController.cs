@@ -212,7 +212,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications
             var widget = notification.Widget;
 
             // Decides whether new pop-ups are added at the top or the bottom of the container.
-            if (this.spawnPosition == ENotificationSpawn.Top)
+            if (this.spawnPosition == ENotificationSpawn.First)
                 widget.transform.SetAsFirstSibling();
             else
                 widget.transform.SetAsLastSibling();

@@ -25,6 +25,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityUtilities.Extensions;
 using _SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
 {

@@ -12,6 +12,7 @@ using GameUtilities.Communication.Registries.impl;
 using Packages.Syrarel.Runtime.Attributes;
 using ExposeToEditorAttribute = Packages.Syrarel.Runtime.Attributes.ExposeToEditorAttribute;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile
 {

@@ -94,7 +94,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.ProgressionSave
         /// </summary>
         private ILocalizedText GetCloudServiceName(ECloudServices service)
         {
-            if (ECloudServices.GooglePlayService == service)
+            if (ECloudServices.GooglePlay == service)
             {
                 return new LocalizedText("label_gameService_android");
             }

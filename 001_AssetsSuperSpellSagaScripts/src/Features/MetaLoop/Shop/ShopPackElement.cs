@@ -162,7 +162,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
         {
             // The payment type is checked before the context, so a free or ad package buys
             // directly even when its context would otherwise open a details dialog.
-            if (ShopPackage.Cost.PaymentType == EShopPaymentType.None
+            if (ShopPackage.Cost.PaymentType == EShopPaymentType.Free
                 || ShopPackage.Cost.PaymentType == EShopPaymentType.Ad)
             {
                 // Go for free or free ad

@@ -76,7 +76,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
                 // Unknown or null contexts clear the item art, so a reused tile does not keep the
                 // art of a previous offer.
                 default:
-                    widget.Item.SetItem(null);
+                    widget.Item.SetItem((Sprite) null);
                     break;
             }
         }

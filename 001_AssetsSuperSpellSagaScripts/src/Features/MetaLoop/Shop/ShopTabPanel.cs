@@ -33,6 +33,7 @@ using GameUtilities.Communication.Registries.impl;
 using UnityUtilities.UI.impl;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
+using Assets._SuperSpellSaga.Scripts.Meta.HeroKeys;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
 {

@@ -8,6 +8,7 @@ using GameUtilities.Communication.Registries.impl;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection
 {

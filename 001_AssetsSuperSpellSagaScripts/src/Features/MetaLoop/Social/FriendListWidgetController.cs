@@ -24,6 +24,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.View.api;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets._SuperSpellSaga.Scripts.Features.Chat.Signals;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social
 {

@@ -80,7 +80,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellDeck
             }
 
             //Local player request, validate spell deck data to the hero data.
-            LocalHeroStorage heroStorage = GlobalContext.GetModel<IGameState>().User.HeroStorage;
+            var heroStorage = GlobalContext.GetModel<IGameState>().User.HeroStorage;
             // Spells are checked only when the local player owns this hero; for any other hero the
             // deck passes without a spell check.
             Characters.Models.Hero hero = heroStorage.GetHero(heroDefinition.Id);

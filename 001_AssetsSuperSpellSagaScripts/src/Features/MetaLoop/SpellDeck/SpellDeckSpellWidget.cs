@@ -67,7 +67,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellDeck
             spellIcon.sprite = spell.Visuals.Icon;
             spellIcon.material = spell.Visuals.IconMaterial;
             levelTxt.SetText(new LocalizedNumber(level));
-            if (state == ESpellUnlockStates.NotUnlockableYet)
+            if (state == ESpellUnlockStates.NotUnlockable)
             {
                 // The unlock level is passed as a format argument to the localized string.
                 notUnlockableTxt.SetText(new LocalizedText("label_notUnlockable_spellTree", new object[]{ spellUnlockLevel }));

@@ -41,6 +41,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityUtilities.UI.impl;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
 {
@@ -161,7 +162,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
 
             shareDeckButton.AddListener(OnShareDeck);
             deckShareWidget.gameObject.SetActive(true);
-            deckShareWidget.SetHeaderText(new("label_shareDeck_shareWidget"));
+            deckShareWidget.SetHeaderText(new LocalizedText("label_shareDeck_shareWidget"));
             deckShareWidget.SetClanShareCallback(OnShareDeckWithClan);
             deckShareWidget.SetLinkShareCallback(OnShareDeckLink);
             deckShareWidget.Hide(true);
@@ -379,7 +380,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
             // spell and does nothing if its widget is absent.
             if (context != null && context.TargetSpell != null)
             {
-                if (context.Mode == SpellTreeDialogContext.EModes.Assign)
+                if (context.Mode == SpellTreeDialogContext.EModes.Assigning)
                 {
                     EnterAssignmentMode(context.TargetSpell);
                 }
@@ -652,7 +653,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
             int skinNotificationCount = HeroNotifications.GetSkinNotificationCount(Hero);
             skinsNotificationContainer.SetActive(skinNotificationCount > 0);
             skinBadge.SetVisible(skinNotificationCount > 0);
-            skinBadge.SetText(new(skinNotificationCount));
+            skinBadge.SetText(new LocalizedNumber(skinNotificationCount));
             skinBadge.SetAnimated(skinNotificationCount > 0);
         }
 

@@ -3,7 +3,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.WinCountReward.Command {
     using GameUtilities.Communication.Commands.api;
     using GameUtilities.Communication.Registries.impl;
     using Meta.Rewards;
-    using Notifications;
+    using Assets._SuperSpellSaga.Scripts.Notifications;
 
     public class AddPushNotification_WinCountRewardCommand : ICommand<Reward> {
         private static readonly Galbezo.Scripts.Logger.IGalbezoLogger LOGGER = Galbezo.Scripts.Logger.LogManager.GetLogger(typeof(AddPushNotification_WinCountRewardCommand));

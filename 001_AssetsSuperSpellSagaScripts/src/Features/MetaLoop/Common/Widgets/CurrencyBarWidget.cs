@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Currencies.Definitions;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.RewardAnimation;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using UnityEngine;
@@ -53,7 +53,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets
                 CurrencyWidget currencyWidget = currencyWidgets[i];
 
                 // A fresh local for each loop step, so each callback captures its own widget.
-                currencyWidget.SetClickCallback(() => { OnCurrencyClicked(currencyWidget); });
+                currencyWidget.SetClickCallback(currency => { OnCurrencyClicked(currencyWidget); });
             }
         }
         

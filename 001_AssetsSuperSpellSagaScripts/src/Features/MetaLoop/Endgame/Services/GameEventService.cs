@@ -94,7 +94,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Services
                 return;
             }
 
-            Area currentArea = GlobalContext.GetService<MapProgressService>().GetCurrentArea();
+            AreaDefinition currentArea = GlobalContext.GetService<MapProgressService>().GetCurrentArea();
             // Players not yet in endgame get no reward request. The event list is refreshed
             // instead, so a later end signal can try again.
             if (!currentArea.IsEndgame()) {

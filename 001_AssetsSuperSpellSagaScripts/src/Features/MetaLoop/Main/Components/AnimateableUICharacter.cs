@@ -2,6 +2,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.Components;
 using Galbezo.Scripts.Logger;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Components
 {

@@ -79,7 +79,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
 
 
             spellNameTxt.SetLocalizedText(new LocalizedText(definition.Description.Name));
-            manaTypeIcon.sprite = definition.ManaType.UiIcon;
+            manaTypeIcon.sprite = definition.ManaType.ColoredIcon;
             headerBackground.color = definition.ManaType.ManaColor;
 
             UpdateUI();

@@ -11,7 +11,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
     {
         #region Properties
         public SpellVO? Spell { get; private set; }
-        public SpellSystem.EffectSystem.VOs.SpellCategoryDefinition? Category => Spell?.SpellDefinition.Category;
+        public SpellSystem.Common.Definitions.SpellCategoryDefinition? Category => Spell?.SpellDefinition.Category;
         #endregion
 
         #region Inspector fields
@@ -35,7 +35,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
             clickArea.onClick.AddListener(CallCallback);
         }
 
-        public void Highlight(SpellSystem.EffectSystem.VOs.SpellCategoryDefinition spellCategory)
+        public void Highlight(SpellSystem.Common.Definitions.SpellCategoryDefinition spellCategory)
         {
             bool isAssignable = Spell != null && Spell.SpellDefinition.Category == spellCategory;
             assignableVisuals.SetActive(isAssignable);

@@ -89,7 +89,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
             return null;
         }
 
-        public void HighlightSlots(SpellSystem.EffectSystem.VOs.SpellCategoryDefinition spellCategory)
+        public void HighlightSlots(SpellSystem.Common.Definitions.SpellCategoryDefinition spellCategory)
         {
             foreach (SpellDeckSlotWidget slot in spellSlots)
             {

@@ -82,7 +82,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
             {
                 notUnlockableTxt.SetLocalizedText(new LocalizedText("label_comingsoon_spellTree"));
             }
-            else if (state == ESpellUnlockStates.HiddenUntilUnlockable)
+            else if (state == ESpellUnlockStates.NotUnlockable)
             {
                 notUnlockableTxt.SetLocalizedText(new LocalizedText("label_notUnlockable_spellTree", Spell.SpellSlotDefinition.SpellUnlockLevel));
             }

@@ -47,7 +47,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
                 }
 
                 IChatModel chatModel = GlobalContext.GetModel<IChatModel>();
-                OnlineStatus onlineStatus = chatModel.GetOnlineStatus(friend.Tag);
+                var onlineStatus = chatModel.GetOnlineStatus(friend.Tag);
                 string statusMessage = onlineStatus.statusMessage;
                 // Skip friends whose status message names another player. An empty message still
                 // counts.

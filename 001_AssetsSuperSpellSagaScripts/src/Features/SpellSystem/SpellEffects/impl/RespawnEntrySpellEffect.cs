@@ -18,9 +18,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.SpellEffects.impl
     {
         private readonly IGridEntryAttachment entry;
         private readonly ISpellTargetSelector target;
-        private readonly GridCoordinateVO coordinate;
+        private readonly GridCoordinates coordinate;
         
-        public RespawnEntrySpellEffect(ISpellTargetSelector target, GridCoordinateVO coordinate, IGridEntryAttachment entry) : base()
+        public RespawnEntrySpellEffect(ISpellTargetSelector target, GridCoordinates coordinate, IGridEntryAttachment entry) : base()
         {
             this.target = target;
             this.coordinate = coordinate;

@@ -52,12 +52,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
                 GlobalContext.GetSignal<SetInputAllowedSignal>().Dispatch(true);
                 GlobalContext.GetSignal<ShowGridPathSignal>().Dispatch(new GridPathAnimationVO(new[]
                 {
-                    new GridCoordinateVO(1, 2),
-                    new GridCoordinateVO(1, 1),
-                    new GridCoordinateVO(1, 0),
-                    new GridCoordinateVO(2, 0),
-                    new GridCoordinateVO(3, 0),
-                    new GridCoordinateVO(3, 1),
+                    new GridCoordinates(1, 2),
+                    new GridCoordinates(1, 1),
+                    new GridCoordinates(1, 0),
+                    new GridCoordinates(2, 0),
+                    new GridCoordinates(3, 0),
+                    new GridCoordinates(3, 1),
                 }, 1f));
             });
             uiStep.SetSubSteps(subStep2);
@@ -84,15 +84,15 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
                 GlobalContext.GetSignal<SetInputAllowedSignal>().Dispatch(true);
                 GlobalContext.GetSignal<ShowGridPathSignal>().Dispatch(new GridPathAnimationVO(new[]
                 {
-                    new GridCoordinateVO(0, 2),
-                    new GridCoordinateVO(0, 1),
-                    new GridCoordinateVO(0, 0),
-                    new GridCoordinateVO(1, 0),
-                    new GridCoordinateVO(2, 0),
-                    new GridCoordinateVO(3, 0),
-                    new GridCoordinateVO(3, 1),
-                    new GridCoordinateVO(2, 1),
-                    new GridCoordinateVO(2, 2),
+                    new GridCoordinates(0, 2),
+                    new GridCoordinates(0, 1),
+                    new GridCoordinates(0, 0),
+                    new GridCoordinates(1, 0),
+                    new GridCoordinates(2, 0),
+                    new GridCoordinates(3, 0),
+                    new GridCoordinates(3, 1),
+                    new GridCoordinates(2, 1),
+                    new GridCoordinates(2, 2),
                 }, 2f));
             });
             // A second, separate instance is made from the same asset so the first step's

@@ -97,7 +97,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
                 spellHintUiPanelPrefab, 
                 null, 
                 null,
-                OnStartDialogue: () =>
+                executionListener: () =>
                 {
                     // The path is shown only when the hint dialogue starts. The last argument here
                     // is 5.0, whereas level 1 always passes 0.0.

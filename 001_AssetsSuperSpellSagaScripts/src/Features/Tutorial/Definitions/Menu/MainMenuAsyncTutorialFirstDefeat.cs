@@ -37,9 +37,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             // flow rather than the plain map.
             yield return new GuidedUiTutorialStep(
                     uiPanelPrefab: this.uiPanelPrefab,
-                    contextUiPanelPrefab: this.fightPanelContextPrefab,
-                    startCondition: MainMenuTutorialFirstFight.IsMatchmakingOpened,
-                    autoAction: () =>
+                    contextPrefab: this.fightPanelContextPrefab,
+                    startChecker: MainMenuTutorialFirstFight.IsMatchmakingOpened,
+                    executionListener: () =>
                     {
                         // Re-enables main dialog interaction under the same anchor the base
                         // sequence used to lock it.

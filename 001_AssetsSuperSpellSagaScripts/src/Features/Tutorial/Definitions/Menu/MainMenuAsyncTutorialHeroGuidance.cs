@@ -50,9 +50,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             // the shop tab is open then.
             yield return new GuidedUiTutorialStep(
                     uiPanelPrefab: this.uiPanelPrefab,
-                    contextUiPanelPrefab: GetHeroTabContext(),
-                    startCondition: null,
-                    autoAction: () =>
+                    contextPrefab: GetHeroTabContext(),
+                    startChecker: null,
+                    executionListener: () =>
                     {
                         GlobalContext.GetService<TutorialService>().SetMainDialogInteraction(interactionAnchor, true);
                     })

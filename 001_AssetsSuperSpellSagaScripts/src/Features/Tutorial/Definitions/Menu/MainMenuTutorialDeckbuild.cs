@@ -113,10 +113,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
                 mainDialog.SetScrollable(false);
             });
             yield return new GuidedUiTutorialStep(uiPanelPrefab,
-                textId: "tutorial_deckbuild_hint2_title",
-                descriptionId: "tutorial_deckbuild_hint2_text",
-                uiContextPanelPrefab: openSpellTreeContextPrefab,
-                isSkippable: IsSpellDialogOpen).SetInputDelay(shortInputDelay);
+                headerLocalisationKey: "tutorial_deckbuild_hint2_title",
+                messageLocalisationKey: "tutorial_deckbuild_hint2_text",
+                contextPrefab: openSpellTreeContextPrefab,
+                startChecker: IsSpellDialogOpen).SetInputDelay(shortInputDelay);
             yield return CustomTutorialStep.Create(() =>
             {
                 GlobalContext.GetSignal<SetCurrencyBarInteractableSignal>().Dispatch(interactionAnchor, false);
@@ -160,10 +160,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             // The hint ends once the hero is customized or assignment mode is left, so backing out
             // does not leave it hanging.
             yield return new GuidedUiTutorialStep(uiPanelPrefab,
-                    textId: "tutorial_deckbuild_hint4_title",
-                    descriptionId: "tutorial_deckbuild_hint4_text",
-                    uiContextPanelPrefab: assignmentContextPrefab,
-                    isSkippable: HasCustomizedOrLeftAssignmentMode)
+                    headerLocalisationKey: "tutorial_deckbuild_hint4_title",
+                    messageLocalisationKey: "tutorial_deckbuild_hint4_text",
+                    contextPrefab: assignmentContextPrefab,
+                    startChecker: HasCustomizedOrLeftAssignmentMode)
                 .SetInputDelay(shortInputDelay);
             // Releases the scroll lock set with the same scrollAnchor before the assignment hint.
             yield return CustomTutorialStep.Create(() => GetSpellTreeDialog().SetScrollable(true, scrollAnchor));
@@ -313,10 +313,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
                 if (!HasLeftSpellTreeDialog())
                 {
                     yield return new GuidedUiTutorialStep(uiPanelPrefab,
-                        textId: "tutorial_deckbuild_hint3_title",
-                        descriptionId: "tutorial_deckbuild_hint3_text",
-                        uiContextPanelPrefab: solidTextContextPrefab,
-                        isSkippable: HasLeftSpellTreeDialog).Execute(controller);
+                        headerLocalisationKey: "tutorial_deckbuild_hint3_title",
+                        messageLocalisationKey: "tutorial_deckbuild_hint3_text",
+                        contextPrefab: solidTextContextPrefab,
+                        startChecker: HasLeftSpellTreeDialog).Execute(controller);
                 }
                 else
                 {

@@ -52,7 +52,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.AreaBoss
                 LOGGER.LogInfo("Button Clicked: Player not ready for a boss fight yet!");
                 return;
             }
-            var db = GameUtilities.Communication.Registries.impl.GlobalContext.GetModel<Common.Services.GameDatabaseModel>().Database;
+            var db = GameUtilities.Communication.Registries.impl.GlobalContext.GetModel<Features.Common.Services.GameDatabaseModel>().Database;
             // The game mode comes from the area definition of the user's current area, so the boss
             // fight always matches that area.
             var currentAreaDefinition = db.GetAreaDefinition(user.AreaDefinitionId.Value);

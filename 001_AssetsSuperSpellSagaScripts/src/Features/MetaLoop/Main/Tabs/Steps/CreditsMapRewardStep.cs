@@ -69,7 +69,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Steps
             remainingTime -= deltaTime;
             // With the 2.0 default and 0.5 steps, the fourth update brings the time to 0 and
             // reports Finished.
-            return remainingTime > 0.0f ? EStepStates.InProgress : EStepStates.Finished;
+            return remainingTime > 0.0f ? EStepStates.Running : EStepStates.Finished;
         }
 
         /// <summary>

@@ -12,7 +12,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
     /// Shows a hint panel with a title and a text (a null key hides that part), optionally a
     /// context panel (whose areas stay clickable) and an image. Without a finish condition the
     /// step ends when the player taps the panel; with one, when the condition holds. Taps are
-    /// ignored during the input delay.
+    /// ignored during the input delay. A skip condition, when it holds, also ends the step; the
+    /// exit listener runs as the step ends.
     /// </summary>
     public class GuidedUiTutorialStep : ITutorialStep
     {
@@ -23,22 +24,31 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
         private readonly string imagePrefab;
         private readonly Func<bool> finishCondition;
         private readonly Action onStartDialogue;
+        private readonly Action exitListener;
+        private readonly Func<bool> skipCondition;
 
         private float inputDelay;
+        private float textDelay;
 
         private Action<TutorialUiContextPanelScript> contextConfigCallback;
 
-        public GuidedUiTutorialStep(string uiPanelPrefab, string titleKey, string textKey,
-            string contextPanelPrefab = null, string imagePrefab = null, Func<bool> finishCondition = null,
-            Action OnStartDialogue = null)
+        /// <summary>
+        /// startChecker is the finish condition; executionListener runs once the panel is shown.
+        /// </summary>
+        public GuidedUiTutorialStep(string uiPanelPrefab, string headerLocalisationKey = null,
+            string messageLocalisationKey = null, string contextPrefab = null, string imagePrefab = null,
+            Func<bool> startChecker = null, Action executionListener = null, Action exitListener = null,
+            Func<bool> skipCondition = null)
         {
             this.uiPanelPrefab = uiPanelPrefab;
-            this.titleKey = titleKey;
-            this.textKey = textKey;
-            this.contextPanelPrefab = contextPanelPrefab;
+            titleKey = headerLocalisationKey;
+            textKey = messageLocalisationKey;
+            contextPanelPrefab = contextPrefab;
             this.imagePrefab = imagePrefab;
-            this.finishCondition = finishCondition;
-            onStartDialogue = OnStartDialogue;
+            finishCondition = startChecker;
+            onStartDialogue = executionListener;
+            this.exitListener = exitListener;
+            this.skipCondition = skipCondition;
         }
 
         /// <summary>
@@ -47,6 +57,16 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
         public GuidedUiTutorialStep SetInputDelay(float seconds)
         {
             inputDelay = seconds;
+            return this;
+        }
+
+        /// <summary>
+        /// The title and text appear this many seconds after the panel, e.g. once an animation
+        /// started with the step has played.
+        /// </summary>
+        public GuidedUiTutorialStep SetTextDelay(float seconds)
+        {
+            textDelay = seconds;
             return this;
         }
 
@@ -86,10 +106,18 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
                 UnityEngine.Object.Instantiate(assets.LoadAsset<GameObject>(imagePrefab), panel.ImagePanel, false);
             }
 
-            panel.ShowText(titleKey, textKey);
+            if (textDelay <= 0f)
+            {
+                panel.ShowText(titleKey, textKey);
+            }
             if (onStartDialogue != null)
             {
                 onStartDialogue();
+            }
+            if (textDelay > 0f)
+            {
+                yield return new WaitForSeconds(textDelay);
+                panel.ShowText(titleKey, textKey);
             }
 
             float shownSince = Time.time;
@@ -103,12 +131,17 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
             }
             panel.OnClick.AddListener(OnClicked);
 
-            while (finishCondition != null ? !finishCondition() : !clicked)
+            while ((finishCondition != null ? !finishCondition() : !clicked)
+                   && (skipCondition == null || !skipCondition()))
             {
                 yield return null;
             }
 
             panel.OnClick.RemoveListener(OnClicked);
+            if (exitListener != null)
+            {
+                exitListener();
+            }
             UnityEngine.Object.Destroy(panel.gameObject);
         }
     }

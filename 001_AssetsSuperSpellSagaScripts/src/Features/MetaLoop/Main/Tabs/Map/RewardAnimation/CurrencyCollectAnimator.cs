@@ -3,6 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using CurrencyBarWidget = Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets.CurrencyBarWidget;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.RewardAnimation
 {

@@ -15,7 +15,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.H
         /// Falls back to the world origin once the transform is destroyed or was never set, instead
         /// of throwing.
         /// </summary>
-        public Vector3 GetPosition()
+        public Vector3 GetPosition(MapTabPanel widget)
         {
             if (source != null)
             {

@@ -1,0 +1,49 @@
+// Stand-in for Photon's client peer: custom type registration. Registered types travel the local "wire"
+// as bytes: event content passes through the registered serialize and deserialize methods.
+using System;
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    public delegate byte[] SerializeMethod(object customObject);
+
+    public delegate object DeserializeMethod(byte[] serializedCustomObject);
+
+    public class PhotonPeer
+    {
+        private static readonly Dictionary<Type, KeyValuePair<SerializeMethod, DeserializeMethod>> customTypes = new Dictionary<Type, KeyValuePair<SerializeMethod, DeserializeMethod>>();
+        private static readonly HashSet<byte> codes = new HashSet<byte>();
+
+        /// <summary>False when the type or the code is registered already.</summary>
+        public static bool RegisterType(Type customType, byte code, SerializeMethod serializeMethod, DeserializeMethod constructor)
+        {
+            if (customTypes.ContainsKey(customType) || !codes.Add(code)) return false;
+            customTypes[customType] = new KeyValuePair<SerializeMethod, DeserializeMethod>(serializeMethod, constructor);
+            return true;
+        }
+
+        /// <summary>What the receiver gets: registered types (also inside arrays and hashtables) as deserialized copies.</summary>
+        internal static object OverTheWire(object content)
+        {
+            if (content == null) return null;
+            KeyValuePair<SerializeMethod, DeserializeMethod> methods;
+            if (customTypes.TryGetValue(content.GetType(), out methods))
+                return methods.Value(methods.Key(content));
+            object[] array = content as object[];
+            if (array != null)
+            {
+                object[] copy = new object[array.Length];
+                for (int i = 0; i < array.Length; i++) copy[i] = OverTheWire(array[i]);
+                return copy;
+            }
+            Hashtable table = content as Hashtable;
+            if (table != null)
+            {
+                Hashtable copy = new Hashtable();
+                foreach (KeyValuePair<object, object> entry in table) copy[entry.Key] = OverTheWire(entry.Value);
+                return copy;
+            }
+            return content;
+        }
+    }
+}
