@@ -5,10 +5,12 @@
 // connection info asset the player fills, never from an address in the code.
 using System;
 using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using GameUtilities.Communication.Registries.impl;
 using SuperSpellSaga.Backend;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityUtilities.Communication;
 
 public static class Program
@@ -21,7 +23,15 @@ public static class Program
     private const string LocalizationConfigType = "Assets._SuperSpellSaga.Scripts.Features.Localization.LocalizationConfig";
     private const string LoadingScreenStartType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.LoadingScreenStart";
     private const string DialogControllerType = "Assets._SuperSpellSaga.Scripts.UISystem.Controllers.DialogController";
-    private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.MenuGameLoader";
+    private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.GameLoader";
+    private const string MenuGameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.MenuGameLoader";
+    private const string TutorialGameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.TutorialGameLoader";
+    private const string DialogProviderType = "Assets._SuperSpellSaga.Scripts.UISystem.Definitions.DialogProviderDefinition";
+    private const string SceneLoadingDialogType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading.SceneLoadingDialog";
+    private const string UserAgreementDialogType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement.UserAgreementDialog";
+    private const string LabelButtonType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons.LabelButton";
+    private const string LocalizedTextComponentType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Components.LocalizedTextComponent";
+    private const string ProgressBarType = "UnityUtilities.UI.impl.ProgressBar";
     private const string NetworkConfigType = "Assets._SuperSpellSaga.Scripts.Network.Config.NetworkConfigDefinition";
     private const string ConnectionProviderType = "Assets._SuperSpellSaga.Scripts.Network.ConnectionProvider.BestHttpAwsConnectionProvider";
     private const string ConnectionInfoType = "Galbezo.Network.ConnectionProvider.AwsConnectionInfo";
@@ -42,15 +52,23 @@ public static class Program
             root.SetActive(true);
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
 
+            // The menu scene has no scene file here: it loads empty, and that is where this start ends.
+            bool menuLoaded = false;
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
+                menuLoaded |= scene.name == Scenes.Menu.SceneName;
+            };
+
             int frame = 0;
-            while (frame < frameLimit && !Engine.QuitRequested)
+            while (frame < frameLimit && !Engine.QuitRequested && !menuLoaded)
             {
                 Engine.Frame();
                 frame++;
             }
 
             Engine.Quit();
-            Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
+            Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : menuLoaded ? " (menu scene reached)." : "."));
         }
         return 0;
     }
@@ -76,11 +94,83 @@ public static class Program
             GameObject loadingScreen = new GameObject("LoadingScreen");
             loadingScreen.transform.SetParent(root.transform);
             Component start = loadingScreen.AddComponent(loadingScreenStart);
-            SetField(start, loadingScreenStart, "dialogController", loadingScreen.AddComponent(dialogController));
-            SetField(start, loadingScreenStart, "gameLoader", loadingScreen.AddComponent(gameLoader));
+            Component dialogs = BuildDialogController(loadingScreen.transform, dialogController);
+            SetField(start, loadingScreenStart, "dialogController", dialogs);
+            SetField(start, loadingScreenStart, "gameLoader", BuildGameLoader(loadingScreen.transform, gameLoader, dialogs));
         }
 
         return root;
+    }
+
+    /// <summary>
+    /// The scene's dialog canvas: the controller with an empty dialog provider (no dialog assets
+    /// are in this build) and, as its children, the dialogs the loading scene holds itself.
+    /// </summary>
+    private static Component BuildDialogController(Transform parent, Type controllerType)
+    {
+        GameObject canvas = new GameObject("DialogController");
+        canvas.transform.SetParent(parent);
+        Component controller = canvas.AddComponent(controllerType);
+
+        Type providerType = FindType(DialogProviderType);
+        ScriptableObject provider = ScriptableObject.CreateInstance(providerType);
+        SetField(provider, providerType, "entries", Activator.CreateInstance(providerType.GetField("entries", Instance).FieldType));
+        SetField(controller, controllerType, "dialogProvider", provider);
+        SetField(controller, controllerType, "dialogsToPreload", Activator.CreateInstance(controllerType.GetField("dialogsToPreload", Instance).FieldType));
+
+        Type loadingDialogType = FindType(SceneLoadingDialogType);
+        Component loadingDialog = AddChild(canvas.transform, "SceneLoadingDialog", loadingDialogType);
+        SetField(loadingDialog, loadingDialogType, "loadingBarContainer", AddChild(loadingDialog.transform, "LoadingBar", null).gameObject);
+        SetField(loadingDialog, loadingDialogType, "loadingIndicator", AddChild(loadingDialog.transform, "LoadingIndicator", null).gameObject);
+        SetField(loadingDialog, loadingDialogType, "loadingProgressTxt", AddLabel(loadingDialog.transform, "ProgressText"));
+        SetField(loadingDialog, loadingDialogType, "loadingProgressBar", AddChild(loadingDialog.transform, "ProgressBar", FindType(ProgressBarType)));
+
+        Type agreementType = FindType(UserAgreementDialogType);
+        Component agreement = AddChild(canvas.transform, "UserAgreementDialog", agreementType);
+        Type labelButtonType = FindType(LabelButtonType);
+        GameObject confirm = new GameObject("ConfirmButton");
+        confirm.transform.SetParent(agreement.transform);
+        confirm.AddComponent<UnityEngine.UI.Button>();
+        Component labelButton = confirm.AddComponent(labelButtonType);
+        SetField(labelButton, labelButtonType, "label", AddLabel(confirm.transform, "Label"));
+        SetField(agreement, agreementType, "confirmButton", labelButton);
+        SetField(agreement, agreementType, "showPrivacyPolicyButton", AddChild(agreement.transform, "PrivacyPolicyButton", typeof(UnityEngine.UI.Button)));
+        SetField(agreement, agreementType, "showTermsOfServiceButton", AddChild(agreement.transform, "TermsOfServiceButton", typeof(UnityEngine.UI.Button)));
+
+        return controller;
+    }
+
+    /// <summary>
+    /// The game loader with its menu loader (which drops the scene's dialog controller before the
+    /// menu scene comes) and its tutorial loader.
+    /// </summary>
+    private static Component BuildGameLoader(Transform parent, Type gameLoaderType, Component dialogController)
+    {
+        GameObject holder = new GameObject("GameLoader");
+        holder.transform.SetParent(parent);
+        Component loader = holder.AddComponent(gameLoaderType);
+        Type menuLoaderType = FindType(MenuGameLoaderType);
+        Component menuLoader = holder.AddComponent(menuLoaderType);
+        SetField(menuLoader, menuLoaderType, "dialogController", dialogController);
+        SetField(loader, gameLoaderType, "menuLoader", menuLoader);
+        SetField(loader, gameLoaderType, "tutorialLoader", holder.AddComponent(FindType(TutorialGameLoaderType)));
+        return loader;
+    }
+
+    private static Component AddChild(Transform parent, string name, Type componentType)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent);
+        return componentType != null ? child.AddComponent(componentType) : child.transform;
+    }
+
+    /// <summary>A text label: the text component with the localized text component on it.</summary>
+    private static Component AddLabel(Transform parent, string name)
+    {
+        GameObject label = new GameObject(name);
+        label.transform.SetParent(parent);
+        label.AddComponent<TMPro.TextMeshProUGUI>();
+        return label.AddComponent(FindType(LocalizedTextComponentType));
     }
 
     /// <summary>
@@ -141,9 +231,11 @@ public static class Program
         return typeof(GameContextComponent).Assembly.GetType(fullName);
     }
 
+    private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
     private static void SetField(object target, Type declaringType, string fieldName, object value)
     {
-        FieldInfo field = declaringType.GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        FieldInfo field = declaringType.GetField(fieldName, Instance);
         field.SetValue(target, value);
     }
 }

@@ -402,7 +402,7 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Shop
 
                                                  return CollectAdOfferBackendRequest
                                                   .SendRequest( context.Offer.OfferIndex,
-                                                                (int) packReward.Id );
+                                                                (int) packReward.Id, true );
                                                } );
 
         presenter.OnDone += ( result, reward ) =>
@@ -423,7 +423,6 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Shop
       {
         LOGGER.LogInfo( "Premium user. Collect ad offer instantly." );
 
-        // The extra true argument marks the collection as made without an ad.
         var request = CollectAdOfferBackendRequest.SendRequest( context.Offer.OfferIndex,
                                                                 (int) packReward.Id, true );
 

@@ -16,5 +16,15 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Helpers
         Active,
 
         Finished,
+
+        /// <summary>
+        /// A stage left behind after a lost match, set by the map reward steps.
+        /// </summary>
+        Failed,
+
+        /// <summary>
+        /// A stage left behind after a won match, set by the map reward steps.
+        /// </summary>
+        Completed,
     }
 }

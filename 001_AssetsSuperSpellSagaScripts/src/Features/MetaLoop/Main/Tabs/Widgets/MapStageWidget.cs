@@ -110,6 +110,28 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets
         }
 
         /// <summary>
+        /// Plays the stage being lost: the player falls back from it.
+        /// </summary>
+        public void PlayLockAnimation()
+        {
+            if (animator != null)
+            {
+                animator.SetTrigger("Lock");
+            }
+        }
+
+        /// <summary>
+        /// Plays the stage being completed.
+        /// </summary>
+        public void PlayFinishAnimation()
+        {
+            if (animator != null)
+            {
+                animator.SetTrigger("Finish");
+            }
+        }
+
+        /// <summary>
         /// Shows the hero's current skin standing on this stage.
         /// </summary>
         public void UpdateHero(Hero hero)

@@ -55,7 +55,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
 
     public AreaWorld World { get; private set; }
 
-    public List<MapRankedHeroComponent> RankedHeroes { get; private set; }
+    public List<Map.MapRankedHeroComponent> RankedHeroes { get; private set; }
 
     public List<MapStageComponent> Stages { get; private set; }
 
@@ -165,8 +165,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
       this.Slots = new List<MapSlotComponent>();
       this.GetComponentsInChildren(true, this.Slots);
 
-      this.RankedHeroes = new List<MapRankedHeroComponent>();
-      this.GetComponentsInChildren<MapRankedHeroComponent>(true, this.RankedHeroes);
+      this.RankedHeroes = new List<Map.MapRankedHeroComponent>();
+      this.GetComponentsInChildren<Map.MapRankedHeroComponent>(true, this.RankedHeroes);
 
       this.RequestTopRankedPlayers();
       // Setting IsVisible true first makes SetVisible(false) take effect, so everything starts
