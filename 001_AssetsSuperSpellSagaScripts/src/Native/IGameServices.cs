@@ -23,6 +23,6 @@ namespace Assets._SuperSpellSaga.Scripts.Native
 
         void UpdateAchievment(string achievementId, double percentageCompleted);
 
-        void ShowNativeAchievementDialog(Action<bool> closeCallback, bool forceLogin = false);
+        void ShowNativeAchievementDialog(Action<bool> closeCallback = null, bool forceLogin = false);
     }
 }

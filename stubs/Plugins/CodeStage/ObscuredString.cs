@@ -27,7 +27,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator string(ObscuredString value)
         {
-            return value == null ? null : value.value;
+            return ReferenceEquals(value, null) ? null : value.value;
         }
 
         public static bool operator ==(ObscuredString a, ObscuredString b)
@@ -47,8 +47,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return false;
         }
 
-        public bool Equals(ObscuredString other) { return other != null && value == other.value; }
-        public int CompareTo(ObscuredString other) { return string.CompareOrdinal(value, other == null ? null : other.value); }
+        public bool Equals(ObscuredString other) { return !ReferenceEquals(other, null) && value == other.value; }
+        public int CompareTo(ObscuredString other) { return string.CompareOrdinal(value, ReferenceEquals(other, null) ? null : other.value); }
 
         public int CompareTo(object obj)
         {

@@ -84,8 +84,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
                 GlobalContext.GetSignal<QuestAdFinishedSignal>()
                     .Dispatch(AdPlacementId.quest_boost, AdViewAction.finished, mapReward);
                 
-                // apply is false here, unlike the no-ad path in the widget, which sends true.
-                AddQuestBonusBackendRequest.SendRequest(mapReward.Owner, apply: false)
+                // No activity indicator here, unlike the no-ad path in the widget.
+                AddQuestBonusBackendRequest.SendRequest(mapReward.Owner, withIndicator: false)
                     .Then(OnRequestSucceded)
                     .Catch(OnRequestFailed);
             }

@@ -97,7 +97,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             {
                 // No ad is needed, so the request asks the server to apply the bonus directly. On
                 // failure nothing changes on screen.
-                AddQuestBonusBackendRequest.SendRequest(quest.Owner, apply: true)
+                AddQuestBonusBackendRequest.SendRequest(quest.Owner, withIndicator: true)
                     .Then(ShowBonus);
             }
         }

@@ -47,11 +47,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellConversion
                 if (entry.WasUpgradeable && !entry.Spell.IsUpgradeable())
                 {
                     notificationService.RemoveNotification(
-                            (int)ENotificationType.AVAILABLE_UPGRADE,
+                            NotificationEvents.SpellUpgrade,
                             (int) entry.Spell.SpellSlotDefinitionId);
 
                     notificationService.RemoveNotification(
-                        (int)ENotificationType.AVAILABLE_SKILL_UPGRADE,
+                        NotificationEvents.SpellUpgrade,
                         (int)entry.Spell.SpellSlotDefinitionId);
                 }
             }

@@ -96,9 +96,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.AreaUnlock
             {
                 listener.OnFullyShown();
             }
-            // Achievement progress for passed levels is pushed once the unlock is fully on screen.
+            // Achievement progress for unlocked areas (held back since start) is pushed once the
+            // unlock is fully on screen.
             GlobalContext.GetService<GlobalAchievementService>()
-                .ForceAchievementUpdate(global::_SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers.EPlayerStatTypes.LevelPassed);
+                .ForceAchievementUpdate(global::_SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers.EPlayerStatTypes.AreaUnlocked);
         }
 
         protected override void OnClose()

@@ -11,13 +11,16 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.EventLog
     /// <summary>
     /// The clan's chat and event log as a list, kept in step with the log it shows. Entries that
     /// arrive while the list is hidden count as new until it is shown again; with JumpToNewest the
-    /// list moves to the newest entry when shown and when an entry arrives.
+    /// list moves to the newest entry when shown and when an entry arrives. Entries no newer than
+    /// the last read date never count as new.
     /// </summary>
     public class ClanLogWidget : DynamicListWidget<ClanLogMessage, DynamicCellRenderer<ClanLogMessage>>
     {
         private ClanLog log;
 
         private bool isVisible;
+
+        private DateTime lastReadDate = DateTime.MinValue;
 
         public event Action OnNotificationCountChanged;
 
@@ -47,6 +50,16 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.EventLog
             log.ClearedEvent += OnCleared;
 
             SetEntries(log.Messages);
+            SetNewMessageCounter(0);
+        }
+
+        /// <summary>
+        /// Marks everything posted up to the given date as read, for example the history of a
+        /// newly joined clan.
+        /// </summary>
+        public void SaveLastReadDate(DateTime date)
+        {
+            lastReadDate = date;
             SetNewMessageCounter(0);
         }
 
@@ -92,7 +105,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.EventLog
 
             if (!isVisible)
             {
-                SetNewMessageCounter(NewMessageCounter + 1);
+                if (message.Sender.Timestamp > lastReadDate)
+                {
+                    SetNewMessageCounter(NewMessageCounter + 1);
+                }
             }
             else if (JumpToNewest)
             {

@@ -183,8 +183,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.QuestRewardDialog
         {
             currentState = EShowStates.Idle;
             SetPresentationState(AllowConversion
-                ? ERewardPresentationStates.PageSummaryCardsChoose
-                : ERewardPresentationStates.PageSummary);
+                ? ERewardPresentationStates.SpellConversionSelection
+                : ERewardPresentationStates.SpellSummary);
         }
 
         private void ShowSummary()

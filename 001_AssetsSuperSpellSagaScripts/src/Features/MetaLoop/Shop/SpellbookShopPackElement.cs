@@ -11,7 +11,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
     {
         protected override void Buy()
         {
-            GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<ShopSpellbookDetailsDialog>(new ShopSpellbookContext() { ShopPackage = ShopPackage as ShopPackageDefinition });
+            GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<ShopSpellbookDetailsDialog>(new ShopSpellbookContext() { ShopPackage = ShopPackage });
         }
     }
 }

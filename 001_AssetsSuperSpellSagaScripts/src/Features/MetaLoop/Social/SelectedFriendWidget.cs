@@ -56,7 +56,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social
                 return;
 
             var status = GlobalContext.GetModel<Chat.Models.IChatModel>().GetOnlineStatus(Friend.Tag);
-            bool isOffline = status.status == SupernaturalEngine.ProtoBuff.friends.OnlineStatus.Offline;
+            bool isOffline = status.status == Chat.Enums.EPlayerStatus.OFFLINE;
             challengeButton.SetInteractable(!isOffline);
         }
 

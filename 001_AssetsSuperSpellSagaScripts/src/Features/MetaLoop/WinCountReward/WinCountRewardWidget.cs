@@ -1,7 +1,6 @@
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Extensions;
-using Assets._SuperSpellSaga.Scripts.Features.Network.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Observable;
 using Assets._SuperSpellSaga.Scripts.Features.SoundSystem;
 using Assets._SuperSpellSaga.Scripts.Meta;

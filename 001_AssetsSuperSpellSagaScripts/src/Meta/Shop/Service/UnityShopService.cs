@@ -185,12 +185,12 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Shop.Service
             }
         }
 
+        /// <summary>
+        /// The store took no payment, so there is nothing to verify or to grant.
+        /// </summary>
         public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
         {
             LOGGER.LogWarning("Purchase of {0} failed: {1}", product?.definition.id, reason);
-
-            IIAPPackage package = product == null ? null : GetIAPPackage(product.definition.id);
-            GlobalContext.GetSignal<IAPFailedSignal>().Dispatch(new Exception(reason.ToString()), null, product, package);
         }
 
         /// <summary>

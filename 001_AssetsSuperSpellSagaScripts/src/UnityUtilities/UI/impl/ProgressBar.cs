@@ -16,7 +16,12 @@ namespace UnityUtilities.UI.impl
 
         public float Progress { get; private set; }
 
-        public void SetProgress(float progress, bool showUnlimited = false)
+        public void SetProgress(float progress)
+        {
+            SetProgress(progress, false);
+        }
+
+        public void SetProgress(float progress, bool showUnlimited)
         {
             Progress = progress;
             this.showUnlimited = showUnlimited;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.DeckBuilding.Models;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
@@ -68,9 +69,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
             
             foreach (SpellVO spell in spellTree.SpellList)
             {
-                // Locked spells are skipped only when their slot is hidden until unlockable; every
+                // Locked spells are skipped only while their slot is still in development; every
                 // other spell is listed.
-                if (!spell.IsLocked() || spell.SpellSlotDefinition.Status != ESpellStatuses.HiddenUntilUnlockable)
+                if (!spell.IsLocked() || spell.SpellSlotDefinition.Status != ESpellSlotState.DEVELOPMENT)
                 {
                     // The indexer throws if a spell's category is missing from the deck rules.
                     spellCollection[spell.SpellDefinition.Category].Add(spell);

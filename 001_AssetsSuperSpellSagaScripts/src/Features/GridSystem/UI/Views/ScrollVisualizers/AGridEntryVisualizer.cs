@@ -45,6 +45,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisu
         /// The visualization model that contains all data for a specific grid projection e.g. one for the player, one for the mini grid...
         /// </summary>
         protected GridVisualizationModel visualizationModel { get; private set; }
+        public GridVisualizationModel VisualizationModel => visualizationModel;
 
 
         public override void SetData(IGridEntry data)

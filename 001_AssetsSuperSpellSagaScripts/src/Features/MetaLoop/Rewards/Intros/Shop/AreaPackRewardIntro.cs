@@ -3,6 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop.Contexts;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using UnityEngine;
 using UnityUtilities.Extensions;
+using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Shop
 {

@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityUtilities.Animation;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
+using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Shop
 {
