@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Android Java bridge (no Java VM here: calls do nothing and return defaults).
+// Stand-in for the Unity engine: Android Java bridge (no Java VM here: calls do nothing; a call that answers a Java
+// object answers a handle that stands for it, other answers are defaults).
 using System;
 
 namespace UnityEngine
@@ -14,13 +15,18 @@ namespace UnityEngine
         internal AndroidJavaObject() { }
 
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(); }
+        public FieldType Get<FieldType>(string fieldName) { return Answer<FieldType>(); }
         public void Set<FieldType>(string fieldName, FieldType val) { }
-        public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+        public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(); }
         public void Dispose() { }
+
+        private static T Answer<T>()
+        {
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T);
+        }
         public override string ToString() { return m_ClassName ?? base.ToString(); }
     }
 

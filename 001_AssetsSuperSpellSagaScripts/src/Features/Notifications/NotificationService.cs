@@ -111,6 +111,15 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Notifications
             return definitionMemory.Count;
         }
         
+        /// <summary>
+        /// The hero tab names its events by EventType; each stands for its notification id, here
+        /// and in RemoveNotificationsOfEvent.
+        /// </summary>
+        public int GetUniqueNotificationCountOfEvents(params Enums.EventType[] events)
+        {
+            return GetUniqueNotificationCountOfEvents(Array.ConvertAll(events, e => (int)e));
+        }
+        
         public int GetNotificationCountOfEvents(params int[] eventIds)
         {
             int count = 0;
@@ -170,6 +179,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Notifications
                 LOGGER.LogInfo("Notifications cleared for event: {0}", eventId);
                 OnNotificationsUpdated();
             }
+        }
+
+        public void RemoveNotificationsOfEvent(Enums.EventType eventType)
+        {
+            RemoveNotificationsOfEvent((int)eventType);
         }
 
         public void RemoveAllNotifications()

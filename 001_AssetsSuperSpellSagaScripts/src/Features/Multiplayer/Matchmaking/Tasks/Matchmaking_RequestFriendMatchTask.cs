@@ -125,7 +125,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
                 NetworkParser.ParseMatchPlayerProfile(
                     NetworkParser.ParseBackendMatchPlayer(
                         NetworkParser.ParseMatchPlayerProfile(activeUser),
-                        GlobalContext.GetModel<Common.Services.GameDatabaseModel>().Database)), false);
+                        GlobalContext.GetModel<Features.Common.Services.GameDatabaseModel>().Database)), false);
 
             GlobalContext.GetService<Photon.PhotonPlugin>().PhotonGameObject.RaiseEvent(20, new object[] { activeUser.PlayerId.ToString(), content }, true, raiseEventOptions);
         }
@@ -153,9 +153,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
             GlobalContext.GetSignal<Features.Core.Signals.SetMatchIdSignal>().Dispatch(matchId);
 
             MatchPlayerData firstUserProfile = NetworkParser.ParseBackendMatchPlayer(JsonUtility.FromJson<BackendMatchPlayer>(contentArray[2] as string),
-                    GlobalContext.GetModel<Common.Services.GameDatabaseModel>().Database);
+                    GlobalContext.GetModel<Features.Common.Services.GameDatabaseModel>().Database);
             MatchPlayerData secondUserProfile = NetworkParser.ParseBackendMatchPlayer(JsonUtility.FromJson<BackendMatchPlayer>(contentArray[4] as string),
-                GlobalContext.GetModel<Common.Services.GameDatabaseModel>().Database);
+                GlobalContext.GetModel<Features.Common.Services.GameDatabaseModel>().Database);
 
 
             // Profiles are keyed by the int actor number sent with each profile, e.g. entries 1

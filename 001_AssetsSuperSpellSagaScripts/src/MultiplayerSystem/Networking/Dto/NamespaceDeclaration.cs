@@ -1,0 +1,5 @@
+// The first commit's files name this namespace in using directives; declaring it lets those
+// directives resolve.
+namespace MultiplayerSystem.Networking.Dto
+{
+}

@@ -1,0 +1,64 @@
+using System;
+using Assets._SuperSpellSaga.Scripts.Components.Common.Configs;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Match
+{
+    /// <summary>
+    /// A custom type registered by the game's PhotonSerializerConfig, raised as an event in a local
+    /// room, comes back to the event listener as a serialized copy of what was sent.
+    /// </summary>
+    public class PhotonSerializerTests
+    {
+        private const byte TEST_EVENT = 42;
+
+        [Fact]
+        public void ARegisteredTypeArrivesAsADeserializedCopy()
+        {
+            new PhotonSerializerConfig().Bind(null);
+
+            Assert.True(PhotonNetwork.ConnectUsingSettings("match-tests"));
+            RunFrames(() => PhotonNetwork.connectedAndReady);
+            Assert.True(PhotonNetwork.CreateRoom("PhotonSerializerTests", new RoomOptions(), null));
+            RunFrames(() => PhotonNetwork.inRoom);
+
+            object received = null;
+            PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
+            {
+                if (code == TEST_EVENT)
+                {
+                    received = content;
+                }
+            };
+            PhotonNetwork.OnEventCall += onEvent;
+            try
+            {
+                PlayerId sent = new PlayerId("player-7");
+                Assert.True(PhotonNetwork.RaiseEvent(TEST_EVENT, sent, true, new RaiseEventOptions { Receivers = ReceiverGroup.All }));
+                RunFrames(() => received != null);
+
+                PlayerId copy = Assert.IsType<PlayerId>(received);
+                Assert.NotSame(sent, copy);
+                Assert.Equal(sent, copy);
+            }
+            finally
+            {
+                PhotonNetwork.OnEventCall -= onEvent;
+                PhotonNetwork.Disconnect();
+                RunFrames(() => !PhotonNetwork.connected);
+            }
+        }
+
+        private static void RunFrames(Func<bool> until)
+        {
+            DateTime deadline = DateTime.UtcNow.AddSeconds(10);
+            while (!until())
+            {
+                Assert.True(DateTime.UtcNow < deadline, "Photon stand-in did not answer within 10 seconds.");
+                Engine.Frame();
+            }
+        }
+    }
+}
