@@ -92,7 +92,7 @@ public static class Program
     /// The first scene: the context root with its core context asset, and the loading screen.
     /// Everything is built under an inactive root so no Awake runs before the fields are filled.
     /// </summary>
-    private static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
+    public static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
     {
         GameObject root = new GameObject("SuperSpellSagaGameContext");
         root.SetActive(false);
