@@ -13,6 +13,7 @@ namespace SuperSpellSaga.Tests.Match
     public class PhotonSerializerTests
     {
         private const byte TEST_EVENT = 42;
+        private const string PhotonAnswerMissing = "Photon stand-in did not answer within 10 seconds.";
 
         [Fact]
         public void ARegisteredTypeArrivesAsADeserializedCopy()
@@ -20,9 +21,9 @@ namespace SuperSpellSaga.Tests.Match
             new PhotonSerializerConfig().Bind(null);
 
             Assert.True(PhotonNetwork.ConnectUsingSettings("match-tests"));
-            RunFrames(() => PhotonNetwork.connectedAndReady);
+            Frames.RunUntil(() => PhotonNetwork.connectedAndReady, PhotonAnswerMissing);
             Assert.True(PhotonNetwork.CreateRoom("PhotonSerializerTests", new RoomOptions(), null));
-            RunFrames(() => PhotonNetwork.inRoom);
+            Frames.RunUntil(() => PhotonNetwork.inRoom, PhotonAnswerMissing);
 
             object received = null;
             PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
@@ -37,7 +38,7 @@ namespace SuperSpellSaga.Tests.Match
             {
                 PlayerId sent = new PlayerId("player-7");
                 Assert.True(PhotonNetwork.RaiseEvent(TEST_EVENT, sent, true, new RaiseEventOptions { Receivers = ReceiverGroup.All }));
-                RunFrames(() => received != null);
+                Frames.RunUntil(() => received != null, PhotonAnswerMissing);
 
                 PlayerId copy = Assert.IsType<PlayerId>(received);
                 Assert.NotSame(sent, copy);
@@ -47,18 +48,9 @@ namespace SuperSpellSaga.Tests.Match
             {
                 PhotonNetwork.OnEventCall -= onEvent;
                 PhotonNetwork.Disconnect();
-                RunFrames(() => !PhotonNetwork.connected);
+                Frames.RunUntil(() => !PhotonNetwork.connected, PhotonAnswerMissing);
             }
         }
 
-        private static void RunFrames(Func<bool> until)
-        {
-            DateTime deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!until())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "Photon stand-in did not answer within 10 seconds.");
-                Engine.Frame();
-            }
-        }
     }
 }

@@ -40,8 +40,8 @@ namespace SuperSpellSaga.Tests.Network
         {
             IBackendConnetion connection = CreateConnection(server.Endpoint, API_KEY);
 
-            BackendLoginResponse created = Wait(connection.Send<BackendLoginResponse>(new Request("user/login", EHttpMethodType.POST, ""), Login(null)));
-            BackendLoginResponse again = Wait(connection.Send<BackendLoginResponse>(new Request("user/login", EHttpMethodType.POST, ""), Login(created.user.id)));
+            BackendLoginResponse created = Frames.Wait(connection.Send<BackendLoginResponse>(new Request("user/login", EHttpMethodType.POST, ""), Login(null)));
+            BackendLoginResponse again = Frames.Wait(connection.Send<BackendLoginResponse>(new Request("user/login", EHttpMethodType.POST, ""), Login(created.user.id)));
 
             Assert.False(string.IsNullOrEmpty(created.user.id));
             Assert.Equal(250, created.user.softCurrency);
@@ -74,31 +74,6 @@ namespace SuperSpellSaga.Tests.Network
         private static void SetField(object target, string name, object value)
         {
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        private static T Wait<T>(IPromise<T> promise)
-        {
-            T result = default(T);
-            Exception failure = null;
-            bool done = false;
-            promise.Then(value => { result = value; done = true; }).Catch(ex => { failure = ex; done = true; });
-            RunFrames(() => done);
-            if (failure != null)
-            {
-                throw failure;
-            }
-            return result;
-        }
-
-        private static void RunFrames(Func<bool> until)
-        {
-            DateTime deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!until())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "No reply within 10 seconds.");
-                Engine.Frame();
-                System.Threading.Thread.Sleep(5);
-            }
         }
 
         private class Request : IBackendRequest

@@ -59,7 +59,7 @@ namespace SuperSpellSaga.Tests.Toolbox
                 return Reply(200, new BackendString { value = body.valueOne + ":" + body.valueTwo });
             });
 
-            var reply = Wait(CreateConnection().Send<BackendString>(new TestRequest("user/setname", EHttpMethodType.POST), new BackendGenericPair<string, int> { valueOne = "Merlin", valueTwo = 3 }));
+            var reply = Frames.Wait(CreateConnection().Send<BackendString>(new TestRequest("user/setname", EHttpMethodType.POST), new BackendGenericPair<string, int> { valueOne = "Merlin", valueTwo = 3 }));
 
             Assert.Equal("Merlin:3", reply.value);
             Assert.Equal("/user/setname", path);
@@ -89,7 +89,7 @@ namespace SuperSpellSaga.Tests.Toolbox
             connection.WhenNoOpenRequests().Then(() => noOpenRequests = true);
             Assert.False(noOpenRequests);
 
-            Wait(sent);
+            Frames.Wait(sent);
             Assert.True(noOpenRequests);
         }
 
@@ -124,37 +124,12 @@ namespace SuperSpellSaga.Tests.Toolbox
             }
         }
 
-        private static T Wait<T>(IPromise<T> promise)
-        {
-            var result = default(T);
-            Exception failure = null;
-            var done = false;
-            promise.Then(value => { result = value; done = true; }).Catch(ex => { failure = ex; done = true; });
-            RunFrames(() => done);
-            if (failure != null)
-            {
-                throw failure;
-            }
-            return result;
-        }
-
         private static Exception WaitForFailure<T>(IPromise<T> promise)
         {
             Exception failure = null;
             promise.Catch(ex => failure = ex);
-            RunFrames(() => failure != null);
+            Frames.RunUntil(() => failure != null);
             return failure;
-        }
-
-        private static void RunFrames(Func<bool> until)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!until())
-            {
-                Assert.True(DateTime.UtcNow < deadline, "No reply within 10 seconds.");
-                Engine.Frame();
-                System.Threading.Thread.Sleep(5);
-            }
         }
 
         private class TestConnectionInfo : IEndpointInfo, IApiKeyInfo
