@@ -1,42 +1,18 @@
-using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Helpers;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
-using UnityEngine;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.RewardWidgets
 {
     /// <summary>
     /// Shows the skins a reward unlocked. A tap ends the screen.
     /// </summary>
-    public class SkinUnlockedRewardWidget : RewardWidget<SkinFragmentReward>
+    public class SkinUnlockedRewardWidget : ASkinRewardWidget
     {
-        [SerializeField]
-        private RewardCell cellPrefab;
+        protected override ERewardPresentationStates PresentationState => ERewardPresentationStates.SkinUnlock;
 
-        [SerializeField]
-        private Transform cellContainer;
-
-        private readonly List<SkinFragmentReward> shownRewards = new List<SkinFragmentReward>();
-
-        public override void SetRewards(List<SkinFragmentReward> rewards)
+        protected override bool Shows(SkinFragmentReward reward)
         {
-            shownRewards.Clear();
-            shownRewards.AddRange(rewards.FindAll(reward => reward.UnlockedSkin));
-        }
-
-        protected override void ShowRewards()
-        {
-            SetPresentationState(ERewardPresentationStates.SkinUnlock);
-            foreach (SkinFragmentReward reward in shownRewards)
-            {
-                RewardCell cell = Instantiate(cellPrefab, cellContainer, false);
-                cell.ShowInstant(reward);
-            }
-        }
-
-        public override void Step()
-        {
-            Finish();
+            return reward.UnlockedSkin;
         }
     }
 }
