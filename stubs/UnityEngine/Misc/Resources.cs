@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Resources (holds nothing: loads return null).
+// Stand-in for the Unity engine: Resources. It holds nothing itself: a load asks the engine's part
+// (the player) through Loader, and answers null where no loader is set or it holds nothing at the path.
 using System;
 using System.Collections.Generic;
 
@@ -6,9 +7,12 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) { return null; }
-        public static Object Load(string path, Type systemTypeInstance) { return null; }
-        public static T Load<T>(string path) where T : Object { return null; }
+        /// <summary>The engine's part: the object at a Resources path (null where it holds none).</summary>
+        public static Func<string, Type, Object> Loader;
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type systemTypeInstance) { return Loader == null ? null : Loader(path, systemTypeInstance); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
@@ -16,7 +20,7 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             ResourceRequest r = new ResourceRequest();
-            r.CompleteNextFrame(null);
+            r.CompleteNextFrame(() => r.m_Asset = Load(path, type));
             return r;
         }
 

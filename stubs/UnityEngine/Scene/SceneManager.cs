@@ -84,6 +84,12 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        /// <summary>
+        /// The engine's part (the player): builds a loading scene's root objects, which the engine
+        /// would read from the scene file. Called once the scene is created, before sceneLoaded.
+        /// </summary>
+        public static Action<Scene> SceneBuilder;
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
@@ -372,6 +378,7 @@ namespace UnityEngine.SceneManagement
                 Time.MarkLevelLoad();
                 Raise(activeSceneChanged, old == null ? default(Scene) : old.Handle, scene.Handle);
             }
+            if (SceneBuilder != null) SceneBuilder(scene.Handle);
             Raise(sceneLoaded, scene.Handle, mode);
         }
 
