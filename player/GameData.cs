@@ -1,24 +1,368 @@
 // The start: the game's data (its asset files, as JSON in 001_AssetsSuperSpellSagaScripts/Data), loaded
 // as the engine loads assets, and the blank placeholders of the prefabs the data lists.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityUtilities.Communication;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 public static class GameData
 {
+    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    private const int MaxDepth = 10;
+
+    private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
+    private static readonly Dictionary<string, UnityEngine.Object> byPath = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
+    private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+
+    // Prefabs are kept under an inactive holder, outside the scenes the game loads and unloads, as
+    // assets are. The engine's reset destroys it with every asset: the next Load reads the data again.
+    private static GameObject holder;
+
+    /// <summary>The data folder: copied beside the player's assembly.</summary>
+    public static string Folder
+    {
+        get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
+    }
+
     /// <summary>Loads every data file once (later calls do nothing).</summary>
     public static void Load()
     {
+        if (holder != null)
+        {
+            return;
+        }
+        assets.Clear();
+        byPath.Clear();
+        prefabs.Clear();
+        holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(holder);
+
+        // Every object first, so that references resolve by name whatever the order of the files.
+        List<KeyValuePair<UnityEngine.Object, JObject>> entries = new List<KeyValuePair<UnityEngine.Object, JObject>>();
+        string[] files = Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*.json", SearchOption.AllDirectories) : new string[0];
+        Array.Sort(files, StringComparer.Ordinal);
+        foreach (string file in files)
+        {
+            foreach (JObject entry in JArray.Parse(File.ReadAllText(file)))
+            {
+                UnityEngine.Object created = Create(entry, file);
+                if (created != null)
+                {
+                    entries.Add(new KeyValuePair<UnityEngine.Object, JObject>(created, entry));
+                }
+            }
+        }
+
+        foreach (KeyValuePair<UnityEngine.Object, JObject> entry in entries)
+        {
+            GameObject prefab = entry.Key as GameObject;
+            object target = prefab != null ? (object)prefab.GetComponent(TypeOf(entry.Value)) : entry.Key;
+            JObject fields = entry.Value["fields"] as JObject;
+            if (fields != null)
+            {
+                Fill(target, fields, entry.Key.name);
+            }
+            FillUnset(target, 0);
+        }
     }
 
     /// <summary>The asset of that name (null where the data holds none).</summary>
     public static T Asset<T>(string name) where T : UnityEngine.Object
     {
-        return null;
+        Load();
+        return Resolve(name, typeof(T)) as T;
     }
 
     /// <summary>The asset or placeholder prefab at a Resources path (null where the data holds none): Resources.Loader.</summary>
     public static UnityEngine.Object Resource(string path, Type type)
     {
+        Load();
+        UnityEngine.Object found;
+        return path != null && byPath.TryGetValue(path, out found) ? As(found, type) : null;
+    }
+
+    private static UnityEngine.Object Create(JObject entry, string file)
+    {
+        Type type = TypeOf(entry);
+        string prefabPath = (string)entry["prefab"];
+        if (type == null)
+        {
+            Debug.LogWarning("Game data " + Path.GetFileName(file) + ": no type " + (string)entry["type"] + " for " + (prefabPath ?? (string)entry["asset"]));
+            return null;
+        }
+        if (prefabPath != null)
+        {
+            GameObject prefab = new GameObject(prefabPath.Substring(prefabPath.LastIndexOf('/') + 1));
+            prefab.transform.SetParent(holder.transform);
+            Component root = prefab.AddComponent(type);
+            AddBlankChildren(root);
+            prefabs[prefabPath] = prefab;
+            byPath[prefabPath] = prefab;
+            return prefab;
+        }
+
+        ScriptableObject asset = ScriptableObject.CreateInstance(type);
+        if (asset == null)
+        {
+            return null;
+        }
+        asset.name = (string)entry["asset"];
+        assets[asset.name] = asset;
+        string path = (string)entry["path"];
+        if (path != null)
+        {
+            byPath[path] = asset;
+        }
+        return asset;
+    }
+
+    /// <summary>A blank child holding the component (or a plain child) for each component or GameObject field.</summary>
+    private static void AddBlankChildren(Component root)
+    {
+        foreach (FieldInfo field in SerializedFields(root.GetType()))
+        {
+            Type type = field.FieldType;
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
+            {
+                continue;
+            }
+            GameObject child = new GameObject(field.Name);
+            child.transform.SetParent(root.transform);
+            if (type == typeof(GameObject))
+            {
+                field.SetValue(root, child);
+            }
+            else if (!type.IsAbstract && type != typeof(Component))
+            {
+                field.SetValue(root, child.GetComponent(type) ?? child.AddComponent(type));
+            }
+        }
+    }
+
+    private static Type TypeOf(JObject entry)
+    {
+        string name = (string)entry["type"];
+        if (name == null)
+        {
+            return null;
+        }
+        foreach (Assembly assembly in Assemblies())
+        {
+            Type type = assembly.GetType(name);
+            if (type != null)
+            {
+                return type;
+            }
+        }
         return null;
+    }
+
+    private static IEnumerable<Assembly> Assemblies()
+    {
+        Assembly game = typeof(GameContextComponent).Assembly;
+        yield return game;
+        foreach (AssemblyName reference in game.GetReferencedAssemblies())
+        {
+            yield return Assembly.Load(reference);
+        }
+    }
+
+    /// <summary>Serialized fields of the type and its bases below the engine's own classes.</summary>
+    private static IEnumerable<FieldInfo> SerializedFields(Type type)
+    {
+        for (Type t = type; t != null && !IsEngineBase(t) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+        {
+            foreach (FieldInfo field in t.GetFields(Fields))
+            {
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.IsInitOnly && !field.IsLiteral
+                    && !typeof(Delegate).IsAssignableFrom(field.FieldType))
+                {
+                    yield return field;
+                }
+            }
+        }
+    }
+
+    private static bool IsEngineBase(Type t)
+    {
+        return t == typeof(UnityEngine.Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
+    }
+
+    private static FieldInfo FindField(Type type, string name)
+    {
+        foreach (FieldInfo field in SerializedFields(type))
+        {
+            if (field.Name == name)
+            {
+                return field;
+            }
+        }
+        return null;
+    }
+
+    private static void Fill(object target, JObject fields, string owner)
+    {
+        foreach (JProperty property in fields.Properties())
+        {
+            FieldInfo field = FindField(target.GetType(), property.Name);
+            if (field == null)
+            {
+                Debug.LogWarning("Game data " + owner + ": " + target.GetType().Name + " has no serialized field " + property.Name);
+                continue;
+            }
+            try
+            {
+                field.SetValue(target, Convert(property.Value, field.FieldType, owner + "." + property.Name, field.GetValue(target)));
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is Newtonsoft.Json.JsonException)
+            {
+                Debug.LogWarning("Game data " + owner + "." + property.Name + ": " + property.Value.ToString(Newtonsoft.Json.Formatting.None) + " is no " + field.FieldType.Name);
+            }
+        }
+    }
+
+    private static object Convert(JToken value, Type type, string owner, object current)
+    {
+        if (value.Type == JTokenType.Null)
+        {
+            return type.IsValueType ? Activator.CreateInstance(type) : null;
+        }
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+        {
+            string name = (string)value;
+            UnityEngine.Object found = Resolve(name, type);
+            if (found == null && !string.IsNullOrEmpty(name))
+            {
+                Debug.LogWarning("Game data " + owner + ": no " + type.Name + " named " + name);
+            }
+            return found;
+        }
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, (string)value);
+        }
+        if (type == typeof(string) || type.IsPrimitive || type == typeof(decimal))
+        {
+            return value.ToObject(type);
+        }
+        if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            Type elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            JArray items = (JArray)value;
+            IList list = type.IsArray ? Array.CreateInstance(elementType, items.Count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Count; i++)
+            {
+                object item = Convert(items[i], elementType, owner + "[" + i + "]", null);
+                if (type.IsArray)
+                {
+                    list[i] = item;
+                }
+                else
+                {
+                    list.Add(item);
+                }
+            }
+            return list;
+        }
+        if (value is JValue)
+        {
+            // Value wrappers (the anti-cheat types) take their plain value through their own conversion.
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static))
+            {
+                ParameterInfo[] parameters = method.GetParameters();
+                if (method.Name == "op_Implicit" && method.ReturnType == type && parameters.Length == 1 && (parameters[0].ParameterType.IsPrimitive || parameters[0].ParameterType == typeof(string)))
+                {
+                    return method.Invoke(null, new[] { value.ToObject(parameters[0].ParameterType) });
+                }
+            }
+            return value.ToObject(type);
+        }
+        object nested = current ?? Activator.CreateInstance(type, true);
+        Fill(nested, (JObject)value, owner);
+        FillUnset(nested, 1);
+        return nested;
+    }
+
+    /// <summary>An asset by name, else a placeholder prefab by path, as the field's type takes it.</summary>
+    private static UnityEngine.Object Resolve(string name, Type type)
+    {
+        if (string.IsNullOrEmpty(name))
+        {
+            return null;
+        }
+        ScriptableObject asset;
+        if (assets.TryGetValue(name, out asset))
+        {
+            return As(asset, type);
+        }
+        GameObject prefab;
+        return prefabs.TryGetValue(name, out prefab) ? As(prefab, type) : null;
+    }
+
+    private static UnityEngine.Object As(UnityEngine.Object found, Type type)
+    {
+        GameObject prefab = found as GameObject;
+        if (prefab != null && typeof(Component).IsAssignableFrom(type))
+        {
+            return prefab.GetComponent(type);
+        }
+        return type.IsInstanceOfType(found) ? found : null;
+    }
+
+    /// <summary>Fields the data does not give, as the engine leaves them: lists and arrays empty,
+    /// strings empty, serializable classes created and filled the same way.</summary>
+    private static void FillUnset(object target, int depth)
+    {
+        foreach (FieldInfo field in SerializedFields(target.GetType()))
+        {
+            Type type = field.FieldType;
+            object value = field.GetValue(target);
+            if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && IsSerializable(type) && depth < MaxDepth)
+            {
+                FillUnset(value, depth + 1);
+                field.SetValue(target, value);
+                continue;
+            }
+            if (value != null)
+            {
+                if (!(value is UnityEngine.Object) && !(value is string) && !(value is IEnumerable) && IsSerializable(type) && depth < MaxDepth)
+                {
+                    FillUnset(value, depth + 1);
+                }
+                continue;
+            }
+            if (type == typeof(string))
+            {
+                field.SetValue(target, "");
+            }
+            else if (type.IsArray)
+            {
+                field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+            }
+            else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                field.SetValue(target, Activator.CreateInstance(type));
+            }
+            else if (IsSerializable(type) && depth < MaxDepth && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object created = Activator.CreateInstance(type);
+                FillUnset(created, depth + 1);
+                field.SetValue(target, created);
+            }
+        }
+    }
+
+    private static bool IsSerializable(Type type)
+    {
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.IsGenericType || typeof(Delegate).IsAssignableFrom(type))
+        {
+            return false;
+        }
+        return type.Assembly == typeof(UnityEngine.Object).Assembly || type.IsDefined(typeof(SerializableAttribute), false);
     }
 }

@@ -94,6 +94,8 @@ public static partial class Program
     /// </summary>
     public static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
     {
+        GameData.Load();
+        Resources.Loader = GameData.Resource;
         GameObject root = new GameObject("SuperSpellSagaGameContext");
         root.SetActive(false);
 
