@@ -69,6 +69,16 @@ public static class GameData
             }
             FillUnset(target, 0);
         }
+
+        // As the engine does once an asset is read: Awake and OnEnable, every field in place.
+        foreach (KeyValuePair<UnityEngine.Object, JObject> entry in entries)
+        {
+            ScriptableObject asset = entry.Key as ScriptableObject;
+            if (asset != null)
+            {
+                Resources.AwakeAsset(asset);
+            }
+        }
     }
 
     /// <summary>The asset of that name (null where the data holds none).</summary>
@@ -106,11 +116,12 @@ public static class GameData
             return prefab;
         }
 
-        ScriptableObject asset = ScriptableObject.CreateInstance(type);
-        if (asset == null)
+        if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
         {
+            Debug.LogWarning("Game data " + Path.GetFileName(file) + ": " + type.Name + " is no concrete asset type, for " + (string)entry["asset"]);
             return null;
         }
+        ScriptableObject asset = Resources.NewAsset(type);
         asset.name = (string)entry["asset"];
         assets[asset.name] = asset;
         string path = (string)entry["path"];

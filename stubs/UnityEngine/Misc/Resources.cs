@@ -10,6 +10,17 @@ namespace UnityEngine
         /// <summary>The engine's part: the object at a Resources path (null where it holds none).</summary>
         public static Func<string, Type, Object> Loader;
 
+        /// <summary>The engine's part: a new asset of that type, not yet awake, for the loader to fill.</summary>
+        public static ScriptableObject NewAsset(Type type)
+        {
+            ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.RegisterObject(asset);
+            return asset;
+        }
+
+        /// <summary>The engine's part: Awake and OnEnable of an asset, run once its fields are read.</summary>
+        public static void AwakeAsset(ScriptableObject asset) { Lifecycle.StartScriptableObject(asset); }
+
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance) { return Loader == null ? null : Loader(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
