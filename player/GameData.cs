@@ -9,7 +9,7 @@ using UnityUtilities.Communication;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
-public static class GameData
+public static partial class GameData
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private const int MaxDepth = 10;

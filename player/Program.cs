@@ -50,7 +50,9 @@ public static partial class Program
         // Keys of this run only, shared by the server and the connection info.
         string apiKey = Guid.NewGuid().ToString("N");
         string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-        using (BackendServer backend = new BackendServer(aesKey, apiKey, new NewPlayerSetup()))
+        GameData.Load();
+        Resources.Loader = GameData.Resource;
+        using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
         {
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
