@@ -1,6 +1,7 @@
-// The start: does the engine's part for the first scene and no more. It builds the scene's objects in
-// code, fills their serialized fields the way the engine's scene loader does, activates the scene and
-// runs frames until the game asks to quit or the frame limit (first argument, default 600) is reached.
+// The start: does the engine's part and no more. It builds the first scene's objects in code, and those
+// of each scene the game loads (player/Scenes), fills their serialized fields the way the engine's scene
+// loader does, activates them and runs frames until the game asks to quit or the frame limit (first
+// argument, default 600) is reached. Standard input stands in for the touch screen (Taps.cs).
 // The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
 // connection info asset the player fills, never from an address in the code.
 using System;
@@ -27,7 +28,6 @@ public static partial class Program
     private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.GameLoader";
     private const string MenuGameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.MenuGameLoader";
     private const string TutorialGameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.TutorialGameLoader";
-    private const string DialogProviderType = "Assets._SuperSpellSaga.Scripts.UISystem.Definitions.DialogProviderDefinition";
     private const string SceneLoadingDialogType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SceneLoading.SceneLoadingDialog";
     private const string UserAgreementDialogType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement.UserAgreementDialog";
     private const string LabelButtonType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons.LabelButton";
@@ -43,6 +43,15 @@ public static partial class Program
     private const string LocalPlayerConfigType = "Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Configs.LocalPlayerConfigDefinition";
     private const string ConnectionInfoType = "Galbezo.Network.ConnectionProvider.AwsConnectionInfo";
 
+    // The dialog provider asset of the data (Data/Scenes): every dialog the game opens.
+    private const string DialogProviderAsset = "DialogProvider";
+
+    /// <summary>
+    /// The core context asset the first scene's root names; each scene's context root names the same
+    /// asset, as the scenes of the game share it.
+    /// </summary>
+    public static GameContextDefinition CoreContextAsset { get; private set; }
+
     public static int Main(string[] args)
     {
         int frameLimit = args.Length > 0 ? int.Parse(args[0]) : DefaultFrameLimit;
@@ -55,25 +64,22 @@ public static partial class Program
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
 
+            SceneManager.SceneBuilder = BuildSceneRoots;
+            SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
+            SceneManager.sceneUnloaded += scene => Console.WriteLine("Scene unloaded: " + scene.name);
             GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
             root.SetActive(true);
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
-
-            // The menu scene has no scene file here: it loads empty, and that is where this start ends.
-            bool menuLoaded = false;
-            SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
-                menuLoaded |= scene.name == Scenes.Menu.SceneName;
-            };
+            Taps taps = new Taps(Console.In);
 
             // Frames run at the device's pace (60 per second), so answers from the backend arrive
-            // within the frames as they would on a device.
+            // within the frames as they would on a device. Taps are handed on after each frame.
             System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
             int frame = 0;
-            while (frame < frameLimit && !Engine.QuitRequested && !menuLoaded)
+            while (frame < frameLimit && !Engine.QuitRequested)
             {
                 Engine.Frame();
+                taps.Deliver();
                 frame++;
                 int ahead = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
                 if (ahead > 0)
@@ -83,7 +89,8 @@ public static partial class Program
             }
 
             Engine.Quit();
-            Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : menuLoaded ? " (menu scene reached)." : "."));
+            Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
+            Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
         }
         return 0;
     }
@@ -100,6 +107,7 @@ public static partial class Program
         SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
         SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext(endpoint, apiKey, aesKey));
+        CoreContextAsset = (GameContextDefinition)typeof(SuperSpellSagaGameContext).GetField("coreContext", Instance).GetValue(context);
 
         Type loadingScreenStart = FindType(LoadingScreenStartType);
         Type dialogController = FindType(DialogControllerType);
@@ -118,8 +126,8 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The scene's dialog canvas: the controller with an empty dialog provider (no dialog assets
-    /// are in this build) and, as its children, the dialogs the loading scene holds itself.
+    /// The scene's dialog canvas: the controller with the data's dialog provider and, as its
+    /// children, the dialogs the loading scene holds itself.
     /// </summary>
     private static Component BuildDialogController(Transform parent, Type controllerType)
     {
@@ -127,10 +135,7 @@ public static partial class Program
         canvas.transform.SetParent(parent);
         Component controller = canvas.AddComponent(controllerType);
 
-        Type providerType = FindType(DialogProviderType);
-        ScriptableObject provider = ScriptableObject.CreateInstance(providerType);
-        SetField(provider, providerType, "entries", Activator.CreateInstance(providerType.GetField("entries", Instance).FieldType));
-        SetField(controller, controllerType, "dialogProvider", provider);
+        SetField(controller, controllerType, "dialogProvider", GameData.Asset<ScriptableObject>(DialogProviderAsset));
         SetField(controller, controllerType, "dialogsToPreload", Activator.CreateInstance(controllerType.GetField("dialogsToPreload", Instance).FieldType));
 
         Type loadingDialogType = FindType(SceneLoadingDialogType);

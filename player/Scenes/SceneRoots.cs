@@ -1,6 +1,7 @@
 // The start: the engine's part for each scene the game loads. The engine builds a scene's objects from
 // its scene file; the project holds no scene files, so each scene's root objects are built here in code
 // (inactive, fields filled, then activated), with their assets from the game's data.
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static partial class Program
@@ -11,6 +12,18 @@ public static partial class Program
     static partial void BuildGameScene(Scene scene);
     static partial void BuildGameUIScene(Scene scene);
     static partial void BuildMatchmakingScene(Scene scene);
+
+    /// <summary>
+    /// A root object of the loading scene, inactive until its builder has filled it, so that no
+    /// Awake runs before the fields are set (the engine's loader does the same).
+    /// </summary>
+    internal static GameObject AddSceneRoot(Scene scene, string name)
+    {
+        GameObject root = new GameObject(name);
+        root.SetActive(false);
+        SceneManager.MoveGameObjectToScene(root, scene);
+        return root;
+    }
 
     /// <summary>Set as SceneManager.SceneBuilder: builds the roots of the scene that is loading.</summary>
     public static void BuildSceneRoots(Scene scene)

@@ -1,0 +1,47 @@
+// The start: the engine's part for the Menu scene. The scene's roots, as the game's code finds them:
+// the menu's context root (MainMenuContextComponent, which installs the menu configs, opens the main
+// dialog, runs the menu actions and, as a SuperSpellSagaGameContext, dispatches UnityUpdateSignal each
+// frame once the loading screen is gone; the UI system config and the menu music on the same object),
+// the menu's dialog canvas (DialogController with the dialog provider from the data) and the event
+// system that takes the place of the loading screen's.
+using System.Collections.Generic;
+using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Configs;
+using Assets._SuperSpellSaga.Scripts.Features.SoundSystem;
+using Assets._SuperSpellSaga.Scripts.GameContexts;
+using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
+using Assets._SuperSpellSaga.Scripts.UISystem.Definitions;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityUtilities.Communication;
+
+public static partial class Program
+{
+    static partial void BuildMenuScene(Scene scene)
+    {
+        GameObject contextRoot = AddSceneRoot(scene, "MainMenuContext");
+        GameObject canvas = AddSceneRoot(scene, "DialogController");
+        GameObject eventSystem = AddSceneRoot(scene, "EventSystem");
+        eventSystem.AddComponent<EventSystem>();
+
+        DialogController dialogController = canvas.AddComponent<DialogController>();
+        SetField(dialogController, typeof(DialogController), "dialogProvider", GameData.Asset<DialogProviderDefinition>(DialogProviderAsset));
+        SetField(dialogController, typeof(DialogController), "dialogsToPreload", new List<ADialog>());
+
+        UiSystemConfig uiSystemConfig = contextRoot.AddComponent<UiSystemConfig>();
+        SetField(uiSystemConfig, typeof(UiSystemConfig), "dialogController", dialogController);
+        MenuAudioService menuAudioService = contextRoot.AddComponent<MenuAudioService>();
+        MainMenuContextComponent context = contextRoot.AddComponent<MainMenuContextComponent>();
+        SetField(context, typeof(GameContextComponent), "contextName", "MainMenuContext");
+        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
+        SetField(context, typeof(MainMenuContextComponent), "uiSystemConfig", uiSystemConfig);
+        SetField(context, typeof(MainMenuContextComponent), "dialogController", dialogController);
+        SetField(context, typeof(MainMenuContextComponent), "menuAudioService", menuAudioService);
+
+        contextRoot.SetActive(true);
+        canvas.SetActive(true);
+        eventSystem.SetActive(true);
+    }
+}

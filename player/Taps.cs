@@ -1,0 +1,273 @@
+// The start: stands in for the device's touch screen and the engine's input module. Standard input
+// is the screen: one tap a line, naming the tapped object by its path in the running scenes (as
+// Transform.Find takes it from a root, the root's name first). The player sends the object the
+// pointer events the engine's input module sends on a touch (enter, down, up, click, exit), and
+// prints the dialogs that open and close with the paths of the objects in them that take taps.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using GameUtilities.Communication.Registries.impl;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+public sealed class Taps
+{
+    // A tap waits for its object to be there and take taps (a dialog opening, a scene loading) for
+    // this many frames (ten seconds at the device's pace), then it is dropped.
+    private const int WaitFrames = 600;
+
+    private readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
+    private string pending;
+    private int waited;
+
+    /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
+    public Taps(TextReader input)
+    {
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                lines.Enqueue(line.Trim());
+            }
+        });
+        reader.IsBackground = true;
+        reader.Start();
+        GlobalContext.GetSignal<DialogOpenedSignal>().AddListener(OnDialogOpened);
+        GlobalContext.GetSignal<DialogClosedSignal>().AddListener(OnDialogClosed);
+    }
+
+    /// <summary>Hands on the next tap once its object takes taps; called after each frame.</summary>
+    public void Deliver()
+    {
+        while (pending == null && lines.TryDequeue(out pending))
+        {
+            if (pending.Length == 0 || pending.StartsWith("#"))
+            {
+                pending = null;
+            }
+        }
+        if (pending == null)
+        {
+            return;
+        }
+
+        GameObject target = Find(pending);
+        if (target != null && TakesTaps(target))
+        {
+            Console.WriteLine("Tap: " + pending);
+            Tap(target);
+        }
+        else if (++waited < WaitFrames)
+        {
+            return;
+        }
+        else
+        {
+            Console.WriteLine("Tap dropped: " + pending + (target == null ? " (no such object)" : " (it takes no taps)"));
+        }
+        pending = null;
+        waited = 0;
+    }
+
+    /// <summary>The object at the path: a root of a loaded scene, then Transform.Find below it.</summary>
+    public static GameObject Find(string path)
+    {
+        int slash = path.IndexOf('/');
+        string rootName = slash < 0 ? path : path.Substring(0, slash);
+        for (int i = 0; i < SceneManager.sceneCount; i++)
+        {
+            foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+            {
+                if (root.name != rootName)
+                {
+                    continue;
+                }
+                Transform found = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+                if (found != null)
+                {
+                    return found.gameObject;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// What the UI raycast hits: an active object whose canvas is shown and whose canvas groups
+    /// let raycasts and interaction through.
+    /// </summary>
+    public static bool TakesTaps(GameObject target)
+    {
+        if (!target.activeInHierarchy)
+        {
+            return false;
+        }
+        Canvas canvas = target.GetComponentInParent<Canvas>();
+        if (canvas != null && !canvas.enabled)
+        {
+            return false;
+        }
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.enabled)
+            {
+                if (!group.blocksRaycasts || !group.interactable)
+                {
+                    return false;
+                }
+                if (group.ignoreParentGroups)
+                {
+                    break;
+                }
+            }
+        }
+        return true;
+    }
+
+    /// <summary>The events of one touch, to the handlers the engine's event system picks.</summary>
+    public static void Tap(GameObject target)
+    {
+        PointerEventData data = new PointerEventData(EventSystem.current);
+        data.button = PointerEventData.InputButton.Left;
+        data.eligibleForClick = true;
+        data.rawPointerPress = target;
+        data.pointerEnter = target;
+
+        Execute<IPointerEnterHandler>(target, true, h => h.OnPointerEnter(data));
+        GameObject press = Execute<IPointerDownHandler>(target, false, h => h.OnPointerDown(data));
+        if (press == null)
+        {
+            press = Handler<IPointerClickHandler>(target);
+        }
+        data.pointerPress = press;
+
+        Execute<IPointerUpHandler>(press, false, h => h.OnPointerUp(data));
+        if (press != null && press == Handler<IPointerClickHandler>(target) && data.eligibleForClick)
+        {
+            Execute<IPointerClickHandler>(press, false, h => h.OnPointerClick(data));
+        }
+        data.pointerPress = null;
+        data.rawPointerPress = null;
+        Execute<IPointerExitHandler>(target, true, h => h.OnPointerExit(data));
+        data.pointerEnter = null;
+    }
+
+    /// <summary>
+    /// The first object from the target up that has an active handler of that kind; each of its
+    /// handlers gets the event (every object up the chain, for enter and exit).
+    /// </summary>
+    private static GameObject Execute<T>(GameObject target, bool everyParent, Action<T> send) where T : class, IEventSystemHandler
+    {
+        GameObject handled = null;
+        for (Transform t = target == null ? null : target.transform; t != null; t = t.parent)
+        {
+            List<T> handlers = Handlers<T>(t.gameObject);
+            foreach (T handler in handlers)
+            {
+                send(handler);
+            }
+            if (handlers.Count > 0)
+            {
+                handled = handled ?? t.gameObject;
+                if (!everyParent)
+                {
+                    break;
+                }
+            }
+        }
+        return handled;
+    }
+
+    private static GameObject Handler<T>(GameObject target) where T : class, IEventSystemHandler
+    {
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            if (Handlers<T>(t.gameObject).Count > 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
+    {
+        List<T> handlers = new List<T>();
+        foreach (Component component in go.GetComponents<Component>())
+        {
+            Behaviour behaviour = component as Behaviour;
+            if (component is T && (behaviour == null || behaviour.isActiveAndEnabled))
+            {
+                handlers.Add((T)(object)component);
+            }
+        }
+        return handlers;
+    }
+
+    private static void OnDialogOpened(Type dialogType)
+    {
+        Console.WriteLine("Dialog opened: " + dialogType.Name);
+        foreach (ADialog dialog in OpenDialogs(dialogType))
+        {
+            foreach (string path in TapPaths(dialog.gameObject))
+            {
+                Console.WriteLine("  tap: " + path);
+            }
+        }
+    }
+
+    private static void OnDialogClosed(Type dialogType)
+    {
+        Console.WriteLine("Dialog closed: " + dialogType.Name);
+    }
+
+    private static IEnumerable<ADialog> OpenDialogs(Type dialogType)
+    {
+        for (int i = 0; i < SceneManager.sceneCount; i++)
+        {
+            foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+            {
+                foreach (ADialog dialog in root.GetComponentsInChildren<ADialog>(true))
+                {
+                    if (dialog.GetType() == dialogType && dialog.IsOpen)
+                    {
+                        yield return dialog;
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>The paths of the objects in the dialog that take a click or a press.</summary>
+    private static IEnumerable<string> TapPaths(GameObject dialog)
+    {
+        foreach (Transform t in dialog.GetComponentsInChildren<Transform>(true))
+        {
+            foreach (Component component in t.GetComponents<Component>())
+            {
+                if (component is IPointerClickHandler || component is IPointerDownHandler)
+                {
+                    yield return PathOf(t);
+                    break;
+                }
+            }
+        }
+    }
+
+    public static string PathOf(Transform t)
+    {
+        string path = t.name;
+        for (Transform p = t.parent; p != null; p = p.parent)
+        {
+            path = p.name + "/" + path;
+        }
+        return path;
+    }
+}
