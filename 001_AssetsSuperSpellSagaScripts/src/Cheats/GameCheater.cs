@@ -297,7 +297,7 @@ namespace Assets._SuperSpellSaga.Scripts.Cheats
             this.RegisterCheats("Misc", EAccountLevels.DEVELOPER, new ICheat[]
             {
                 new DelegatedCheat("Reset user agreement", 
-                    () => PlayerPrefs.DeleteKey("userAgreement"))
+                    () => PlayerPrefs.DeleteKey("userAgreement-v2"))
             });
             
             this.RegisterCheats("Misc", EAccountLevels.DEVELOPER, new ICheat[]

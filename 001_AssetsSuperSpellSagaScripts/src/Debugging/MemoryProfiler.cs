@@ -36,13 +36,29 @@ namespace Assets._SuperSpellSaga.Scripts.Debugging
 			EmitLog("s", interval, startHeap, pressureThreshold, warningOnly);
 		}
 
+		/// <summary>
+		/// Figures in MB: the delta since startHeap, the heap in use and the heap the runtime holds.
+		/// A delta at or above a threshold above 0 is a warning; with warningOnly nothing else is logged.
+		/// </summary>
 		private static void EmitLog(string type, string source, long startHeap, float pressureThreshold = 0f, bool warningOnly = false)
 		{
+			long heap = GetHeapSize();
+			delta = (heap - startHeap) / 1048576f;
+			used = heap / 1048576f;
+			pool = System.GC.GetGCMemoryInfo().HeapSizeBytes / 1048576f;
+			bool pressure = pressureThreshold > 0f && delta >= pressureThreshold;
+			if (warningOnly && !pressure)
+				return;
+			string log = string.Format("[{0}] {1}: delta {2:0.00} MB, used {3:0.00} MB, pool {4:0.00} MB", type, source, delta, used, pool);
+			if (pressure)
+				Debug.LogWarning("Memory pressure " + log);
+			else
+				Debug.Log(log);
 		}
 
 		public static long GetHeapSize()
 		{
-			return 0L;
+			return System.GC.GetTotalMemory(false);
 		}
 	}
 }

@@ -28,6 +28,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Chat.Commands
 
 		private void OnStatusChanged(Friend friend, FriendOnlineStatusVo statusVo)
 		{
+			// Only a friend coming online is told; changes between online statuses are not.
+			if (statusVo.oldStatus == EPlayerStatus.OFFLINE)
+				ShowToast(new LocalizedText("label_friendOnline_toast", friend.Name));
 		}
 
 		private void ShowToast(ILocalizedText text)

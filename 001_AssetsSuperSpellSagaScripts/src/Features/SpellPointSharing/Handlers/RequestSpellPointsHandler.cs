@@ -53,7 +53,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Handlers
                 return Promise.Rejected(new System.Exception("Invalid sharing state: " + state));
             }
 
-            return RequestSpellPointsRequest.SendRequest(spell.Owner.Owner.Id,
+            return runningRequest = RequestSpellPointsRequest.SendRequest(spell.Owner.Owner.Id,
                                                          spell.SpellSlotDefinitionId, withIndicator,
                                                          OnRequestFailed)
                                             .Then(() => OnRequestFinished(spell));

@@ -186,11 +186,15 @@ namespace Assets._SuperSpellSaga.Scripts.Meta.Shop.Service
         }
 
         /// <summary>
-        /// The store took no payment, so there is nothing to verify or to grant.
+        /// The store took no payment, so there is nothing to verify or to grant; the user is told
+        /// and the failure announced as for a failed verification (no receipt: empty purchase data).
         /// </summary>
         public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
         {
             LOGGER.LogWarning("Purchase of {0} failed: {1}", product?.definition.id, reason);
+            Exception ex = new Exception("Purchase failed: " + reason);
+            OnRequestFailed(ex);
+            GlobalContext.GetSignal<IAPFailedSignal>().Dispatch(ex, new IAPData(), product, GetIAPPackage(product?.definition.id));
         }
 
         /// <summary>
