@@ -45,6 +45,7 @@ namespace Assets._SuperSpellSaga.Scripts.Network
 
         public void MockOfflineConnection(bool state)
         {
+            mockOffline = state;
         }
 
         /// <summary>

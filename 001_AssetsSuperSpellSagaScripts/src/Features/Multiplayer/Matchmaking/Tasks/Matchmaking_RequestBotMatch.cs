@@ -154,10 +154,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
                         GlobalContext.GetSignal<Features.Core.Signals.SetMatchIdSignal>().Dispatch(matchId);
 
                         this.MatchPlayerProfiles = NetworkParser.ParseBackendMatchUserData(backendMatchUserData);
-                        // In PvP mode with a full profile set the task returns without finishing,
-                        // so OnFinished is never called on this path.
+                        // In PvP mode with a full profile set the task finishes at once: a person
+                        // joined, so it is no longer abortable and the abort check below is skipped.
                         if (IsPvPMatch && MatchPlayerProfiles.Count == requiredPlayerCount)
                         {
+                            this.OnFinished();
                             return;
                         }
 
