@@ -54,6 +54,7 @@ public static partial class Program
         {
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
+            ConnectRoomServer();
 
             GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
             root.SetActive(true);

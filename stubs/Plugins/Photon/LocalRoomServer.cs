@@ -51,6 +51,13 @@ namespace ExitGames.Client.Photon.Lite
             return true;
         }
 
+        /// <summary>The room of that name; null when none exists.</summary>
+        public static Room Find(string name)
+        {
+            Room room;
+            return name != null && rooms.TryGetValue(name, out room) ? room : null;
+        }
+
         public static void Leave(Room room, PhotonPlayer player)
         {
             room.RemovePlayer(player);

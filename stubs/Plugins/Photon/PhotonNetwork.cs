@@ -1,5 +1,6 @@
-// Stand-in for Photon PUN: the network client, run against the rooms of this one process (no server).
-// Operations answer through the same callbacks PUN sends, on the engine player loop.
+// Stand-in for Photon PUN: the network client, run against the rooms of this one process and their room server
+// (MatchServer). Operations answer through the same callbacks PUN sends, on the engine player loop. Other players
+// in a room are RemoteActor listeners of this process.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -101,11 +102,39 @@ public static class PhotonNetwork
         {
             // A Disconnect in between wins.
             if (state != ConnectionState.Connecting) return;
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                state = ConnectionState.Disconnected;
+                SendMonoMessage(PhotonNetworkingMessage.OnFailedToConnectToPhoton, DisconnectCause.ExceptionOnConnect);
+                SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton);
+                return;
+            }
             state = ConnectionState.Connected;
             SendMonoMessage(PhotonNetworkingMessage.OnConnectedToPhoton);
             ArriveOnMasterServer();
+            PlayerLoopQueue.Enqueue(WatchConnection);
         });
         return true;
+    }
+
+    /// <summary>
+    /// Runs each frame while connected: when the engine reports no internet reachability, the connection
+    /// times out as PUN's does (OnConnectionFail, then OnDisconnectedFromPhoton) and the client is out of its room.
+    /// </summary>
+    private static void WatchConnection()
+    {
+        if (state != ConnectionState.Connected) return;
+        if (Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            PlayerLoopQueue.Enqueue(WatchConnection);
+            return;
+        }
+        LeaveCurrentRoom();
+        inLobby = false;
+        onMasterServer = false;
+        state = ConnectionState.Disconnected;
+        SendMonoMessage(PhotonNetworkingMessage.OnConnectionFail, DisconnectCause.DisconnectByClientTimeout);
+        SendMonoMessage(PhotonNetworkingMessage.OnDisconnectedFromPhoton);
     }
 
     public static void Disconnect()
@@ -180,32 +209,56 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// False outside a room or for the reserved codes from 200. The event reaches the local client
-    /// (through OnEventCall, sent by its own actor number) when it is among the receivers; there are no other clients.
+    /// False outside a room or for the reserved codes from 200. An event the room server handles goes to it alone;
+    /// any other reaches the players among the receivers (the local client through OnEventCall).
     /// </summary>
     public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
     {
         if (currentRoom == null || eventCode >= 200) return false;
-        options = options ?? RaiseEventOptions.Default;
-        bool toLocal;
-        if (options.TargetActors != null)
-            toLocal = Array.IndexOf(options.TargetActors, localPlayer.ID) >= 0;
-        else
-            toLocal = options.Receivers == ReceiverGroup.All || (options.Receivers == ReceiverGroup.MasterClient && isMasterClient);
-        if (toLocal)
-        {
-            int senderId = localPlayer.ID;
-            object received = PhotonPeer.OverTheWire(eventContent);
-            PlayerLoopQueue.Enqueue(() =>
-            {
-                EventCallback callback = OnEventCall;
-                if (callback != null) callback(eventCode, received, senderId);
-            });
-        }
+        SendEvent(currentRoom, localPlayer, eventCode, eventContent, options);
         return true;
     }
 
-    /// <summary>Runs the RPC on the view's own object when the local client is among the targets.</summary>
+    /// <summary>From a player of the room: to the room server when it handles the code, else to the receivers.</summary>
+    internal static void SendEvent(Room target, PhotonPlayer sender, byte eventCode, object eventContent, RaiseEventOptions options)
+    {
+        if (MatchServer.Receive(target, sender, eventCode, eventContent)) return;
+        options = options ?? RaiseEventOptions.Default;
+        foreach (PhotonPlayer receiver in target.Players)
+        {
+            bool chosen;
+            if (options.TargetActors != null)
+                chosen = Array.IndexOf(options.TargetActors, receiver.ID) >= 0;
+            else if (options.Receivers == ReceiverGroup.MasterClient)
+                chosen = receiver == target.MasterClient;
+            else
+                chosen = options.Receivers == ReceiverGroup.All || receiver != sender;
+            if (chosen) Deliver(target, receiver, eventCode, eventContent, sender.ID);
+        }
+    }
+
+    /// <summary>The event, as the wire gives it back, reaches one player of the room on the player loop (while it is still there).</summary>
+    internal static void Deliver(Room target, PhotonPlayer receiver, byte eventCode, object eventContent, int senderId)
+    {
+        object received = PhotonPeer.OverTheWire(eventContent);
+        PlayerLoopQueue.Enqueue(() =>
+        {
+            if (receiver.Room != target) return;
+            if (receiver.Actor != null)
+            {
+                if (receiver.Actor.OnEvent != null) receiver.Actor.OnEvent(eventCode, received, senderId);
+                return;
+            }
+            EventCallback callback = OnEventCall;
+            if (callback != null) callback(eventCode, received, senderId);
+        });
+    }
+
+    /// <summary>
+    /// Runs the RPC on the view's own object at once when the local client is among the targets; the other players
+    /// of the room among them get it with its arguments as the wire gives them back. Buffered RPCs also reach
+    /// players who join later.
+    /// </summary>
     internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
     {
         if (currentRoom == null)
@@ -213,8 +266,51 @@ public static class PhotonNetwork
             Debug.LogError("PhotonView.RPC(" + methodName + ") needs a room; not sent.");
             return;
         }
+        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered) currentRoom.BufferRpc(localPlayer, view.viewID, methodName, parameters);
+        foreach (PhotonPlayer other in currentRoom.Players)
+        {
+            if (other != localPlayer && (target != PhotonTargets.MasterClient || other == currentRoom.MasterClient)) SendRpc(other, view.viewID, methodName, parameters);
+        }
         bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && isMasterClient);
         if (toLocal) view.ExecuteRpc(methodName, parameters);
+    }
+
+    /// <summary>An RPC to one player of the room: another actor's listener, or the local client's view of that id.</summary>
+    internal static void SendRpc(PhotonPlayer receiver, int viewId, string methodName, object[] parameters)
+    {
+        Room target = receiver.Room;
+        object[] received = (object[])PhotonPeer.OverTheWire(parameters ?? new object[0]);
+        PlayerLoopQueue.Enqueue(() =>
+        {
+            if (receiver.Room != target) return;
+            if (receiver.Actor != null)
+            {
+                if (receiver.Actor.OnRpc != null) receiver.Actor.OnRpc(viewId, methodName, received);
+                return;
+            }
+            PhotonView view = PhotonView.Find(viewId);
+            if (view != null) view.ExecuteRpc(methodName, received);
+            else Debug.LogError("Received RPC '" + methodName + "' for PhotonView " + viewId + ", which does not exist.");
+        });
+    }
+
+    /// <summary>Another actor joined the local client's room.</summary>
+    internal static void OnOtherJoined(Room changedRoom, PhotonPlayer newPlayer)
+    {
+        if (changedRoom != currentRoom) return;
+        PlayerLoopQueue.Enqueue(() => SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerConnected, newPlayer));
+    }
+
+    /// <summary>Another actor left the local client's room; when it was the master client, the next one is.</summary>
+    internal static void OnOtherLeft(Room changedRoom, PhotonPlayer otherPlayer, PhotonPlayer oldMaster)
+    {
+        if (changedRoom != currentRoom) return;
+        PhotonPlayer newMaster = changedRoom.MasterClient;
+        PlayerLoopQueue.Enqueue(() =>
+        {
+            if (newMaster != oldMaster) SendMonoMessage(PhotonNetworkingMessage.OnMasterClientSwitched, newMaster);
+            SendMonoMessage(PhotonNetworkingMessage.OnPhotonPlayerDisconnected, otherPlayer);
+        });
     }
 
     internal static void OnRoomPropertiesSet(Room changedRoom, Hashtable changes)

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: a player (the local one; there are no remote players in this process).
+// Stand-in for Photon PUN: a player (the local one, or another actor: a RemoteActor listener of this process).
 using ExitGames.Client.Photon;
 
 public class PhotonPlayer
@@ -12,6 +12,12 @@ public class PhotonPlayer
 
     /// <summary>The actor number in the current room; -1 outside a room.</summary>
     public int ID { get; internal set; }
+
+    /// <summary>The room the player is in; null outside a room.</summary>
+    internal Room Room { get; set; }
+
+    /// <summary>The listener that stands for this player's client; null for the local player.</summary>
+    internal RemoteActor Actor { get; set; }
 
     public string NickName { get; set; }
 

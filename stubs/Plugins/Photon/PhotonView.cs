@@ -77,10 +77,13 @@ public enum PhotonTargets
     OthersBuffered
 }
 
-/// <summary>Why a connection ended or could not be made. The local stand-in never loses its connection, so it sends none.</summary>
+/// <summary>Why a connection ended or could not be made (PUN's codes). The local stand-in fails to connect, or loses its
+/// connection by timeout, when the engine reports no internet reachability.</summary>
 public enum DisconnectCause
 {
-    InternalReceiveException = 1039
+    ExceptionOnConnect = 1023,
+    InternalReceiveException = 1039,
+    DisconnectByClientTimeout = 1040
 }
 
 /// <summary>Sender and time of a message or instantiation. The local stand-in instantiates nothing over the network.</summary>
@@ -106,5 +109,10 @@ public enum PhotonNetworkingMessage
     OnConnectedToMaster,
     OnDisconnectedFromPhoton,
     OnPhotonCustomRoomPropertiesChanged,
-    OnPhotonPlayerPropertiesChanged
+    OnPhotonPlayerPropertiesChanged,
+    OnPhotonPlayerConnected,
+    OnPhotonPlayerDisconnected,
+    OnMasterClientSwitched,
+    OnFailedToConnectToPhoton,
+    OnConnectionFail
 }

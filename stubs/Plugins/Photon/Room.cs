@@ -5,6 +5,7 @@ using ExitGames.Client.Photon;
 public class Room : RoomInfo
 {
     private readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
+    private readonly List<BufferedRpc> bufferedRpcs = new List<BufferedRpc>();
     private int lastActorNumber;
 
     internal Room(string name, RoomOptions options, TypedLobby lobby) : base(name)
@@ -47,16 +48,43 @@ public class Room : RoomInfo
         PhotonNetwork.OnRoomPropertiesSet(this, propertiesToSet);
     }
 
-    /// <summary>Players get actor numbers in the order they join, starting at 1; the first one is the master client.</summary>
+    /// <summary>The room server's record of this room's match (MatchServer).</summary>
+    internal MatchServer.Match Match { get; set; }
+
+    /// <summary>
+    /// Players get actor numbers in the order they join, starting at 1; the first one is the master client.
+    /// The buffered RPCs of the others reach the new player.
+    /// </summary>
     internal void AddPlayer(PhotonPlayer player)
     {
         player.ID = ++lastActorNumber;
+        player.Room = this;
         players.Add(player);
+        foreach (BufferedRpc rpc in bufferedRpcs)
+        {
+            PhotonNetwork.SendRpc(player, rpc.ViewId, rpc.MethodName, rpc.Parameters);
+        }
     }
 
+    /// <summary>The player's buffered RPCs leave with it.</summary>
     internal void RemovePlayer(PhotonPlayer player)
     {
         players.Remove(player);
+        bufferedRpcs.RemoveAll(rpc => rpc.Sender == player);
         player.ID = -1;
+        player.Room = null;
+    }
+
+    internal void BufferRpc(PhotonPlayer sender, int viewId, string methodName, object[] parameters)
+    {
+        bufferedRpcs.Add(new BufferedRpc { Sender = sender, ViewId = viewId, MethodName = methodName, Parameters = parameters });
+    }
+
+    private class BufferedRpc
+    {
+        public PhotonPlayer Sender;
+        public int ViewId;
+        public string MethodName;
+        public object[] Parameters;
     }
 }
