@@ -4,10 +4,15 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Arena.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Controllers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Match.Participants;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Game.Match;
 using Assets._SuperSpellSaga.Scripts.Game.Match.Conditions;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
+using Assets._SuperSpellSaga.Scripts.Network.Requests;
+using Assets._SuperSpellSaga.Scripts.Network.Signals;
 using Assets.GameToolBox.GameUtilities.Conditions.api;
 using Assets.GameToolBox.GameUtilities.Conditions.impl;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -76,6 +81,28 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes
         };
 
         public override IArenaProvider GetArenaProvider() => arenaProvider;
+
+        /// <summary>
+        /// An offline match: its result goes to the backend as an offline match, and the match
+        /// completes once the reward has arrived (a reward only for a local win).
+        /// </summary>
+        public override void FinishMatch(MatchResultVO matchResult, string matchId)
+        {
+            if (WithRewards)
+            {
+                GetOfflineMatchRewardBackendRequest.SendRequest(matchResult, MatchType, false).Then((MatchReward reward) =>
+                {
+                    bool showReward = !matchResult.IsDraw && matchResult.Winner.IsLocalPlayer;
+                    GlobalContext.GetSignal<MatchCompletedSignal>().Dispatch(matchResult, showReward ? reward : null);
+                }).Catch(ex =>
+                {
+                    GlobalContext.GetSignal<BackendRequestFailedSignal>().Dispatch<GetOfflineMatchRewardBackendRequest>(ex);
+                });
+            }
+
+            if (matchResult.ReplayData != null)
+                AddMatchReplayDataRequest.SendRequest(matchResult.ReplayData, false);
+        }
 
         public override IMatchParticipantCreator MatchParticipantCreator
         {
