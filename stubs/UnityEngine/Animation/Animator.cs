@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Animator (parameters and current state kept; nothing is animated).
+// Stand-in for the Unity engine: Animator (parameters and current state kept; the controller's transitions
+// are taken on exit time or bool conditions; nothing is animated).
 using System;
 using System.Collections.Generic;
 
@@ -43,6 +44,33 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         [NonSerialized] internal readonly List<AnimationClip> m_Clips = new List<AnimationClip>();
+        [NonSerialized] internal readonly List<Transition> m_Transitions = new List<Transition>();
+
+        internal sealed class Transition
+        {
+            public int From;
+            public int To;
+            public float ExitTime;
+            public int Parameter;
+            public bool Value;
+        }
+
+        /// <summary>
+        /// A transition of the base layer's state machine, as the controller asset holds it: taken once
+        /// the state has run for exitTime (normalized; below 0: at any time) and, when a bool parameter
+        /// is named, that parameter has the value.
+        /// </summary>
+        public void AddTransition(string from, string to, float exitTime, string boolParameter = null, bool value = false)
+        {
+            m_Transitions.Add(new Transition
+            {
+                From = Animator.StringToHash(from),
+                To = Animator.StringToHash(to),
+                ExitTime = exitTime,
+                Parameter = boolParameter == null ? 0 : Animator.StringToHash(boolParameter),
+                Value = value
+            });
+        }
     }
 
     public sealed class Animator : Behaviour
@@ -174,6 +202,10 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             LayerState s = Layer(layerIndex);
+            if (layerIndex == 0 && m_Controller != null)
+            {
+                TakeTransitions(s);
+            }
             float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed;
             return new AnimatorStateInfo
             {
@@ -183,6 +215,30 @@ namespace UnityEngine
                 m_Length = StateLength,
                 m_Speed = m_Speed
             };
+        }
+
+        // The controller's transitions out of the current state, in order, while their conditions hold.
+        private void TakeTransitions(LayerState s)
+        {
+            for (int step = 0; step < 16; step++)
+            {
+                RuntimeAnimatorController.Transition taken = null;
+                float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed / StateLength;
+                foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
+                {
+                    if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || GetBool(t.Parameter) == t.Value))
+                    {
+                        taken = t;
+                        break;
+                    }
+                }
+                if (taken == null)
+                {
+                    return;
+                }
+                s.StateHash = taken.To;
+                s.StartTime = Time.timeAsDouble;
+            }
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
