@@ -13,6 +13,7 @@ public static class GameData
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private const int MaxDepth = 10;
+    private const int ChildDepth = 6;
 
     private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
     private static readonly Dictionary<string, UnityEngine.Object> byPath = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
@@ -100,7 +101,13 @@ public static class GameData
             GameObject prefab = new GameObject(prefabPath.Substring(prefabPath.LastIndexOf('/') + 1));
             prefab.transform.SetParent(holder.transform);
             Component root = prefab.AddComponent(type);
-            AddBlankChildren(root);
+            AddRequiredText(root);
+            // UI objects (dialogs, widgets, UI components) are laid out by a RectTransform, as are their children.
+            if (root is UnityEngine.EventSystems.UIBehaviour || root is Assets._SuperSpellSaga.Scripts.UISystem.View.impl.ADialog || root is Assets._SuperSpellSaga.Scripts.UISystem.View.impl.AWidget)
+            {
+                prefab.AddComponent<RectTransform>();
+            }
+            AddBlankChildren(root, prefab.transform, new List<Type> { type }, false);
             prefabs[prefabPath] = prefab;
             byPath[prefabPath] = prefab;
             return prefab;
@@ -121,25 +128,70 @@ public static class GameData
         return asset;
     }
 
-    /// <summary>A blank child holding the component (or a plain child) for each component or GameObject field.</summary>
-    private static void AddBlankChildren(Component root)
+    /// <summary>
+    /// A blank child holding the component (or a plain child) for each component or GameObject field
+    /// of the component, and of the serializable values it holds; each child's component gets its own
+    /// blank children the same way (down to a few levels, a type not again below itself). A field
+    /// named as a prefab (tabPrefabs.MapTab, buttonPrefab) holds a prefab the code instantiates: its
+    /// blank object is made apart, as a prefab, rather than as a child.
+    /// </summary>
+    private static void AddBlankChildren(object owner, Transform parent, List<Type> chain, bool prefabs)
     {
-        foreach (FieldInfo field in SerializedFields(root.GetType()))
+        foreach (FieldInfo field in SerializedFields(owner.GetType()))
         {
             Type type = field.FieldType;
+            bool prefab = prefabs || field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            if (!type.IsValueType && IsSerializable(type) && type.GetConstructor(Type.EmptyTypes) != null && !chain.Contains(type) && chain.Count < ChildDepth)
+            {
+                object nested = field.GetValue(owner) ?? Activator.CreateInstance(type);
+                field.SetValue(owner, nested);
+                chain.Add(type);
+                AddBlankChildren(nested, parent, chain, prefab);
+                chain.RemoveAt(chain.Count - 1);
+                continue;
+            }
             if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
                 continue;
             }
             GameObject child = new GameObject(field.Name);
-            child.transform.SetParent(root.transform);
+            child.transform.SetParent(prefab ? holder.transform : parent);
+            if (parent is RectTransform)
+            {
+                child.AddComponent<RectTransform>();
+            }
             if (type == typeof(GameObject))
             {
-                field.SetValue(root, child);
+                field.SetValue(owner, child);
             }
-            else if (!type.IsAbstract && type != typeof(Component))
+            else if (type == typeof(TMPro.TMP_Text) || !type.IsAbstract && type != typeof(Component))
             {
-                field.SetValue(root, child.GetComponent(type) ?? child.AddComponent(type));
+                // A text field takes the UI text, the one kind of text a dialog holds.
+                Component component = child.GetComponent(type) ?? child.AddComponent(type == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : type);
+                AddRequiredText(component);
+                field.SetValue(owner, component);
+                if (!chain.Contains(type) && chain.Count < ChildDepth)
+                {
+                    chain.Add(type);
+                    AddBlankChildren(component, child.transform, chain, false);
+                    chain.RemoveAt(chain.Count - 1);
+                }
+                FillUnset(component, 0);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A component that requires a text (its base type, which the engine cannot add) sits beside the
+    /// UI text, as it does in the prefab.
+    /// </summary>
+    private static void AddRequiredText(Component component)
+    {
+        foreach (RequireComponent required in component.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+        {
+            if (required.m_Type0 == typeof(TMPro.TMP_Text) && component.GetComponent<TMPro.TMP_Text>() == null)
+            {
+                component.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
             }
         }
     }

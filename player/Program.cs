@@ -135,6 +135,8 @@ public static partial class Program
     {
         GameObject canvas = new GameObject("DialogController");
         canvas.transform.SetParent(parent);
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<Canvas>();
         Component controller = canvas.AddComponent(controllerType);
 
         SetField(controller, controllerType, "dialogProvider", GameData.Asset<ScriptableObject>(DialogProviderAsset));

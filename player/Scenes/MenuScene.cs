@@ -2,7 +2,8 @@
 // the menu's context root (MainMenuContextComponent, which installs the menu configs, opens the main
 // dialog, runs the menu actions and, as a SuperSpellSagaGameContext, dispatches UnityUpdateSignal each
 // frame once the loading screen is gone; the UI system config and the menu music on the same object),
-// the menu's dialog canvas (DialogController with the dialog provider from the data) and the event
+// the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
+// the data) and the event
 // system that takes the place of the loading screen's.
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
@@ -25,6 +26,8 @@ public static partial class Program
         GameObject canvas = AddSceneRoot(scene, "DialogController");
         GameObject eventSystem = AddSceneRoot(scene, "EventSystem");
         eventSystem.AddComponent<EventSystem>();
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<Canvas>();
 
         DialogController dialogController = canvas.AddComponent<DialogController>();
         SetField(dialogController, typeof(DialogController), "dialogProvider", GameData.Asset<DialogProviderDefinition>(DialogProviderAsset));
