@@ -63,6 +63,7 @@ public static partial class Program
         {
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
+            ConnectRoomServer();
 
             SceneManager.SceneBuilder = BuildSceneRoots;
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
