@@ -48,6 +48,40 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
+        /// Null when no account has the player tag.
+        /// </summary>
+        public JObject FindByTag(string tag)
+        {
+            lock (users)
+            {
+                foreach (JObject user in users.Values)
+                {
+                    if ((string)user["tag"] == tag)
+                    {
+                        return user;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The accounts at this moment.
+        /// </summary>
+        public List<JObject> All()
+        {
+            lock (users)
+            {
+                return new List<JObject>(users.Values);
+            }
+        }
+
+        public static string NewId()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        /// <summary>
         /// Returns the account with the id; an empty id, or one this server does not know (its
         /// accounts live only as long as it runs), gets a new account.
         /// </summary>
@@ -58,7 +92,7 @@ namespace SuperSpellSaga.Backend
                 JObject user = Find(userId);
                 if (user == null)
                 {
-                    user = CreateUser(string.IsNullOrEmpty(userId) ? Guid.NewGuid().ToString("N") : userId);
+                    user = CreateUser(string.IsNullOrEmpty(userId) ? NewId() : userId);
                     users[(string)user["id"]] = user;
                 }
                 return user;
@@ -68,6 +102,20 @@ namespace SuperSpellSaga.Backend
         private JObject CreateUser(string userId)
         {
             string tag = CreateTag();
+            JArray spells = new JArray();
+            foreach (NewPlayerSetup.StartSpell spell in setup.StartSpells)
+            {
+                spells.Add(new JObject
+                {
+                    ["id"] = NewId(),
+                    ["spellSlotDefinitionId"] = spell.SpellSlotDefinitionId,
+                    ["spellDefinitionId"] = spell.SpellDefinitionId,
+                    ["spentSpellPoints"] = 0,
+                    ["spellPoints"] = 0,
+                    ["level"] = spell.Level,
+                    ["slotIndex"] = spell.SlotIndex
+                });
+            }
             JObject score = new JObject
             {
                 ["tag"] = tag,
@@ -81,7 +129,7 @@ namespace SuperSpellSaga.Backend
             };
             JObject hero = new JObject
             {
-                ["id"] = Guid.NewGuid().ToString("N"),
+                ["id"] = NewId(),
                 ["heroDefinitionId"] = setup.HeroDefinitionId,
                 ["skinDefinitionId"] = setup.SkinDefinitionId,
                 ["level"] = 1,
@@ -93,28 +141,30 @@ namespace SuperSpellSaga.Backend
                 ["skinIdToFragments"] = new JArray(),
                 ["spellTree"] = new JObject
                 {
-                    ["id"] = Guid.NewGuid().ToString("N"),
+                    ["id"] = NewId(),
                     ["spellTreeDefinitionId"] = setup.SpellTreeDefinitionId,
-                    ["spellSlotList"] = new JArray()
+                    ["spellSlotList"] = spells
                 }
             };
 
             return new JObject
             {
                 ["id"] = userId,
-                ["hash"] = Guid.NewGuid().ToString("N"),
-                ["accountLevel"] = "DEFAULT",
+                // The digits the matchmaking check (TierraDecryptor) parses; they sum to 0, which it
+                // reads as a player not set apart, whatever the profile.
+                ["hash"] = "00000",
+                ["accountLevel"] = setup.AccountLevel,
                 ["accountStatus"] = "DEFAULT",
                 ["logLevel"] = setup.LogLevel,
                 ["tag"] = tag,
-                ["friendToken"] = Guid.NewGuid().ToString("N"),
+                ["friendToken"] = NewId(),
                 ["scoreObject"] = score,
                 ["friendObject"] = new JObject { ["tag"] = tag, ["score"] = 0 },
                 ["publicProfile"] = new JObject
                 {
                     ["tag"] = tag,
                     ["clanTag"] = "",
-                    ["createdAtTimestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                    ["createdAtTimestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                     ["playerStatList"] = new JArray(),
                     ["matchList"] = new JArray()
                 },
@@ -123,7 +173,8 @@ namespace SuperSpellSaga.Backend
                 ["credits"] = setup.Credits,
                 ["unlockTokens"] = setup.UnlockTokens,
                 ["renamingTokens"] = setup.RenamingTokens,
-                ["tutorialProgress"] = 0,
+                // Below 0: a new player, who starts in the tutorial (GameLoader).
+                ["tutorialProgress"] = -1,
                 ["asynchronousTutorialProgress"] = new JArray(),
                 ["areaDefinitionId"] = setup.AreaDefinitionId,
                 ["stageDefinitionId"] = setup.StageDefinitionId,
@@ -143,6 +194,22 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         private string CreateTag()
         {
+            return CreateTag(candidate =>
+            {
+                bool taken = false;
+                foreach (JObject user in users.Values)
+                {
+                    taken |= (string)user["tag"] == candidate;
+                }
+                return taken;
+            });
+        }
+
+        /// <summary>
+        /// A tag as players and clans have them: '#' and eight characters, one that is not taken.
+        /// </summary>
+        public string CreateTag(Func<string, bool> isTaken)
+        {
             while (true)
             {
                 StringBuilder tag = new StringBuilder("#");
@@ -152,12 +219,7 @@ namespace SuperSpellSaga.Backend
                 }
 
                 string candidate = tag.ToString();
-                bool taken = false;
-                foreach (JObject user in users.Values)
-                {
-                    taken |= (string)user["tag"] == candidate;
-                }
-                if (!taken)
+                if (!isTaken(candidate))
                 {
                     return candidate;
                 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's backend server: a small HTTP server on 127.0.0.1 that answers the requests of the game's start flow.
+// Stand-in for the game's backend server: a small HTTP server on 127.0.0.1 that answers every path the game's requests send.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,17 +12,22 @@ namespace SuperSpellSaga.Backend
     /// <summary>
     /// Listens on 127.0.0.1 on a free port; its address is <see cref="Endpoint"/>, which goes into
     /// the game's connection info. A request is "{endpoint}{path}?apiKey=..&amp;userId=..&amp;deviceId=..",
-    /// bodies both ways are encoded with <see cref="BackendCodec"/>. Answers the version check,
-    /// the login (creating an account for a new player), the user fetch, the name change and the
-    /// account and device updates; any other path is answered 404. An error reply carries
-    /// {"errorCode": name} where the game reads one.
+    /// bodies both ways are encoded with <see cref="BackendCodec"/>. Answers the version check and
+    /// the paths of the route files (UserRoutes, ClanRoutes, SocialRoutes, RewardRoutes); an unknown
+    /// path is answered 404. An error reply carries {"errorCode": name} where the game reads one.
+    /// Requests are answered one at a time, on the listening thread.
     /// </summary>
-    public class BackendServer : IDisposable
+    public partial class BackendServer : IDisposable
     {
         private readonly string apiKey;
         private readonly BackendCodec codec;
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, Func<Call, Reply>> routes = new Dictionary<string, Func<Call, Reply>>();
+
+        /// <summary>
+        /// Paths sent before the game knows its user id.
+        /// </summary>
+        private static readonly HashSet<string> NO_ACCOUNT_PATHS = new HashSet<string> { "user/login", "user/getbyaccount" };
         private Thread thread;
 
         /// <param name="aesKey">The AES key of the connection info.</param>
@@ -33,11 +38,10 @@ namespace SuperSpellSaga.Backend
             codec = new BackendCodec(aesKey);
             Accounts = new AccountStore(setup);
 
-            routes["user/login"] = Login;
-            routes["user/get"] = GetUser;
-            routes["user/setname"] = SetName;
-            routes["user/updateaccount"] = UpdateAccount;
-            routes["user/updatedeviceinfo"] = call => Reply.Empty;
+            AddUserRoutes();
+            AddClanRoutes();
+            AddSocialRoutes();
+            AddRewardRoutes();
         }
 
         public AccountStore Accounts { get; private set; }
@@ -141,7 +145,7 @@ namespace SuperSpellSaga.Backend
                 UserId = request.QueryString["userId"],
                 Body = codec.Decode(ReadBody(request))
             };
-            if (path != "user/login")
+            if (!NO_ACCOUNT_PATHS.Contains(path))
             {
                 call.User = Accounts.Find(call.UserId);
                 if (call.User == null)
@@ -150,65 +154,6 @@ namespace SuperSpellSaga.Backend
                 }
             }
             return route(call);
-        }
-
-        /// <summary>
-        /// Body: {valueOne: user id (none for a new player), valueTwo: language, valueThree: store}.
-        /// </summary>
-        private Reply Login(Call call)
-        {
-            JObject user = Accounts.Login(call.Value("valueOne"));
-            lock (user)
-            {
-                return Reply.Of(new JObject
-                {
-                    ["user"] = user.DeepClone(),
-                    ["clan"] = new JObject { ["tag"] = "" },
-                    ["eventList"] = new JArray()
-                });
-            }
-        }
-
-        private Reply GetUser(Call call)
-        {
-            lock (call.User)
-            {
-                return Reply.Of(call.User.DeepClone());
-            }
-        }
-
-        /// <summary>
-        /// Body: {valueOne: name, valueTwo: skip validation}; answers {valueOne: user, valueTwo: name}.
-        /// A name checked for validity must not be empty.
-        /// </summary>
-        private Reply SetName(Call call)
-        {
-            string name = call.Value("valueOne");
-            bool skipValidation = call.Body != null && call.Body.Value<bool?>("valueTwo") == true;
-            if (!skipValidation && string.IsNullOrWhiteSpace(name))
-            {
-                return Reply.Error(400, "InvalidCharacters");
-            }
-
-            lock (call.User)
-            {
-                call.User["scoreObject"]["name"] = name;
-                return Reply.Of(new JObject { ["valueOne"] = call.User.DeepClone(), ["valueTwo"] = name });
-            }
-        }
-
-        /// <summary>
-        /// Body: {valueOne: Apple id, valueTwo: Google id, valueThree: Facebook id}.
-        /// </summary>
-        private Reply UpdateAccount(Call call)
-        {
-            lock (call.User)
-            {
-                call.User["appleId"] = call.Value("valueOne");
-                call.User["googleId"] = call.Value("valueTwo");
-                call.User["facebookId"] = call.Value("valueThree");
-            }
-            return Reply.Empty;
         }
 
         private static byte[] ReadBody(HttpListenerRequest request)
@@ -228,7 +173,16 @@ namespace SuperSpellSaga.Backend
 
             public string Value(string name)
             {
-                return Body != null && Body.Type == JTokenType.Object ? Body.Value<string>(name) : null;
+                return Get<string>(name);
+            }
+
+            /// <summary>
+            /// The body's field, or the type's default when the body or the field is missing.
+            /// </summary>
+            public T Get<T>(string name)
+            {
+                JToken token = Body != null && Body.Type == JTokenType.Object ? Body[name] : null;
+                return token == null || token.Type == JTokenType.Null ? default(T) : token.ToObject<T>();
             }
         }
 
@@ -242,6 +196,23 @@ namespace SuperSpellSaga.Backend
             public static Reply Of(JToken body)
             {
                 return new Reply { StatusCode = 200, Body = body };
+            }
+
+            /// <summary>
+            /// The game reads "NotExisting" for a thing (clan, player, match, map slot, spell) that does not exist.
+            /// </summary>
+            public static Reply NotExisting()
+            {
+                return Error(404, "NotExisting");
+            }
+
+            /// <summary>
+            /// A request this server turns down without a code of the game's (HTTP 400: the game's
+            /// generic backend error).
+            /// </summary>
+            public static Reply Refused()
+            {
+                return Error(400, null);
             }
 
             public static Reply Error(int statusCode, string errorCode)

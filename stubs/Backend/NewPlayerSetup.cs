@@ -22,5 +22,25 @@ namespace SuperSpellSaga.Backend
         public int StageDefinitionId;
         public List<int> Emotes = new List<int>();
         public int LogLevel;
+
+        /// <summary>
+        /// The account level name of a new account (the game's EAccountLevels: DEFAULT, TESTER,
+        /// DEVELOPER); whoever starts the server passes the setting on.
+        /// </summary>
+        public string AccountLevel = "DEFAULT";
+
+        /// <summary>
+        /// The start hero's spells that a new account holds unlocked: the spell tree's slots with a
+        /// default slot index, each with its spell's start level.
+        /// </summary>
+        public List<StartSpell> StartSpells = new List<StartSpell>();
+
+        public class StartSpell
+        {
+            public int SpellSlotDefinitionId;
+            public int SpellDefinitionId;
+            public int SlotIndex;
+            public int Level;
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
@@ -48,6 +49,20 @@ namespace Galbezo.Network.Serializer
                     }
                 }
                 return members;
+            }
+
+            /// <summary>
+            /// A [Serializable] class of the game's is an object even when it is enumerable; only
+            /// arrays and lists are arrays.
+            /// </summary>
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                if (objectType.Assembly != typeof(object).Assembly && objectType.IsDefined(typeof(SerializableAttribute), false)
+                    && typeof(IEnumerable).IsAssignableFrom(objectType))
+                {
+                    return CreateObjectContract(objectType);
+                }
+                return base.CreateContract(objectType);
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

@@ -1,0 +1,357 @@
+// Stand-in for the game's backend server: the paths of the account itself (user/, hero/, spelltree/, admin/cheat).
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace SuperSpellSaga.Backend
+{
+    /// <summary>
+    /// What a request sets is stored in the account, and the answer carries the account. Prices are
+    /// not the stand-in's: a purchase whose request sends no cost is refused, and costs the game
+    /// reckons on its own side (spell upgrades, unlocks with tokens) are not taken.
+    /// </summary>
+    public partial class BackendServer
+    {
+        private void AddUserRoutes()
+        {
+            routes["user/login"] = Login;
+            routes["user/get"] = call => UserReply(call.User);
+            routes["user/getbyaccount"] = GetUserByAccount;
+            routes["user/setname"] = SetName;
+            routes["user/updateaccount"] = UpdateAccount;
+            routes["user/updatedeviceinfo"] = call => Reply.Empty;
+            routes["user/setemote"] = SetEmote;
+            routes["user/sethero"] = SetHero;
+            routes["user/updateTutorialProgress"] = SetTutorialProgress;
+            routes["user/updateads"] = call => UserReply(call.User);
+            routes["user/updateflareattributes"] = SetAttributes;
+            routes["hero/setskin"] = SetSkin;
+            // The fragments' price is not sent, and the stand-in holds no prices.
+            routes["hero/buyskinfragment"] = call => Reply.Refused();
+            routes["spelltree/setselectedspells"] = SetSelectedSpells;
+            routes["spelltree/upgradespell"] = UpgradeSpell;
+            routes["spelltree/unlockspellwithtokens"] = UnlockSpell;
+            routes["spelltree/convertspellpoints"] = ConvertSpellPoints;
+            routes["admin/cheat"] = Cheat;
+        }
+
+        /// <summary>
+        /// The account as the game reads it: a copy, with its friends as they are now.
+        /// </summary>
+        private JObject UserView(JObject user)
+        {
+            JObject view = (JObject)user.DeepClone();
+            view["friendList"] = FriendList(user);
+            return view;
+        }
+
+        private Reply UserReply(JObject user)
+        {
+            return Reply.Of(UserView(user));
+        }
+
+        /// <summary>
+        /// The reward result shape with nothing granted beyond what the request itself changed.
+        /// </summary>
+        private Reply RewardReply(JObject user, int definitionId = 0)
+        {
+            return Reply.Of(new JObject { ["definitionId"] = definitionId, ["user"] = UserView(user) });
+        }
+
+        private static JObject FindHero(JObject user, string heroId)
+        {
+            foreach (JObject hero in user["heroList"])
+            {
+                if ((string)hero["id"] == heroId)
+                {
+                    return hero;
+                }
+            }
+            return null;
+        }
+
+        private static JObject FindSpell(JObject hero, Func<JObject, bool> match)
+        {
+            foreach (JObject spell in hero["spellTree"]["spellSlotList"])
+            {
+                if (match(spell))
+                {
+                    return spell;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Body: {valueOne: user id (none for a new player), valueTwo: language, valueThree: store}.
+        /// </summary>
+        private Reply Login(Call call)
+        {
+            JObject user = Accounts.Login(call.Value("valueOne"));
+            JObject clan = ClanOf(user);
+            return Reply.Of(new JObject
+            {
+                ["user"] = UserView(user),
+                ["clan"] = clan != null ? ClanView(clan, true) : new JObject { ["tag"] = "" },
+                ["eventList"] = new JArray()
+            });
+        }
+
+        /// <summary>
+        /// Body: {valueOne: Google id, valueTwo: Game Center id, valueThree: Facebook id}; answers
+        /// the cloud data of the account linked to one of them.
+        /// </summary>
+        private Reply GetUserByAccount(Call call)
+        {
+            string googleId = call.Value("valueOne");
+            string gameCenterId = call.Value("valueTwo");
+            string facebookId = call.Value("valueThree");
+            foreach (JObject user in Accounts.All())
+            {
+                if (Linked(user, "googleId", googleId) || Linked(user, "appleId", gameCenterId) || Linked(user, "facebookId", facebookId))
+                {
+                    return Reply.Of(new JObject
+                    {
+                        ["id"] = user["id"],
+                        ["name"] = user["scoreObject"]["name"],
+                        ["createdAt"] = user["publicProfile"]["createdAtTimestamp"],
+                        ["areaDefinitionId"] = user["areaDefinitionId"],
+                        ["hardCurrency"] = user["hardCurrency"]
+                    });
+                }
+            }
+            return Reply.NotExisting();
+        }
+
+        private static bool Linked(JObject user, string field, string id)
+        {
+            return !string.IsNullOrEmpty(id) && (string)user[field] == id;
+        }
+
+        /// <summary>
+        /// Body: {valueOne: name, valueTwo: skip validation}; answers {valueOne: user, valueTwo: name}.
+        /// A name checked for validity must not be empty.
+        /// </summary>
+        private Reply SetName(Call call)
+        {
+            string name = call.Value("valueOne");
+            if (!call.Get<bool>("valueTwo") && string.IsNullOrWhiteSpace(name))
+            {
+                return Reply.Error(400, "InvalidCharacters");
+            }
+
+            call.User["scoreObject"]["name"] = name;
+            return Reply.Of(new JObject { ["valueOne"] = UserView(call.User), ["valueTwo"] = name });
+        }
+
+        /// <summary>
+        /// Body: {valueOne: Apple id, valueTwo: Google id, valueThree: Facebook id}.
+        /// </summary>
+        private Reply UpdateAccount(Call call)
+        {
+            call.User["appleId"] = call.Value("valueOne");
+            call.User["googleId"] = call.Value("valueTwo");
+            call.User["facebookId"] = call.Value("valueThree");
+            return Reply.Empty;
+        }
+
+        /// <summary>
+        /// Body: {valueOne: emote id, valueTwo: slot}; the selected emotes list holds an emote id per slot.
+        /// </summary>
+        private Reply SetEmote(Call call)
+        {
+            int emoteId = call.Get<int>("valueOne");
+            int slot = call.Get<int>("valueTwo");
+            JArray selected = (JArray)call.User["selectedEmotes"];
+            while (selected.Count <= slot)
+            {
+                selected.Add(-1);
+            }
+            selected[slot] = emoteId;
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {value: hero id}; that hero becomes the active one.
+        /// </summary>
+        private Reply SetHero(Call call)
+        {
+            JObject selected = FindHero(call.User, call.Value("value"));
+            if (selected == null)
+            {
+                return Reply.NotExisting();
+            }
+
+            foreach (JObject hero in call.User["heroList"])
+            {
+                hero["active"] = hero == selected;
+            }
+            call.User["scoreObject"]["heroId"] = selected["heroDefinitionId"];
+            call.User["scoreObject"]["skinId"] = selected["skinDefinitionId"];
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {valueOne: tutorial progress, valueTwo: finished asynchronous tutorial id, -1 for none}.
+        /// </summary>
+        private Reply SetTutorialProgress(Call call)
+        {
+            call.User["tutorialProgress"] = call.Get<int>("valueOne");
+            int asynchronousTutorial = call.Get<int>("valueTwo");
+            JArray finished = (JArray)call.User["asynchronousTutorialProgress"];
+            if (asynchronousTutorial >= 0 && !finished.Contains(asynchronousTutorial))
+            {
+                finished.Add(asynchronousTutorial);
+            }
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {value: the attributes as one string}.
+        /// </summary>
+        private Reply SetAttributes(Call call)
+        {
+            call.User["flareAttributes"] = call.Value("value");
+            return Reply.Empty;
+        }
+
+        /// <summary>
+        /// Body: {valueOne: hero id, valueTwo: skin id}.
+        /// </summary>
+        private Reply SetSkin(Call call)
+        {
+            JObject hero = FindHero(call.User, call.Value("valueOne"));
+            if (hero == null)
+            {
+                return Reply.NotExisting();
+            }
+
+            hero["skinDefinitionId"] = call.Get<int>("valueTwo");
+            if ((bool)hero["active"])
+            {
+                call.User["scoreObject"]["skinId"] = hero["skinDefinitionId"];
+            }
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {valueOne: hero id, valueTwo: spell definition ids in deck slot order}; each spell
+        /// of the hero takes the slot of its definition id, or none.
+        /// </summary>
+        private Reply SetSelectedSpells(Call call)
+        {
+            JObject hero = FindHero(call.User, call.Value("valueOne"));
+            if (hero == null)
+            {
+                return Reply.NotExisting();
+            }
+
+            List<int> deck = call.Get<List<int>>("valueTwo") ?? new List<int>();
+            foreach (JObject spell in hero["spellTree"]["spellSlotList"])
+            {
+                spell["slotIndex"] = deck.IndexOf((int)spell["spellDefinitionId"]);
+            }
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {valueOne: hero id, valueTwo: spell id}; the spell goes up one level.
+        /// </summary>
+        private Reply UpgradeSpell(Call call)
+        {
+            JObject hero = FindHero(call.User, call.Value("valueOne"));
+            string spellId = call.Value("valueTwo");
+            JObject spell = hero != null ? FindSpell(hero, s => (string)s["id"] == spellId) : null;
+            if (spell == null)
+            {
+                return Reply.NotExisting();
+            }
+
+            spell["level"] = (int)spell["level"] + 1;
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {valueOne: hero id, valueTwo: spell slot definition id}; the hero holds that spell
+        /// from now on, at level 1.
+        /// </summary>
+        private Reply UnlockSpell(Call call)
+        {
+            JObject hero = FindHero(call.User, call.Value("valueOne"));
+            if (hero == null)
+            {
+                return Reply.NotExisting();
+            }
+
+            int slotId = call.Get<int>("valueTwo");
+            JObject spell = FindSpell(hero, s => (int)s["spellSlotDefinitionId"] == slotId);
+            if (spell == null)
+            {
+                ((JArray)hero["spellTree"]["spellSlotList"]).Add(new JObject
+                {
+                    ["id"] = AccountStore.NewId(),
+                    ["spellSlotDefinitionId"] = slotId,
+                    ["spellDefinitionId"] = -1,
+                    ["spentSpellPoints"] = 0,
+                    ["spellPoints"] = 0,
+                    ["level"] = 1,
+                    ["slotIndex"] = -1
+                });
+            }
+            else if ((int)spell["level"] < 1)
+            {
+                spell["level"] = 1;
+            }
+            return RewardReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {value: [{heroId, spellSlotDefinitionId, spellPoints}]}; the points leave those
+        /// spells. What they convert into is the real server's rate, not given here.
+        /// </summary>
+        private Reply ConvertSpellPoints(Call call)
+        {
+            JArray entries = call.Get<JArray>("value") ?? new JArray();
+            List<JObject> spells = new List<JObject>();
+            foreach (JObject entry in entries)
+            {
+                JObject hero = FindHero(call.User, (string)entry["heroId"]);
+                int slotId = (int)entry["spellSlotDefinitionId"];
+                JObject spell = hero != null ? FindSpell(hero, s => (int)s["spellSlotDefinitionId"] == slotId) : null;
+                if (spell == null)
+                {
+                    return Reply.NotExisting();
+                }
+                spells.Add(spell);
+            }
+
+            for (int i = 0; i < spells.Count; i++)
+            {
+                spells[i]["spellPoints"] = Math.Max(0, (int)spells[i]["spellPoints"] - (int)entries[i]["spellPoints"]);
+            }
+            return RewardReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {cheat, parameters}. A cheat's effect is the real server's: the account is answered as
+        /// it is, in the shape the cheat's caller reads (a reward result for "getReward", a match
+        /// reward for "winMatch"/"loseMatch", else the user).
+        /// </summary>
+        private Reply Cheat(Call call)
+        {
+            string cheat = call.Value("cheat");
+            string[] parameters = call.Get<string[]>("parameters") ?? new string[0];
+            switch (cheat)
+            {
+                case "getReward":
+                    int definitionId;
+                    return RewardReply(call.User, parameters.Length > 0 && int.TryParse(parameters[0], out definitionId) ? definitionId : 0);
+                case "winMatch":
+                case "loseMatch":
+                    return MatchRewardReply(call.User);
+                default:
+                    return UserReply(call.User);
+            }
+        }
+    }
+}
