@@ -76,13 +76,14 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The account's map slot with that id (its reward) or null.
+        /// The account's map slot with that id, holding a reward, or null.
         /// </summary>
         private static JObject FindMapSlot(JObject user, string slotId)
         {
             foreach (JObject slot in user["mapSlotList"])
             {
-                if ((string)slot["id"] == slotId && slot["mapReward"] != null && slot["mapReward"].Type == JTokenType.Object)
+                if ((string)slot["id"] == slotId && slot["mapReward"] != null && slot["mapReward"].Type == JTokenType.Object
+                    && !string.IsNullOrEmpty((string)slot["mapReward"]["id"]))
                 {
                     return slot;
                 }
@@ -102,7 +103,8 @@ namespace SuperSpellSaga.Backend
             }
 
             int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
-            slot["mapReward"] = null;
+            // The game reads a slot without a reward as one whose reward has an empty id.
+            slot["mapReward"] = new JObject { ["id"] = "", ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
             return RewardReply(call.User, definitionId);
         }
 
