@@ -30,8 +30,10 @@ namespace SuperSpellSaga.Backend
         public string AccountLevel = "DEFAULT";
 
         /// <summary>
-        /// The start hero's spells that a new account holds unlocked: the spell tree's slots with a
-        /// default slot index, each with its spell's start level.
+        /// The slots of the start hero's spell tree as a new account holds them: the spell's
+        /// definition id, the default slot index (-1 for none) and the level (the spell's start level
+        /// for a slot with a default slot index, else 0: locked). Spells unlocked or selected later
+        /// are found by these ids.
         /// </summary>
         public List<StartSpell> StartSpells = new List<StartSpell>();
 
