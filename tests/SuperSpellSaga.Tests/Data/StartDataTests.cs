@@ -39,6 +39,8 @@ namespace SuperSpellSaga.Tests.Data
                 {
                     UserAgreementDialog agreement = root.GetComponentInChildren<UserAgreementDialog>(true);
                     Frames.RunUntil(() => agreement.IsOpen && agreement.IsForeground);
+                    // Nothing reaches the backend before the agreement is accepted.
+                    Assert.Equal(0, backend.Accounts.Count);
                     agreement.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
                     Frames.RunUntil(() => loaded != null, "UserLoadedSignal did not fire.");
 
