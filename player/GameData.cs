@@ -297,6 +297,12 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
+            if (value is JObject && current is Component)
+            {
+                // A part of the prefab (its blank child): that part's own fields.
+                Fill(current, (JObject)value, owner);
+                return current;
+            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))
@@ -331,6 +337,22 @@ public static partial class GameData
                 }
             }
             return list;
+        }
+        if (typeof(IDictionary).IsAssignableFrom(type))
+        {
+            // A serialized dictionary (an enum-to-value table): its entries by key.
+            Type dictionaryType = type;
+            while (!dictionaryType.IsGenericType || dictionaryType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
+            {
+                dictionaryType = dictionaryType.BaseType;
+            }
+            Type[] keyValue = dictionaryType.GetGenericArguments();
+            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type));
+            foreach (JProperty entry in ((JObject)value).Properties())
+            {
+                dictionary[Convert(new JValue(entry.Name), keyValue[0], owner, null)] = Convert(entry.Value, keyValue[1], owner + "." + entry.Name, null);
+            }
+            return dictionary;
         }
         if (value is JValue)
         {

@@ -180,7 +180,9 @@ public static partial class Program
         Component menuLoader = holder.AddComponent(menuLoaderType);
         SetField(menuLoader, menuLoaderType, "dialogController", dialogController);
         SetField(loader, gameLoaderType, "menuLoader", menuLoader);
-        SetField(loader, gameLoaderType, "tutorialLoader", holder.AddComponent(FindType(TutorialGameLoaderType)));
+        Component tutorialLoader = holder.AddComponent(FindType(TutorialGameLoaderType));
+        SetField(tutorialLoader, tutorialLoader.GetType(), "tutorialGameMode", GameData.Asset<ScriptableObject>("GameMode_Tutorial"));
+        SetField(loader, gameLoaderType, "tutorialLoader", tutorialLoader);
         return loader;
     }
 

@@ -13,7 +13,9 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Configs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Loading;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Config;
 using Assets._SuperSpellSaga.Scripts.Game.Match.UI;
@@ -30,20 +32,19 @@ public static partial class Program
     static partial void BuildGameScene(Scene scene)
     {
         GameData.Load();
-        List<GameObject> roots = new List<GameObject>();
 
         // The arena: the anchor the arena prefab goes under and one hero projector a side.
-        GameObject arena = GameRoot(scene, roots, "ArenaProjector");
+        GameObject arena = AddSceneRoot(scene, "ArenaProjector");
         ArenaProjector arenaProjector = arena.AddComponent<ArenaProjector>();
         SetField(arenaProjector, typeof(ArenaProjector), "arenaAnchor", AddChild(arena.transform, "ArenaAnchor", null));
         SetField(arenaProjector, typeof(ArenaProjector), "localHeroProjector", SceneChild<ArenaCharacterProjector>(arena.transform, "LocalHero"));
         SetField(arenaProjector, typeof(ArenaProjector), "opponentHeroProjector", SceneChild<ArenaCharacterProjector>(arena.transform, "OpponentHero"));
 
         // The match context: its config assets, the arena config and the cameras.
-        GameObject context = GameRoot(scene, roots, "MatchContext");
+        GameObject context = AddSceneRoot(scene, "MatchContext");
         MatchContextComponent matchContext = context.AddComponent<MatchContextComponent>();
         SetField(matchContext, typeof(GameContextComponent), "contextName", "MatchContext");
-        SetField(matchContext, typeof(SuperSpellSagaGameContext), "coreContext", SceneCoreContext());
+        SetField(matchContext, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
         SetField(matchContext, typeof(MatchContextComponent), "spellSystemConfig", GameData.Asset<SpellSystemConfig>("Config_SpellSystem"));
         SetField(matchContext, typeof(MatchContextComponent), "fallbackGameMode", GameData.Asset<AGameModeDefinition>("GameMode_Bot"));
         MatchArenaConfig arenaConfig = AddChild(context.transform, "ArenaConfig", typeof(MatchArenaConfig)) as MatchArenaConfig;
@@ -58,49 +59,68 @@ public static partial class Program
 
         // Online matches run with the PvP match context beside the match context.
         IMatchConfigurationModel configuration = GlobalContext.GetModel<IMatchConfigurationModel>();
+        PvPMatchContextComponent pvpContext = null;
         if (configuration.IsConfigured && configuration.GameMode.ConnectionMode == EConnectionModes.Online)
         {
-            PvPMatchContextComponent pvpContext = GameRoot(scene, roots, "PvPMatchContext").AddComponent<PvPMatchContextComponent>();
+            pvpContext = AddSceneRoot(scene, "PvPMatchContext").AddComponent<PvPMatchContextComponent>();
             SetField(pvpContext, typeof(GameContextComponent), "contextName", "PvPMatchContext");
         }
 
         // The match loading: intro, loader steps, outro, then the match starts.
-        if (configuration.IsConfigured)
-        {
-            GiveIntroItsController(configuration.GameMode.GetIntroView());
-        }
         AGameModeDefinition fallback = GameData.Asset<AGameModeDefinition>("GameMode_Bot");
-        if (fallback != null)
+        foreach (IGameMode gameMode in new IGameMode[] { configuration.IsConfigured ? configuration.GameMode : null, fallback })
         {
-            GiveIntroItsController(fallback.GetIntroView());
+            if (gameMode != null)
+            {
+                CompleteIntroPrefab(gameMode.GetIntroView());
+                CompleteResultWidget(gameMode.ResultConfig.VictoryWidgetAssetPath);
+                CompleteResultWidget(gameMode.ResultConfig.DrawWidgetAssetPath);
+                CompleteResultWidget(gameMode.ResultConfig.DefeatWidgetAssetPath);
+            }
         }
-        GameObject loading = GameRoot(scene, roots, "MatchLoading");
+        GameObject loading = AddSceneRoot(scene, "MatchLoading");
         MatchLoadingController loadingController = loading.AddComponent<MatchLoadingController>();
         SetField(loadingController, typeof(MatchLoadingController), "loadingScreenCamera", AddChild(loading.transform, "LoadingCamera", typeof(Camera)));
         SetField(loadingController, typeof(MatchLoadingController), "loader", AddChild(loading.transform, "Loader", typeof(Loader)));
         SetField(loadingController, typeof(MatchLoadingController), "arenaProjector", arenaProjector);
 
         // The match UI: the result dialog opens on the match's dialog canvas.
-        GameObject ui = GameRoot(scene, roots, "MatchUI");
+        GameObject ui = AddSceneRoot(scene, "MatchUI");
         UIMatchService uiService = ui.AddComponent<UIMatchService>();
-        DialogController dialogs = AddChild(ui.transform, "DialogController", typeof(DialogController)) as DialogController;
-        SetField(dialogs, typeof(DialogController), "dialogProvider", GameData.Asset<DialogProviderDefinition>("DialogProvider"));
+        Transform canvas = (Transform)AddChild(ui.transform, "DialogController", null);
+        canvas.gameObject.AddComponent<RectTransform>();
+        DialogController dialogs = canvas.gameObject.AddComponent<DialogController>();
+        SetField(dialogs, typeof(DialogController), "dialogProvider", GameData.Asset<DialogProviderDefinition>(DialogProviderAsset));
         SetField(dialogs, typeof(DialogController), "dialogsToPreload", new List<Assets._SuperSpellSaga.Scripts.UISystem.View.impl.ADialog>());
         SetField(uiService, typeof(UIMatchService), "dialogController", dialogs);
 
-        foreach (GameObject root in roots)
+        if (pvpContext != null)
         {
-            root.SetActive(true);
+            pvpContext.gameObject.SetActive(true);
         }
+        context.SetActive(true);
+        arena.SetActive(true);
+        loading.SetActive(true);
+        ui.SetActive(true);
     }
 
     /// <summary>
-    /// The intro's animator controller (art the project does not hold), as its states run: the intro
-    /// plays into the loading loop, which stays until the view is hidden, then the outro plays out.
+    /// What the intro prefab holds beyond its placeholder: the canvas on its root (the loading
+    /// controller draws it with the loading camera) and its animator controller (art the project
+    /// does not hold), as its states run: the intro plays into the loading loop, which stays until
+    /// the view is hidden, then the outro plays out.
     /// </summary>
-    private static void GiveIntroItsController(MatchIntroView intro)
+    private static void CompleteIntroPrefab(MatchIntroView intro)
     {
-        Animator animator = intro == null ? null : typeof(MatchIntroView).GetField("animator", Instance).GetValue(intro) as Animator;
+        if (intro == null)
+        {
+            return;
+        }
+        if (intro.GetComponent<Canvas>() == null)
+        {
+            intro.gameObject.AddComponent<Canvas>();
+        }
+        Animator animator = typeof(MatchIntroView).GetField("animator", Instance).GetValue(intro) as Animator;
         if (animator == null || animator.runtimeAnimatorController != null)
         {
             return;
@@ -113,59 +133,79 @@ public static partial class Program
         animator.runtimeAnimatorController = controller;
     }
 
-    /// <summary>An inactive root of the loading scene (activated once every root is built).</summary>
-    private static GameObject GameRoot(Scene scene, List<GameObject> roots, string name)
+    /// <summary>
+    /// The result widget's animation clips (art the project does not hold): a clip of a second on
+    /// each animation that has none.
+    /// </summary>
+    private static void CompleteResultWidget(string path)
     {
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        SceneManager.MoveGameObjectToScene(root, scene);
-        roots.Add(root);
-        return root;
+        MatchResultWidget widget = GameData.Resource(path, typeof(MatchResultWidget)) as MatchResultWidget;
+        if (widget == null)
+        {
+            return;
+        }
+        foreach (Animation animation in widget.GetComponentsInChildren<Animation>(true))
+        {
+            if (animation.clip == null)
+            {
+                animation.clip = new AnimationClip { name = "Result", length = 1f };
+            }
+        }
     }
 
     /// <summary>
-    /// A scene child holding the component, with a blank child for each of its serialized
-    /// component and GameObject fields, as the scene file gives them.
+    /// A scene child holding the component, with its serialized parts as the scene file gives them.
     /// </summary>
     private static T SceneChild<T>(Transform parent, string name) where T : Component
     {
         T component = (T)AddChild(parent, name, typeof(T));
-        for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-        {
-            foreach (FieldInfo field in t.GetFields(Instance | BindingFlags.DeclaredOnly))
-            {
-                bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                if (!serialized)
-                {
-                    continue;
-                }
-                if (field.FieldType == typeof(GameObject))
-                {
-                    field.SetValue(component, AddChild(component.transform, field.Name, null).gameObject);
-                }
-                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
-                {
-                    Type childType = field.FieldType == typeof(Transform) ? null : field.FieldType;
-                    field.SetValue(component, AddChild(component.transform, field.Name, childType));
-                }
-            }
-        }
+        CompleteParts(component, 3);
         return component;
     }
 
     /// <summary>
-    /// The core context asset the scene's context root names: the data's, else one of the same
-    /// name (the core context is installed once, by the first scene, and only its name is read).
+    /// The parts a scene object or prefab holds beyond a blank placeholder, as its layout gives
+    /// them: for each serialized component or GameObject field still unset, a blank child holding
+    /// that component (with its own parts, to the given depth), lists and arrays empty.
     /// </summary>
-    private static GameContextDefinition SceneCoreContext()
+    private static void CompleteParts(Component component, int depth)
     {
-        GameContextDefinition core = GameData.Asset<GameContextDefinition>("CoreContext");
-        if (core == null)
+        for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
         {
-            core = ScriptableObject.CreateInstance<GameContextDefinition>();
-            core.name = "CoreContext";
-            SetField(core, typeof(GameContextDefinition), "contextName", "CoreContext");
+            foreach (FieldInfo field in t.GetFields(Instance | BindingFlags.DeclaredOnly))
+            {
+                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly)
+                {
+                    continue;
+                }
+                Type type = field.FieldType;
+                object value = field.GetValue(component);
+                if (type.IsArray && value == null)
+                {
+                    field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+                }
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && value == null)
+                {
+                    field.SetValue(component, Activator.CreateInstance(type));
+                }
+                else if (type == typeof(GameObject) && (GameObject)value == null)
+                {
+                    field.SetValue(component, AddChild(component.transform, field.Name, null).gameObject);
+                }
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component))
+                {
+                    Component part = (Component)value;
+                    if (part == null)
+                    {
+                        part = AddChild(component.transform, field.Name, type == typeof(Transform) ? null : type);
+                        field.SetValue(component, part);
+                    }
+                    if (depth > 0 && part.transform.IsChildOf(component.transform) && part != component && !(part is Transform))
+                    {
+                        CompleteParts(part, depth - 1);
+                    }
+                }
+            }
         }
-        return core;
     }
 }

@@ -10,6 +10,16 @@ public static partial class Program
     {
         GameObject root = AddSceneRoot(scene, "SceneLoadingCurtain");
         Animator animator = root.AddComponent<Animator>();
+        // The curtain's animator controller (art the project does not hold), as its states run:
+        // hidden until shown, the intro into the loop, which stays until hidden, then the outro.
+        RuntimeAnimatorController controller = new RuntimeAnimatorController();
+        controller.name = "SceneLoadingCurtain";
+        controller.AddTransition("Hidden", "Intro", -1f, "IsVisible", true);
+        controller.AddTransition("Intro", "Loop", 1f);
+        controller.AddTransition("Loop", "Outro", -1f, "IsVisible", false);
+        controller.AddTransition("Outro", "Hidden", 1f);
+        animator.runtimeAnimatorController = controller;
+        animator.Play("Hidden");
         SceneLoadingCurtain curtain = root.AddComponent<SceneLoadingCurtain>();
         SetField(curtain, typeof(SceneLoadingCurtain), "animator", animator);
         root.SetActive(true);
