@@ -16,6 +16,18 @@ using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.Common.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Actions.impl;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using _SuperSpellSaga.Scripts.Game.UI;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
@@ -94,6 +106,33 @@ namespace SuperSpellSaga.Tests.MatchFlow
             }
         }
 
+        [Fact]
+        public void ANewAccountPlaysTheTutorialMatchAndReachesTheMenuWithItsProgressSent()
+        {
+            using (Session session = Session.Start(output))
+            {
+                MatchResultVO finished = null;
+                Action<MatchResultVO> onFinished = result => finished = result;
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(onFinished);
+
+                // The new account starts in the tutorial match; the user plays it on their grid.
+                session.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, 3000, "tutorial match");
+                Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
+                session.RunUntil(() => { session.CastChain(); return finished != null; }, 20000, "tutorial match finished");
+                GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
+                Assert.True(finished.Winner.IsLocalPlayer);
+
+                // The result, a tap, the tutorial's progress to the backend, the menu.
+                MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
+                ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
+                session.RunUntil(() => clickArea.isActiveAndEnabled, 600, "result shown");
+                Taps.Tap(clickArea.gameObject);
+                session.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), 3000, "menu after the tutorial");
+                string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
+                session.RunUntil(() => (int)session.Backend.Accounts.Find(playerId)["tutorialProgress"] == 0, 600, "tutorial progress");
+            }
+        }
+
         /// <summary>The start against the backend stand-in, with the player's scenes.</summary>
         private sealed class Session : IDisposable
         {
@@ -132,6 +171,47 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 if (type == LogType.Exception || type == LogType.Error)
                 {
                     output.WriteLine(type + ": " + message + "\n" + stack);
+                }
+            }
+
+            /// <summary>
+            /// The user's turn on their grid, when no chain of theirs is building, queued or
+            /// casting: a chain from a spell card over the cells that join it, sent as the grid's
+            /// selection manager sends a press, a swipe and a release (the entries' visuals, which
+            /// it first checks are in place, are art the project does not hold).
+            /// </summary>
+            public void CastChain()
+            {
+                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                IMatchPlayerInputModel inputModel = GlobalContext.GetModel<IMatchPlayerInputModel>();
+                if (!inputModel.InputAllowed || inputModel.IsInputRunning || GlobalContext.GetModel<IMatchCastModel>().IsCastingSpell(user)
+                    || GlobalContext.GetModel<IMatchCastModel>().GetQueuedSpellCount(user) > 0 || GlobalContext.GetModel<IMatchActionModel>().HasScheduledActions(user) || GlobalContext.GetModel<IMatchActionModel>().PendingActions.Any(action => action.Owner == user))
+                {
+                    return;
+                }
+                IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
+                MatchInputService input = GlobalContext.GetService<MatchInputService>();
+                foreach (IGridEntry card in grid.GetEntries().Where(entry => entry.Attachment is SpellEntryAttachment).ToList())
+                {
+                    SpellChain chain = new SpellChain(user);
+                    for (IGridEntry next = card; next != null && input.CanEntryBeAddedToSpellChain(chain, next); )
+                    {
+                        chain.Entries.Add(next);
+                        next = grid.GetEntries().FirstOrDefault(entry => !chain.ContainsEntry(entry) && input.CanEntryBeAddedToSpellChain(chain, entry));
+                    }
+                    if (chain.ChainLength < 2)
+                    {
+                        continue;
+                    }
+                    int turn = GlobalContext.GetService<MatchActionService>().GetNextPossibleExecutionTurn();
+                    GlobalContext.GetSignal<PlayerGridInputStartedSignal>().Dispatch();
+                    foreach (IGridEntry entry in chain.Entries)
+                    {
+                        GlobalContext.GetSignal<RegisterPlayerActionSignal>().Dispatch(new SelectEntryAction(user, turn, entry.Id));
+                    }
+                    GlobalContext.GetSignal<RegisterPlayerActionSignal>().Dispatch(new LockInSelectionAction(user, turn));
+                    GlobalContext.GetSignal<PlayerGridInputFinishedSignal>().Dispatch();
+                    return;
                 }
             }
 

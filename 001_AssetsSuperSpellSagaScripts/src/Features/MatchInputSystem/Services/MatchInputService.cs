@@ -29,11 +29,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services
         }
 
         /// <summary>
-        /// An entry already consumed by an earlier chain is never added.
+        /// An entry already consumed by an earlier chain is never added to a chain in the making;
+        /// the committed chain (an executing action chain) takes the entries its own earlier
+        /// preview chain holds.
         /// </summary>
         public bool CanEntryBeAddedToSpellChain(ISpellChain spellChain, IGridEntry entry)
         {
-            return !HasEntryBeenConsumed(entry) && inputModel.SpellChainRuleSet.CanEntryBeAdded(spellChain, entry);
+            bool committed = spellChain == inputModel.GetPlayerInputState(spellChain.Owner).CurrentSpellChain;
+            return (committed || !HasEntryBeenConsumed(entry)) && inputModel.SpellChainRuleSet.CanEntryBeAdded(spellChain, entry);
         }
 
         /// <summary>
