@@ -3,16 +3,26 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Cheats;
+using Assets._SuperSpellSaga.Scripts.Features.Characters.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Definitions;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
+using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop.Service;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
+using RSG;
 using SuperSpellSaga.Backend;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,11 +46,8 @@ namespace SuperSpellSaga.Tests.Gaps
                 typeof(InAppPurchaseDefinition).GetField("productIdOverrides", Instance).SetValue(pack, new List<StoreProductIdPair>());
                 pack.ProductId = "pack.small";
                 GlobalContext.GetModel<GameDatabaseModel>().Database.ShopDatabase.IapPacks.Add(pack);
-                // The player's area, the one area of the chain: the shop lists its packages by area.
-                AreaDefinition area = GlobalContext.GetModel<GameDatabaseModel>().Database.FirstArea;
-                typeof(AreaDefinition).GetField("nextArea", Instance).SetValue(area, null);
-                typeof(ADefinition).GetField("id", Instance).SetValue(area, (ObscuredInt)1);
-                GlobalContext.GetModel<IGameState>().User.AreaDefinitionId.Value = 1;
+                // The shop lists its packages by the player's area.
+                ChainOfOneArea();
                 var failures = new List<Product>();
                 Action<Exception, IAPData, Product, IIAPPackage> onFailed = (ex, data, product, package) => failures.Add(product);
                 GlobalContext.GetSignal<IAPFailedSignal>().AddListener(onFailed);
@@ -82,6 +89,65 @@ namespace SuperSpellSaga.Tests.Gaps
                 next.SetActive(true);
                 Assert.True(WaitForAgreement(next).IsOpen);
             });
+        }
+
+        [Fact]
+        public void ASecondSpellPointRequestWhileOneIsInFlightIsRefused()
+        {
+            RunInPlayerScene((backend, root) =>
+            {
+                // A player in a clan whose area shares the spell's category, with one unlocked spell.
+                User user = GlobalContext.GetModel<IGameState>().User;
+                user.PlayerTag = "P1";
+                user.Clan = new Clan();
+                user.Clan.Update(new BackendClan
+                {
+                    tag = "CLAN1",
+                    icon = new BackendClanIcon(),
+                    memberList = new List<BackendClanMember> { new BackendClanMember { tag = "P1", scoreObject = new BackendPlayerScore { tag = "P1", seasonResults = new List<BackendSeasonResult>() } } }
+                });
+                var assets = new Dictionary<Type, ScriptableObject>();
+                var category = (SpellCategoryDefinition)EmptyAsset(typeof(SpellCategoryDefinition), assets);
+                category.UpgradeCosts.Add(new SpellUpgradeCost());
+                AreaDefinition area = ChainOfOneArea();
+                var sharing = (SpellSharingDefinition)EmptyAsset(typeof(SpellSharingDefinition), assets);
+                FieldInfo categories = typeof(SpellSharingDefinition).GetField("categories", Instance);
+                object entry = Activator.CreateInstance(categories.FieldType.GetGenericArguments()[0], true);
+                entry.GetType().GetField("Category").SetValue(entry, category);
+                entry.GetType().GetField("RequestSize").SetValue(entry, 10);
+                ((System.Collections.IList)categories.GetValue(sharing)).Add(entry);
+                typeof(AreaDefinition).GetField("spellSharingDefinition", Instance).SetValue(area, sharing);
+                var spellDefinition = (SpellDefinition)EmptyAsset(typeof(SpellDefinition), assets);
+                typeof(SpellDefinition).GetField("category", Instance).SetValue(spellDefinition, category);
+                var character = (CharacterDefinition)EmptyAsset(typeof(CharacterDefinition), assets);
+                var hero = new Hero("H1", character);
+                hero.SpellTree.Owner = hero;
+                var spell = new SpellVO("S1", new SpellTreeSpell { spell = spellDefinition, id = 2 }) { Owner = hero.SpellTree, Level = 1 };
+                var sharingService = GlobalContext.GetService<SpellSharingService>();
+
+                IPromise first = sharingService.RequestSpellPoints(spell, false);
+                Exception refused = null;
+                sharingService.RequestSpellPoints(spell, false).Catch(ex => refused = ex);
+
+                Assert.Equal(PromiseState.Pending, ((Promise)first).CurState);
+                Assert.Equal("Already starting a request!", refused?.Message);
+            });
+        }
+
+        /// <summary>The player's area, the one area of the database's chain.</summary>
+        private static AreaDefinition ChainOfOneArea()
+        {
+            AreaDefinition area = GlobalContext.GetModel<GameDatabaseModel>().Database.FirstArea;
+            typeof(AreaDefinition).GetField("nextArea", Instance).SetValue(area, null);
+            typeof(ADefinition).GetField("id", Instance).SetValue(area, (ObscuredInt)1);
+            GlobalContext.GetModel<IGameState>().User.AreaDefinitionId.Value = 1;
+            return area;
+        }
+
+        /// <summary>A data asset as the player's loader leaves one that its file does not fill.</summary>
+        private static ScriptableObject EmptyAsset(Type type, Dictionary<Type, ScriptableObject> loaded)
+        {
+            return (ScriptableObject)typeof(Program).GetMethod("CreateEmptyAsset", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { type, loaded });
         }
 
         private static UserAgreementDialog WaitForAgreement(GameObject root)
