@@ -37,15 +37,16 @@ namespace Assets._SuperSpellSaga.Scripts.Debugging
 		}
 
 		/// <summary>
-		/// Figures in MB: the delta since startHeap, the heap in use and the heap the runtime holds.
-		/// A delta at or above a threshold above 0 is a warning; with warningOnly nothing else is logged.
+		/// Figures in MB: the delta since startHeap, the heap in use and the heap the runtime holds
+		/// (as of its last collection). A delta at or above a threshold above 0 is a warning; with
+		/// warningOnly nothing else is logged.
 		/// </summary>
 		private static void EmitLog(string type, string source, long startHeap, float pressureThreshold = 0f, bool warningOnly = false)
 		{
 			long heap = GetHeapSize();
 			delta = (heap - startHeap) / 1048576f;
 			used = heap / 1048576f;
-			pool = System.GC.GetGCMemoryInfo().HeapSizeBytes / 1048576f;
+			pool = System.GC.GetGCMemoryInfo().TotalCommittedBytes / 1048576f;
 			bool pressure = pressureThreshold > 0f && delta >= pressureThreshold;
 			if (warningOnly && !pressure)
 				return;
