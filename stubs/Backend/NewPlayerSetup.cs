@@ -22,5 +22,27 @@ namespace SuperSpellSaga.Backend
         public int StageDefinitionId;
         public List<int> Emotes = new List<int>();
         public int LogLevel;
+
+        /// <summary>
+        /// The account level name of a new account (the game's EAccountLevels: DEFAULT, TESTER,
+        /// DEVELOPER); whoever starts the server passes the setting on.
+        /// </summary>
+        public string AccountLevel = "DEFAULT";
+
+        /// <summary>
+        /// The slots of the start hero's spell tree as a new account holds them: the spell's
+        /// definition id, the default slot index (-1 for none) and the level (the spell's start level
+        /// for a slot with a default slot index, else 0: locked). Spells unlocked or selected later
+        /// are found by these ids.
+        /// </summary>
+        public List<StartSpell> StartSpells = new List<StartSpell>();
+
+        public class StartSpell
+        {
+            public int SpellSlotDefinitionId;
+            public int SpellDefinitionId;
+            public int SlotIndex;
+            public int Level;
+        }
     }
 }
