@@ -1,26 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Cheats;
-using Assets._SuperSpellSaga.Scripts.Features.Characters.Definitions;
-using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
-using Assets._SuperSpellSaga.Scripts.Features.Common.Definitions;
-using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
-using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
-using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Definitions;
-using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
-using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop.Service;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
-using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using RSG;
 using SuperSpellSaga.Backend;
@@ -42,26 +35,21 @@ namespace SuperSpellSaga.Tests.Gaps
         {
             RunInPlayerScene((backend, root) =>
             {
-                InAppPurchaseDefinition pack = ScriptableObject.CreateInstance<InAppPurchaseDefinition>();
-                typeof(InAppPurchaseDefinition).GetField("productIdOverrides", Instance).SetValue(pack, new List<StoreProductIdPair>());
-                pack.ProductId = "pack.small";
-                GlobalContext.GetModel<GameDatabaseModel>().Database.ShopDatabase.IapPacks.Add(pack);
-                // The shop lists its packages by the player's area.
-                ChainOfOneArea();
+                LogIn(root);
                 var failures = new List<Product>();
                 Action<Exception, IAPData, Product, IIAPPackage> onFailed = (ex, data, product, package) => failures.Add(product);
                 GlobalContext.GetSignal<IAPFailedSignal>().AddListener(onFailed);
                 try
                 {
-                    // What the shop config does once the user is loaded; the store answers a frame later.
-                    UnityShopService shop = (UnityShopService)GlobalContext.GetService<IShopService>();
-                    shop.Init(UnityShopService.GetAllIAPPackages());
-                    Frames.RunUntil(() => shop.IsInitialized);
+                    // The shop config lists the data's packs with the store once the user is loaded.
+                    IShopService shop = GlobalContext.GetService<IShopService>();
+                    Frames.RunUntil(() => shop.IsInitialized, "The store did not list the packs.");
+                    string productId = shop.AvailablePackages[0].ProductId;
 
-                    shop.PurchaseProduct("pack.small");
+                    shop.PurchaseProduct(productId);
                     Frames.RunUntil(() => failures.Count > 0);
 
-                    Assert.Equal("pack.small", Assert.Single(failures).definition.id);
+                    Assert.Equal(productId, Assert.Single(failures).definition.id);
                 }
                 finally
                 {
@@ -96,34 +84,17 @@ namespace SuperSpellSaga.Tests.Gaps
         {
             RunInPlayerScene((backend, root) =>
             {
-                // A player in a clan whose area shares the spell's category, with one unlocked spell.
-                User user = GlobalContext.GetModel<IGameState>().User;
-                user.PlayerTag = "P1";
+                User user = LogIn(root);
+                // The player in a clan, as a profile with a clan loads it.
                 user.Clan = new Clan();
                 user.Clan.Update(new BackendClan
                 {
                     tag = "CLAN1",
                     icon = new BackendClanIcon(),
-                    memberList = new List<BackendClanMember> { new BackendClanMember { tag = "P1", scoreObject = new BackendPlayerScore { tag = "P1", seasonResults = new List<BackendSeasonResult>() } } }
+                    memberList = new List<BackendClanMember> { new BackendClanMember { tag = user.PlayerTag, scoreObject = new BackendPlayerScore { tag = user.PlayerTag, seasonResults = new List<BackendSeasonResult>() } } }
                 });
-                var assets = new Dictionary<Type, ScriptableObject>();
-                var category = (SpellCategoryDefinition)EmptyAsset(typeof(SpellCategoryDefinition), assets);
-                category.UpgradeCosts.Add(new SpellUpgradeCost());
-                AreaDefinition area = ChainOfOneArea();
-                var sharing = (SpellSharingDefinition)EmptyAsset(typeof(SpellSharingDefinition), assets);
-                FieldInfo categories = typeof(SpellSharingDefinition).GetField("categories", Instance);
-                object entry = Activator.CreateInstance(categories.FieldType.GetGenericArguments()[0], true);
-                entry.GetType().GetField("Category").SetValue(entry, category);
-                entry.GetType().GetField("RequestSize").SetValue(entry, 10);
-                ((System.Collections.IList)categories.GetValue(sharing)).Add(entry);
-                typeof(AreaDefinition).GetField("spellSharingDefinition", Instance).SetValue(area, sharing);
-                var spellDefinition = (SpellDefinition)EmptyAsset(typeof(SpellDefinition), assets);
-                typeof(SpellDefinition).GetField("category", Instance).SetValue(spellDefinition, category);
-                var character = (CharacterDefinition)EmptyAsset(typeof(CharacterDefinition), assets);
-                var hero = new Hero("H1", character);
-                hero.SpellTree.Owner = hero;
-                var spell = new SpellVO("S1", new SpellTreeSpell { spell = spellDefinition, id = 2 }) { Owner = hero.SpellTree, Level = 1 };
                 var sharingService = GlobalContext.GetService<SpellSharingService>();
+                SpellVO spell = user.HeroStorage.ActiveHero.SpellTree.SpellList.First(s => sharingService.GetSharingState(s) == ESpellSharingRequestState.CanBeRequested);
 
                 IPromise first = sharingService.RequestSpellPoints(spell, false);
                 Exception refused = null;
@@ -134,20 +105,22 @@ namespace SuperSpellSaga.Tests.Gaps
             });
         }
 
-        /// <summary>The player's area, the one area of the database's chain.</summary>
-        private static AreaDefinition ChainOfOneArea()
+        /// <summary>The start up to the loaded user: the agreement tapped, the version checked, the login.</summary>
+        private static User LogIn(GameObject root)
         {
-            AreaDefinition area = GlobalContext.GetModel<GameDatabaseModel>().Database.FirstArea;
-            typeof(AreaDefinition).GetField("nextArea", Instance).SetValue(area, null);
-            typeof(ADefinition).GetField("id", Instance).SetValue(area, (ObscuredInt)1);
-            GlobalContext.GetModel<IGameState>().User.AreaDefinitionId.Value = 1;
-            return area;
-        }
-
-        /// <summary>A data asset as the player's loader leaves one that its file does not fill.</summary>
-        private static ScriptableObject EmptyAsset(Type type, Dictionary<Type, ScriptableObject> loaded)
-        {
-            return (ScriptableObject)typeof(Program).GetMethod("CreateEmptyAsset", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { type, loaded });
+            User loaded = null;
+            Action<User> onLoaded = user => loaded = user;
+            GlobalContext.GetSignal<UserLoadedSignal>().AddListener(onLoaded);
+            try
+            {
+                WaitForAgreement(root).transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
+                Frames.RunUntil(() => loaded != null, "UserLoadedSignal did not fire.");
+            }
+            finally
+            {
+                GlobalContext.GetSignal<UserLoadedSignal>().RemoveListener(onLoaded);
+            }
+            return loaded;
         }
 
         private static UserAgreementDialog WaitForAgreement(GameObject root)
@@ -157,8 +130,6 @@ namespace SuperSpellSaga.Tests.Gaps
             return agreement;
         }
 
-        private const BindingFlags Instance = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         private sealed class Backend : IDisposable
         {
             public readonly BackendServer Server;
@@ -167,7 +138,7 @@ namespace SuperSpellSaga.Tests.Gaps
 
             public Backend()
             {
-                Server = new BackendServer(AesKey, ApiKey, new NewPlayerSetup());
+                Server = new BackendServer(AesKey, ApiKey, GameData.NewPlayerSetup());
                 Server.Start();
             }
 
@@ -192,8 +163,11 @@ namespace SuperSpellSaga.Tests.Gaps
                 }
                 finally
                 {
-                    TearDown(null);
                     Engine.Reset();
+                    TearDown(null);
+                    // The timer service stays on the update signal for the app's life; with the
+                    // loaded user's timers it would go on ticking into the next test.
+                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
                 }
             }
         }
