@@ -4,7 +4,8 @@ using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Cheats;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
-using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
@@ -14,6 +15,9 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop.Service;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
+using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
+using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using RSG;
 using SuperSpellSaga.Backend;
@@ -105,22 +109,58 @@ namespace SuperSpellSaga.Tests.Gaps
             });
         }
 
+        [Fact]
+        public void ADeveloperGoesFromTheOptionsCheatButtonToTheCheatsAndRunsALocalAndABackendCheat()
+        {
+            RunInPlayerScene((backend, root) =>
+            {
+                LogIn(root);
+                var toasts = new List<string>();
+                Action<ToastVO> onToast = toast => toasts.Add(toast.Message.Localize());
+                GlobalContext.GetSignal<ShowToastSignal>().AddListener(onToast);
+                try
+                {
+                    GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<GameOptionsDialog>();
+                    Tap(() => root.GetComponentInChildren<GameOptionsDialog>(true), "cheatButton");
+                    // The live-environment warning first; its OK opens the cheats.
+                    Tap(() => root.GetComponentInChildren<PopupDialog>(true), "button");
+                    Func<Component> cheats = () => root.GetComponentInChildren<CheatDialog>(true);
+                    // A user taps once the dialog has come in (its opening takes some frames).
+                    int frames = 0;
+                    Frames.RunUntil(() => cheats() != null && ((CheatDialog)cheats()).IsOpen && ++frames > 30);
+                    Tap(cheats, "Btn_Cat_Misc");
+                    Tap(cheats, "Btn_Cheat_Reset user agreement");
+                    Tap(cheats, "categoryButton");
+                    Tap(cheats, "Btn_Cat_Economy");
+                    Tap(cheats, "Btn_Cat_Currencies");
+                    Tap(cheats, "Btn_Cheat_Soft Currency");
+                    Frames.RunUntil(() => toasts.Count == 2, "The backend cheat got no answer.");
+
+                    Assert.Equal(new[] { "Cheat Executed", "Cheat Executed" }, toasts);
+                }
+                finally
+                {
+                    GlobalContext.GetSignal<ShowToastSignal>().RemoveListener(onToast);
+                }
+            }, "DEVELOPER");
+        }
+
+        /// <summary>Taps the object of that name in the dialog once it is there and takes taps.</summary>
+        private static void Tap(Func<Component> dialog, string name)
+        {
+            GameObject target = null;
+            Frames.RunUntil(() => dialog() != null && (target = dialog().GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).FirstOrDefault(o => o.name == name && Taps.TakesTaps(o))) != null, name + " was not there to tap.");
+            Taps.Tap(target);
+            // Taps come frames apart; what the tap replaced is gone after the frame.
+            Engine.Frame();
+        }
+
         /// <summary>The start up to the loaded user: the agreement tapped, the version checked, the login.</summary>
         private static User LogIn(GameObject root)
         {
-            User loaded = null;
-            Action<User> onLoaded = user => loaded = user;
-            GlobalContext.GetSignal<UserLoadedSignal>().AddListener(onLoaded);
-            try
-            {
-                WaitForAgreement(root).transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
-                Frames.RunUntil(() => loaded != null, "UserLoadedSignal did not fire.");
-            }
-            finally
-            {
-                GlobalContext.GetSignal<UserLoadedSignal>().RemoveListener(onLoaded);
-            }
-            return loaded;
+            WaitForAgreement(root).transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
+            Frames.RunUntil(() => GlobalContext.GetModel<IGameState>().IsProfileLoaded, "The profile did not load.");
+            return GlobalContext.GetModel<IGameState>().User;
         }
 
         private static UserAgreementDialog WaitForAgreement(GameObject root)
@@ -136,9 +176,11 @@ namespace SuperSpellSaga.Tests.Gaps
             public readonly string ApiKey = Guid.NewGuid().ToString("N");
             public readonly string AesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
 
-            public Backend()
+            public Backend(string accountLevel)
             {
-                Server = new BackendServer(AesKey, ApiKey, GameData.NewPlayerSetup());
+                NewPlayerSetup setup = GameData.NewPlayerSetup();
+                setup.AccountLevel = accountLevel;
+                Server = new BackendServer(AesKey, ApiKey, setup);
                 Server.Start();
             }
 
@@ -151,9 +193,9 @@ namespace SuperSpellSaga.Tests.Gaps
         }
 
         /// <summary>The player's first scene against the backend stand-in, torn down afterwards.</summary>
-        private static void RunInPlayerScene(Action<Backend, GameObject> body)
+        private static void RunInPlayerScene(Action<Backend, GameObject> body, string accountLevel = "DEFAULT")
         {
-            using (Backend backend = new Backend())
+            using (Backend backend = new Backend(accountLevel))
             {
                 GameObject root = Program.BuildScene(backend.Endpoint, backend.ApiKey, backend.AesKey);
                 root.SetActive(true);
