@@ -38,7 +38,7 @@ namespace SuperSpellSaga.Tests.Start
                     confirm.OnPointerClick(new PointerEventData(null));
                     // The login is sent only after the version check succeeded; the profile parse
                     // that follows stops for want of the game's data (no spell tree definitions).
-                    RunFramesUntil(() => backend.Accounts.Count > 0 && GlobalContext.GetModel<IGameState>().User.PlayerId != null, 10000);
+                    RunFramesUntil(() => backend.Accounts.Count > 0 && GlobalContext.GetModel<IGameState>().User.PlayerId != null && backend.Accounts.Find(GlobalContext.GetModel<IGameState>().User.PlayerId) != null, 10000);
 
                     Assert.Equal(1, backend.Accounts.Count);
                     string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
