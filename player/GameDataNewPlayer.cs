@@ -6,7 +6,7 @@ public static partial class GameData
 {
     /// <summary>
     /// The new account's start values from the database's user setup: currencies, the start hero
-    /// with its default skin and spell tree, the start area with its first stage, the start emotes.
+    /// with its default skin and spell tree (and that tree's spells), the start area with its first stage, the start emotes.
     /// </summary>
     public static NewPlayerSetup NewPlayerSetup()
     {
@@ -28,6 +28,17 @@ public static partial class GameData
         foreach (var emote in user.StartEmotes)
         {
             setup.Emotes.Add(emote.Id);
+        }
+        // The start tree's slots; those with a default slot start unlocked, as the game's spell tree shows them.
+        foreach (var slot in user.StartHero.SpellTree.Spells)
+        {
+            setup.StartSpells.Add(new NewPlayerSetup.StartSpell
+            {
+                SpellSlotDefinitionId = slot.Id,
+                SpellDefinitionId = slot.Spell.Id,
+                SlotIndex = slot.DefaultSlotIndex,
+                Level = slot.DefaultSlotIndex >= 0 ? (int)slot.Spell.StartLevel : 0
+            });
         }
         return setup;
     }
