@@ -61,7 +61,10 @@ public static partial class Program
         string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
         GameData.Load();
         Resources.Loader = GameData.Resource;
-        using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+        // The account level of a new account (DEFAULT, TESTER or DEVELOPER): a setting of this run.
+        NewPlayerSetup setup = GameData.NewPlayerSetup();
+        setup.AccountLevel = Environment.GetEnvironmentVariable("SSS_ACCOUNT_LEVEL") ?? setup.AccountLevel;
+        using (BackendServer backend = new BackendServer(aesKey, apiKey, setup))
         {
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
