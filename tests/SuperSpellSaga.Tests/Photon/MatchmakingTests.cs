@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using SuperSpellSaga.Backend;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
+
+namespace SuperSpellSaga.Tests.Photon
+{
+    /// <summary>
+    /// Matchmaking through the game's own controller, as its game mode builds it, against the room server
+    /// stand-in as the player joins it, from the menu the start flow reaches.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class MatchmakingTests
+    {
+        private const byte START_MATCH = 2;
+
+        [Fact]
+        public void WithNobodyOnlineRandomMatchmakingEndsInTheServersBotMatch()
+        {
+            string apiKey = Guid.NewGuid().ToString("N");
+            string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
+            GameData.Load();
+            using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+            {
+                backend.Start();
+                Program.ConnectRoomServer();
+                SceneManager.SceneBuilder = Program.BuildSceneRoots;
+                string sentMatchId = null;
+                PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
+                {
+                    if (code == START_MATCH)
+                    {
+                        sentMatchId = (string)JObject.Parse((string)MatchServer.Decode((byte[])content))["matchId"];
+                    }
+                };
+                string dispatchedMatchId = null;
+                Action<string> onMatchId = id => dispatchedMatchId = id;
+                try
+                {
+                    ReachTheMenu(backend, apiKey, aesKey);
+                    PhotonNetwork.OnEventCall += onEvent;
+                    GlobalContext.GetSignal<SetMatchIdSignal>().AddListener(onMatchId);
+                    IMatchmakingController controller = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase
+                        .GetGameMode(EMatchTypes.PvPMatch).MatchmakingController;
+                    List<IMatchParticipant> participants = null;
+                    bool ended = false;
+                    controller.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+
+                    Frames.RunUntil(() => ended, "Matchmaking did not end within 10 seconds.");
+
+                    Assert.NotNull(participants);
+                    Assert.Equal(2, participants.Count);
+                    PlayerMatchParticipant player = Assert.IsType<PlayerMatchParticipant>(participants[0]);
+                    Assert.Equal(PhotonNetwork.player.ID, player.MatchPlayerId);
+                    Assert.IsType<BotMatchParticipant>(participants[1]);
+                    Assert.NotNull(sentMatchId);
+                    Assert.Equal(sentMatchId, dispatchedMatchId);
+                }
+                finally
+                {
+                    PhotonNetwork.OnEventCall -= onEvent;
+                    GlobalContext.GetSignal<SetMatchIdSignal>().RemoveListener(onMatchId);
+                    PhotonNetwork.Disconnect();
+                    Frames.RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
+                    SceneManager.SceneBuilder = null;
+                    Engine.Reset();
+                    foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
+                    {
+                        Uninstall(context);
+                    }
+                    // The timer service stays on the update signal for the app's life (as the start-flow test notes).
+                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The start flow of the player's own first scene on a device that finished the tutorial (the game's own
+        /// mark of it): the agreement tapped, the login, the menu scene.
+        /// </summary>
+        private static void ReachTheMenu(BackendServer backend, string apiKey, string aesKey)
+        {
+            ObscuredPrefs.SetInt("tutorial_level_index", int.MaxValue);
+            GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
+            root.SetActive(true);
+            UserAgreementDialog agreement = root.GetComponentInChildren<UserAgreementDialog>(true);
+            Frames.RunUntil(() => agreement.IsOpen && agreement.IsForeground, "The user agreement did not open.");
+            agreement.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
+            Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "The menu was not reached.");
+        }
+
+        /// <summary>As the start-flow test does: a context whose services throw on dispose is uninstalled again past them.</summary>
+        private static void Uninstall(string context)
+        {
+            for (int attempt = 0; attempt < 100; attempt++)
+            {
+                try
+                {
+                    GlobalContext.UninstallContext(context);
+                    return;
+                }
+                catch (NullReferenceException)
+                {
+                }
+            }
+        }
+    }
+}
