@@ -16,6 +16,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 
 namespace SuperSpellSaga.Tests.Photon
 {
@@ -31,6 +33,77 @@ namespace SuperSpellSaga.Tests.Photon
         [Fact]
         public void WithNobodyOnlineRandomMatchmakingEndsInTheServersBotMatch()
         {
+            string sentMatchId = null;
+            PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
+            {
+                if (code == START_MATCH)
+                {
+                    sentMatchId = (string)JObject.Parse((string)MatchServer.Decode((byte[])content))["matchId"];
+                }
+            };
+            string dispatchedMatchId = null;
+            Action<string> onMatchId = id => dispatchedMatchId = id;
+            FromTheMenu(() =>
+            {
+                PhotonNetwork.OnEventCall += onEvent;
+                GlobalContext.GetSignal<SetMatchIdSignal>().AddListener(onMatchId);
+                IMatchmakingController controller = GameMode(EMatchTypes.PvPMatch).MatchmakingController;
+                List<IMatchParticipant> participants = null;
+                bool ended = false;
+                controller.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+
+                Frames.RunUntil(() => ended, "Matchmaking did not end within 10 seconds.");
+
+                Assert.NotNull(participants);
+                Assert.Equal(2, participants.Count);
+                PlayerMatchParticipant player = Assert.IsType<PlayerMatchParticipant>(participants[0]);
+                Assert.Equal(PhotonNetwork.player.ID, player.MatchPlayerId);
+                Assert.IsType<BotMatchParticipant>(participants[1]);
+                Assert.NotNull(sentMatchId);
+                Assert.Equal(sentMatchId, dispatchedMatchId);
+            }, () =>
+            {
+                PhotonNetwork.OnEventCall -= onEvent;
+                GlobalContext.GetSignal<SetMatchIdSignal>().RemoveListener(onMatchId);
+            });
+        }
+
+        /// <summary>
+        /// Friend matchmaking has no end of its own while the friend stays away (the master's room times out and
+        /// the search starts again); the player's cancel ends it: the client disconnects and the run is aborted.
+        /// </summary>
+        [Fact]
+        public void FriendMatchmakingWithTheFriendAwayEndsWhenThePlayerCancels()
+        {
+            FromTheMenu(() =>
+            {
+                ATargetUserMatchmakingController controller = (ATargetUserMatchmakingController)GameMode(EMatchTypes.FriendMatch).MatchmakingController;
+                controller.Configure(new List<string> { "FRIEND01" });
+                EMatchmakingAbortedReason? aborted = null;
+                bool finishedOrFailed = false;
+                controller.StartMatchmaking(found => finishedOrFailed = true, reason => aborted = reason, () => finishedOrFailed = true);
+                Frames.RunUntil(() => PhotonNetwork.connectedAndReady, "Matchmaking did not connect.");
+
+                Assert.True(controller.AbortMatchmaking(EMatchmakingAbortedReason.UserCancelRequested));
+                Frames.RunUntil(() => aborted != null || finishedOrFailed, "Matchmaking did not end after the cancel.");
+
+                Assert.Equal(EMatchmakingAbortedReason.UserCancelRequested, aborted);
+                Assert.False(finishedOrFailed);
+                Assert.False(PhotonNetwork.connected);
+            }, () => { });
+        }
+
+        private static IGameMode GameMode(EMatchTypes matchType)
+        {
+            return GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase.GetGameMode(matchType);
+        }
+
+        /// <summary>
+        /// Runs the body at the menu the player's start flow reaches, against the backend stand-in and the room
+        /// server as the player joins them, and cleans up after it.
+        /// </summary>
+        private static void FromTheMenu(Action body, Action cleanUp)
+        {
             string apiKey = Guid.NewGuid().ToString("N");
             string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
             GameData.Load();
@@ -39,41 +112,14 @@ namespace SuperSpellSaga.Tests.Photon
                 backend.Start();
                 Program.ConnectRoomServer();
                 SceneManager.SceneBuilder = Program.BuildSceneRoots;
-                string sentMatchId = null;
-                PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
-                {
-                    if (code == START_MATCH)
-                    {
-                        sentMatchId = (string)JObject.Parse((string)MatchServer.Decode((byte[])content))["matchId"];
-                    }
-                };
-                string dispatchedMatchId = null;
-                Action<string> onMatchId = id => dispatchedMatchId = id;
                 try
                 {
                     ReachTheMenu(backend, apiKey, aesKey);
-                    PhotonNetwork.OnEventCall += onEvent;
-                    GlobalContext.GetSignal<SetMatchIdSignal>().AddListener(onMatchId);
-                    IMatchmakingController controller = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase
-                        .GetGameMode(EMatchTypes.PvPMatch).MatchmakingController;
-                    List<IMatchParticipant> participants = null;
-                    bool ended = false;
-                    controller.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
-
-                    Frames.RunUntil(() => ended, "Matchmaking did not end within 10 seconds.");
-
-                    Assert.NotNull(participants);
-                    Assert.Equal(2, participants.Count);
-                    PlayerMatchParticipant player = Assert.IsType<PlayerMatchParticipant>(participants[0]);
-                    Assert.Equal(PhotonNetwork.player.ID, player.MatchPlayerId);
-                    Assert.IsType<BotMatchParticipant>(participants[1]);
-                    Assert.NotNull(sentMatchId);
-                    Assert.Equal(sentMatchId, dispatchedMatchId);
+                    body();
                 }
                 finally
                 {
-                    PhotonNetwork.OnEventCall -= onEvent;
-                    GlobalContext.GetSignal<SetMatchIdSignal>().RemoveListener(onMatchId);
+                    cleanUp();
                     PhotonNetwork.Disconnect();
                     Frames.RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
                     SceneManager.SceneBuilder = null;
