@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: the room the local client is in; kept in this process only.
+// Stand-in for Photon PUN: a room of this process (the local client's, or one other actors are in).
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
@@ -75,9 +75,11 @@ public class Room : RoomInfo
         player.Room = null;
     }
 
+    /// <summary>Kept as the wire holds it when sent, for players who join later.</summary>
     internal void BufferRpc(PhotonPlayer sender, int viewId, string methodName, object[] parameters)
     {
-        bufferedRpcs.Add(new BufferedRpc { Sender = sender, ViewId = viewId, MethodName = methodName, Parameters = parameters });
+        object[] sent = (object[])PhotonPeer.OverTheWire(parameters ?? new object[0]);
+        bufferedRpcs.Add(new BufferedRpc { Sender = sender, ViewId = viewId, MethodName = methodName, Parameters = sent });
     }
 
     private class BufferedRpc
