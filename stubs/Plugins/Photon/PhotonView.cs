@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: a networked view; its RPCs run on the object's own components when the local client is a target.
+// Stand-in for Photon PUN: a networked view; its RPCs run on the object's own components when the local client is a target, and reach the room's other actors (RemoteActor) among the targets.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
