@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
@@ -27,7 +28,7 @@ namespace SuperSpellSaga.Tests.Data
         {
             string apiKey = Guid.NewGuid().ToString("N");
             string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-            using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+            BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup());
             {
                 backend.Start();
                 GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
@@ -57,6 +58,13 @@ namespace SuperSpellSaga.Tests.Data
                 finally
                 {
                     GlobalContext.GetSignal<UserLoadedSignal>().RemoveListener(onLoaded);
+                    // The requests the loaded game goes on sending end here, not in the next test.
+                    backend.Dispose();
+                    Stopwatch flush = Stopwatch.StartNew();
+                    while (flush.ElapsedMilliseconds < 500)
+                    {
+                        Engine.Frame();
+                    }
                     Engine.Reset();
                     foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
                     {
