@@ -280,6 +280,22 @@ public static partial class GameData
             }
             return list;
         }
+        if (value is JObject && typeof(IDictionary).IsAssignableFrom(type))
+        {
+            // The game's serialized dictionaries (lookup tables): a JSON object of key and value.
+            Type dictionaryType = type;
+            while (!dictionaryType.IsGenericType || dictionaryType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
+            {
+                dictionaryType = dictionaryType.BaseType;
+            }
+            Type[] keyAndValue = dictionaryType.GetGenericArguments();
+            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type, true));
+            foreach (JProperty property in ((JObject)value).Properties())
+            {
+                dictionary[Convert(new JValue(property.Name), keyAndValue[0], owner, null)] = Convert(property.Value, keyAndValue[1], owner + "." + property.Name, null);
+            }
+            return dictionary;
+        }
         if (value is JValue)
         {
             // Value wrappers (the anti-cheat types) take their plain value through their own conversion.
