@@ -1,5 +1,6 @@
 // The start: what the backend stand-in gives a new account, taken from the game's data (UserDefinition).
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
 using SuperSpellSaga.Backend;
 
 public static partial class GameData
@@ -28,6 +29,19 @@ public static partial class GameData
         foreach (var emote in user.StartEmotes)
         {
             setup.Emotes.Add(emote.Id);
+        }
+        // Every slot of the start tree: those with a default slot start placed at the spell's start
+        // level, the others locked (level 0).
+        foreach (SpellTreeSpell spell in user.StartHero.SpellTree.Spells)
+        {
+            bool placed = spell.DefaultSlotIndex >= 0;
+            setup.StartSpells.Add(new NewPlayerSetup.StartSpell
+            {
+                SpellSlotDefinitionId = spell.Id,
+                SpellDefinitionId = spell.Spell.Id,
+                SlotIndex = spell.DefaultSlotIndex,
+                Level = placed ? (int)spell.Spell.StartLevel : 0
+            });
         }
         return setup;
     }
