@@ -332,19 +332,19 @@ public static partial class GameData
             }
             return list;
         }
-        if (value is JObject && typeof(IDictionary).IsAssignableFrom(type))
+        if (typeof(IDictionary).IsAssignableFrom(type))
         {
-            // The game's serialized dictionaries (lookup tables): a JSON object of key and value.
+            // A serialized dictionary (an enum-to-value table): its entries by key.
             Type dictionaryType = type;
             while (!dictionaryType.IsGenericType || dictionaryType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
             {
                 dictionaryType = dictionaryType.BaseType;
             }
-            Type[] keyAndValue = dictionaryType.GetGenericArguments();
-            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type, true));
-            foreach (JProperty property in ((JObject)value).Properties())
+            Type[] keyValue = dictionaryType.GetGenericArguments();
+            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type));
+            foreach (JProperty entry in ((JObject)value).Properties())
             {
-                dictionary[Convert(new JValue(property.Name), keyAndValue[0], owner, null)] = Convert(property.Value, keyAndValue[1], owner + "." + property.Name, null);
+                dictionary[Convert(new JValue(entry.Name), keyValue[0], owner, null)] = Convert(entry.Value, keyValue[1], owner + "." + entry.Name, null);
             }
             return dictionary;
         }
