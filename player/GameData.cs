@@ -24,7 +24,7 @@ public static partial class GameData
     private static GameObject holder;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
-    public static string Folder
+    private static string Folder
     {
         get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
     }
