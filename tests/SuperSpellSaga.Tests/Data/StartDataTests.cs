@@ -66,6 +66,7 @@ namespace SuperSpellSaga.Tests.Data
                     while (flush.ElapsedMilliseconds < 500)
                     {
                         Engine.Frame();
+                        System.Threading.Thread.Sleep(16);
                     }
                     Engine.Reset();
                     foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
