@@ -1,13 +1,12 @@
 // The start: what the backend stand-in gives a new account, taken from the game's data (UserDefinition).
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Definitions;
-using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions;
 using SuperSpellSaga.Backend;
 
 public static partial class GameData
 {
     /// <summary>
     /// The new account's start values from the database's user setup: currencies, the start hero
-    /// with its default skin and spell tree, the start area with its first stage, the start emotes.
+    /// with its default skin and spell tree (and that tree's spells), the start area with its first stage, the start emotes.
     /// </summary>
     public static NewPlayerSetup NewPlayerSetup()
     {
@@ -30,17 +29,15 @@ public static partial class GameData
         {
             setup.Emotes.Add(emote.Id);
         }
-        // Every slot of the start tree: those with a default slot start placed at the spell's start
-        // level, the others locked (level 0).
-        foreach (SpellTreeSpell spell in user.StartHero.SpellTree.Spells)
+        // The start tree's slots; those with a default slot start unlocked, as the game's spell tree shows them.
+        foreach (var slot in user.StartHero.SpellTree.Spells)
         {
-            bool placed = spell.DefaultSlotIndex >= 0;
             setup.StartSpells.Add(new NewPlayerSetup.StartSpell
             {
-                SpellSlotDefinitionId = spell.Id,
-                SpellDefinitionId = spell.Spell.Id,
-                SlotIndex = spell.DefaultSlotIndex,
-                Level = placed ? (int)spell.Spell.StartLevel : 0
+                SpellSlotDefinitionId = slot.Id,
+                SpellDefinitionId = slot.Spell.Id,
+                SlotIndex = slot.DefaultSlotIndex,
+                Level = slot.DefaultSlotIndex >= 0 ? (int)slot.Spell.StartLevel : 0
             });
         }
         return setup;
