@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources. It holds nothing itself: a load asks the engine's part
 // (the player) through Loader, and answers null where no loader is set or it holds nothing at the path.
+// The engine's part makes the assets it loads here as the engine reads them: fields first, then Awake and OnEnable.
 using System;
 using System.Collections.Generic;
 
