@@ -24,7 +24,7 @@ public static partial class GameData
     private static GameObject holder;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
-    public static string Folder
+    private static string Folder
     {
         get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
     }
@@ -331,6 +331,22 @@ public static partial class GameData
                 }
             }
             return list;
+        }
+        if (typeof(IDictionary).IsAssignableFrom(type))
+        {
+            // A serialized dictionary (an enum-to-value table): its entries by key.
+            Type dictionaryType = type;
+            while (!dictionaryType.IsGenericType || dictionaryType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
+            {
+                dictionaryType = dictionaryType.BaseType;
+            }
+            Type[] keyValue = dictionaryType.GetGenericArguments();
+            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type));
+            foreach (JProperty entry in ((JObject)value).Properties())
+            {
+                dictionary[Convert(new JValue(entry.Name), keyValue[0], owner, null)] = Convert(entry.Value, keyValue[1], owner + "." + entry.Name, null);
+            }
+            return dictionary;
         }
         if (value is JValue)
         {
