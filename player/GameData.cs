@@ -182,6 +182,37 @@ public static class GameData
     }
 
     /// <summary>
+    /// A component field given as an object is the blank child that holds it, of the type the object
+    /// names (the field's own type if none: a prefab holds a kind of list layout, of cell factory) and
+    /// with the fields it gives.
+    /// </summary>
+    private static void FillChild(Component owner, FieldInfo field, JObject entry, string name)
+    {
+        Type type = TypeOf(entry) ?? field.FieldType;
+        Component blank = field.GetValue(owner) as Component;
+        if (blank != null && blank.transform.parent == owner.transform)
+        {
+            UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        }
+        GameObject child = new GameObject(field.Name);
+        child.transform.SetParent(owner.transform);
+        if (owner.transform is RectTransform)
+        {
+            child.AddComponent<RectTransform>();
+        }
+        Component component = child.GetComponent(type) ?? child.AddComponent(type);
+        AddRequiredText(component);
+        AddBlankChildren(component, child.transform, new List<Type> { type }, false);
+        FillUnset(component, 0);
+        JObject fields = entry["fields"] as JObject;
+        if (fields != null)
+        {
+            Fill(component, fields, name);
+        }
+        field.SetValue(owner, component);
+    }
+
+    /// <summary>
     /// A component that requires a text (its base type, which the engine cannot add) sits beside the
     /// UI text, as it does in the prefab.
     /// </summary>
@@ -265,6 +296,11 @@ public static class GameData
             if (field == null)
             {
                 Debug.LogWarning("Game data " + owner + ": " + target.GetType().Name + " has no serialized field " + property.Name);
+                continue;
+            }
+            if (property.Value is JObject && typeof(Component).IsAssignableFrom(field.FieldType) && target is Component)
+            {
+                FillChild((Component)target, field, (JObject)property.Value, owner + "." + property.Name);
                 continue;
             }
             try

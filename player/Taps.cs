@@ -75,24 +75,58 @@ public sealed class Taps
         waited = 0;
     }
 
-    /// <summary>The object at the path: a root of a loaded scene, then Transform.Find below it.</summary>
+    /// <summary>
+    /// The object at the path: a root of a loaded scene, then a child by name at each step, as
+    /// Transform.Find takes it; "name[n]" is the n-th of siblings that share the name (from 0).
+    /// </summary>
     public static GameObject Find(string path)
     {
-        int slash = path.IndexOf('/');
-        string rootName = slash < 0 ? path : path.Substring(0, slash);
+        string[] steps = path.Split('/');
+        Transform found = Pick(Roots(), steps[0]);
+        for (int i = 1; i < steps.Length && found != null; i++)
+        {
+            found = Pick(Children(found), steps[i]);
+        }
+        return found == null ? null : found.gameObject;
+    }
+
+    private static List<Transform> Roots()
+    {
+        List<Transform> roots = new List<Transform>();
         for (int i = 0; i < SceneManager.sceneCount; i++)
         {
             foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
             {
-                if (root.name != rootName)
-                {
-                    continue;
-                }
-                Transform found = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
-                if (found != null)
-                {
-                    return found.gameObject;
-                }
+                roots.Add(root.transform);
+            }
+        }
+        return roots;
+    }
+
+    private static List<Transform> Children(Transform parent)
+    {
+        List<Transform> children = new List<Transform>();
+        foreach (Transform child in parent)
+        {
+            children.Add(child);
+        }
+        return children;
+    }
+
+    private static Transform Pick(List<Transform> siblings, string step)
+    {
+        string name = step;
+        int index = 0;
+        int open = step.LastIndexOf('[');
+        if (step.EndsWith("]") && open > 0 && int.TryParse(step.Substring(open + 1, step.Length - open - 2), out index))
+        {
+            name = step.Substring(0, open);
+        }
+        foreach (Transform sibling in siblings)
+        {
+            if (sibling.name == name && index-- == 0)
+            {
+                return sibling;
             }
         }
         return null;
@@ -261,12 +295,25 @@ public sealed class Taps
         }
     }
 
+    /// <summary>The path Find takes back to the object.</summary>
     public static string PathOf(Transform t)
     {
-        string path = t.name;
-        for (Transform p = t.parent; p != null; p = p.parent)
+        string path = null;
+        for (; t != null; t = t.parent)
         {
-            path = p.name + "/" + path;
+            string step = t.name;
+            int same = 0;
+            IEnumerable<Transform> siblings = t.parent != null ? (IEnumerable<Transform>)Children(t.parent) : Roots();
+            foreach (Transform sibling in siblings)
+            {
+                if (sibling == t)
+                {
+                    break;
+                }
+                same += sibling.name == t.name ? 1 : 0;
+            }
+            step += same > 0 ? "[" + same + "]" : "";
+            path = path == null ? step : step + "/" + path;
         }
         return path;
     }
