@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
+using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using SuperSpellSaga.Backend;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.SceneRoots
+{
+    /// <summary>
+    /// The start flow as the player runs it (its first scene, its scene builders, its taps) for a
+    /// returning player whose tutorial is done, from the agreement to the menu scene.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class MenuSceneTests
+    {
+        private const string Confirm = "SuperSpellSagaGameContext/LoadingScreen/DialogController/UserAgreementDialog/ConfirmButton";
+
+        [Fact]
+        public void TheAgreementLeadsToTheMenuWithTheMainDialogOpenAndTimersTicking()
+        {
+            Run(account => { }, dialogs =>
+            {
+                Frames.RunUntil(() => dialogs.IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open.");
+
+                Assert.True(GlobalContext.IsContextInstalled("MainMenuContext"));
+                Frames.RunUntil(() => Taps.Find("SuperSpellSagaGameContext") == null, "The loading screen stayed.");
+                Assert.Equal(Assets._SuperSpellSaga.Scripts.Constants.Scenes.Menu.SceneName, SceneManager.GetActiveScene().name);
+                int ticks = 0;
+                GlobalContext.GetService<TimerService>().AddTimer(() => ticks++, 0.01f, true);
+                Engine.Frame(0.02f);
+                Engine.Frame(0.02f);
+                Assert.Equal(2, ticks);
+            });
+        }
+
+        /// <summary>
+        /// A player who left the last match is told so before anything else; the menu actions
+        /// wait for the notice to close, and it shows only once.
+        /// </summary>
+        [Fact]
+        public void ALeftMatchIsReportedOnceInFrontOfTheMainDialog()
+        {
+            Run(account => account["lastMatchState"] = LastMatchState.Left, dialogs =>
+            {
+                Frames.RunUntil(() => dialogs.IsForegroundDialog(typeof(PopupDialog)), "The left-match notice did not open.");
+
+                Assert.True(dialogs.IsDialogOpen<MainDialog>());
+                Assert.Equal(LastMatchState.Victory, GlobalContext.GetModel<IGameState>().User.LastMatchState);
+                GameObject ok = dialogs.GetDialog<PopupDialog>().GetComponentsInChildren<UnityEngine.UI.Button>().First(button => button.gameObject.activeInHierarchy).gameObject;
+                Taps.Tap(ok);
+                Assert.True(dialogs.IsForegroundDialog(typeof(MainDialog)));
+            });
+        }
+
+        /// <summary>
+        /// Runs the start with a backend account the test prepares (a returning player: the
+        /// device holds its id), taps the agreement and hands the menu's dialogs to the check.
+        /// </summary>
+        private static void Run(Action<JObject> prepareAccount, Action<DialogController> check)
+        {
+            string apiKey = Guid.NewGuid().ToString("N");
+            string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
+            using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+            {
+                backend.Start();
+                JObject account = backend.Accounts.Login("returning-player");
+                account["tutorialProgress"] = 0;
+                prepareAccount(account);
+                SceneManager.SceneBuilder = Program.BuildSceneRoots;
+                GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
+                root.SetActive(true);
+                try
+                {
+                    GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("returning-player"));
+                    UserAgreementDialog agreement = Taps.Find(Confirm).GetComponentInParent<UserAgreementDialog>();
+                    Frames.RunUntil(() => agreement.IsOpen && agreement.IsForeground, "The agreement did not open.");
+                    Taps.Tap(Taps.Find(Confirm));
+                    Frames.RunUntil(() => Taps.Find("MainMenuContext") != null, "The menu scene did not load.");
+                    check(Taps.Find("DialogController").GetComponent<DialogController>());
+                }
+                finally
+                {
+                    SceneManager.SceneBuilder = null;
+                    Engine.Reset();
+                    foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
+                    {
+                        Uninstall(context);
+                    }
+                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
+                }
+            }
+        }
+
+        /// <summary>Services that use an earlier-unbound service on dispose throw; uninstalling again goes on past them.</summary>
+        private static void Uninstall(string context)
+        {
+            for (int attempt = 0; attempt < 100; attempt++)
+            {
+                try
+                {
+                    GlobalContext.UninstallContext(context);
+                    return;
+                }
+                catch (NullReferenceException)
+                {
+                }
+            }
+        }
+    }
+}
