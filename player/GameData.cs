@@ -194,8 +194,8 @@ public static partial class GameData
 
     /// <summary>
     /// A component field given as an object is the blank child that holds it, of the type the object
-    /// names (the field's own type if none: a prefab holds a kind of list layout, of cell factory) and
-    /// with the fields it gives.
+    /// names (the field's own type if none: a prefab holds a kind of list layout, of cell factory),
+    /// with the components it lists beside it ("with") and the fields it gives.
     /// </summary>
     private static void FillChild(Component owner, FieldInfo field, JObject entry, string name)
     {
@@ -210,6 +210,14 @@ public static partial class GameData
         if (owner.transform is RectTransform)
         {
             child.AddComponent<RectTransform>();
+        }
+        JArray with = entry["with"] as JArray;
+        if (with != null)
+        {
+            foreach (JToken other in with)
+            {
+                child.AddComponent(TypeOf(new JObject { ["type"] = other }));
+            }
         }
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);

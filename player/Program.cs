@@ -1,13 +1,16 @@
 // The start: does the engine's part and no more. It builds the first scene's objects in code, and those
 // of each scene the game loads (player/Scenes), fills their serialized fields the way the engine's scene
 // loader does, activates them and runs frames until the game asks to quit or the frame limit (first
-// argument, default 600) is reached. Standard input stands in for the touch screen (Taps.cs).
+// argument, default 600) is reached; a second argument "returning" makes the player one whose tutorial
+// is done. Standard input stands in for the touch screen (Taps.cs).
 // The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
 // connection info asset the player fills, never from an address in the code.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using GameUtilities.Communication.Registries.impl;
 using SuperSpellSaga.Backend;
@@ -45,6 +48,8 @@ public static partial class Program
 
     // The dialog provider asset of the data (Data/Scenes): every dialog the game opens.
     private const string DialogProviderAsset = "DialogProvider";
+    // The tutorial game mode of the data, which the loading screen's tutorial loader starts.
+    private const string TutorialGameModeAsset = "GameMode_Tutorial";
 
     /// <summary>
     /// The core context asset the first scene's root names; each scene's context root names the same
@@ -52,9 +57,14 @@ public static partial class Program
     /// </summary>
     public static GameContextDefinition CoreContextAsset { get; private set; }
 
+    private const string ReturningPlayerId = "returning-player";
+
     public static int Main(string[] args)
     {
         int frameLimit = args.Length > 0 ? int.Parse(args[0]) : DefaultFrameLimit;
+        // "returning" (second argument): this device belongs to a player whose tutorial is done:
+        // the backend holds the account, the device its id. Otherwise the player is new.
+        bool returning = args.Length > 1 && args[1] == "returning";
 
         // Keys of this run only, shared by the server and the connection info.
         string apiKey = Guid.NewGuid().ToString("N");
@@ -66,12 +76,20 @@ public static partial class Program
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
             ConnectRoomServer();
+            if (returning)
+            {
+                backend.Accounts.Login(ReturningPlayerId)["tutorialProgress"] = 0;
+            }
 
             SceneManager.SceneBuilder = BuildSceneRoots;
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
             SceneManager.sceneUnloaded += scene => Console.WriteLine("Scene unloaded: " + scene.name);
             GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
             root.SetActive(true);
+            if (returning)
+            {
+                GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId(ReturningPlayerId));
+            }
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
 
@@ -169,7 +187,7 @@ public static partial class Program
 
     /// <summary>
     /// The game loader with its menu loader (which drops the scene's dialog controller before the
-    /// menu scene comes) and its tutorial loader.
+    /// menu scene comes) and its tutorial loader (with the tutorial game mode).
     /// </summary>
     private static Component BuildGameLoader(Transform parent, Type gameLoaderType, Component dialogController)
     {
@@ -180,7 +198,10 @@ public static partial class Program
         Component menuLoader = holder.AddComponent(menuLoaderType);
         SetField(menuLoader, menuLoaderType, "dialogController", dialogController);
         SetField(loader, gameLoaderType, "menuLoader", menuLoader);
-        SetField(loader, gameLoaderType, "tutorialLoader", holder.AddComponent(FindType(TutorialGameLoaderType)));
+        Type tutorialLoaderType = FindType(TutorialGameLoaderType);
+        Component tutorialLoader = holder.AddComponent(tutorialLoaderType);
+        SetField(tutorialLoader, tutorialLoaderType, "tutorialGameMode", GameData.Asset<ScriptableObject>(TutorialGameModeAsset));
+        SetField(loader, gameLoaderType, "tutorialLoader", tutorialLoader);
         return loader;
     }
 
