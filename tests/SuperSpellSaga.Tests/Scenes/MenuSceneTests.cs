@@ -8,6 +8,9 @@ using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.SceneManagement;
+using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.VOs;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
 using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
 using GameUtilities.Communication.Registries.impl;
@@ -62,6 +65,29 @@ namespace SuperSpellSaga.Tests.SceneRoots
                 GameObject ok = dialogs.GetDialog<PopupDialog>().GetComponentsInChildren<UnityEngine.UI.Button>().First(button => button.gameObject.activeInHierarchy).gameObject;
                 Taps.Tap(ok);
                 Assert.True(dialogs.IsForegroundDialog(typeof(MainDialog)));
+            });
+        }
+
+        /// <summary>
+        /// A scene change behind the curtain (a match's return to the menu, a menu reload): the
+        /// curtain covers the change, the menu comes back with its main dialog, the curtain goes.
+        /// </summary>
+        [Fact]
+        public void TheCurtainCoversAReturnToTheMenu()
+        {
+            Run(account => { }, dialogs =>
+            {
+                Frames.RunUntil(() => dialogs.IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open.");
+                ISceneModel scenes = GlobalContext.GetModel<ISceneModel>();
+
+                GlobalContext.GetSignal<LoadSceneSignal>().Dispatch(new LoadSceneVO(Assets._SuperSpellSaga.Scripts.Constants.Scenes.Menu) { ShowCurtain = true });
+
+                Frames.RunUntil(() => Taps.Find("SceneLoadingCurtain") != null && dialogs == null, "The curtain did not take the menu away.");
+                Frames.RunUntil(() => !scenes.IsLoadingScene, "The curtain did not finish.");
+                Assert.Null(Taps.Find("SceneLoadingCurtain"));
+                DialogController menuDialogs = Taps.Find("DialogController").GetComponent<DialogController>();
+                Frames.RunUntil(() => menuDialogs.IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open again.");
+                Assert.Equal(Assets._SuperSpellSaga.Scripts.Constants.Scenes.Menu.SceneName, SceneManager.GetActiveScene().name);
             });
         }
 
