@@ -24,7 +24,7 @@ public static partial class GameData
     private static GameObject holder;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
-    public static string Folder
+    private static string Folder
     {
         get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
     }
@@ -193,6 +193,45 @@ public static partial class GameData
     }
 
     /// <summary>
+    /// A component field given as an object is the blank child that holds it, of the type the object
+    /// names (the field's own type if none: a prefab holds a kind of list layout, of cell factory),
+    /// with the components it lists beside it ("with") and the fields it gives.
+    /// </summary>
+    private static void FillChild(Component owner, FieldInfo field, JObject entry, string name)
+    {
+        Type type = TypeOf(entry) ?? field.FieldType;
+        Component blank = field.GetValue(owner) as Component;
+        if (blank != null && blank.transform.parent == owner.transform)
+        {
+            UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        }
+        GameObject child = new GameObject(field.Name);
+        child.transform.SetParent(owner.transform);
+        if (owner.transform is RectTransform)
+        {
+            child.AddComponent<RectTransform>();
+        }
+        JArray with = entry["with"] as JArray;
+        if (with != null)
+        {
+            foreach (JToken other in with)
+            {
+                child.AddComponent(TypeOf(new JObject { ["type"] = other }));
+            }
+        }
+        Component component = child.GetComponent(type) ?? child.AddComponent(type);
+        AddRequiredText(component);
+        AddBlankChildren(component, child.transform, new List<Type> { type }, false);
+        FillUnset(component, 0);
+        JObject fields = entry["fields"] as JObject;
+        if (fields != null)
+        {
+            Fill(component, fields, name);
+        }
+        field.SetValue(owner, component);
+    }
+
+    /// <summary>
     /// A component that requires a text (its base type, which the engine cannot add) sits beside the
     /// UI text, as it does in the prefab.
     /// </summary>
@@ -278,6 +317,11 @@ public static partial class GameData
                 Debug.LogWarning("Game data " + owner + ": " + target.GetType().Name + " has no serialized field " + property.Name);
                 continue;
             }
+            if (property.Value is JObject && typeof(Component).IsAssignableFrom(field.FieldType) && target is Component)
+            {
+                FillChild((Component)target, field, (JObject)property.Value, owner + "." + property.Name);
+                continue;
+            }
             try
             {
                 field.SetValue(target, Convert(property.Value, field.FieldType, owner + "." + property.Name, field.GetValue(target)));
@@ -297,6 +341,12 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
+            if (value is JObject && current is Component)
+            {
+                // A part of the prefab (its blank child): that part's own fields.
+                Fill(current, (JObject)value, owner);
+                return current;
+            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))
@@ -331,6 +381,22 @@ public static partial class GameData
                 }
             }
             return list;
+        }
+        if (typeof(IDictionary).IsAssignableFrom(type))
+        {
+            // A serialized dictionary (an enum-to-value table): its entries by key.
+            Type dictionaryType = type;
+            while (!dictionaryType.IsGenericType || dictionaryType.GetGenericTypeDefinition() != typeof(Dictionary<,>))
+            {
+                dictionaryType = dictionaryType.BaseType;
+            }
+            Type[] keyValue = dictionaryType.GetGenericArguments();
+            IDictionary dictionary = (IDictionary)(current ?? Activator.CreateInstance(type));
+            foreach (JProperty entry in ((JObject)value).Properties())
+            {
+                dictionary[Convert(new JValue(entry.Name), keyValue[0], owner, null)] = Convert(entry.Value, keyValue[1], owner + "." + entry.Name, null);
+            }
+            return dictionary;
         }
         if (value is JValue)
         {
