@@ -5,7 +5,10 @@ using Assets._SuperSpellSaga.Scripts.Cheats;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
@@ -17,13 +20,16 @@ using Assets._SuperSpellSaga.Scripts.Meta.Shop.Service;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
 using RSG;
 using SuperSpellSaga.Backend;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Gaps
@@ -112,22 +118,34 @@ namespace SuperSpellSaga.Tests.Gaps
         [Fact]
         public void ADeveloperGoesFromTheOptionsCheatButtonToTheCheatsAndRunsALocalAndABackendCheat()
         {
-            RunInPlayerScene((backend, root) =>
+            using (Backend backend = new Backend())
             {
-                LogIn(root);
+                // A returning developer past the tutorial: the device holds the account's id.
+                JObject account = backend.Server.Accounts.Login("developer");
+                account["tutorialProgress"] = 0;
+                account["accountLevel"] = "DEVELOPER";
+                SceneManager.SceneBuilder = Program.BuildSceneRoots;
+                GameObject root = Program.BuildScene(backend.Endpoint, backend.ApiKey, backend.AesKey);
+                root.SetActive(true);
                 var toasts = new List<string>();
                 Action<ToastVO> onToast = toast => toasts.Add(toast.Message.Localize());
                 GlobalContext.GetSignal<ShowToastSignal>().AddListener(onToast);
                 try
                 {
-                    GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<GameOptionsDialog>();
-                    Tap(() => root.GetComponentInChildren<GameOptionsDialog>(true), "cheatButton");
+                    GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("developer"));
+                    WaitForAgreement(root).transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
+                    MainDialog main = null;
+                    Frames.RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<MainDialog>()) != null && main.IsForeground, "The main dialog did not open.");
+
+                    // What the menu's options button does.
+                    main.UserActionOpenOptions();
+                    Tap(Open<GameOptionsDialog>, "cheatButton");
                     // The live-environment warning first; its OK opens the cheats.
-                    Tap(() => root.GetComponentInChildren<PopupDialog>(true), "button");
-                    Func<Component> cheats = () => root.GetComponentInChildren<CheatDialog>(true);
+                    Tap(Open<PopupDialog>, "button");
+                    Func<Component> cheats = Open<CheatDialog>;
                     // A user taps once the dialog has come in (its opening takes some frames).
                     int frames = 0;
-                    Frames.RunUntil(() => cheats() != null && ((CheatDialog)cheats()).IsOpen && ++frames > 30);
+                    Frames.RunUntil(() => cheats() != null && ++frames > 30);
                     Tap(cheats, "Btn_Cat_Misc");
                     Tap(cheats, "Btn_Cheat_Reset user agreement");
                     Tap(cheats, "categoryButton");
@@ -141,8 +159,18 @@ namespace SuperSpellSaga.Tests.Gaps
                 finally
                 {
                     GlobalContext.GetSignal<ShowToastSignal>().RemoveListener(onToast);
+                    SceneManager.SceneBuilder = null;
+                    Engine.Reset();
+                    TearDown(null);
+                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
                 }
-            }, "DEVELOPER");
+            }
+        }
+
+        /// <summary>The open dialog of that type in the running scenes (not the prefab it came from).</summary>
+        private static Component Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
         }
 
         /// <summary>Taps the object of that name in the dialog once it is there and takes taps.</summary>
@@ -176,11 +204,9 @@ namespace SuperSpellSaga.Tests.Gaps
             public readonly string ApiKey = Guid.NewGuid().ToString("N");
             public readonly string AesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
 
-            public Backend(string accountLevel)
+            public Backend()
             {
-                NewPlayerSetup setup = GameData.NewPlayerSetup();
-                setup.AccountLevel = accountLevel;
-                Server = new BackendServer(AesKey, ApiKey, setup);
+                Server = new BackendServer(AesKey, ApiKey, GameData.NewPlayerSetup());
                 Server.Start();
             }
 
@@ -193,9 +219,9 @@ namespace SuperSpellSaga.Tests.Gaps
         }
 
         /// <summary>The player's first scene against the backend stand-in, torn down afterwards.</summary>
-        private static void RunInPlayerScene(Action<Backend, GameObject> body, string accountLevel = "DEFAULT")
+        private static void RunInPlayerScene(Action<Backend, GameObject> body)
         {
-            using (Backend backend = new Backend(accountLevel))
+            using (Backend backend = new Backend())
             {
                 GameObject root = Program.BuildScene(backend.Endpoint, backend.ApiKey, backend.AesKey);
                 root.SetActive(true);
