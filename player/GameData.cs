@@ -187,6 +187,18 @@ public static partial class GameData
                     AddBlankChildren(component, child.transform, chain, false);
                     chain.RemoveAt(chain.Count - 1);
                 }
+                FillUnsetOfGameComponents(child);
+            }
+        }
+    }
+
+    /// <summary>The serialized defaults of each of the game's components on the object (those it requires too).</summary>
+    private static void FillUnsetOfGameComponents(GameObject go)
+    {
+        foreach (Component component in go.GetComponents<Component>())
+        {
+            if (component.GetType().Assembly == typeof(GameContextComponent).Assembly)
+            {
                 FillUnset(component, 0);
             }
         }
@@ -222,7 +234,7 @@ public static partial class GameData
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);
         AddBlankChildren(component, child.transform, new List<Type> { type }, false);
-        FillUnset(component, 0);
+        FillUnsetOfGameComponents(child);
         JObject fields = entry["fields"] as JObject;
         if (fields != null)
         {

@@ -120,20 +120,31 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The first scene: the context root with its core context asset, and the loading screen.
-    /// Everything is built under an inactive root so no Awake runs before the fields are filled.
+    /// The first scene, the loading screen: the core context asset made for this run's backend, and
+    /// the scene's root (inactive: the caller activates it).
     /// </summary>
     public static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
     {
         GameData.Load();
         Resources.Loader = GameData.Resource;
-        GameObject root = new GameObject("SuperSpellSagaGameContext");
-        root.SetActive(false);
+        CoreContextAsset = CreateCoreContext(endpoint, apiKey, aesKey);
+        Scene scene = SceneManager.CreateScene(Scenes.LoadingScreen.SceneName);
+        SceneManager.SetActiveScene(scene);
+        return BuildLoadingScreenRoot(scene);
+    }
+
+    /// <summary>
+    /// The loading screen's root: the context root with the core context asset, and the loading
+    /// screen. Everything is built under an inactive root so no Awake runs before the fields are
+    /// filled. The game loads the scene again to restart (ReloadGameCommand).
+    /// </summary>
+    private static GameObject BuildLoadingScreenRoot(Scene scene)
+    {
+        GameObject root = AddSceneRoot(scene, "SuperSpellSagaGameContext");
 
         SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
-        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext(endpoint, apiKey, aesKey));
-        CoreContextAsset = (GameContextDefinition)typeof(SuperSpellSagaGameContext).GetField("coreContext", Instance).GetValue(context);
+        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
 
         Type loadingScreenStart = FindType(LoadingScreenStartType);
         Type dialogController = FindType(DialogControllerType);

@@ -30,6 +30,7 @@ public static partial class Program
     {
         switch (scene.name)
         {
+            case "LoadingScreen": BuildLoadingScreenRoot(scene).SetActive(true); break;
             case "Menu": BuildMenuScene(scene); break;
             case "SceneLoading": BuildSceneLoadingScene(scene); break;
             case "Game": BuildGameScene(scene); break;
