@@ -13,7 +13,7 @@ public static partial class GameData
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private const int MaxDepth = 10;
-    private const int ChildDepth = 6;
+    private const int ChildDepth = 8;
 
     private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
     private static readonly Dictionary<string, UnityEngine.Object> byPath = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
@@ -118,6 +118,11 @@ public static partial class GameData
                 prefab.AddComponent<RectTransform>();
             }
             AddBlankChildren(root, prefab.transform, new List<Type> { type }, false);
+            foreach (Component beside in AddComponentsBeside(prefab, entry))
+            {
+                AddBlankChildren(beside, prefab.transform, new List<Type> { beside.GetType() }, false);
+            }
+            FillUnsetOfGameComponents(prefab);
             prefabs[prefabPath] = prefab;
             byPath[prefabPath] = prefab;
             return prefab;
@@ -163,6 +168,13 @@ public static partial class GameData
             }
             if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
+                continue;
+            }
+            // A field of a kind the object itself holds (a controller's widget) refers to it.
+            Component own = owner is Component && !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? ((Component)owner).GetComponent(type) : null;
+            if (own != null)
+            {
+                field.SetValue(owner, own);
                 continue;
             }
             GameObject child = new GameObject(field.Name);
@@ -223,14 +235,7 @@ public static partial class GameData
         {
             child.AddComponent<RectTransform>();
         }
-        JArray with = entry["with"] as JArray;
-        if (with != null)
-        {
-            foreach (JToken other in with)
-            {
-                child.AddComponent(TypeOf(new JObject { ["type"] = other }));
-            }
-        }
+        AddComponentsBeside(child, entry);
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);
         AddBlankChildren(component, child.transform, new List<Type> { type }, false);
@@ -241,6 +246,21 @@ public static partial class GameData
             Fill(component, fields, name);
         }
         field.SetValue(owner, component);
+    }
+
+    /// <summary>The components an entry lists beside its own ("with": a tab's controller, a list's layout group).</summary>
+    private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
+    {
+        List<Component> added = new List<Component>();
+        JArray with = entry["with"] as JArray;
+        if (with != null)
+        {
+            foreach (JToken other in with)
+            {
+                added.Add(owner.AddComponent(TypeOf(new JObject { ["type"] = other })));
+            }
+        }
+        return added;
     }
 
     /// <summary>

@@ -20,10 +20,14 @@ public sealed class Taps
     // A tap waits for its object to be there and take taps (a dialog opening, a scene loading) for
     // this many frames (ten seconds at the device's pace), then it is dropped.
     private const int WaitFrames = 600;
+    // A finger taps what has been on screen for a moment (half a second), not what is just
+    // appearing: the screen has settled by then (a dialog's controllers have started).
+    private const int ShownFrames = 30;
 
     private readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
     private string pending;
     private int waited;
+    private int shown;
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -58,7 +62,9 @@ public sealed class Taps
         }
 
         GameObject target = Find(pending);
-        if (target != null && TakesTaps(target))
+        bool ready = target != null && TakesTaps(target);
+        shown = ready ? shown + 1 : 0;
+        if (shown >= ShownFrames)
         {
             Console.WriteLine("Tap: " + pending);
             Tap(target);
@@ -73,6 +79,7 @@ public sealed class Taps
         }
         pending = null;
         waited = 0;
+        shown = 0;
     }
 
     /// <summary>
