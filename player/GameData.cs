@@ -170,8 +170,9 @@ public static partial class GameData
             {
                 continue;
             }
-            // A field of a kind the object itself holds (a controller's widget) refers to it.
-            Component own = owner is Component && !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? ((Component)owner).GetComponent(type) : null;
+            // A field of a kind the object or the prefab above it holds (a controller's widget, a part's
+            // panel) refers to it.
+            Component own = owner is Component && !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? Above((Component)owner, type) : null;
             if (own != null)
             {
                 field.SetValue(owner, own);
@@ -202,6 +203,19 @@ public static partial class GameData
                 FillUnsetOfGameComponents(child);
             }
         }
+    }
+
+    private static Component Above(Component component, Type type)
+    {
+        for (Transform t = component.transform; t != null && t != holder.transform; t = t.parent)
+        {
+            Component found = t.GetComponent(type);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
     }
 
     /// <summary>The serialized defaults of each of the game's components on the object (those it requires too).</summary>
