@@ -82,8 +82,9 @@ namespace SuperSpellSaga.Tests.SceneRoots
 
                 GlobalContext.GetSignal<LoadSceneSignal>().Dispatch(new LoadSceneVO(Assets._SuperSpellSaga.Scripts.Constants.Scenes.Menu) { ShowCurtain = true });
 
-                Frames.RunUntil(() => Taps.Find("SceneLoadingCurtain") != null && dialogs == null, "The curtain did not take the menu away.");
-                Frames.RunUntil(() => !scenes.IsLoadingScene, "The curtain did not finish.");
+                // The curtain's states last a second each: frames of a tenth of a second.
+                RunTenthsUntil(() => Taps.Find("SceneLoadingCurtain") != null && dialogs == null, "The curtain did not take the menu away.");
+                RunTenthsUntil(() => !scenes.IsLoadingScene, "The curtain did not finish.");
                 Assert.Null(Taps.Find("SceneLoadingCurtain"));
                 DialogController menuDialogs = Taps.Find("DialogController").GetComponent<DialogController>();
                 Frames.RunUntil(() => menuDialogs.IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open again.");
@@ -128,6 +129,16 @@ namespace SuperSpellSaga.Tests.SceneRoots
                     GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
                 }
             }
+        }
+
+        private static void RunTenthsUntil(Func<bool> until, string failure)
+        {
+            for (int frame = 0; frame < 200 && !until(); frame++)
+            {
+                Engine.Frame(0.1f);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(until(), failure);
         }
 
         /// <summary>Services that use an earlier-unbound service on dispose throw; uninstalling again goes on past them.</summary>
