@@ -172,7 +172,7 @@ public static partial class GameData
             }
             // A field of a kind the object or the prefab above it holds (a controller's widget, a part's
             // panel) refers to it.
-            Component own = owner is Component && !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? Above((Component)owner, type) : null;
+            Component own = !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? Above(parent, type) : null;
             if (own != null)
             {
                 field.SetValue(owner, own);
@@ -205,9 +205,9 @@ public static partial class GameData
         }
     }
 
-    private static Component Above(Component component, Type type)
+    private static Component Above(Transform start, Type type)
     {
-        for (Transform t = component.transform; t != null && t != holder.transform; t = t.parent)
+        for (Transform t = start; t != null && t != holder.transform; t = t.parent)
         {
             Component found = t.GetComponent(type);
             if (found != null)
