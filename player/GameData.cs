@@ -13,7 +13,7 @@ public static partial class GameData
 {
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private const int MaxDepth = 10;
-    private const int ChildDepth = 6;
+    private const int ChildDepth = 8;
 
     private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
     private static readonly Dictionary<string, UnityEngine.Object> byPath = new Dictionary<string, UnityEngine.Object>(StringComparer.OrdinalIgnoreCase);
@@ -118,6 +118,11 @@ public static partial class GameData
                 prefab.AddComponent<RectTransform>();
             }
             AddBlankChildren(root, prefab.transform, new List<Type> { type }, false);
+            foreach (Component beside in AddComponentsBeside(prefab, entry))
+            {
+                AddBlankChildren(beside, prefab.transform, new List<Type> { beside.GetType() }, false);
+            }
+            FillUnsetOfGameComponents(prefab);
             prefabs[prefabPath] = prefab;
             byPath[prefabPath] = prefab;
             return prefab;
@@ -165,6 +170,14 @@ public static partial class GameData
             {
                 continue;
             }
+            // A field of a kind the object or the prefab above it holds (a controller's widget, a part's
+            // panel) refers to it.
+            Component own = !typeof(Transform).IsAssignableFrom(type) && type != typeof(GameObject) ? Above(parent, type) : null;
+            if (own != null)
+            {
+                field.SetValue(owner, own);
+                continue;
+            }
             GameObject child = new GameObject(field.Name);
             child.transform.SetParent(prefab ? holder.transform : parent);
             if (parent is RectTransform)
@@ -187,6 +200,31 @@ public static partial class GameData
                     AddBlankChildren(component, child.transform, chain, false);
                     chain.RemoveAt(chain.Count - 1);
                 }
+                FillUnsetOfGameComponents(child);
+            }
+        }
+    }
+
+    private static Component Above(Transform start, Type type)
+    {
+        for (Transform t = start; t != null && t != holder.transform; t = t.parent)
+        {
+            Component found = t.GetComponent(type);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>The serialized defaults of each of the game's components on the object (those it requires too).</summary>
+    private static void FillUnsetOfGameComponents(GameObject go)
+    {
+        foreach (Component component in go.GetComponents<Component>())
+        {
+            if (component.GetType().Assembly == typeof(GameContextComponent).Assembly)
+            {
                 FillUnset(component, 0);
             }
         }
@@ -211,24 +249,32 @@ public static partial class GameData
         {
             child.AddComponent<RectTransform>();
         }
-        JArray with = entry["with"] as JArray;
-        if (with != null)
-        {
-            foreach (JToken other in with)
-            {
-                child.AddComponent(TypeOf(new JObject { ["type"] = other }));
-            }
-        }
+        AddComponentsBeside(child, entry);
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);
         AddBlankChildren(component, child.transform, new List<Type> { type }, false);
-        FillUnset(component, 0);
+        FillUnsetOfGameComponents(child);
         JObject fields = entry["fields"] as JObject;
         if (fields != null)
         {
             Fill(component, fields, name);
         }
         field.SetValue(owner, component);
+    }
+
+    /// <summary>The components an entry lists beside its own ("with": a tab's controller, a list's layout group).</summary>
+    private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
+    {
+        List<Component> added = new List<Component>();
+        JArray with = entry["with"] as JArray;
+        if (with != null)
+        {
+            foreach (JToken other in with)
+            {
+                added.Add(owner.AddComponent(TypeOf(new JObject { ["type"] = other })));
+            }
+        }
+        return added;
     }
 
     /// <summary>
