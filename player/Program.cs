@@ -1,13 +1,16 @@
 // The start: does the engine's part and no more. It builds the first scene's objects in code, and those
 // of each scene the game loads (player/Scenes), fills their serialized fields the way the engine's scene
 // loader does, activates them and runs frames until the game asks to quit or the frame limit (first
-// argument, default 600) is reached. Standard input stands in for the touch screen (Taps.cs).
+// argument, default 600) is reached; a second argument "returning" makes the player one whose tutorial
+// is done. Standard input stands in for the touch screen (Taps.cs).
 // The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
 // connection info asset the player fills, never from an address in the code.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using GameUtilities.Communication.Registries.impl;
 using SuperSpellSaga.Backend;
@@ -45,6 +48,8 @@ public static partial class Program
 
     // The dialog provider asset of the data (Data/Scenes): every dialog the game opens.
     private const string DialogProviderAsset = "DialogProvider";
+    // The tutorial game mode of the data, which the loading screen's tutorial loader starts.
+    private const string TutorialGameModeAsset = "GameMode_Tutorial";
 
     /// <summary>
     /// The core context asset the first scene's root names; each scene's context root names the same
@@ -52,26 +57,42 @@ public static partial class Program
     /// </summary>
     public static GameContextDefinition CoreContextAsset { get; private set; }
 
+    private const string ReturningPlayerId = "returning-player";
+
     public static int Main(string[] args)
     {
         int frameLimit = args.Length > 0 ? int.Parse(args[0]) : DefaultFrameLimit;
+        // "returning" (second argument): this device belongs to a player whose tutorial is done:
+        // the backend holds the account, the device its id. Otherwise the player is new.
+        bool returning = args.Length > 1 && args[1] == "returning";
 
         // Keys of this run only, shared by the server and the connection info.
         string apiKey = Guid.NewGuid().ToString("N");
         string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
         GameData.Load();
         Resources.Loader = GameData.Resource;
-        using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+        // The account level of a new account (DEFAULT, TESTER or DEVELOPER): a setting of this run.
+        NewPlayerSetup setup = GameData.NewPlayerSetup();
+        setup.AccountLevel = Environment.GetEnvironmentVariable("SSS_ACCOUNT_LEVEL") ?? setup.AccountLevel;
+        using (BackendServer backend = new BackendServer(aesKey, apiKey, setup))
         {
             backend.Start();
             Console.WriteLine("Backend stand-in at " + backend.Endpoint);
             ConnectRoomServer();
+            if (returning)
+            {
+                backend.Accounts.Login(ReturningPlayerId)["tutorialProgress"] = 0;
+            }
 
             SceneManager.SceneBuilder = BuildSceneRoots;
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
             SceneManager.sceneUnloaded += scene => Console.WriteLine("Scene unloaded: " + scene.name);
             GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
             root.SetActive(true);
+            if (returning)
+            {
+                GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId(ReturningPlayerId));
+            }
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
 
@@ -99,20 +120,31 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The first scene: the context root with its core context asset, and the loading screen.
-    /// Everything is built under an inactive root so no Awake runs before the fields are filled.
+    /// The first scene, the loading screen: the core context asset made for this run's backend, and
+    /// the scene's root (inactive: the caller activates it).
     /// </summary>
     public static GameObject BuildScene(string endpoint, string apiKey, string aesKey)
     {
         GameData.Load();
         Resources.Loader = GameData.Resource;
-        GameObject root = new GameObject("SuperSpellSagaGameContext");
-        root.SetActive(false);
+        CoreContextAsset = CreateCoreContext(endpoint, apiKey, aesKey);
+        Scene scene = SceneManager.CreateScene(Scenes.LoadingScreen.SceneName);
+        SceneManager.SetActiveScene(scene);
+        return BuildLoadingScreenRoot(scene);
+    }
+
+    /// <summary>
+    /// The loading screen's root: the context root with the core context asset, and the loading
+    /// screen. Everything is built under an inactive root so no Awake runs before the fields are
+    /// filled. The game loads the scene again to restart (ReloadGameCommand).
+    /// </summary>
+    private static GameObject BuildLoadingScreenRoot(Scene scene)
+    {
+        GameObject root = AddSceneRoot(scene, "SuperSpellSagaGameContext");
 
         SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
-        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CreateCoreContext(endpoint, apiKey, aesKey));
-        CoreContextAsset = (GameContextDefinition)typeof(SuperSpellSagaGameContext).GetField("coreContext", Instance).GetValue(context);
+        SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
 
         Type loadingScreenStart = FindType(LoadingScreenStartType);
         Type dialogController = FindType(DialogControllerType);
@@ -169,7 +201,7 @@ public static partial class Program
 
     /// <summary>
     /// The game loader with its menu loader (which drops the scene's dialog controller before the
-    /// menu scene comes) and its tutorial loader.
+    /// menu scene comes) and its tutorial loader (with the tutorial game mode).
     /// </summary>
     private static Component BuildGameLoader(Transform parent, Type gameLoaderType, Component dialogController)
     {
@@ -180,8 +212,9 @@ public static partial class Program
         Component menuLoader = holder.AddComponent(menuLoaderType);
         SetField(menuLoader, menuLoaderType, "dialogController", dialogController);
         SetField(loader, gameLoaderType, "menuLoader", menuLoader);
-        Component tutorialLoader = holder.AddComponent(FindType(TutorialGameLoaderType));
-        SetField(tutorialLoader, tutorialLoader.GetType(), "tutorialGameMode", GameData.Asset<ScriptableObject>("GameMode_Tutorial"));
+        Type tutorialLoaderType = FindType(TutorialGameLoaderType);
+        Component tutorialLoader = holder.AddComponent(tutorialLoaderType);
+        SetField(tutorialLoader, tutorialLoaderType, "tutorialGameMode", GameData.Asset<ScriptableObject>(TutorialGameModeAsset));
         SetField(loader, gameLoaderType, "tutorialLoader", tutorialLoader);
         return loader;
     }

@@ -20,10 +20,14 @@ public sealed class Taps
     // A tap waits for its object to be there and take taps (a dialog opening, a scene loading) for
     // this many frames (ten seconds at the device's pace), then it is dropped.
     private const int WaitFrames = 600;
+    // A finger taps what has been on screen for a moment (half a second), not what is just
+    // appearing: the screen has settled by then (a dialog's controllers have started).
+    private const int ShownFrames = 30;
 
     private readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
     private string pending;
     private int waited;
+    private int shown;
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -58,7 +62,9 @@ public sealed class Taps
         }
 
         GameObject target = Find(pending);
-        if (target != null && TakesTaps(target))
+        bool ready = target != null && TakesTaps(target);
+        shown = ready ? shown + 1 : 0;
+        if (shown >= ShownFrames)
         {
             Console.WriteLine("Tap: " + pending);
             Tap(target);
@@ -73,26 +79,61 @@ public sealed class Taps
         }
         pending = null;
         waited = 0;
+        shown = 0;
     }
 
-    /// <summary>The object at the path: a root of a loaded scene, then Transform.Find below it.</summary>
+    /// <summary>
+    /// The object at the path: a root of a loaded scene, then a child by name at each step, as
+    /// Transform.Find takes it; "name[n]" is the n-th of siblings that share the name (from 0).
+    /// </summary>
     public static GameObject Find(string path)
     {
-        int slash = path.IndexOf('/');
-        string rootName = slash < 0 ? path : path.Substring(0, slash);
+        string[] steps = path.Split('/');
+        Transform found = Pick(Roots(), steps[0]);
+        for (int i = 1; i < steps.Length && found != null; i++)
+        {
+            found = Pick(Children(found), steps[i]);
+        }
+        return found == null ? null : found.gameObject;
+    }
+
+    private static List<Transform> Roots()
+    {
+        List<Transform> roots = new List<Transform>();
         for (int i = 0; i < SceneManager.sceneCount; i++)
         {
             foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
             {
-                if (root.name != rootName)
-                {
-                    continue;
-                }
-                Transform found = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
-                if (found != null)
-                {
-                    return found.gameObject;
-                }
+                roots.Add(root.transform);
+            }
+        }
+        return roots;
+    }
+
+    private static List<Transform> Children(Transform parent)
+    {
+        List<Transform> children = new List<Transform>();
+        foreach (Transform child in parent)
+        {
+            children.Add(child);
+        }
+        return children;
+    }
+
+    private static Transform Pick(List<Transform> siblings, string step)
+    {
+        string name = step;
+        int index = 0;
+        int open = step.LastIndexOf('[');
+        if (step.EndsWith("]") && open > 0 && int.TryParse(step.Substring(open + 1, step.Length - open - 2), out index))
+        {
+            name = step.Substring(0, open);
+        }
+        foreach (Transform sibling in siblings)
+        {
+            if (sibling.name == name && index-- == 0)
+            {
+                return sibling;
             }
         }
         return null;
@@ -261,12 +302,25 @@ public sealed class Taps
         }
     }
 
+    /// <summary>The path Find takes back to the object.</summary>
     public static string PathOf(Transform t)
     {
-        string path = t.name;
-        for (Transform p = t.parent; p != null; p = p.parent)
+        string path = null;
+        for (; t != null; t = t.parent)
         {
-            path = p.name + "/" + path;
+            string step = t.name;
+            int same = 0;
+            IEnumerable<Transform> siblings = t.parent != null ? (IEnumerable<Transform>)Children(t.parent) : Roots();
+            foreach (Transform sibling in siblings)
+            {
+                if (sibling == t)
+                {
+                    break;
+                }
+                same += sibling.name == t.name ? 1 : 0;
+            }
+            step += same > 0 ? "[" + same + "]" : "";
+            path = path == null ? step : step + "/" + path;
         }
         return path;
     }
