@@ -387,12 +387,6 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
-            if (value is JObject && current is Component)
-            {
-                // A part of the prefab (its blank child): that part's own fields.
-                Fill(current, (JObject)value, owner);
-                return current;
-            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))

@@ -6,9 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Features.MatchArena;
-using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.MatchArena.Views;
-using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Helpers;
@@ -68,14 +66,7 @@ public static partial class Program
             SetField(pvpContext, typeof(GameContextComponent), "contextName", "PvPMatchContext");
         }
 
-        // The match loading: intro, loader steps, outro, then the match starts. The grid prefab
-        // the grid loading step instantiates shows each player's grid under that player's component.
-        MatchGridProjector grids = GameData.Resource(new MatchLoader().GridPrefab, typeof(MatchGridProjector)) as MatchGridProjector;
-        if (grids != null && grids.PlayerGrid.GetComponent<LocalPlayerComponent>() == null)
-        {
-            grids.PlayerGrid.gameObject.AddComponent<LocalPlayerComponent>();
-            grids.OpponentGrid.gameObject.AddComponent<OpponentPlayerComponent>();
-        }
+        // The match loading: intro, loader steps, outro, then the match starts.
         AGameModeDefinition fallback = GameData.Asset<AGameModeDefinition>("GameMode_Bot");
         foreach (IGameMode gameMode in new IGameMode[] { configuration.IsConfigured ? configuration.GameMode : null, fallback })
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Constants;
-using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
@@ -31,7 +30,6 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using _SuperSpellSaga.Scripts.Game.UI;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
-using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
 using GameUtilities.Communication.Registries.impl;
 using SuperSpellSaga.Backend;
 using UnityEngine;
@@ -64,7 +62,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("tutorial_level_index", int.MaxValue);
             using (Session session = Session.Start(output))
             {
-                session.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName, 3000, "menu");
+                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName, "No menu.");
 
                 MatchResultVO finished = null;
                 MatchReward reward = null;
@@ -90,7 +88,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 Assert.True((int)finished.Winner.Hitpoints > 0);
                 Assert.True((int)finished.Loser.Hitpoints <= 0);
 
-                session.RunUntil(() => completed, 3000, "reward answer");
+                Frames.RunUntil(() => completed, "No reward answer.");
                 Assert.Equal((bool)finished.Winner.IsLocalPlayer, reward != null);
 
                 // The result dialog shows the result; a tap on it goes back to the menu.
@@ -99,7 +97,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
                 session.RunUntil(() => clickArea.isActiveAndEnabled, 600, "result shown");
                 Taps.Tap(clickArea.gameObject);
-                session.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), 3000, "menu after the match");
+                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
                 Assert.False(GlobalContext.IsContextInstalled("MatchContext"));
                 GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
                 GlobalContext.GetSignal<MatchCompletedSignal>().RemoveListener(onCompleted);
@@ -116,7 +114,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(onFinished);
 
                 // The new account starts in the tutorial match; the user plays it on their grid.
-                session.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, 3000, "tutorial match");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No tutorial match.");
                 Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
                 session.RunUntil(() => { session.CastChain(); return finished != null; }, 20000, "tutorial match finished");
                 GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
@@ -127,9 +125,9 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
                 session.RunUntil(() => clickArea.isActiveAndEnabled, 600, "result shown");
                 Taps.Tap(clickArea.gameObject);
-                session.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), 3000, "menu after the tutorial");
+                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the tutorial.");
                 string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
-                session.RunUntil(() => (int)session.Backend.Accounts.Find(playerId)["tutorialProgress"] == 0, 600, "tutorial progress");
+                Frames.RunUntil(() => (int)session.Backend.Accounts.Find(playerId)["tutorialProgress"] == 0, "No tutorial progress.");
             }
         }
 
@@ -152,7 +150,9 @@ namespace SuperSpellSaga.Tests.MatchFlow
             {
                 string apiKey = Guid.NewGuid().ToString("N");
                 string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-                NewPlayerSetup setup = new NewPlayerSetup { HeroDefinitionId = 1, SkinDefinitionId = 11, SpellTreeDefinitionId = 1, AreaDefinitionId = 1, StageDefinitionId = 11 };
+                NewPlayerSetup setup = GameData.NewPlayerSetup();
+                // A menu an earlier test left behind may still listen for user updates.
+                GlobalContext.GetSignal<Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals.UserUpdatedSignal>().ClearListeners();
                 BackendServer backend = new BackendServer(aesKey, apiKey, setup);
                 backend.Start();
                 Session session = new Session(backend, output);
