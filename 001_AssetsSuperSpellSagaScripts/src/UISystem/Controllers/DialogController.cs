@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Assets._SuperSpellSaga.Scripts.Debugging;
 using Assets._SuperSpellSaga.Scripts.Debugging.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Services;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
@@ -261,6 +262,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
                 return;
             }
 
+            long preHeap = MemoryProfiler.GetHeapSize();
             var instance = InstantiateDialog(vo.DialogType);
 
             if (instance != null)
@@ -294,6 +296,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
                 GlobalContext.GetSignal<DialogOpenedSignal>().Dispatch(vo.DialogType);
 
                 LOGGER.LogInfo("Opened dialog '{0}'", instance.GetType().Name);
+                MemoryProfiler.LogDialogDelta(vo.DialogType.Name, preHeap);
             }
             else
             {
