@@ -237,29 +237,82 @@ public static partial class GameData
     /// </summary>
     private static void FillChild(Component owner, FieldInfo field, JObject entry, string name)
     {
-        Type type = TypeOf(entry) ?? field.FieldType;
         Component blank = field.GetValue(owner) as Component;
         if (blank != null && blank.transform.parent == owner.transform)
         {
             UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
-        GameObject child = new GameObject(field.Name);
+        field.SetValue(owner, NewChild(owner, field.Name, TypeOf(entry) ?? field.FieldType, entry, name));
+    }
+
+    /// <summary>
+    /// The blank child of the owner that holds a component of the type, with the components the
+    /// entry lists beside it ("with": a type name, or an object with its type and fields) and the
+    /// fields it gives.
+    /// </summary>
+    private static Component NewChild(Component owner, string childName, Type type, JObject entry, string name)
+    {
+        GameObject child = new GameObject(childName);
         child.transform.SetParent(owner.transform);
         if (owner.transform is RectTransform)
         {
             child.AddComponent<RectTransform>();
         }
-        AddComponentsBeside(child, entry);
+        JObject position = entry["localPosition"] as JObject;
+        if (position != null)
+        {
+            // Where the code measures between parts (a map's scale from two marker points), the
+            // part's place in its parent.
+            child.transform.localPosition = (Vector3)Convert(position, typeof(Vector3), name + ".localPosition", null);
+        }
+        List<Component> beside = AddComponentsBeside(child, entry);
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);
         AddBlankChildren(component, child.transform, new List<Type> { type }, false);
+        foreach (Component other in beside)
+        {
+            AddBlankChildren(other, child.transform, new List<Type> { other.GetType() }, false);
+        }
         FillUnsetOfGameComponents(child);
+        JArray with = (JArray)entry["with"];
+        for (int i = 0; i < beside.Count; i++)
+        {
+            JObject besideFields = with[i] is JObject ? with[i]["fields"] as JObject : null;
+            if (besideFields != null)
+            {
+                Fill(beside[i], besideFields, name + ".with[" + i + "]");
+            }
+        }
         JObject fields = entry["fields"] as JObject;
         if (fields != null)
         {
             Fill(component, fields, name);
         }
-        field.SetValue(owner, component);
+        return component;
+    }
+
+    /// <summary>
+    /// A list of components given as objects: a blank child for each, as a component field given
+    /// as an object (a world's area maps).
+    /// </summary>
+    private static IList FillChildren(Component owner, FieldInfo field, JArray entries, string name)
+    {
+        Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+        IList list = field.FieldType.IsArray ? Array.CreateInstance(elementType, entries.Count) : (IList)Activator.CreateInstance(field.FieldType);
+        for (int i = 0; i < entries.Count; i++)
+        {
+            JObject entry = (JObject)entries[i];
+            Component child = NewChild(owner, field.Name + i, TypeOf(entry) ?? elementType, entry, name + "[" + i + "]");
+            if (field.FieldType.IsArray)
+            {
+                list[i] = child;
+            }
+            else
+            {
+                list.Add(child);
+            }
+        }
+        return list;
     }
 
     /// <summary>The components an entry lists beside its own ("with": a tab's controller, a list's layout group).</summary>
@@ -271,7 +324,7 @@ public static partial class GameData
         {
             foreach (JToken other in with)
             {
-                added.Add(owner.AddComponent(TypeOf(new JObject { ["type"] = other })));
+                added.Add(owner.AddComponent(TypeOf(other as JObject ?? new JObject { ["type"] = other })));
             }
         }
         return added;
@@ -366,6 +419,12 @@ public static partial class GameData
             if (property.Value is JObject && typeof(Component).IsAssignableFrom(field.FieldType) && target is Component)
             {
                 FillChild((Component)target, field, (JObject)property.Value, owner + "." + property.Name);
+                continue;
+            }
+            if (property.Value is JArray && property.Value.First is JObject && target is Component && (field.FieldType.IsArray || field.FieldType.IsGenericType)
+                && typeof(Component).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0]))
+            {
+                field.SetValue(target, FillChildren((Component)target, field, (JArray)property.Value, owner + "." + property.Name));
                 continue;
             }
             try

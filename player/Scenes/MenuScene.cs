@@ -3,7 +3,7 @@
 // dialog, runs the menu actions and, as a SuperSpellSagaGameContext, dispatches UnityUpdateSignal each
 // frame once the loading screen is gone; the UI system config and the menu music on the same object),
 // the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
-// the data) and the event
+// the data, and the top HUD's currency bar from the data) and the event
 // system that takes the place of the loading screen's.
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
@@ -42,6 +42,9 @@ public static partial class Program
         SetField(context, typeof(MainMenuContextComponent), "uiSystemConfig", uiSystemConfig);
         SetField(context, typeof(MainMenuContextComponent), "dialogController", dialogController);
         SetField(context, typeof(MainMenuContextComponent), "menuAudioService", menuAudioService);
+
+        // The menu's top HUD: the currency bar the tabs and dialogs update (CurrencyBarWidgetController.Instance).
+        Object.Instantiate((GameObject)GameData.Resource("Menu/TopHud", typeof(GameObject)), canvas.transform, false).name = "TopHud";
 
         contextRoot.SetActive(true);
         canvas.SetActive(true);
