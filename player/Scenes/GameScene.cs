@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchArena;
 using Assets._SuperSpellSaga.Scripts.Features.MatchArena.Views;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
@@ -78,6 +80,7 @@ public static partial class Program
                 CompleteResultWidget(gameMode.ResultConfig.DefeatWidgetAssetPath);
             }
         }
+        CompleteEntryPrefabs(GameData.Resource(new MatchLoader().GridPrefab, typeof(MatchGridProjector)) as MatchGridProjector);
         GameObject loading = AddSceneRoot(scene, "MatchLoading");
         MatchLoadingController loadingController = loading.AddComponent<MatchLoadingController>();
         SetField(loadingController, typeof(MatchLoadingController), "loadingScreenCamera", AddChild(loading.transform, "LoadingCamera", typeof(Camera)));
@@ -131,6 +134,39 @@ public static partial class Program
         controller.AddTransition("Loading", "Outro", -1f, "IsVisible", false);
         controller.AddTransition("Outro", "Hidden", 1f);
         animator.runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// The animator controller of the grid's entry visuals (art the project does not hold), as its
+    /// states run: from its default state an entry is hidden until it is shown (spawned), it plays
+    /// its destroy animation for half a second once it is no longer visible, then it is hidden again.
+    /// </summary>
+    private static void CompleteEntryPrefabs(MatchGridProjector grids)
+    {
+        if (grids == null)
+        {
+            return;
+        }
+        RuntimeAnimatorController controller = new RuntimeAnimatorController();
+        controller.name = "GridEntry";
+        // The empty name is the state an animator is in before its first one: the default state.
+        controller.AddTransition("", "Hidden", -1f);
+        controller.AddTransition("Hidden", "SpawnComplete", -1f, "IsVisible", true);
+        controller.AddTransition("SpawnComplete", "Destroy", -1f, "IsVisible", false);
+        controller.AddTransition("Destroy", "Hidden", 0.5f);
+        foreach (GridVisualizer grid in new[] { grids.PlayerGrid, grids.OpponentGrid })
+        {
+            GridEntryVisualizerPool pool = typeof(GridVisualizer).GetField("gridEntryPool", Instance).GetValue(grid) as GridEntryVisualizerPool;
+            foreach (string prefab in new[] { "spellEntryPrefab", "manaEntryPrefab", "tokenEntryPrefab" })
+            {
+                AGridEntryVisualizer entry = typeof(GridEntryVisualizerPool).GetField(prefab, Instance).GetValue(pool) as AGridEntryVisualizer;
+                Animator animator = entry == null || entry.Animator == null ? null : typeof(GridEntryAnimator).GetField("animator", Instance).GetValue(entry.Animator) as Animator;
+                if (animator != null && animator.runtimeAnimatorController == null)
+                {
+                    animator.runtimeAnimatorController = controller;
+                }
+            }
+        }
     }
 
     /// <summary>
