@@ -3,11 +3,22 @@
 // Transform.Find takes it from a root, the root's name first). The player sends the object the
 // pointer events the engine's input module sends on a touch (enter, down, up, click, exit), and
 // prints the dialogs that open and close with the paths of the objects in them that take taps.
+// An object in the world that takes no pointer events (a grid cell's card) is touched on the screen
+// where it shows: the finger goes down there; a line of several paths joined by " > " is one touch
+// that swipes over each in turn (a frame each) and lifts on the last. In a match, the player prints
+// the user's grid (each cell's card and its path) once it has settled after a change.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using Assets._SuperSpellSaga.Scripts.Features.Common.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
@@ -24,10 +35,13 @@ public sealed class Taps
     // appearing: the screen has settled by then (a dialog's controllers have started).
     private const int ShownFrames = 30;
 
+    // Frames since the user's grid last changed (-1: printed since).
+    private int gridChanged = -1;
     private readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
     private string pending;
     private int waited;
     private int shown;
+    private Vector3 lastPlace;
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -42,13 +56,27 @@ public sealed class Taps
         });
         reader.IsBackground = true;
         reader.Start();
+        GlobalContext.GetSignal<GridEntrySpawnedSignal>().AddListener((player, entry) => gridChanged = 0);
+        GlobalContext.GetSignal<GridEntryDestroyedSignal>().AddListener(entry => gridChanged = 0);
         GlobalContext.GetSignal<DialogOpenedSignal>().AddListener(OnDialogOpened);
         GlobalContext.GetSignal<DialogClosedSignal>().AddListener(OnDialogClosed);
     }
 
+    // The finger on the screen during a touch: its place for each coming frame, and whether it is down.
+    private static readonly Queue<KeyValuePair<Vector3, bool>> finger = new Queue<KeyValuePair<Vector3, bool>>();
+
     /// <summary>Hands on the next tap once its object takes taps; called after each frame.</summary>
     public void Deliver()
     {
+        if (gridChanged >= 0 && ++gridChanged >= ShownFrames)
+        {
+            gridChanged = -1;
+            PrintGrid();
+        }
+        if (MoveFinger())
+        {
+            return;
+        }
         while (pending == null && lines.TryDequeue(out pending))
         {
             if (pending.Length == 0 || pending.StartsWith("#"))
@@ -61,13 +89,29 @@ public sealed class Taps
             return;
         }
 
-        GameObject target = Find(pending);
-        bool ready = target != null && TakesTaps(target);
-        shown = ready ? shown + 1 : 0;
+        List<GameObject> targets = new List<GameObject>();
+        foreach (string path in pending.Split(new[] { " > " }, StringSplitOptions.None))
+        {
+            targets.Add(Find(path.Trim()));
+        }
+        GameObject target = targets[0];
+        bool ready = targets.TrueForAll(t => t != null && TakesTaps(t));
+        // What still moves (a card falling into its cell) has not settled on screen yet.
+        Vector3 place = Vector3.zero;
+        targets.ForEach(t => place += ready ? t.transform.position : Vector3.zero);
+        shown = ready && place == lastPlace ? shown + 1 : 0;
+        lastPlace = place;
         if (shown >= ShownFrames)
         {
             Console.WriteLine("Tap: " + pending);
-            Tap(target);
+            if (targets.Count == 1 && (Handler<IPointerClickHandler>(target) != null || Handler<IPointerDownHandler>(target) != null))
+            {
+                Tap(target);
+            }
+            else
+            {
+                Touch(targets);
+            }
         }
         else if (++waited < WaitFrames)
         {
@@ -201,6 +245,33 @@ public sealed class Taps
     }
 
     /// <summary>
+    /// A touch on the screen where the objects show (through the main camera, if any): down on the
+    /// first, over each next one a frame each, lifted on the last; the finger moves as frames run.
+    /// </summary>
+    public static void Touch(IList<GameObject> targets)
+    {
+        Camera camera = Camera.main;
+        foreach (GameObject target in targets)
+        {
+            Vector3 position = target.transform.position;
+            finger.Enqueue(new KeyValuePair<Vector3, bool>(camera == null ? position : camera.WorldToScreenPoint(position), true));
+        }
+        finger.Enqueue(new KeyValuePair<Vector3, bool>(finger.ToArray()[finger.Count - 1].Key, false));
+    }
+
+    /// <summary>Lays the finger down for the coming frame; false once no touch goes on.</summary>
+    public static bool MoveFinger()
+    {
+        if (finger.Count == 0)
+        {
+            return false;
+        }
+        KeyValuePair<Vector3, bool> step = finger.Dequeue();
+        Input.SetPointer(step.Key, step.Value);
+        return true;
+    }
+
+    /// <summary>
     /// The first object from the target up that has an active handler of that kind; each of its
     /// handlers gets the event (every object up the chain, for enter and exit).
     /// </summary>
@@ -250,6 +321,37 @@ public sealed class Taps
             }
         }
         return handlers;
+    }
+
+    /// <summary>The user's grid, top row first: each cell's card and the path that taps it.</summary>
+    private static void PrintGrid()
+    {
+        if (!GlobalContext.IsContextInstalled("MatchContext"))
+        {
+            return;
+        }
+        IGridModel model = GlobalContext.GetModel<IGridModel>();
+        SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+        IGameGrid grid = user == null || model.GridProjector == null ? null : model.GetGrid(user);
+        if (grid == null)
+        {
+            return;
+        }
+        Console.WriteLine("Grid:");
+        for (int y = grid.Height - 1; y >= 0; y--)
+        {
+            for (int x = 0; x < grid.Width; x++)
+            {
+                IGridEntry entry = grid.GetEntry(x, y);
+                AGridEntryVisualizer visual = entry == null ? null : model.GridProjector.GetGrid(user).GetEntryVisualizer(entry);
+                if (visual != null)
+                {
+                    SpellEntryAttachment spell = entry.Attachment as SpellEntryAttachment;
+                    Console.WriteLine("  " + x + "," + y + " " + entry.Attachment.Type + (spell != null ? " " + spell.Spell.SpellDefinition.name : "")
+                        + " (" + (entry.Attachment.ManaType == null ? "-" : entry.Attachment.ManaType.name) + "): " + PathOf(visual.transform));
+                }
+            }
+        }
     }
 
     private static void OnDialogOpened(Type dialogType)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input (no device: nothing is pressed or touched).
+// Stand-in for the Unity engine: Input (no device: nothing is pressed or touched, save the pointer
+// that the player's stand-in for the touch screen lays down, frame by frame, through SetPointer).
 using System;
 
 namespace UnityEngine
@@ -20,12 +21,26 @@ namespace UnityEngine
     public sealed class Input
     {
         private static readonly Touch[] s_NoTouches = new Touch[0];
+        private static Vector3 s_Pointer;
+        private static bool s_Pressed;
+        private static bool s_WasPressed;
+
+        /// <summary>
+        /// The pointer for the coming frame (the touch screen's finger, where the player has one):
+        /// its screen position and whether it is down; pressed and lifted as against the call before.
+        /// </summary>
+        public static void SetPointer(Vector3 position, bool pressed)
+        {
+            s_WasPressed = s_Pressed;
+            s_Pressed = pressed;
+            s_Pointer = position;
+        }
 
         public static bool touchSupported { get { return false; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool mousePresent { get { return false; } }
         public static int touchCount { get { return 0; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return s_Pointer; } }
         public static bool anyKey { get { return false; } }
 
         public static Touch GetTouch(int index)
@@ -36,9 +51,9 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_Pressed; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Pressed && !s_WasPressed; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !s_Pressed && s_WasPressed; }
     }
 
     public enum KeyCode

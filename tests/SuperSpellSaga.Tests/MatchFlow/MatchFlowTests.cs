@@ -19,6 +19,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Common.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Actions.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
@@ -116,7 +117,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 // The new account starts in the tutorial match; the user plays it on their grid.
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No tutorial match.");
                 Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
-                session.RunUntil(() => { session.CastChain(); return finished != null; }, 20000, "tutorial match finished");
+                session.RunUntil(() => { if (!Taps.MoveFinger()) session.CastChain(); return finished != null; }, 20000, "tutorial match finished");
                 GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
                 Assert.True(finished.Winner.IsLocalPlayer);
 
@@ -176,9 +177,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
 
             /// <summary>
             /// The user's turn on their grid, when no chain of theirs is building, queued or
-            /// casting: a chain from a spell card over the cells that join it, sent as the grid's
-            /// selection manager sends a press, a swipe and a release (the entries' visuals, which
-            /// it first checks are in place, are art the project does not hold).
+            /// casting: a touch from a spell card that swipes over the cells that join it.
             /// </summary>
             public void CastChain()
             {
@@ -203,14 +202,8 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     {
                         continue;
                     }
-                    int turn = GlobalContext.GetService<MatchActionService>().GetNextPossibleExecutionTurn();
-                    GlobalContext.GetSignal<PlayerGridInputStartedSignal>().Dispatch();
-                    foreach (IGridEntry entry in chain.Entries)
-                    {
-                        GlobalContext.GetSignal<RegisterPlayerActionSignal>().Dispatch(new SelectEntryAction(user, turn, entry.Id));
-                    }
-                    GlobalContext.GetSignal<RegisterPlayerActionSignal>().Dispatch(new LockInSelectionAction(user, turn));
-                    GlobalContext.GetSignal<PlayerGridInputFinishedSignal>().Dispatch();
+                    GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
+                    Taps.Touch(chain.Entries.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
                     return;
                 }
             }
