@@ -1,5 +1,9 @@
-// The start: what the backend stand-in gives a new account, taken from the game's data (UserDefinition).
+// The start: what the backend stand-in gives a new account, taken from the game's data (UserDefinition),
+// and the game's data the stand-in reckons with (map slots, quest durations, spell upgrade costs, hero
+// level-ups, spell point request sizes).
+using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Definitions;
+using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
 using SuperSpellSaga.Backend;
 
 public static partial class GameData
@@ -10,7 +14,8 @@ public static partial class GameData
     /// </summary>
     public static NewPlayerSetup NewPlayerSetup()
     {
-        UserDefinition user = Asset<GameDatabase>("GameDatabase").UserSetup;
+        GameDatabase database = Asset<GameDatabase>("GameDatabase");
+        UserDefinition user = database.UserSetup;
         NewPlayerSetup setup = new NewPlayerSetup
         {
             SoftCurrency = user.StartSoftCurrency,
@@ -39,6 +44,54 @@ public static partial class GameData
                 SlotIndex = slot.DefaultSlotIndex,
                 Level = slot.DefaultSlotIndex >= 0 ? (int)slot.Spell.StartLevel : 0
             });
+        }
+
+        // Each hero's level-ups and the upgrade costs of its spells' categories.
+        foreach (var hero in database.CharacterDatabase.GetCharacters())
+        {
+            setup.HeroLevelXp[hero.Id] = hero.LevelDefinition.RequiredLevelXpAmount;
+            foreach (var slot in hero.SpellTree.Spells)
+            {
+                setup.SpellUpgradeCosts[slot.Spell.Id] = slot.Spell.Category.UpgradeCosts.ConvertAll(cost =>
+                    new NewPlayerSetup.UpgradeCost { SpellPoints = cost.SpellPoints, SoftCurrency = cost.SoftCurrency, XpForHero = cost.XpForHero });
+            }
+        }
+
+        // Each area's stages with their map slots (the slot's unlock reward; a quest's hero slots
+        // from its first hero slot list), and the spell point request size of each spell there.
+        for (AreaDefinition area = database.FirstArea; area != null; area = area.NextArea)
+        {
+            Dictionary<int, int> sizes = new Dictionary<int, int>();
+            setup.SpellPointRequestSizes[area.Id] = sizes;
+            foreach (var hero in database.CharacterDatabase.GetCharacters())
+            {
+                foreach (var slot in hero.SpellTree.Spells)
+                {
+                    sizes[slot.Spell.Id] = area.SpellSharingDefinition != null ? area.SpellSharingDefinition.GetRequestSize(slot.Spell.Category) : 0;
+                }
+            }
+
+            foreach (StageDefinition stage in area.Stages)
+            {
+                NewPlayerSetup.Stage entry = new NewPlayerSetup.Stage { AreaDefinitionId = area.Id };
+                setup.Stages[stage.Id] = entry;
+                foreach (MapSlotDefinition slot in stage.MapSlots)
+                {
+                    NewPlayerSetup.MapSlot mapSlot = new NewPlayerSetup.MapSlot { MapSlotDefinitionId = slot.Id };
+                    RewardDefinition reward = slot.UnlockReward;
+                    if (reward != null)
+                    {
+                        mapSlot.RewardDefinitionId = reward.Id;
+                        mapSlot.Quest = reward.ConditionType == EConditionType.QUEST;
+                        setup.RewardDurations[reward.Id] = reward.DurationInSeconds;
+                        if (mapSlot.Quest && reward.QuestDetails != null && reward.QuestDetails.AvailableHeroSlots.Length > 0)
+                        {
+                            mapSlot.HeroSlots = reward.QuestDetails.AvailableHeroSlots[0].HeroSlots.ConvertAll(mana => mana != null ? (int)mana.Id : -1);
+                        }
+                    }
+                    entry.MapSlots.Add(mapSlot);
+                }
+            }
         }
         return setup;
     }

@@ -147,7 +147,7 @@ namespace SuperSpellSaga.Backend
                 }
             };
 
-            return new JObject
+            JObject user = new JObject
             {
                 ["id"] = userId,
                 // The digits the matchmaking check (TierraDecryptor) parses; they sum to 0, which it
@@ -187,6 +187,59 @@ namespace SuperSpellSaga.Backend
                 ["selectedEmotes"] = new JArray(setup.Emotes),
                 ["spellSharingData"] = new JObject()
             };
+            EnterStage(user, setup.StageDefinitionId);
+            return user;
+        }
+
+        /// <summary>
+        /// The account is on the stage from now on, in the stage's area, and holds the stage's map
+        /// slots besides those it has: a new slot carries its unlock reward, a quest not started
+        /// (-1), any other reward running for its duration (ready, 0, when it has none).
+        /// </summary>
+        public void EnterStage(JObject user, int stageDefinitionId)
+        {
+            user["stageDefinitionId"] = stageDefinitionId;
+            NewPlayerSetup.Stage stage;
+            if (!setup.Stages.TryGetValue(stageDefinitionId, out stage))
+            {
+                return;
+            }
+
+            user["areaDefinitionId"] = stage.AreaDefinitionId;
+            JArray slots = (JArray)user["mapSlotList"];
+            foreach (NewPlayerSetup.MapSlot slot in stage.MapSlots)
+            {
+                bool held = false;
+                foreach (JObject heldSlot in slots)
+                {
+                    held |= (int)heldSlot["mapSlotDefinitionId"] == slot.MapSlotDefinitionId;
+                }
+                if (held)
+                {
+                    continue;
+                }
+
+                JObject reward = EmptyMapReward();
+                if (slot.RewardDefinitionId >= 0)
+                {
+                    int duration;
+                    setup.RewardDurations.TryGetValue(slot.RewardDefinitionId, out duration);
+                    reward["id"] = NewId();
+                    reward["rewardDefinitionId"] = slot.RewardDefinitionId;
+                    reward["areaDefinitionId"] = stage.AreaDefinitionId;
+                    reward["timeLeft"] = slot.Quest ? -1 : Math.Max(0, duration);
+                    reward["heroSlotList"] = new JArray(slot.HeroSlots);
+                }
+                slots.Add(new JObject { ["id"] = NewId(), ["mapSlotDefinitionId"] = slot.MapSlotDefinitionId, ["mapReward"] = reward });
+            }
+        }
+
+        /// <summary>
+        /// The game reads a slot without a reward as one whose reward has an empty id.
+        /// </summary>
+        public static JObject EmptyMapReward()
+        {
+            return new JObject { ["id"] = "", ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
         }
 
         /// <summary>

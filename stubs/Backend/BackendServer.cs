@@ -20,6 +20,7 @@ namespace SuperSpellSaga.Backend
     public partial class BackendServer : IDisposable
     {
         private readonly string apiKey;
+        private readonly NewPlayerSetup setup;
         private readonly BackendCodec codec;
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, Func<Call, Reply>> routes = new Dictionary<string, Func<Call, Reply>>();
@@ -35,6 +36,7 @@ namespace SuperSpellSaga.Backend
         public BackendServer(string aesKey, string apiKey, NewPlayerSetup setup)
         {
             this.apiKey = apiKey;
+            this.setup = setup;
             codec = new BackendCodec(aesKey);
             Accounts = new AccountStore(setup);
 
@@ -110,13 +112,20 @@ namespace SuperSpellSaga.Backend
                     reply = Reply.Error(400, null);
                 }
 
-                context.Response.StatusCode = reply.StatusCode;
-                if (reply.Body != null)
+                try
                 {
-                    byte[] data = codec.Encode(reply.Body);
-                    context.Response.OutputStream.Write(data, 0, data.Length);
+                    context.Response.StatusCode = reply.StatusCode;
+                    if (reply.Body != null)
+                    {
+                        byte[] data = codec.Encode(reply.Body);
+                        context.Response.OutputStream.Write(data, 0, data.Length);
+                    }
+                    context.Response.Close();
                 }
-                context.Response.Close();
+                catch (Exception)
+                {
+                    // The caller or the server closed the connection first: the answer has no one to go to.
+                }
             }
         }
 

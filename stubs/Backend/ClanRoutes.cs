@@ -11,8 +11,9 @@ namespace SuperSpellSaga.Backend
     /// member with the score entry of its account as it is now and the clan's score the sum of
     /// theirs. A clan whose last member leaves is gone. The join rules are those the game shows
     /// errors for: full (30), closed, private without its token, score below the required one.
-    /// The size and duration of a spell point request are game data the stand-in does not hold:
-    /// a request is kept with 0 points asked and no time left.
+    /// A spell point request asks for the request size of the game's data (the member's area,
+    /// the spell's category); its duration is not game data and the stand-in keeps no expiry: the
+    /// request stays open until its points arrive.
     /// </summary>
     public partial class BackendServer
     {
@@ -339,18 +340,26 @@ namespace SuperSpellSaga.Backend
                 return Reply.Error(400, "NoClanMember");
             }
             JObject hero = FindHero(call.User, call.Value("valueOne"));
-            if (hero == null)
+            int slotId = call.Get<int>("valueTwo");
+            JObject spell = hero != null ? FindSpell(hero, s => (int)s["spellSlotDefinitionId"] == slotId) : null;
+            if (spell == null)
             {
                 return Reply.NotExisting();
+            }
+            Dictionary<int, int> sizes;
+            int size = 0;
+            if (setup.SpellPointRequestSizes.TryGetValue((int)call.User["areaDefinitionId"], out sizes))
+            {
+                sizes.TryGetValue((int)spell["spellDefinitionId"], out size);
             }
 
             MemberOf(clan, call.User)["spellPointRequest"] = new JObject
             {
                 ["heroId"] = hero["heroDefinitionId"],
-                ["spellSlotId"] = call.Get<int>("valueTwo"),
-                ["requestedSpellPoints"] = 0,
+                ["spellSlotId"] = slotId,
+                ["requestedSpellPoints"] = size,
                 ["receivedSpellPoints"] = 0,
-                ["timeLeft"] = 0,
+                ["timeLeft"] = int.MaxValue,
                 ["creationDate"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 ["collectedSpellPoints"] = 0
             };
@@ -378,6 +387,10 @@ namespace SuperSpellSaga.Backend
             }
 
             int amount = call.Get<int>("valueTwo");
+            if ((int)request["receivedSpellPoints"] + amount > (int)request["requestedSpellPoints"])
+            {
+                return Reply.Error(400, "AlreadyFullfilled");
+            }
             int slotId = (int)request["spellSlotId"];
             foreach (JObject hero in call.User["heroList"])
             {

@@ -103,13 +103,13 @@ namespace SuperSpellSaga.Backend
             }
 
             int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
-            // The game reads a slot without a reward as one whose reward has an empty id.
-            slot["mapReward"] = new JObject { ["id"] = "", ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
+            slot["mapReward"] = AccountStore.EmptyMapReward();
             return RewardReply(call.User, definitionId);
         }
 
         /// <summary>
-        /// Body: {valueOne: map slot id, valueTwo: the heroes' definition ids, -1 for none}.
+        /// Body: {valueOne: map slot id, valueTwo: the heroes' definition ids, -1 for none}; the
+        /// quest runs for its reward's duration.
         /// </summary>
         private Reply StartQuest(Call call)
         {
@@ -119,13 +119,16 @@ namespace SuperSpellSaga.Backend
                 return Reply.NotExisting();
             }
 
+            int duration;
+            setup.RewardDurations.TryGetValue((int)slot["mapReward"]["rewardDefinitionId"], out duration);
+            slot["mapReward"]["timeLeft"] = duration;
             slot["mapReward"]["assignedHeroes"] = call.Get<JArray>("valueTwo") ?? new JArray();
             return UserReply(call.User);
         }
 
         /// <summary>
         /// Body: {valueOne: map slot id, valueTwo: the hard currency cost the game showed}; the cost
-        /// is taken and the quest is done.
+        /// is taken and the quest's reward is collected, leaving the slot.
         /// </summary>
         private Reply SpeedUpQuest(Call call)
         {
@@ -141,8 +144,9 @@ namespace SuperSpellSaga.Backend
             }
 
             call.User["hardCurrency"] = (int)call.User["hardCurrency"] - cost;
-            slot["mapReward"]["timeLeft"] = 0;
-            return RewardReply(call.User, (int)slot["mapReward"]["rewardDefinitionId"]);
+            int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
+            slot["mapReward"] = AccountStore.EmptyMapReward();
+            return RewardReply(call.User, definitionId);
         }
 
         /// <summary>

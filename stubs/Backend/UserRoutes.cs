@@ -7,8 +7,9 @@ namespace SuperSpellSaga.Backend
 {
     /// <summary>
     /// What a request sets is stored in the account, and the answer carries the account. Prices are
-    /// not the stand-in's: a purchase whose request sends no cost is refused, and costs the game
-    /// reckons on its own side (spell upgrades, unlocks with tokens) are not taken.
+    /// not the stand-in's: a purchase whose request sends no cost is refused, and a spell upgrade
+    /// takes the cost of the game's data; unlocks with tokens, which the game reckons on its own
+    /// side, are not charged.
     /// </summary>
     public partial class BackendServer
     {
@@ -255,7 +256,10 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {valueOne: hero id, valueTwo: spell id}; the spell goes up one level.
+        /// Body: {valueOne: hero id, valueTwo: spell id}; the spell goes up one level for the cost
+        /// of its level (spell points and soft currency, refused when the account lacks them or
+        /// the spell has no next level), and the hero gains the cost's XP, levelling up once as the
+        /// game's Hero.AddXp does.
         /// </summary>
         private Reply UpgradeSpell(Call call)
         {
@@ -266,8 +270,31 @@ namespace SuperSpellSaga.Backend
             {
                 return Reply.NotExisting();
             }
+            List<NewPlayerSetup.UpgradeCost> costs;
+            int level = (int)spell["level"];
+            if (!setup.SpellUpgradeCosts.TryGetValue((int)spell["spellDefinitionId"], out costs) || level < 1 || level > costs.Count)
+            {
+                return Reply.Refused();
+            }
+            NewPlayerSetup.UpgradeCost cost = costs[level - 1];
+            if ((int)spell["spellPoints"] < cost.SpellPoints || (int)call.User["softCurrency"] < cost.SoftCurrency)
+            {
+                return Reply.Refused();
+            }
 
-            spell["level"] = (int)spell["level"] + 1;
+            spell["level"] = level + 1;
+            spell["spellPoints"] = (int)spell["spellPoints"] - cost.SpellPoints;
+            spell["spentSpellPoints"] = (int)spell["spentSpellPoints"] + cost.SpellPoints;
+            call.User["softCurrency"] = (int)call.User["softCurrency"] - cost.SoftCurrency;
+            hero["xp"] = (int)hero["xp"] + cost.XpForHero;
+            List<int> levelXp;
+            int heroLevel = (int)hero["level"];
+            if (setup.HeroLevelXp.TryGetValue((int)hero["heroDefinitionId"], out levelXp) && heroLevel >= 1 && heroLevel <= levelXp.Count
+                && (int)hero["xp"] >= levelXp[heroLevel - 1])
+            {
+                hero["xp"] = (int)hero["xp"] - levelXp[heroLevel - 1];
+                hero["level"] = heroLevel + 1;
+            }
             return UserReply(call.User);
         }
 
