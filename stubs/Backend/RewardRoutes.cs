@@ -6,8 +6,8 @@ namespace SuperSpellSaga.Backend
     /// <summary>
     /// A reward, purchase or match result is answered in the reward result shape with the account;
     /// the stand-in grants no amounts (what a reward holds, prices, odds and timers are the real
-    /// server's). A purchase whose request sends no cost is refused; a quest speed-up takes the
-    /// cost its request sends. Store purchases are unpaid (a failed result), and no season or event
+    /// server's; a started quest runs for its reward's duration in the game's data). A purchase
+    /// whose request sends no cost is refused; a quest speed-up takes the cost its request sends. Store purchases are unpaid (a failed result), and no season or event
     /// is kept.
     /// </summary>
     public partial class BackendServer
