@@ -16,6 +16,8 @@ namespace BestHTTP
 
         private static readonly ConcurrentQueue<Action> finished = new ConcurrentQueue<Action>();
         private static HTTPUpdateRunner runner;
+        // Bumped when the runner goes (the engine's reset): requests sent before it are not answered after it.
+        private static int generation;
 
         internal static readonly HttpClient Client = new HttpClient(new SocketsHttpHandler { ConnectCallback = Connect })
         {
@@ -76,9 +78,20 @@ namespace BestHTTP
             runner = holder.AddComponent<HTTPUpdateRunner>();
         }
 
-        internal static void Deliver(Action completion)
+        internal static int Generation
         {
-            finished.Enqueue(completion);
+            get { return generation; }
+        }
+
+        internal static void Deliver(int sentIn, Action completion)
+        {
+            lock (finished)
+            {
+                if (sentIn == generation)
+                {
+                    finished.Enqueue(completion);
+                }
+            }
         }
 
         /// <summary>Runs the callbacks of the requests finished since the last frame.</summary>
@@ -103,6 +116,11 @@ namespace BestHTTP
             if (runner == destroyed)
             {
                 runner = null;
+                lock (finished)
+                {
+                    generation++;
+                    finished.Clear();
+                }
             }
         }
 

@@ -44,11 +44,12 @@ namespace BestHTTP
             Exception = null;
             Response = null;
             HTTPManager.EnsureRunner();
-            Task.Run(Run);
+            int sentIn = HTTPManager.Generation;
+            Task.Run(() => Run(sentIn));
             return this;
         }
 
-        private async Task Run()
+        private async Task Run(int sentIn)
         {
             State = HTTPRequestStates.Processing;
             HTTPResponse response = null;
@@ -91,7 +92,7 @@ namespace BestHTTP
                 }
             }
 
-            HTTPManager.Deliver(() =>
+            HTTPManager.Deliver(sentIn, () =>
             {
                 State = state;
                 Exception = error;

@@ -30,4 +30,10 @@ internal class PlayerLoopQueue : MonoBehaviour
             pending.Dequeue()();
         }
     }
+
+    // The engine's reset destroys the host: answers queued before it are not given after it.
+    private void OnDestroy()
+    {
+        pending.Clear();
+    }
 }

@@ -77,6 +77,8 @@ namespace DG.Tweening
             if (runner == destroyed)
             {
                 runner = null;
+                // The engine's reset: the tweens of the objects it destroyed go with it.
+                running.Clear();
             }
         }
     }

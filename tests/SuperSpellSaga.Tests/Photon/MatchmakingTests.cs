@@ -4,16 +4,11 @@ using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
-using SuperSpellSaga.Backend;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
@@ -43,8 +38,9 @@ namespace SuperSpellSaga.Tests.Photon
             };
             string dispatchedMatchId = null;
             Action<string> onMatchId = id => dispatchedMatchId = id;
-            FromTheMenu(() =>
+            using (PlayerRun run = PlayerRun.Start())
             {
+                ReachTheMenu(run);
                 PhotonNetwork.OnEventCall += onEvent;
                 GlobalContext.GetSignal<SetMatchIdSignal>().AddListener(onMatchId);
                 IMatchmakingController controller = GameMode(EMatchTypes.PvPMatch).MatchmakingController;
@@ -61,11 +57,7 @@ namespace SuperSpellSaga.Tests.Photon
                 Assert.IsType<BotMatchParticipant>(participants[1]);
                 Assert.NotNull(sentMatchId);
                 Assert.Equal(sentMatchId, dispatchedMatchId);
-            }, () =>
-            {
-                PhotonNetwork.OnEventCall -= onEvent;
-                GlobalContext.GetSignal<SetMatchIdSignal>().RemoveListener(onMatchId);
-            });
+            }
         }
 
         /// <summary>
@@ -75,8 +67,9 @@ namespace SuperSpellSaga.Tests.Photon
         [Fact]
         public void FriendMatchmakingWithTheFriendAwayEndsWhenThePlayerCancels()
         {
-            FromTheMenu(() =>
+            using (PlayerRun run = PlayerRun.Start())
             {
+                ReachTheMenu(run);
                 ATargetUserMatchmakingController controller = (ATargetUserMatchmakingController)GameMode(EMatchTypes.FriendMatch).MatchmakingController;
                 controller.Configure(new List<string> { "FRIEND01" });
                 EMatchmakingAbortedReason? aborted = null;
@@ -90,7 +83,7 @@ namespace SuperSpellSaga.Tests.Photon
                 Assert.Equal(EMatchmakingAbortedReason.UserCancelRequested, aborted);
                 Assert.False(finishedOrFailed);
                 Assert.False(PhotonNetwork.connected);
-            }, () => { });
+            }
         }
 
         private static IGameMode GameMode(EMatchTypes matchType)
@@ -99,70 +92,13 @@ namespace SuperSpellSaga.Tests.Photon
         }
 
         /// <summary>
-        /// Runs the body at the menu the player's start flow reaches, against the backend stand-in and the room
-        /// server as the player joins them, and cleans up after it.
-        /// </summary>
-        private static void FromTheMenu(Action body, Action cleanUp)
-        {
-            string apiKey = Guid.NewGuid().ToString("N");
-            string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-            GameData.Load();
-            using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
-            {
-                backend.Start();
-                Program.ConnectRoomServer();
-                SceneManager.SceneBuilder = Program.BuildSceneRoots;
-                try
-                {
-                    ReachTheMenu(backend, apiKey, aesKey);
-                    body();
-                }
-                finally
-                {
-                    cleanUp();
-                    PhotonNetwork.Disconnect();
-                    Frames.RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
-                    SceneManager.SceneBuilder = null;
-                    Engine.Reset();
-                    foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
-                    {
-                        Uninstall(context);
-                    }
-                    // The timer service stays on the update signal for the app's life (as the start-flow test notes).
-                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
-                }
-            }
-        }
-
-        /// <summary>
         /// The start flow of the player's own first scene on a device that finished the tutorial (the game's own
         /// mark of it): the agreement tapped, the login, the menu scene.
         /// </summary>
-        private static void ReachTheMenu(BackendServer backend, string apiKey, string aesKey)
+        private static void ReachTheMenu(PlayerRun run)
         {
             ObscuredPrefs.SetInt("tutorial_level_index", int.MaxValue);
-            GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
-            root.SetActive(true);
-            UserAgreementDialog agreement = root.GetComponentInChildren<UserAgreementDialog>(true);
-            Frames.RunUntil(() => agreement.IsOpen && agreement.IsForeground, "The user agreement did not open.");
-            agreement.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
-            Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "The menu was not reached.");
-        }
-
-        /// <summary>As the start-flow test does: a context whose services throw on dispose is uninstalled again past them.</summary>
-        private static void Uninstall(string context)
-        {
-            for (int attempt = 0; attempt < 100; attempt++)
-            {
-                try
-                {
-                    GlobalContext.UninstallContext(context);
-                    return;
-                }
-                catch (NullReferenceException)
-                {
-                }
-            }
+            run.ToTheMenu();
         }
     }
 }

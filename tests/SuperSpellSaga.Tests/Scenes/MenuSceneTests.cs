@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Services;
-using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
-using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
-using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.VOs;
@@ -15,7 +11,6 @@ using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs;
 using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
-using SuperSpellSaga.Backend;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -29,8 +24,6 @@ namespace SuperSpellSaga.Tests.SceneRoots
     [Collection("GlobalContext")]
     public class MenuSceneTests
     {
-        private const string Confirm = "SuperSpellSagaGameContext/LoadingScreen/DialogController/UserAgreementDialog/ConfirmButton";
-
         [Fact]
         public void TheAgreementLeadsToTheMenuWithTheMainDialogOpenAndTimersTicking()
         {
@@ -93,41 +86,15 @@ namespace SuperSpellSaga.Tests.SceneRoots
         }
 
         /// <summary>
-        /// Runs the start with a backend account the test prepares (a returning player: the
-        /// device holds its id), taps the agreement and hands the menu's dialogs to the check.
+        /// Runs the start for a returning player whose backend account the test prepares, taps the
+        /// agreement and hands the menu's dialogs to the check.
         /// </summary>
         private static void Run(Action<JObject> prepareAccount, Action<DialogController> check)
         {
-            string apiKey = Guid.NewGuid().ToString("N");
-            string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-            using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
+            using (PlayerRun run = PlayerRun.Returning("returning-player", prepareAccount))
             {
-                backend.Start();
-                JObject account = backend.Accounts.Login("returning-player");
-                account["tutorialProgress"] = 0;
-                prepareAccount(account);
-                SceneManager.SceneBuilder = Program.BuildSceneRoots;
-                GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
-                root.SetActive(true);
-                try
-                {
-                    GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("returning-player"));
-                    UserAgreementDialog agreement = Taps.Find(Confirm).GetComponentInParent<UserAgreementDialog>();
-                    Frames.RunUntil(() => agreement.IsOpen && agreement.IsForeground, "The agreement did not open.");
-                    Taps.Tap(Taps.Find(Confirm));
-                    Frames.RunUntil(() => Taps.Find("MainMenuContext") != null, "The menu scene did not load.");
-                    check(Taps.Find("DialogController").GetComponent<DialogController>());
-                }
-                finally
-                {
-                    SceneManager.SceneBuilder = null;
-                    Engine.Reset();
-                    foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
-                    {
-                        Uninstall(context);
-                    }
-                    GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
-                }
+                run.ToTheMenu();
+                check(Taps.Find("DialogController").GetComponent<DialogController>());
             }
         }
 
@@ -139,22 +106,6 @@ namespace SuperSpellSaga.Tests.SceneRoots
                 System.Threading.Thread.Sleep(5);
             }
             Assert.True(until(), failure);
-        }
-
-        /// <summary>Services that use an earlier-unbound service on dispose throw; uninstalling again goes on past them.</summary>
-        private static void Uninstall(string context)
-        {
-            for (int attempt = 0; attempt < 100; attempt++)
-            {
-                try
-                {
-                    GlobalContext.UninstallContext(context);
-                    return;
-                }
-                catch (NullReferenceException)
-                {
-                }
-            }
         }
     }
 }
