@@ -186,6 +186,9 @@ namespace UnityEngine.SceneManagement
             s_Pending.Clear();
             s_Active = null;
             s_DontDestroy = null;
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
         }
 
         // Handlers run one by one; an exception is logged, as the engine does, and the others still run.
