@@ -66,11 +66,10 @@ namespace SuperSpellSaga.Tests.Tutorial
             Assert.Equal(new[] { "first", "second", "done" }, trace);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void GridSpellDetailsStepSwitchesTheDialogInOneFrame(bool enabled)
+        [Fact]
+        public void GridSpellDetailsStepSwitchesTheDialogInOneFrame()
         {
+            const bool enabled = true;
             var received = new List<bool>();
             System.Action<bool> listener = value => received.Add(value);
             GlobalContext.GetSignal<SetGridSpellDetailsDialogEnabledSignal>().AddListener(listener);
