@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityUtilities.Communication;
 using Newtonsoft.Json.Linq;
@@ -67,6 +68,11 @@ public static partial class GameData
             if (fields != null)
             {
                 Fill(target, fields, entry.Key.name);
+            }
+            if (prefab != null)
+            {
+                FillBeside(prefab, entry.Value);
+                AddNamedChildren(prefab, entry.Value);
             }
             FillUnset(target, 0);
         }
@@ -237,15 +243,19 @@ public static partial class GameData
     /// </summary>
     private static void FillChild(Component owner, FieldInfo field, JObject entry, string name)
     {
-        Type type = TypeOf(entry) ?? field.FieldType;
         Component blank = field.GetValue(owner) as Component;
         if (blank != null && blank.transform.parent == owner.transform)
         {
             UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
-        GameObject child = new GameObject(field.Name);
-        child.transform.SetParent(owner.transform);
-        if (owner.transform is RectTransform)
+        field.SetValue(owner, MakeChild(owner.transform, field.Name, entry, TypeOf(entry) ?? field.FieldType, name));
+    }
+
+    private static Component MakeChild(Transform parent, string childName, JObject entry, Type type, string name)
+    {
+        GameObject child = new GameObject(childName);
+        child.transform.SetParent(parent);
+        if (parent is RectTransform)
         {
             child.AddComponent<RectTransform>();
         }
@@ -259,10 +269,33 @@ public static partial class GameData
         {
             Fill(component, fields, name);
         }
-        field.SetValue(owner, component);
+        FillBeside(child, entry);
+        AddNamedChildren(child, entry);
+        return component;
     }
 
-    /// <summary>The components an entry lists beside its own ("with": a tab's controller, a list's layout group).</summary>
+    /// <summary>
+    /// The children an entry names that no field holds ("children": name to {"type", "with",
+    /// "fields"}): a button that only its persistent calls wire to the dialog.
+    /// </summary>
+    private static void AddNamedChildren(GameObject owner, JObject entry)
+    {
+        JObject children = entry["children"] as JObject;
+        if (children == null)
+        {
+            return;
+        }
+        foreach (JProperty child in children.Properties())
+        {
+            JObject spec = (JObject)child.Value;
+            MakeChild(owner.transform, child.Name, spec, TypeOf(spec), owner.name + "/" + child.Name);
+        }
+    }
+
+    /// <summary>
+    /// The components an entry lists beside its own ("with": a tab's controller, a list's layout group),
+    /// each by its type name, or as an object {"type", "fields"} (a button beside a button's helper).
+    /// </summary>
     private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
     {
         List<Component> added = new List<Component>();
@@ -271,10 +304,69 @@ public static partial class GameData
         {
             foreach (JToken other in with)
             {
-                added.Add(owner.AddComponent(TypeOf(new JObject { ["type"] = other })));
+                added.Add(owner.AddComponent(TypeOf(other as JObject ?? new JObject { ["type"] = other })));
             }
         }
         return added;
+    }
+
+    /// <summary>The fields an entry gives the components beside its own, once every object exists.</summary>
+    private static void FillBeside(GameObject owner, JObject entry)
+    {
+        JArray with = entry["with"] as JArray;
+        if (with == null)
+        {
+            return;
+        }
+        foreach (JObject other in with.OfType<JObject>())
+        {
+            JObject fields = other["fields"] as JObject;
+            if (fields != null)
+            {
+                Fill(owner.GetComponent(TypeOf(other)), fields, owner.name);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A UnityEvent's persistent calls (a button's wiring in the prefab), as a list: each names its
+    /// target object by its path in the prefab ("" for the prefab's own object), the public method of
+    /// a component there, and the "argument" where the method takes one.
+    /// </summary>
+    private static void AddCalls(Component owner, UnityEngine.Events.UnityEventBase unityEvent, JArray calls, string name)
+    {
+        Transform prefab = owner.transform;
+        while (prefab.parent != null && prefab.parent != holder.transform)
+        {
+            prefab = prefab.parent;
+        }
+        foreach (JObject call in calls)
+        {
+            string path = (string)call["target"] ?? "";
+            string methodName = (string)call["method"];
+            JToken argument = call["argument"];
+            Transform target = path.Length == 0 ? prefab : prefab.Find(path);
+            Component component = null;
+            MethodInfo method = null;
+            foreach (Component candidate in target != null ? target.GetComponents<Component>() : new Component[0])
+            {
+                foreach (MethodInfo m in candidate.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (m.Name == methodName && m.GetParameters().Length == (argument != null ? 1 : 0) && method == null)
+                    {
+                        component = candidate;
+                        method = m;
+                    }
+                }
+            }
+            if (method == null)
+            {
+                Debug.LogWarning("Game data " + name + ": no method " + methodName + " on " + (target == null ? "no object " : "") + path + " in the prefab");
+                continue;
+            }
+            object value = argument != null ? Convert(argument, method.GetParameters()[0].ParameterType, name, null) : null;
+            unityEvent.AddPersistentCall(component, methodName, value);
+        }
     }
 
     /// <summary>
@@ -366,6 +458,11 @@ public static partial class GameData
             if (property.Value is JObject && typeof(Component).IsAssignableFrom(field.FieldType) && target is Component)
             {
                 FillChild((Component)target, field, (JObject)property.Value, owner + "." + property.Name);
+                continue;
+            }
+            if (property.Value is JArray && typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(field.FieldType) && target is Component)
+            {
+                AddCalls((Component)target, (UnityEngine.Events.UnityEventBase)field.GetValue(target), (JArray)property.Value, owner + "." + property.Name);
                 continue;
             }
             try

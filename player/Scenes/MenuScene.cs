@@ -4,10 +4,13 @@
 // frame once the loading screen is gone; the UI system config and the menu music on the same object),
 // the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
 // the data) and the event
-// system that takes the place of the loading screen's.
+// system that takes the place of the loading screen's. The matchmaking intro's animator gets its
+// controller (art the project does not hold), as its states run: searching until the match starts,
+// then the StartMatch state plays out.
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Configs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking.INtros;
 using Assets._SuperSpellSaga.Scripts.Features.SoundSystem;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
@@ -20,6 +23,9 @@ using UnityUtilities.Communication;
 
 public static partial class Program
 {
+    // The matchmaking dialog's default intro (Data/Scenes/Dialogs.json).
+    private const string MatchmakingIntroPrefab = "Dialogs/Matchmaking/DefaultMatchmakingIntro";
+
     static partial void BuildMenuScene(Scene scene)
     {
         GameObject contextRoot = AddSceneRoot(scene, "MainMenuContext");
@@ -43,8 +49,25 @@ public static partial class Program
         SetField(context, typeof(MainMenuContextComponent), "dialogController", dialogController);
         SetField(context, typeof(MainMenuContextComponent), "menuAudioService", menuAudioService);
 
+        CompleteMatchmakingIntro();
         contextRoot.SetActive(true);
         canvas.SetActive(true);
         eventSystem.SetActive(true);
+    }
+
+    private static void CompleteMatchmakingIntro()
+    {
+        MatchmakingIntro intro = GameData.Resource(MatchmakingIntroPrefab, typeof(MatchmakingIntro)) as MatchmakingIntro;
+        Animator animator = intro == null ? null : typeof(MatchmakingIntro).GetField("animator", Instance).GetValue(intro) as Animator;
+        if (animator == null || animator.runtimeAnimatorController != null)
+        {
+            return;
+        }
+        RuntimeAnimatorController controller = new RuntimeAnimatorController();
+        controller.name = "MatchmakingIntro";
+        controller.defaultState = "Searching";
+        controller.AddTransition("Searching", "StartMatch", -1f, "StartMatch", true);
+        controller.AddTransition("StartMatch", "Started", 1f);
+        animator.runtimeAnimatorController = controller;
     }
 }

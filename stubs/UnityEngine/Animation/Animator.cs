@@ -55,10 +55,13 @@ namespace UnityEngine
             public bool Value;
         }
 
+        /// <summary>The state the base layer starts in, as the controller asset names it (none: no state).</summary>
+        public string defaultState;
+
         /// <summary>
         /// A transition of the base layer's state machine, as the controller asset holds it: taken once
         /// the state has run for exitTime (normalized; below 0: at any time) and, when a bool parameter
-        /// is named, that parameter has the value.
+        /// is named, that parameter has the value (a trigger of that name, set, which it consumes).
         /// </summary>
         public void AddTransition(string from, string to, float exitTime, string boolParameter = null, bool value = false)
         {
@@ -176,6 +179,7 @@ namespace UnityEngine
             if (!m_Layers.TryGetValue(layer, out s))
             {
                 s = new LayerState();
+                if (layer == 0 && m_Controller != null) s.StateHash = StringToHash(m_Controller.defaultState);
                 m_Layers[layer] = s;
             }
             return s;
@@ -226,7 +230,7 @@ namespace UnityEngine
                 float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed / StateLength;
                 foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
                 {
-                    if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || GetBool(t.Parameter) == t.Value))
+                    if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || GetBool(t.Parameter) == t.Value || t.Value && m_Triggers.Remove(t.Parameter)))
                     {
                         taken = t;
                         break;
