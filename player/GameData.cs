@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityUtilities.Communication;
 using Newtonsoft.Json.Linq;
@@ -248,28 +247,52 @@ public static partial class GameData
         {
             UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
-        field.SetValue(owner, MakeChild(owner.transform, field.Name, entry, TypeOf(entry) ?? field.FieldType, name));
+        field.SetValue(owner, NewChild(owner, field.Name, TypeOf(entry) ?? field.FieldType, entry, name));
     }
 
-    private static Component MakeChild(Transform parent, string childName, JObject entry, Type type, string name)
+    /// <summary>
+    /// The blank child of the owner that holds a component of the type, with the components the
+    /// entry lists beside it ("with": a type name, or an object with its type and fields) and the
+    /// fields it gives.
+    /// </summary>
+    private static Component NewChild(Component owner, string childName, Type type, JObject entry, string name)
     {
         GameObject child = new GameObject(childName);
-        child.transform.SetParent(parent);
-        if (parent is RectTransform)
+        child.transform.SetParent(owner.transform);
+        if (owner.transform is RectTransform)
         {
             child.AddComponent<RectTransform>();
         }
-        AddComponentsBeside(child, entry);
+        JObject position = entry["localPosition"] as JObject;
+        if (position != null)
+        {
+            // Where the code measures between parts (a map's scale from two marker points), the
+            // part's place in its parent.
+            child.transform.localPosition = (Vector3)Convert(position, typeof(Vector3), name + ".localPosition", null);
+        }
+        List<Component> beside = AddComponentsBeside(child, entry);
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
         AddRequiredText(component);
         AddBlankChildren(component, child.transform, new List<Type> { type }, false);
+        foreach (Component other in beside)
+        {
+            AddBlankChildren(other, child.transform, new List<Type> { other.GetType() }, false);
+        }
         FillUnsetOfGameComponents(child);
+        JArray with = (JArray)entry["with"];
+        for (int i = 0; i < beside.Count; i++)
+        {
+            JObject besideFields = with[i] is JObject ? with[i]["fields"] as JObject : null;
+            if (besideFields != null)
+            {
+                Fill(beside[i], besideFields, name + ".with[" + i + "]");
+            }
+        }
         JObject fields = entry["fields"] as JObject;
         if (fields != null)
         {
             Fill(component, fields, name);
         }
-        FillBeside(child, entry);
         AddNamedChildren(child, entry);
         return component;
     }
@@ -288,42 +311,20 @@ public static partial class GameData
         foreach (JProperty child in children.Properties())
         {
             JObject spec = (JObject)child.Value;
-            MakeChild(owner.transform, child.Name, spec, TypeOf(spec), owner.name + "/" + child.Name);
+            NewChild(owner.transform, child.Name, TypeOf(spec), spec, owner.name + "/" + child.Name);
         }
     }
 
-    /// <summary>
-    /// The components an entry lists beside its own ("with": a tab's controller, a list's layout group),
-    /// each by its type name, or as an object {"type", "fields"} (a button beside a button's helper).
-    /// </summary>
-    private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
-    {
-        List<Component> added = new List<Component>();
-        JArray with = entry["with"] as JArray;
-        if (with != null)
-        {
-            foreach (JToken other in with)
-            {
-                added.Add(owner.AddComponent(TypeOf(other as JObject ?? new JObject { ["type"] = other })));
-            }
-        }
-        return added;
-    }
-
-    /// <summary>The fields an entry gives the components beside its own, once every object exists.</summary>
-    private static void FillBeside(GameObject owner, JObject entry)
+    /// <summary>The fields a prefab's entry gives the components beside its own, once every object exists.</summary>
+    private static void FillBeside(GameObject prefab, JObject entry)
     {
         JArray with = entry["with"] as JArray;
-        if (with == null)
+        for (int i = 0; with != null && i < with.Count; i++)
         {
-            return;
-        }
-        foreach (JObject other in with.OfType<JObject>())
-        {
-            JObject fields = other["fields"] as JObject;
+            JObject fields = with[i] is JObject ? with[i]["fields"] as JObject : null;
             if (fields != null)
             {
-                Fill(owner.GetComponent(TypeOf(other)), fields, owner.name);
+                Fill(prefab.GetComponent(TypeOf((JObject)with[i])), fields, prefab.name + ".with[" + i + "]");
             }
         }
     }
@@ -367,6 +368,48 @@ public static partial class GameData
             object value = argument != null ? Convert(argument, method.GetParameters()[0].ParameterType, name, null) : null;
             unityEvent.AddPersistentCall(component, methodName, value);
         }
+    }
+
+    /// <summary>
+    /// A list of components given as objects: a blank child for each, as a component field given
+    /// as an object (a world's area maps).
+    /// </summary>
+    private static IList FillChildren(Component owner, FieldInfo field, JArray entries, string name)
+    {
+        Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+        IList list = field.FieldType.IsArray ? Array.CreateInstance(elementType, entries.Count) : (IList)Activator.CreateInstance(field.FieldType);
+        for (int i = 0; i < entries.Count; i++)
+        {
+            JObject entry = (JObject)entries[i];
+            Component child = NewChild(owner, field.Name + i, TypeOf(entry) ?? elementType, entry, name + "[" + i + "]");
+            if (field.FieldType.IsArray)
+            {
+                list[i] = child;
+            }
+            else
+            {
+                list.Add(child);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// The components an entry lists beside its own ("with": a tab's controller, a list's layout group),
+    /// each by its type name, or as an object {"type", "fields"} (a button beside a button's helper).
+    /// </summary>
+    private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
+    {
+        List<Component> added = new List<Component>();
+        JArray with = entry["with"] as JArray;
+        if (with != null)
+        {
+            foreach (JToken other in with)
+            {
+                added.Add(owner.AddComponent(TypeOf(other as JObject ?? new JObject { ["type"] = other })));
+            }
+        }
+        return added;
     }
 
     /// <summary>
@@ -465,6 +508,12 @@ public static partial class GameData
                 AddCalls((Component)target, (UnityEngine.Events.UnityEventBase)field.GetValue(target), (JArray)property.Value, owner + "." + property.Name);
                 continue;
             }
+            if (property.Value is JArray && property.Value.First is JObject && target is Component && (field.FieldType.IsArray || field.FieldType.IsGenericType)
+                && typeof(Component).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0]))
+            {
+                field.SetValue(target, FillChildren((Component)target, field, (JArray)property.Value, owner + "." + property.Name));
+                continue;
+            }
             try
             {
                 field.SetValue(target, Convert(property.Value, field.FieldType, owner + "." + property.Name, field.GetValue(target)));
@@ -484,12 +533,6 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
-            if (value is JObject && current is Component)
-            {
-                // A part of the prefab (its blank child): that part's own fields.
-                Fill(current, (JObject)value, owner);
-                return current;
-            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))

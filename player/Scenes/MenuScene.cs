@@ -3,7 +3,7 @@
 // dialog, runs the menu actions and, as a SuperSpellSagaGameContext, dispatches UnityUpdateSignal each
 // frame once the loading screen is gone; the UI system config and the menu music on the same object),
 // the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
-// the data) and the event
+// the data, and the top HUD's currency bar from the data) and the event
 // system that takes the place of the loading screen's. The matchmaking intro's animator gets its
 // controller (art the project does not hold), as its states run: searching until the match starts,
 // then the StartMatch state plays out.
@@ -48,6 +48,9 @@ public static partial class Program
         SetField(context, typeof(MainMenuContextComponent), "uiSystemConfig", uiSystemConfig);
         SetField(context, typeof(MainMenuContextComponent), "dialogController", dialogController);
         SetField(context, typeof(MainMenuContextComponent), "menuAudioService", menuAudioService);
+
+        // The menu's top HUD: the currency bar the tabs and dialogs update (CurrencyBarWidgetController.Instance).
+        Object.Instantiate((GameObject)GameData.Resource("Menu/TopHud", typeof(GameObject)), canvas.transform, false).name = "TopHud";
 
         CompleteMatchmakingIntro();
         contextRoot.SetActive(true);
