@@ -21,20 +21,16 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
-using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Actions.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement;
 using _SuperSpellSaga.Scripts.Game.UI;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using GameUtilities.Communication.Registries.impl;
-using SuperSpellSaga.Backend;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Xunit.Abstractions;
@@ -47,31 +43,34 @@ namespace SuperSpellSaga.Tests.MatchFlow
     /// the way back to the menu.
     /// </summary>
     [Collection("GlobalContext")]
-    public class MatchFlowTests
+    public class MatchFlowTests : IDisposable
     {
+        private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
+
         private readonly ITestOutputHelper output;
 
         public MatchFlowTests(ITestOutputHelper output)
         {
             this.output = output;
+            Application.logMessageReceived += OnLog;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
         }
 
         [Fact]
         public void ABotMatchFromTheMenuRunsToAWinnerAndReturnsToTheMenu()
         {
-            // An account past the tutorial (the game marks it so on the device).
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("tutorial_level_index", int.MaxValue);
-            using (Session session = Session.Start(output))
+            using (PlayerRun run = PlayerRun.Returning("bot-match-player"))
             {
-                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName, "No menu.");
-
+                run.ToTheMenu();
                 MatchResultVO finished = null;
                 MatchReward reward = null;
                 bool completed = false;
-                Action<MatchResultVO> onFinished = result => finished = result;
-                Action<MatchResultVO, MatchReward> onCompleted = (result, r) => { completed = true; reward = r; };
-                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(onFinished);
-                GlobalContext.GetSignal<MatchCompletedSignal>().AddListener(onCompleted);
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
+                GlobalContext.GetSignal<MatchCompletedSignal>().AddListener((result, r) => { completed = true; reward = r; });
 
                 // The menu's bot match: the bot game mode, the local player and a bot picked for
                 // them, loaded as the menu loads a match.
@@ -83,7 +82,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     new Dictionary<int, MatchPlayerData> { { 1, NetworkParser.PlayerProfileToMatchPlayerProfile(user, database) } }, EMatchTypes.BotMatch);
                 GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(new MatchLoadParameters(botMode, participants));
 
-                session.RunUntil(() => finished != null, 20000, "match finished");
+                RunFrames(() => finished != null, 20000, "The match did not finish.");
                 // A winner by the match's rules: both players' health as the match holds it.
                 Assert.False(finished.IsDraw);
                 Assert.True((int)finished.Winner.Hitpoints > 0);
@@ -91,160 +90,135 @@ namespace SuperSpellSaga.Tests.MatchFlow
 
                 Frames.RunUntil(() => completed, "No reward answer.");
                 Assert.Equal((bool)finished.Winner.IsLocalPlayer, reward != null);
-
-                // The result dialog shows the result; a tap on it goes back to the menu.
-                MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
-                Assert.True(dialog != null && dialog.IsOpen);
-                ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
-                session.RunUntil(() => clickArea.isActiveAndEnabled, 600, "result shown");
-                Taps.Tap(clickArea.gameObject);
-                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
-                Assert.False(GlobalContext.IsContextInstalled("MatchContext"));
-                GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
-                GlobalContext.GetSignal<MatchCompletedSignal>().RemoveListener(onCompleted);
+                BackToTheMenu();
             }
         }
 
         [Fact]
         public void ANewAccountPlaysTheTutorialMatchAndReachesTheMenuWithItsProgressSent()
         {
-            using (Session session = Session.Start(output))
+            using (PlayerRun run = PlayerRun.Start())
             {
                 MatchResultVO finished = null;
-                Action<MatchResultVO> onFinished = result => finished = result;
-                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(onFinished);
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
+                run.AcceptAgreement();
 
                 // The new account starts in the tutorial match; the user plays it on their grid.
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No tutorial match.");
                 Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
-                session.RunUntil(() => { if (!Taps.MoveFinger()) session.CastChain(); return finished != null; }, 20000, "tutorial match finished");
-                GlobalContext.GetSignal<MatchFinishedSignal>().RemoveListener(onFinished);
+                RunFrames(() => { if (!Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
                 Assert.True(finished.Winner.IsLocalPlayer);
 
                 // The result, a tap, the tutorial's progress to the backend, the menu.
-                MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
-                ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
-                session.RunUntil(() => clickArea.isActiveAndEnabled, 600, "result shown");
-                Taps.Tap(clickArea.gameObject);
-                Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the tutorial.");
+                BackToTheMenu();
                 string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
-                Frames.RunUntil(() => (int)session.Backend.Accounts.Find(playerId)["tutorialProgress"] == 0, "No tutorial progress.");
+                Frames.RunUntil(() => (int)run.Backend.Accounts.Find(playerId)["tutorialProgress"] == 0, "No tutorial progress.");
             }
         }
 
-        /// <summary>The start against the backend stand-in, with the player's scenes.</summary>
-        private sealed class Session : IDisposable
+        [Fact]
+        public void TheAreaBossMatchFromTheMapRunsToItsResultSendsTheBossDamageAndReturnsToTheMenu()
         {
-            private readonly BackendServer backend;
-            private readonly ITestOutputHelper output;
-            public int Frames;
-
-            private Session(BackendServer backend, ITestOutputHelper output)
+            using (PlayerRun run = PlayerRun.Returning("area-boss-player"))
             {
-                this.backend = backend;
-                this.output = output;
+                MatchResultVO finished = null;
+                bool cast = false;
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
+                GlobalContext.GetSignal<SpellChainLockedInSignal>().AddListener(chain => cast |= chain.Owner.IsLocalPlayer);
+                run.ToTheMenu();
+
+                // The map's fight button offers the area boss; the boss fight goes through the
+                // matchmaking dialog to the match.
+                TapWhenShown(MapTab + "fightButtonAudioComponent");
+                TapWhenShown(MapTab + "areaBossWidget/bossFightButton");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No area boss match.");
+                Assert.Same(GameData.Asset<AreaBossGameModeDefinition>("GameMode_AreaBoss"), GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
+
+                // The user casts one chain at the boss; the boss fights on and wins.
+                RunFrames(() => { if (!Taps.MoveFinger() && !cast) CastChain(); return finished != null; }, 20000, "The area boss match did not finish.");
+                Assert.False(finished.Winner.IsLocalPlayer);
+                float damage = 1f - (float)finished.Winner.Hitpoints / (float)finished.Winner.MaxHitpoints;
+                Assert.True(damage > 0f);
+
+                // The damage the boss took is the user's best: sent to the backend and held.
+                string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
+                Frames.RunUntil(() => run.Backend.Accounts.Find(playerId)["areaBossDamage"] != null && Math.Abs((float)run.Backend.Accounts.Find(playerId)["areaBossDamage"] - damage) < 1e-4f, "No boss damage sent.");
+                BackToTheMenu();
+                Assert.Equal(damage, (float)GlobalContext.GetModel<IGameState>().User.AreaBossDamage.Value, 4);
             }
+        }
 
-            public BackendServer Backend => backend;
+        /// <summary>The result dialog is shown; a tap on it goes back to the menu.</summary>
+        private static void BackToTheMenu()
+        {
+            MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
+            Assert.True(dialog != null && dialog.IsOpen);
+            ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
+            RunFrames(() => clickArea.isActiveAndEnabled, 600, "The result was not shown.");
+            Taps.Tap(clickArea.gameObject);
+            Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
+            Assert.False(GlobalContext.IsContextInstalled("MatchContext"));
+        }
 
-            public static Session Start(ITestOutputHelper output)
+        /// <summary>Taps the object once it has taken taps for half a second, as the player does.</summary>
+        private static void TapWhenShown(string path)
+        {
+            int shown = 0;
+            Frames.RunUntil(() => (shown = Taps.Find(path) != null && Taps.TakesTaps(Taps.Find(path)) ? shown + 1 : 0) >= 30, path + " was not there to tap.");
+            Taps.Tap(Taps.Find(path));
+        }
+
+        /// <summary>
+        /// The user's turn on their grid, when no chain of theirs is building, queued or
+        /// casting: a touch from a spell card that swipes over the cells that join it.
+        /// </summary>
+        private static void CastChain()
+        {
+            SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+            IMatchPlayerInputModel inputModel = GlobalContext.GetModel<IMatchPlayerInputModel>();
+            if (!inputModel.InputAllowed || inputModel.IsInputRunning || GlobalContext.GetModel<IMatchCastModel>().IsCastingSpell(user)
+                || GlobalContext.GetModel<IMatchCastModel>().GetQueuedSpellCount(user) > 0 || GlobalContext.GetModel<IMatchActionModel>().HasScheduledActions(user) || GlobalContext.GetModel<IMatchActionModel>().PendingActions.Any(action => action.Owner == user))
             {
-                string apiKey = Guid.NewGuid().ToString("N");
-                string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
-                NewPlayerSetup setup = GameData.NewPlayerSetup();
-                // A menu an earlier test left behind may still listen for user updates.
-                GlobalContext.GetSignal<Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals.UserUpdatedSignal>().ClearListeners();
-                BackendServer backend = new BackendServer(aesKey, apiKey, setup);
-                backend.Start();
-                Session session = new Session(backend, output);
-                Application.logMessageReceived += session.OnLog;
-                SceneManager.SceneBuilder = Program.BuildSceneRoots;
-                GameObject root = Program.BuildScene(backend.Endpoint, apiKey, aesKey);
-                root.SetActive(true);
-                UserAgreementDialog agreement = root.GetComponentInChildren<UserAgreementDialog>(true);
-                session.RunUntil(() => agreement.IsOpen && agreement.IsForeground, 600, "agreement");
-                agreement.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(null));
-                return session;
+                return;
             }
-
-            private void OnLog(string message, string stack, LogType type)
+            IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
+            MatchInputService input = GlobalContext.GetService<MatchInputService>();
+            foreach (IGridEntry card in grid.GetEntries().Where(entry => entry.Attachment is SpellEntryAttachment).ToList())
             {
-                if (type == LogType.Exception || type == LogType.Error)
+                SpellChain chain = new SpellChain(user);
+                for (IGridEntry next = card; next != null && input.CanEntryBeAddedToSpellChain(chain, next); )
                 {
-                    output.WriteLine(type + ": " + message + "\n" + stack);
+                    chain.Entries.Add(next);
+                    next = grid.GetEntries().FirstOrDefault(entry => !chain.ContainsEntry(entry) && input.CanEntryBeAddedToSpellChain(chain, entry));
                 }
-            }
-
-            /// <summary>
-            /// The user's turn on their grid, when no chain of theirs is building, queued or
-            /// casting: a touch from a spell card that swipes over the cells that join it.
-            /// </summary>
-            public void CastChain()
-            {
-                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
-                IMatchPlayerInputModel inputModel = GlobalContext.GetModel<IMatchPlayerInputModel>();
-                if (!inputModel.InputAllowed || inputModel.IsInputRunning || GlobalContext.GetModel<IMatchCastModel>().IsCastingSpell(user)
-                    || GlobalContext.GetModel<IMatchCastModel>().GetQueuedSpellCount(user) > 0 || GlobalContext.GetModel<IMatchActionModel>().HasScheduledActions(user) || GlobalContext.GetModel<IMatchActionModel>().PendingActions.Any(action => action.Owner == user))
+                if (chain.ChainLength >= 2)
                 {
-                    return;
-                }
-                IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
-                MatchInputService input = GlobalContext.GetService<MatchInputService>();
-                foreach (IGridEntry card in grid.GetEntries().Where(entry => entry.Attachment is SpellEntryAttachment).ToList())
-                {
-                    SpellChain chain = new SpellChain(user);
-                    for (IGridEntry next = card; next != null && input.CanEntryBeAddedToSpellChain(chain, next); )
-                    {
-                        chain.Entries.Add(next);
-                        next = grid.GetEntries().FirstOrDefault(entry => !chain.ContainsEntry(entry) && input.CanEntryBeAddedToSpellChain(chain, entry));
-                    }
-                    if (chain.ChainLength < 2)
-                    {
-                        continue;
-                    }
                     GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
                     Taps.Touch(chain.Entries.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
                     return;
                 }
             }
+        }
 
-            public void RunUntil(Func<bool> done, int maxFrames, string what)
+        /// <summary>Frames as fast as they run (the match's own time), a short pause now and then for the servers.</summary>
+        private static void RunFrames(Func<bool> done, int maxFrames, string failure)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
             {
-                for (int i = 0; i < maxFrames && !done(); i++)
+                Engine.Frame();
+                if (i % 20 == 19)
                 {
-                    Engine.Frame();
-                    Frames++;
-                    if (i % 20 == 19)
-                    {
-                        System.Threading.Thread.Sleep(1);
-                    }
+                    System.Threading.Thread.Sleep(1);
                 }
-                Assert.True(done(), "No " + what + " after " + Frames + " frames (scene " + SceneManager.GetActiveScene().name + "; contexts " + string.Join(", ", GlobalContext.InstalledContexts) + ").");
             }
+            Assert.True(done(), failure + " (scene " + SceneManager.GetActiveScene().name + "; contexts " + string.Join(", ", GlobalContext.InstalledContexts) + ")");
+        }
 
-            public void Dispose()
+        private void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Exception || type == LogType.Error)
             {
-                Application.logMessageReceived -= OnLog;
-                CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.DeleteKey("tutorial_level_index");
-                Engine.Reset();
-                SceneManager.SceneBuilder = null;
-                foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
-                {
-                    for (int attempt = 0; attempt < 100; attempt++)
-                    {
-                        try
-                        {
-                            GlobalContext.UninstallContext(context);
-                            break;
-                        }
-                        catch (NullReferenceException)
-                        {
-                        }
-                    }
-                }
-                // The timer service stays on the update signal for the app's life.
-                GlobalContext.GetSignal<Assets._SuperSpellSaga.Scripts.Features.Core.Signals.UnityUpdateSignal>().ClearListeners();
-                backend.Dispose();
+                output.WriteLine(type + ": " + message + "\n" + stack);
             }
         }
     }
