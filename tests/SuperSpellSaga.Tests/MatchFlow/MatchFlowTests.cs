@@ -29,6 +29,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using _SuperSpellSaga.Scripts.Game.UI;
 using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,6 +68,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
             using (PlayerRun run = PlayerRun.Returning("bot-match-player"))
             {
                 run.ToTheMenu();
+                MainDialogInFront();
                 MatchResultVO finished = null;
                 MatchReward reward = null;
                 bool completed = false;
@@ -148,7 +151,10 @@ namespace SuperSpellSaga.Tests.MatchFlow
             }
         }
 
-        /// <summary>The result dialog is shown; a tap on it goes back to the menu.</summary>
+        /// <summary>
+        /// The result dialog is shown; a tap on it goes back to the menu, which shows its main
+        /// dialog again (the dialogs it recovers start no match).
+        /// </summary>
         private static void BackToTheMenu()
         {
             MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
@@ -158,6 +164,18 @@ namespace SuperSpellSaga.Tests.MatchFlow
             Taps.Tap(clickArea.gameObject);
             Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
             Assert.False(GlobalContext.IsContextInstalled("MatchContext"));
+            MainDialogInFront();
+            for (int i = 0; i < 60; i++)
+            {
+                Engine.Frame();
+            }
+            MainDialogInFront();
+        }
+
+        private static void MainDialogInFront()
+        {
+            DialogController menuDialogs = Taps.Find("DialogController").GetComponent<DialogController>();
+            RunFrames(() => menuDialogs.IsForegroundDialog(typeof(MainDialog)), 60, "The main dialog was not in front.");
         }
 
         /// <summary>Taps the object once it has taken taps for half a second, as the player does.</summary>
