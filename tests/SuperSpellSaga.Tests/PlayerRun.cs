@@ -17,11 +17,12 @@ namespace SuperSpellSaga.Tests
     /// <summary>
     /// The player's start for one test, joined as Program.Main joins it: the backend stand-in with
     /// this run's keys, the room server, the player's scene builders and its first scene, active.
-    /// It begins clean and Dispose cleans up after it, whatever the test left: Photon disconnected,
-    /// the engine reset (objects, scenes, time, PlayerPrefs, the SDK stand-ins' queues and the data's
-    /// assets, which the next start reads again), every context uninstalled, every signal's listeners
-    /// cleared (the timer service and other services stay on their signals for the app's life) and
-    /// Photon's event handlers, the backend stopped. Listeners a test adds go on after Start.
+    /// It begins clean and Dispose cleans up after it, whatever the test or an earlier one left:
+    /// Photon disconnected, the engine reset (objects, scenes and their events, time, PlayerPrefs, the
+    /// SDK stand-ins' queues, the data's assets, which the next start reads again), every context
+    /// uninstalled, every signal's listeners cleared (services such as the timer service stay on their
+    /// signals for the app's life) and Photon's event handlers, the backend stopped.
+    /// Listeners a test adds go on after Start.
     /// Use: <c>using (PlayerRun run = PlayerRun.Start()) { run.LogIn(); ... }</c>
     /// </summary>
     internal sealed class PlayerRun : IDisposable
@@ -112,15 +113,10 @@ namespace SuperSpellSaga.Tests
         {
             try
             {
-                if (PhotonNetwork.connectionState != ConnectionState.Disconnected)
-                {
-                    PhotonNetwork.Disconnect();
-                    Frames.RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected, "Photon did not disconnect.");
-                }
+                CleanUp();
             }
             finally
             {
-                CleanUp();
                 Backend.Dispose();
             }
         }
@@ -133,6 +129,13 @@ namespace SuperSpellSaga.Tests
 
         private static void CleanUp()
         {
+            // Photon's connection outlives the engine's reset: it ends first (again, where a reset
+            // dropped the queued end of a disconnect).
+            if (PhotonNetwork.connectionState != ConnectionState.Disconnected)
+            {
+                PhotonNetwork.Disconnect();
+                Frames.RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected, "Photon did not disconnect.");
+            }
             SceneManager.SceneBuilder = null;
             Engine.Reset();
             UninstallContexts();
