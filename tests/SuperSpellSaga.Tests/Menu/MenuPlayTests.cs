@@ -57,6 +57,7 @@ namespace SuperSpellSaga.Tests.Menu
                 finally
                 {
                     PhotonNetwork.Disconnect();
+                    RunUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected, "The room server did not let go.");
                     SceneManager.SceneBuilder = null;
                     Engine.Reset();
                     foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
