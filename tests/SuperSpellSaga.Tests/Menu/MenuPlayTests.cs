@@ -22,10 +22,10 @@ namespace SuperSpellSaga.Tests.Menu
         [Fact]
         public void ThePlayButtonLeadsThroughMatchmakingToTheGameSceneWithTheMatchContext()
         {
-            using (PlayerRun.Returning("returning-player"))
+            using (PlayerRun run = PlayerRun.Returning("returning-player"))
             {
-                TapWhenShown(PlayerRun.Confirm);
-                RunUntil(() => Taps.Find("DialogController") != null && Taps.Find("DialogController").GetComponent<DialogController>().IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open.");
+                run.ToTheMenu();
+                RunUntil(() => Taps.Find("DialogController").GetComponent<DialogController>().IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open.");
 
                 // The returning player is ready for the area boss: Play offers the boss fight or a
                 // normal match; the normal one is random matchmaking.
