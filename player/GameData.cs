@@ -68,6 +68,11 @@ public static partial class GameData
             {
                 Fill(target, fields, entry.Key.name);
             }
+            if (prefab != null)
+            {
+                FillBeside(prefab, entry.Value);
+                AddNamedChildren(prefab, entry.Value);
+            }
             FillUnset(target, 0);
         }
 
@@ -288,7 +293,81 @@ public static partial class GameData
         {
             Fill(component, fields, name);
         }
+        AddNamedChildren(child, entry);
         return component;
+    }
+
+    /// <summary>
+    /// The children an entry names that no field holds ("children": name to {"type", "with",
+    /// "fields"}): a button that only its persistent calls wire to the dialog.
+    /// </summary>
+    private static void AddNamedChildren(GameObject owner, JObject entry)
+    {
+        JObject children = entry["children"] as JObject;
+        if (children == null)
+        {
+            return;
+        }
+        foreach (JProperty child in children.Properties())
+        {
+            JObject spec = (JObject)child.Value;
+            NewChild(owner.transform, child.Name, TypeOf(spec), spec, owner.name + "/" + child.Name);
+        }
+    }
+
+    /// <summary>The fields a prefab's entry gives the components beside its own, once every object exists.</summary>
+    private static void FillBeside(GameObject prefab, JObject entry)
+    {
+        JArray with = entry["with"] as JArray;
+        for (int i = 0; with != null && i < with.Count; i++)
+        {
+            JObject fields = with[i] is JObject ? with[i]["fields"] as JObject : null;
+            if (fields != null)
+            {
+                Fill(prefab.GetComponent(TypeOf((JObject)with[i])), fields, prefab.name + ".with[" + i + "]");
+            }
+        }
+    }
+
+    /// <summary>
+    /// A UnityEvent's persistent calls (a button's wiring in the prefab), as a list: each names its
+    /// target object by its path in the prefab ("" for the prefab's own object), the public method of
+    /// a component there, and the "argument" where the method takes one.
+    /// </summary>
+    private static void AddCalls(Component owner, UnityEngine.Events.UnityEventBase unityEvent, JArray calls, string name)
+    {
+        Transform prefab = owner.transform;
+        while (prefab.parent != null && prefab.parent != holder.transform)
+        {
+            prefab = prefab.parent;
+        }
+        foreach (JObject call in calls)
+        {
+            string path = (string)call["target"] ?? "";
+            string methodName = (string)call["method"];
+            JToken argument = call["argument"];
+            Transform target = path.Length == 0 ? prefab : prefab.Find(path);
+            Component component = null;
+            MethodInfo method = null;
+            foreach (Component candidate in target != null ? target.GetComponents<Component>() : new Component[0])
+            {
+                foreach (MethodInfo m in candidate.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (m.Name == methodName && m.GetParameters().Length == (argument != null ? 1 : 0) && method == null)
+                    {
+                        component = candidate;
+                        method = m;
+                    }
+                }
+            }
+            if (method == null)
+            {
+                Debug.LogWarning("Game data " + name + ": no method " + methodName + " on " + (target == null ? "no object " : "") + path + " in the prefab");
+                continue;
+            }
+            object value = argument != null ? Convert(argument, method.GetParameters()[0].ParameterType, name, null) : null;
+            unityEvent.AddPersistentCall(component, methodName, value);
+        }
     }
 
     /// <summary>
@@ -315,7 +394,10 @@ public static partial class GameData
         return list;
     }
 
-    /// <summary>The components an entry lists beside its own ("with": a tab's controller, a list's layout group).</summary>
+    /// <summary>
+    /// The components an entry lists beside its own ("with": a tab's controller, a list's layout group),
+    /// each by its type name, or as an object {"type", "fields"} (a button beside a button's helper).
+    /// </summary>
     private static List<Component> AddComponentsBeside(GameObject owner, JObject entry)
     {
         List<Component> added = new List<Component>();
@@ -421,6 +503,11 @@ public static partial class GameData
                 FillChild((Component)target, field, (JObject)property.Value, owner + "." + property.Name);
                 continue;
             }
+            if (property.Value is JArray && typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(field.FieldType) && target is Component)
+            {
+                AddCalls((Component)target, (UnityEngine.Events.UnityEventBase)field.GetValue(target), (JArray)property.Value, owner + "." + property.Name);
+                continue;
+            }
             if (property.Value is JArray && property.Value.First is JObject && target is Component && (field.FieldType.IsArray || field.FieldType.IsGenericType)
                 && typeof(Component).IsAssignableFrom(field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0]))
             {
@@ -446,12 +533,6 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
-            if (value is JObject && current is Component)
-            {
-                // A part of the prefab (its blank child): that part's own fields.
-                Fill(current, (JObject)value, owner);
-                return current;
-            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))

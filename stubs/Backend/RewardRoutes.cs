@@ -6,8 +6,8 @@ namespace SuperSpellSaga.Backend
     /// <summary>
     /// A reward, purchase or match result is answered in the reward result shape with the account;
     /// the stand-in grants no amounts (what a reward holds, prices, odds and timers are the real
-    /// server's). A purchase whose request sends no cost is refused; a quest speed-up takes the
-    /// cost its request sends. Store purchases are unpaid (a failed result), and no season or event
+    /// server's; a started quest runs for its reward's duration in the game's data). A purchase
+    /// whose request sends no cost is refused; a quest speed-up takes the cost its request sends. Store purchases are unpaid (a failed result), and no season or event
     /// is kept.
     /// </summary>
     public partial class BackendServer
@@ -103,13 +103,13 @@ namespace SuperSpellSaga.Backend
             }
 
             int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
-            // The game reads a slot without a reward as one whose reward has an empty id.
-            slot["mapReward"] = new JObject { ["id"] = "", ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
+            slot["mapReward"] = AccountStore.EmptyMapReward();
             return RewardReply(call.User, definitionId);
         }
 
         /// <summary>
-        /// Body: {valueOne: map slot id, valueTwo: the heroes' definition ids, -1 for none}.
+        /// Body: {valueOne: map slot id, valueTwo: the heroes' definition ids, -1 for none}; the
+        /// quest runs for its reward's duration.
         /// </summary>
         private Reply StartQuest(Call call)
         {
@@ -119,13 +119,16 @@ namespace SuperSpellSaga.Backend
                 return Reply.NotExisting();
             }
 
+            int duration;
+            setup.RewardDurations.TryGetValue((int)slot["mapReward"]["rewardDefinitionId"], out duration);
+            slot["mapReward"]["timeLeft"] = duration;
             slot["mapReward"]["assignedHeroes"] = call.Get<JArray>("valueTwo") ?? new JArray();
             return UserReply(call.User);
         }
 
         /// <summary>
         /// Body: {valueOne: map slot id, valueTwo: the hard currency cost the game showed}; the cost
-        /// is taken and the quest is done.
+        /// is taken and the quest's reward is collected, leaving the slot.
         /// </summary>
         private Reply SpeedUpQuest(Call call)
         {
@@ -141,8 +144,9 @@ namespace SuperSpellSaga.Backend
             }
 
             call.User["hardCurrency"] = (int)call.User["hardCurrency"] - cost;
-            slot["mapReward"]["timeLeft"] = 0;
-            return RewardReply(call.User, (int)slot["mapReward"]["rewardDefinitionId"]);
+            int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
+            slot["mapReward"] = AccountStore.EmptyMapReward();
+            return RewardReply(call.User, definitionId);
         }
 
         /// <summary>
