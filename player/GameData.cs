@@ -533,6 +533,13 @@ public static partial class GameData
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
+            if (value is JObject && current is Component)
+            {
+                // A component held in a serializable value (the currency bar's widgets): the fields
+                // of its blank child.
+                Fill(current, (JObject)value, owner);
+                return current;
+            }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
             if (found == null && !string.IsNullOrEmpty(name))
