@@ -24,8 +24,6 @@ public static partial class Program
 
     // Scripts the scene names that are not always in the build: they are looked up by name, as the
     // engine's loader resolves the scene's script references.
-    private const string CoreContextDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Common.Definitions.CoreContextDefinition";
-    private const string LocalizationConfigType = "Assets._SuperSpellSaga.Scripts.Features.Localization.LocalizationConfig";
     private const string LoadingScreenStartType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.LoadingScreenStart";
     private const string DialogControllerType = "Assets._SuperSpellSaga.Scripts.UISystem.Controllers.DialogController";
     private const string GameLoaderType = "Assets._SuperSpellSaga.Scripts.LoadingScreen.GameLoading.GameLoader";
@@ -36,15 +34,6 @@ public static partial class Program
     private const string LabelButtonType = "Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons.LabelButton";
     private const string LocalizedTextComponentType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Components.LocalizedTextComponent";
     private const string ProgressBarType = "UnityUtilities.UI.impl.ProgressBar";
-    private const string NetworkConfigType = "Assets._SuperSpellSaga.Scripts.Network.Config.NetworkConfigDefinition";
-    private const string ConnectionProviderType = "Assets._SuperSpellSaga.Scripts.Network.ConnectionProvider.BestHttpAwsConnectionProvider";
-    private const string LocalizationDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Definitions.LocalizationDefinition";
-    private const string LanguageDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Definitions.LanguageDefinition";
-    private const string CustomTagDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Definitions.CustomTagDefinition";
-    private const string FontLookUpDefinitionType = "Assets._SuperSpellSaga.Scripts.Features.Localization.Definitions.FontIdLookUpDefinition";
-    private const string DatabaseConfigType = "Assets._SuperSpellSaga.Scripts.Features.Common.DatabaseConfigDefinition";
-    private const string LocalPlayerConfigType = "Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Configs.LocalPlayerConfigDefinition";
-    private const string ConnectionInfoType = "Galbezo.Network.ConnectionProvider.AwsConnectionInfo";
 
     // The dialog provider asset of the data (Data/Scenes): every dialog the game opens.
     private const string DialogProviderAsset = "DialogProvider";
