@@ -17,19 +17,11 @@ namespace SuperSpellSaga.Tests.Meta
     /// point requests.
     /// </summary>
     [Collection("GlobalContext")]
-    public class ClanTests : IDisposable
+    public class ClanTests : TimerServiceTests
     {
         // Request timers count down on the realtime timer, which runs on the timer service.
-        public ClanTests()
+        public ClanTests() : base("Test.Clans")
         {
-            GlobalContext.InstallContext(new GameContext("Test.Clans.Timer", new ServiceConfig<TimerService>(() => new TimerService())));
-            GlobalContext.InstallContext(new GameContext("Test.Clans.RealtimeTimer", new ServiceConfig<RealtimeTimerService>(() => new RealtimeTimerService())));
-        }
-
-        public void Dispose()
-        {
-            GlobalContext.UninstallContext("Test.Clans.RealtimeTimer");
-            GlobalContext.UninstallContext("Test.Clans.Timer");
         }
 
         [Fact]
@@ -167,21 +159,6 @@ namespace SuperSpellSaga.Tests.Meta
                 timeLeft = 0,
                 creationDate = creationDate
             };
-        }
-
-        private class ServiceConfig<T> : IConfigEntry where T : GameUtilities.Communication.Services.api.IService
-        {
-            private readonly Func<T> create;
-
-            public ServiceConfig(Func<T> create)
-            {
-                this.create = create;
-            }
-
-            public void Bind(IBinder binder)
-            {
-                binder.BindService(create());
-            }
         }
     }
 }

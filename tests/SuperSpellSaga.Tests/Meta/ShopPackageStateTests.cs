@@ -17,19 +17,11 @@ namespace SuperSpellSaga.Tests.Meta
     /// stock, its lifetime, and what it costs.
     /// </summary>
     [Collection("GlobalContext")]
-    public class ShopPackageStateTests : IDisposable
+    public class ShopPackageStateTests : TimerServiceTests
     {
         // Cooldowns count down on the realtime timer, which runs on the timer service.
-        public ShopPackageStateTests()
+        public ShopPackageStateTests() : base("Test.Shop")
         {
-            GlobalContext.InstallContext(new GameContext("Test.Shop.Timer", new ServiceConfig<TimerService>(() => new TimerService())));
-            GlobalContext.InstallContext(new GameContext("Test.Shop.RealtimeTimer", new ServiceConfig<RealtimeTimerService>(() => new RealtimeTimerService())));
-        }
-
-        public void Dispose()
-        {
-            GlobalContext.UninstallContext("Test.Shop.RealtimeTimer");
-            GlobalContext.UninstallContext("Test.Shop.Timer");
         }
 
         [Fact]
@@ -96,21 +88,6 @@ namespace SuperSpellSaga.Tests.Meta
             Assert.False(ShopPackageCost.CreateIAP("4,99 €").UsesIngameCurrency());
             Assert.False(ShopPackageCost.Ad.UsesIngameCurrency());
             Assert.False(ShopPackageCost.Free.UsesIngameCurrency());
-        }
-
-        private class ServiceConfig<T> : IConfigEntry where T : GameUtilities.Communication.Services.api.IService
-        {
-            private readonly Func<T> create;
-
-            public ServiceConfig(Func<T> create)
-            {
-                this.create = create;
-            }
-
-            public void Bind(IBinder binder)
-            {
-                binder.BindService<T>(create());
-            }
         }
     }
 }
