@@ -70,7 +70,7 @@ public static partial class Program
             ConnectRoomServer();
             if (returning)
             {
-                backend.Accounts.Login(ReturningPlayerId)["tutorialProgress"] = 0;
+                backend.Accounts.Login(ReturningPlayerId)["tutorialProgress"] = int.MaxValue;
             }
 
             SceneManager.SceneBuilder = BuildSceneRoots;

@@ -34,10 +34,6 @@ public sealed class TutorialScreen : MonoBehaviour
         DontDestroyOnLoad(screen);
         screen.AddComponent<TutorialScreen>();
         GlobalContext.GetSignal<ShowGridPathSignal>().AddListener(PrintPath);
-        GlobalContext.GetSignal<Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals.SpawnGridEntrySignal>().AddListener(v => Console.WriteLine("DEBUG spawn wave " + v.SpawnSourceId + " " + v.Owner.IsLocalPlayer + " " + v.CoordinateX + " " + v.Attachment));
-        GlobalContext.GetSignal<Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals.PlayerReceivedDamageSignal>().AddListener(v => Console.WriteLine("DEBUG damage " + v.Target.IsLocalPlayer + " " + (int)v.ReceivedDamage + " hp " + (int)v.Target.Hitpoints));
-        var lvl = GameData.Asset<TutorialLevelDefinition>("TutorialLevel_1"); Console.WriteLine("DEBUG waves " + lvl.PredefinedWaves.Count + " deck " + lvl.PredefinedPlayerDeck.Length);
-        foreach (var w in lvl.PredefinedWaves) { Console.WriteLine("DEBUG wave " + w.WaveIndex); foreach (var e in w) Console.WriteLine("DEBUG   " + e.EntryType + " " + (int)e.Column + " " + e.Mana); }
     }
 
     private void Update()

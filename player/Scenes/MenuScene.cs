@@ -56,6 +56,7 @@ public static partial class Program
         contextRoot.SetActive(true);
         canvas.SetActive(true);
         eventSystem.SetActive(true);
+        BuildMenuTutorial(scene).SetActive(true);
     }
 
     private static void CompleteMatchmakingIntro()

@@ -64,7 +64,7 @@ namespace SuperSpellSaga.Tests
         {
             PlayerRun run = new PlayerRun();
             JObject account = run.Backend.Accounts.Login(playerId);
-            account["tutorialProgress"] = 0;
+            account["tutorialProgress"] = int.MaxValue;
             prepareAccount?.Invoke(account);
             run.BuildScene();
             GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId(playerId));

@@ -47,7 +47,7 @@ namespace SuperSpellSaga.Tests.Menu
                 backend.Start();
                 // Past the tutorial, in the third area (index 2, where clans unlock), at its stage.
                 JObject account = backend.Accounts.Login("returning");
-                account["tutorialProgress"] = 0;
+                account["tutorialProgress"] = int.MaxValue;
                 account["areaDefinitionId"] = 3;
                 account["stageDefinitionId"] = 31;
                 SceneManager.SceneBuilder = Program.BuildSceneRoots;
