@@ -106,10 +106,12 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
                 run.AcceptAgreement();
 
-                // The new account starts in the tutorial match; the user plays it on their grid.
-                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No tutorial match.");
+                // The new account starts in the tutorial match; the user taps its dialogues on and
+                // plays it on their grid.
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext"), "No tutorial match.");
                 Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
-                RunFrames(() => { if (!Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
+                int frame = 0;
+                RunFrames(() => { if (!Taps.MoveFinger() && !TapDialogue(++frame)) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
                 Assert.True(finished.Winner.IsLocalPlayer);
 
                 // The result, a tap, the tutorial's progress to the backend, the menu.
@@ -216,6 +218,17 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     return;
                 }
             }
+        }
+
+        /// <summary>A tutorial dialogue's click area, tapped every half second while it shows.</summary>
+        private static bool TapDialogue(int frame)
+        {
+            DialogueTutorialPanelScript panel = UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>();
+            if (panel != null && frame % 30 == 0)
+            {
+                Taps.Tap(panel.transform.Find("clickArea").gameObject);
+            }
+            return panel != null;
         }
 
         /// <summary>Frames as fast as they run (the match's own time), a short pause now and then for the servers.</summary>
