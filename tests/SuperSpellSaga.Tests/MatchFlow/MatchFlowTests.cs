@@ -107,12 +107,24 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 run.AcceptAgreement();
 
                 // The new account starts in the tutorial match; the user taps its dialogues on and
-                // plays it on their grid.
+                // plays it on their grid, level after level: each result's tap starts the next.
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext"), "No tutorial match.");
-                Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
+                TutorialGameModeDefinition tutorial = Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
                 int frame = 0;
-                RunFrames(() => { if (!Taps.MoveFinger() && !TapDialogue(++frame)) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
-                Assert.True(finished.Winner.IsLocalPlayer);
+                while (true)
+                {
+                    RunFrames(() => { if (!Taps.MoveFinger() && !TapDialogue(++frame)) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
+                    Assert.True(finished.Winner.IsLocalPlayer);
+                    if (tutorial.HasFinishedTutorial)
+                    {
+                        break;
+                    }
+                    MatchResultDialog result = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
+                    RunFrames(() => result.GetComponentsInChildren<ClickablePanel>().Any(panel => panel.isActiveAndEnabled), 600, "The result was not shown.");
+                    Taps.Tap(result.GetComponentsInChildren<ClickablePanel>().First(panel => panel.isActiveAndEnabled).gameObject);
+                    finished = null;
+                    RunFrames(() => UnityEngine.Object.FindObjectOfType<MatchResultDialog>() == null && GlobalContext.IsContextInstalled("MatchContext"), 2000, "No next tutorial level.");
+                }
 
                 // The result, a tap, the tutorial's progress to the backend, the menu.
                 BackToTheMenu();
