@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Assets._SuperSpellSaga.Scripts.Features.AssetLoading;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.api;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.Controllers.api;
 using GameUtilities.Communication.Registries.impl;
@@ -13,7 +14,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
     /// context panel (whose areas stay clickable) and an image. Without a finish condition the
     /// step ends when the player taps the panel; with one, when the condition holds. Taps are
     /// ignored during the input delay. A skip condition, when it holds, also ends the step; the
-    /// exit listener runs as the step ends.
+    /// exit listener runs as the step ends. A guided step opens the player's input (in a match the
+    /// levels close it again where the player is to wait, and await casts after or during a hint).
     /// </summary>
     public class GuidedUiTutorialStep : ITutorialStep
     {
@@ -85,6 +87,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
             AssetLoadingService assets = GlobalContext.GetService<AssetLoadingService>();
             TutorialUIPanelScript panel = UnityEngine.Object.Instantiate(assets.LoadAsset<TutorialUIPanelScript>(uiPanelPrefab));
             controller.AttachToCanvas(panel.gameObject);
+            GlobalContext.GetSignal<SetInputAllowedSignal>().Dispatch(true);
 
             if (!string.IsNullOrEmpty(contextPanelPrefab))
             {
