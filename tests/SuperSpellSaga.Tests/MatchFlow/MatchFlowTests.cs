@@ -34,6 +34,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.General;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -113,7 +114,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 int frame = 0;
                 while (true)
                 {
-                    RunFrames(() => { if (!Taps.MoveFinger() && !TapDialogue(++frame)) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
+                    RunFrames(() => { if (!Taps.MoveFinger()) { TapTutorialPanel(++frame); CastChain(); } return finished != null; }, 20000, "The tutorial match did not finish.");
                     Assert.True(finished.Winner.IsLocalPlayer);
                     if (tutorial.HasFinishedTutorial)
                     {
@@ -232,15 +233,14 @@ namespace SuperSpellSaga.Tests.MatchFlow
             }
         }
 
-        /// <summary>A tutorial dialogue's click area, tapped every half second while it shows.</summary>
-        private static bool TapDialogue(int frame)
+        /// <summary>A tutorial dialogue's or hint's click area, tapped every half second while it shows.</summary>
+        private static void TapTutorialPanel(int frame)
         {
-            DialogueTutorialPanelScript panel = UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>();
+            Component panel = (Component)UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>() ?? UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>();
             if (panel != null && frame % 30 == 0)
             {
                 Taps.Tap(panel.transform.Find("clickArea").gameObject);
             }
-            return panel != null;
         }
 
         /// <summary>Frames as fast as they run (the match's own time), a short pause now and then for the servers.</summary>
