@@ -42,6 +42,7 @@ public sealed class Taps
     private int waited;
     private int shown;
     private Vector3 lastPlace;
+    private readonly DeviceLines device = new DeviceLines();
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -86,6 +87,12 @@ public sealed class Taps
         }
         if (pending == null)
         {
+            return;
+        }
+        // The device's other lines (typing, the back key, pause, links, the network): DeviceLines.cs.
+        if (device.Owns(pending))
+        {
+            pending = device.Run(pending) ? null : pending;
             return;
         }
 

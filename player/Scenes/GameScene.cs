@@ -1,10 +1,11 @@
 // The start: the engine's part for the Game scene (the match). Its roots, as the scene file holds them:
-// the match context with its configs and cameras, the arena projector, the match loading controller with
+// the match context with its configs, cameras and the back key's sender, the arena projector, the match loading controller with
 // its loader, the match UI service with its dialog canvas, and for online matches the PvP match context.
 // Assets come from the game's data (001_AssetsSuperSpellSagaScripts/Data/Match).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Components;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchArena;
@@ -45,6 +46,7 @@ public static partial class Program
         // The match context: its config assets, the arena config and the cameras.
         GameObject context = AddSceneRoot(scene, "MatchContext");
         MatchContextComponent matchContext = context.AddComponent<MatchContextComponent>();
+        context.AddComponent<BackButtonInput>();
         SetField(matchContext, typeof(GameContextComponent), "contextName", "MatchContext");
         SetField(matchContext, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
         SetField(matchContext, typeof(MatchContextComponent), "spellSystemConfig", GameData.Asset<SpellSystemConfig>("Config_SpellSystem"));

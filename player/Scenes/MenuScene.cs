@@ -1,13 +1,15 @@
 // The start: the engine's part for the Menu scene. The scene's roots, as the game's code finds them:
 // the menu's context root (MainMenuContextComponent, which installs the menu configs, opens the main
 // dialog, runs the menu actions and, as a SuperSpellSagaGameContext, dispatches UnityUpdateSignal each
-// frame once the loading screen is gone; the UI system config and the menu music on the same object),
+// frame once the loading screen is gone; the UI system config, the menu music and the back key's sender on
+// the same object),
 // the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
 // the data, and the top HUD's currency bar from the data) and the event
 // system that takes the place of the loading screen's. The matchmaking intro's animator gets its
 // controller (art the project does not hold), as its states run: searching until the match starts,
 // then the StartMatch state plays out.
 using System.Collections.Generic;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Configs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking.INtros;
@@ -42,6 +44,7 @@ public static partial class Program
         UiSystemConfig uiSystemConfig = contextRoot.AddComponent<UiSystemConfig>();
         SetField(uiSystemConfig, typeof(UiSystemConfig), "dialogController", dialogController);
         MenuAudioService menuAudioService = contextRoot.AddComponent<MenuAudioService>();
+        contextRoot.AddComponent<BackButtonInput>();
         MainMenuContextComponent context = contextRoot.AddComponent<MainMenuContextComponent>();
         SetField(context, typeof(GameContextComponent), "contextName", "MainMenuContext");
         SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);

@@ -40,7 +40,7 @@ namespace UnityEngine
         private static string s_PersistentDataPath;
 
         public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return true; } }
+        public static bool isFocused { get; internal set; } = true;
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -104,6 +104,10 @@ namespace UnityEngine
             if (logMessageReceivedThreaded != null) logMessageReceivedThreaded(condition, stackTrace, type);
         }
 
-        internal static void RaiseFocusChanged(bool focus) { if (focusChanged != null) focusChanged(focus); }
+        internal static void RaiseFocusChanged(bool focus)
+        {
+            isFocused = focus;
+            if (focusChanged != null) focusChanged(focus);
+        }
     }
 }

@@ -17,11 +17,16 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>In the background (Pause): no frame runs the game's scripts until Resume.</summary>
+        public static bool Paused { get; private set; }
+
         // ---- Public player loop ----
 
         public static void Frame(float deltaTime = 1f / 60f)
         {
+            if (Paused) return;
             Time.Advance(deltaTime);
+            Input.NextFrame();
 
             for (int i = s_DelayedDestroy.Count - 1; i >= 0; i--)
             {
@@ -63,6 +68,27 @@ namespace UnityEngine
                 Lifecycle.Invoke(mb, Lifecycle.For(mb.GetType()).OnApplicationQuit, null);
             }
             Application.RaiseQuitting();
+        }
+
+        /// <summary>
+        /// The app goes to the background, as when the user leaves it: focus is lost, then the pause
+        /// message goes out, and frames stop.
+        /// </summary>
+        public static void Pause()
+        {
+            if (Paused) return;
+            SendApplicationFocus(false);
+            SendApplicationPause(true);
+            Paused = true;
+        }
+
+        /// <summary>The app comes back to the foreground: frames go on, the pause ends, then focus comes back.</summary>
+        public static void Resume()
+        {
+            if (!Paused) return;
+            Paused = false;
+            SendApplicationPause(false);
+            SendApplicationFocus(true);
         }
 
         public static void SendApplicationPause(bool paused)
@@ -108,6 +134,9 @@ namespace UnityEngine
             Time.ResetTime();
             PlayerPrefs.ResetAll();
             QuitRequested = false;
+            Paused = false;
+            Input.ResetKeys();
+            Application.isFocused = true;
         }
 
         // ---- Internals ----

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: Input (no device: nothing is pressed or touched, save the pointer
-// that the player's stand-in for the touch screen lays down, frame by frame, through SetPointer).
+// that the player's stand-in for the touch screen lays down, frame by frame, through SetPointer, and
+// the device's keys that the player presses through PressKey: down for one frame, up the next).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -24,6 +26,32 @@ namespace UnityEngine
         private static Vector3 s_Pointer;
         private static bool s_Pressed;
         private static bool s_WasPressed;
+        private static readonly HashSet<KeyCode> s_Pressing = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+
+        /// <summary>A device key (the back key is Escape) pressed: down in the coming frame, up in the one after.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            s_Pressing.Add(key);
+        }
+
+        // Called by Engine.Frame as a frame begins: last frame's keys come up, pressed keys go down.
+        internal static void NextFrame()
+        {
+            s_Up.Clear();
+            s_Up.UnionWith(s_Down);
+            s_Down.Clear();
+            s_Down.UnionWith(s_Pressing);
+            s_Pressing.Clear();
+        }
+
+        internal static void ResetKeys()
+        {
+            s_Pressing.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+        }
 
         /// <summary>
         /// The pointer for the coming frame (the touch screen's finger, where the player has one):
@@ -41,15 +69,15 @@ namespace UnityEngine
         public static bool mousePresent { get { return false; } }
         public static int touchCount { get { return 0; } }
         public static Vector3 mousePosition { get { return s_Pointer; } }
-        public static bool anyKey { get { return false; } }
+        public static bool anyKey { get { return s_Down.Count > 0; } }
 
         public static Touch GetTouch(int index)
         {
             throw new ArgumentException("Index out of bounds.");
         }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetMouseButton(int button) { return button == 0 && s_Pressed; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Pressed && !s_WasPressed; }

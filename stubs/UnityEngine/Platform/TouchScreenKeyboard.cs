@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: on-screen keyboard (keeps its text and status; no keyboard is shown).
+// Stand-in for the Unity engine: on-screen keyboard (keeps its text and status; nothing is drawn). The player types
+// into the keyboard that shows (Shown) and presses Done (Type), or the back key cancels it (Cancel).
 namespace UnityEngine
 {
     public enum TouchScreenKeyboardType
@@ -20,6 +21,24 @@ namespace UnityEngine
             this.text = text ?? string.Empty;
             type = keyboardType;
             this.characterLimit = characterLimit;
+        }
+
+        /// <summary>The keyboard on screen, if one shows.</summary>
+        public static TouchScreenKeyboard Shown { get { return visible ? s_Current : null; } }
+
+        /// <summary>The user types the text (up to the character limit) in place of the keyboard's and presses Done: the keyboard hides.</summary>
+        public void Type(string typed)
+        {
+            text = characterLimit > 0 && typed.Length > characterLimit ? typed.Substring(0, characterLimit) : typed;
+            m_Status = Status.Done;
+            m_Active = false;
+        }
+
+        /// <summary>The back key while the keyboard shows: it hides, cancelled.</summary>
+        public void Cancel()
+        {
+            m_Status = Status.Canceled;
+            m_Active = false;
         }
 
         public static bool isSupported { get { return false; } }

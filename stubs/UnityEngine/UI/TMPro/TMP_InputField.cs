@@ -1,4 +1,5 @@
-// Stand-in for TextMesh Pro: TMP_InputField (text within the character limit, content type; onValueChanged when the text changes; no keyboard).
+// Stand-in for TextMesh Pro: TMP_InputField (text within the character limit, content type; onValueChanged when the text changes;
+// onSubmit and onEndEdit when the device's keyboard closes with Done, through the player's Type).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -25,12 +26,17 @@ namespace TMPro
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
         [SerializeField] private int m_CharacterLimit;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public TMP_Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
 
@@ -39,6 +45,24 @@ namespace TMPro
         public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+        public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
+
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+
+        /// <summary>
+        /// The device's keyboard on this field: it opens with the field's text, the user replaces it and
+        /// presses Done. The field takes the keyboard's text (onValueChanged if it changed), then sends
+        /// onSubmit and, as it loses focus, onEndEdit.
+        /// </summary>
+        public void Type(string typed)
+        {
+            TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(m_Text, TouchScreenKeyboardType.Default, true, false, m_ContentType == ContentType.Password, false, string.Empty, m_CharacterLimit);
+            keyboard.Type(typed);
+            SetText(keyboard.text, true);
+            m_OnSubmit.Invoke(m_Text);
+            m_OnEndEdit.Invoke(m_Text);
+        }
 
         /// <summary>The most characters the text may hold (0: no limit); a lower limit cuts the current text.</summary>
         public int characterLimit
