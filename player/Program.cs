@@ -4,7 +4,10 @@
 // argument, default 600) is reached; a second argument "returning" makes the player one whose tutorial
 // is done. Standard input stands in for the touch screen (Taps.cs).
 // The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
-// connection info asset the player fills, never from an address in the code.
+// connection info asset the player fills, never from an address in the code. A second player uses the
+// first one's backend: SSS_BACKEND (its address), SSS_BACKEND_API_KEY and SSS_BACKEND_AES_KEY (its keys)
+// are the setting, and with it the player starts no backend of its own. The first player prints the
+// line that sets them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -55,32 +58,53 @@ public static partial class Program
         // the backend holds the account, the device its id. Otherwise the player is new.
         bool returning = args.Length > 1 && args[1] == "returning";
 
-        // Keys of this run only, shared by the server and the connection info.
-        string apiKey = Guid.NewGuid().ToString("N");
-        string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
+        // Keys of this run only, shared by the server and the connection info; or the setting's,
+        // for the backend that another player started.
+        string endpoint = Environment.GetEnvironmentVariable("SSS_BACKEND");
+        string apiKey = endpoint != null ? Environment.GetEnvironmentVariable("SSS_BACKEND_API_KEY") : Guid.NewGuid().ToString("N");
+        string aesKey = endpoint != null ? Environment.GetEnvironmentVariable("SSS_BACKEND_AES_KEY") : Guid.NewGuid().ToString("N").Substring(0, 16);
         GameData.Load();
         Resources.Loader = GameData.Resource;
-        // The account level of a new account (DEFAULT, TESTER or DEVELOPER): a setting of this run.
-        NewPlayerSetup setup = GameData.NewPlayerSetup();
-        setup.AccountLevel = Environment.GetEnvironmentVariable("SSS_ACCOUNT_LEVEL") ?? setup.AccountLevel;
-        using (BackendServer backend = new BackendServer(aesKey, apiKey, setup))
+        BackendServer backend = null;
+        try
         {
-            backend.Start();
-            Console.WriteLine("Backend stand-in at " + backend.Endpoint);
-            ConnectRoomServer();
-            if (returning)
+            string playerId = ReturningPlayerId;
+            if (endpoint == null)
             {
-                backend.Accounts.Login(ReturningPlayerId)["tutorialProgress"] = 0;
+                // The account level of a new account (DEFAULT, TESTER or DEVELOPER): a setting of this run.
+                NewPlayerSetup setup = GameData.NewPlayerSetup();
+                setup.AccountLevel = Environment.GetEnvironmentVariable("SSS_ACCOUNT_LEVEL") ?? setup.AccountLevel;
+                backend = new BackendServer(aesKey, apiKey, setup);
+                backend.Start();
+                endpoint = backend.Endpoint;
+                Console.WriteLine("Backend stand-in at " + endpoint);
+                Console.WriteLine("A second player on this backend: export SSS_BACKEND=" + endpoint + " SSS_BACKEND_API_KEY=" + apiKey + " SSS_BACKEND_AES_KEY=" + aesKey);
+                if (returning)
+                {
+                    backend.Accounts.Login(playerId)["tutorialProgress"] = 0;
+                }
             }
+            else
+            {
+                Console.WriteLine("Backend of another player at " + endpoint);
+                if (returning)
+                {
+                    // An account of its own there, its tutorial done, as the first player's is in
+                    // the backend it starts.
+                    playerId = ReturningPlayerId + "-" + Environment.ProcessId;
+                    new BackendClient(endpoint, apiKey, aesKey).PrepareReturning(playerId);
+                }
+            }
+            ConnectRoomServer();
 
             SceneManager.SceneBuilder = BuildSceneRoots;
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
             SceneManager.sceneUnloaded += scene => Console.WriteLine("Scene unloaded: " + scene.name);
-            GameObject root = BuildScene(backend.Endpoint, apiKey, aesKey);
+            GameObject root = BuildScene(endpoint, apiKey, aesKey);
             root.SetActive(true);
             if (returning)
             {
-                GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId(ReturningPlayerId));
+                GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId(playerId));
             }
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
@@ -104,6 +128,10 @@ public static partial class Program
             Engine.Quit();
             Console.WriteLine("Player stopped after " + frame + " frames" + (Engine.QuitRequested ? " (quit requested)." : "."));
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
+        }
+        finally
+        {
+            backend?.Dispose();
         }
         return 0;
     }
