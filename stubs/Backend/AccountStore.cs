@@ -243,7 +243,7 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// A player tag: '#' and eight characters, unique among the accounts.
+        /// A player tag: eight characters, unique among the accounts.
         /// </summary>
         private string CreateTag()
         {
@@ -259,13 +259,14 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// A tag as players and clans have them: '#' and eight characters, one that is not taken.
+        /// A tag as players and clans have them: eight characters (the game shows them after a '#'), one
+        /// that is not taken; a '#' in a link would end its query.
         /// </summary>
         public string CreateTag(Func<string, bool> isTaken)
         {
             while (true)
             {
-                StringBuilder tag = new StringBuilder("#");
+                StringBuilder tag = new StringBuilder();
                 for (int i = 0; i < TAG_LENGTH; i++)
                 {
                     tag.Append(TAG_CHARACTERS[random.Next(TAG_CHARACTERS.Length)]);

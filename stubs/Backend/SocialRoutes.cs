@@ -6,8 +6,9 @@ using Newtonsoft.Json.Linq;
 namespace SuperSpellSaga.Backend
 {
     /// <summary>
-    /// Friendship goes both ways and is kept by account id; a friend is answered with the friend
-    /// and score entries of its account as they are now. Uploaded matches are kept by id; a friend
+    /// Friendship goes both ways and is kept by account id: adding a player is a friend request,
+    /// and the other player adding back accepts it. A friend is answered with the friend and score
+    /// entries of its account as they are now. Uploaded matches are kept by id; a friend
     /// match also goes into both players' public profiles. A score list is the accounts' score
     /// entries, highest first.
     /// </summary>
@@ -15,7 +16,13 @@ namespace SuperSpellSaga.Backend
     {
         private const string HALL_OF_FAME_BOARD = "hallOfFame";
 
+        /// <summary>
+        /// The token the add-friend dialog sends with a typed tag: no token at all.
+        /// </summary>
+        private const string NO_FRIEND_TOKEN = "undefined";
+
         private readonly Dictionary<string, HashSet<string>> friends = new Dictionary<string, HashSet<string>>();
+        private readonly Dictionary<string, HashSet<string>> friendRequests = new Dictionary<string, HashSet<string>>();
         private readonly Dictionary<string, JObject> matches = new Dictionary<string, JObject>();
 
         private void AddSocialRoutes()
@@ -36,11 +43,24 @@ namespace SuperSpellSaga.Backend
 
         private HashSet<string> FriendIds(JObject user)
         {
+            return IdsOf(friends, user);
+        }
+
+        /// <summary>
+        /// The accounts the user asked to be friends with, who have not asked back yet.
+        /// </summary>
+        private HashSet<string> RequestedIds(JObject user)
+        {
+            return IdsOf(friendRequests, user);
+        }
+
+        private static HashSet<string> IdsOf(Dictionary<string, HashSet<string>> idsByUser, JObject user)
+        {
             HashSet<string> ids;
-            if (!friends.TryGetValue((string)user["id"], out ids))
+            if (!idsByUser.TryGetValue((string)user["id"], out ids))
             {
                 ids = new HashSet<string>();
-                friends[(string)user["id"]] = ids;
+                idsByUser[(string)user["id"]] = ids;
             }
             return ids;
         }
@@ -68,8 +88,10 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {targetUserTag, targetUserToken}: the tag and the friend token the other player shared.
-        /// Answers {valueOne: the friend's friend entry, valueTwo: its score entry}.
+        /// Body: {targetUserTag, targetUserToken}: the other player's tag, and the friend token its
+        /// invite link carries ("undefined" for a typed tag, which carries none). A friend request;
+        /// the other player's request back, if there is one, is accepted by it and both are friends.
+        /// Answers {valueOne: the player's friend entry, valueTwo: its score entry}.
         /// </summary>
         private Reply AddFriend(Call call)
         {
@@ -78,7 +100,8 @@ namespace SuperSpellSaga.Backend
             {
                 return Reply.NotExisting();
             }
-            if (call.Value("targetUserToken") != (string)friend["friendToken"])
+            string token = call.Value("targetUserToken");
+            if (token != NO_FRIEND_TOKEN && token != (string)friend["friendToken"])
             {
                 return Reply.Error(400, "InvalidToken");
             }
@@ -87,7 +110,14 @@ namespace SuperSpellSaga.Backend
                 return Reply.Refused();
             }
 
-            MakeFriends(call.User, friend);
+            if (RequestedIds(friend).Remove((string)call.User["id"]))
+            {
+                MakeFriends(call.User, friend);
+            }
+            else if (!FriendIds(call.User).Contains((string)friend["id"]))
+            {
+                RequestedIds(call.User).Add((string)friend["id"]);
+            }
             return Reply.Of(new JObject { ["valueOne"] = friend["friendObject"].DeepClone(), ["valueTwo"] = friend["scoreObject"].DeepClone() });
         }
 
@@ -108,7 +138,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: the friend's tag}; answers the user with the friend list left.
+        /// Body: {value: the friend's tag}; a request either way goes too. Answers the user with
+        /// the friend list left.
         /// </summary>
         private Reply RemoveFriend(Call call)
         {
@@ -120,6 +151,8 @@ namespace SuperSpellSaga.Backend
 
             FriendIds(call.User).Remove((string)friend["id"]);
             FriendIds(friend).Remove((string)call.User["id"]);
+            RequestedIds(call.User).Remove((string)friend["id"]);
+            RequestedIds(friend).Remove((string)call.User["id"]);
             return UserReply(call.User);
         }
 
