@@ -44,6 +44,7 @@ namespace SuperSpellSaga.Backend
             AddClanRoutes();
             AddSocialRoutes();
             AddRewardRoutes();
+            AddEventRoutes();
         }
 
         public AccountStore Accounts { get; private set; }

@@ -21,7 +21,6 @@ namespace SuperSpellSaga.Backend
             routes["reward/collectidlereward"] = call => RewardReply(call.User);
             routes["reward/collectmapreward"] = CollectMapReward;
             routes["reward/collectwincountreward"] = call => RewardReply(call.User);
-            routes["reward/generateendgamereward"] = call => Reply.NotExisting();
             routes["match/left"] = call => UserReply(call.User);
             routes["match/updatebossdamage"] = UpdateBossDamage;
             routes["quest/start"] = StartQuest;
@@ -32,10 +31,6 @@ namespace SuperSpellSaga.Backend
             routes["shop/collectadreward"] = call => RewardReply(call.User, call.Get<int>("valueTwo"));
             routes["shop/collectherokeys"] = CollectHeroKeys;
             routes["shop/getproducts"] = call => Reply.Of(new JObject { ["products"] = new JArray(), ["placement"] = new JObject() });
-            routes["event/buypromotion"] = call => Reply.Refused();
-            routes["event/get"] = call => Reply.NotExisting();
-            routes["event/getactive"] = call => Reply.Of(new JObject { ["value"] = new JArray() });
-            routes["event/getflareevents"] = call => Reply.Of(new JObject { ["value"] = new JArray() });
         }
 
         /// <summary>
