@@ -10,7 +10,7 @@ namespace SuperSpellSaga.Backend
     /// The accounts by user id, each held as the user object the backend sends (the field names of
     /// the game's BackendUser). Safe to use from several threads.
     /// </summary>
-    public class AccountStore
+    public partial class AccountStore
     {
         private const string TAG_CHARACTERS = "0123456789ABCDEFGHJKLMNPQRSTUVWXYZ";
         private const int TAG_LENGTH = 8;
@@ -102,19 +102,12 @@ namespace SuperSpellSaga.Backend
         private JObject CreateUser(string userId)
         {
             string tag = CreateTag();
-            JArray spells = new JArray();
-            foreach (NewPlayerSetup.StartSpell spell in setup.StartSpells)
+            JObject hero = NewHero(setup.HeroDefinitionId);
+            hero["active"] = true;
+            JArray stats = new JArray();
+            foreach (KeyValuePair<string, NewPlayerSetup.PlayerStat> stat in setup.PlayerStats)
             {
-                spells.Add(new JObject
-                {
-                    ["id"] = NewId(),
-                    ["spellSlotDefinitionId"] = spell.SpellSlotDefinitionId,
-                    ["spellDefinitionId"] = spell.SpellDefinitionId,
-                    ["spentSpellPoints"] = 0,
-                    ["spellPoints"] = 0,
-                    ["level"] = spell.Level,
-                    ["slotIndex"] = spell.SlotIndex
-                });
+                stats.Add(new JObject { ["key"] = stat.Key, ["counter"] = stat.Value.InitValue, ["rewardCollected"] = 0 });
             }
             JObject score = new JObject
             {
@@ -127,26 +120,6 @@ namespace SuperSpellSaga.Backend
                 ["hallOfFameScore"] = 0,
                 ["seasonResults"] = new JArray()
             };
-            JObject hero = new JObject
-            {
-                ["id"] = NewId(),
-                ["heroDefinitionId"] = setup.HeroDefinitionId,
-                ["skinDefinitionId"] = setup.SkinDefinitionId,
-                ["level"] = 1,
-                ["xp"] = 0,
-                ["elo"] = 0,
-                ["skillElo"] = 0,
-                ["active"] = true,
-                ["skinIds"] = new JArray(setup.SkinDefinitionId),
-                ["skinIdToFragments"] = new JArray(),
-                ["spellTree"] = new JObject
-                {
-                    ["id"] = NewId(),
-                    ["spellTreeDefinitionId"] = setup.SpellTreeDefinitionId,
-                    ["spellSlotList"] = spells
-                }
-            };
-
             JObject user = new JObject
             {
                 ["id"] = userId,
@@ -165,7 +138,7 @@ namespace SuperSpellSaga.Backend
                     ["tag"] = tag,
                     ["clanTag"] = "",
                     ["createdAtTimestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-                    ["playerStatList"] = new JArray(),
+                    ["playerStatList"] = stats,
                     ["matchList"] = new JArray()
                 },
                 ["softCurrency"] = setup.SoftCurrency,
@@ -179,6 +152,13 @@ namespace SuperSpellSaga.Backend
                 ["areaDefinitionId"] = setup.AreaDefinitionId,
                 ["stageDefinitionId"] = setup.StageDefinitionId,
                 ["nextHeroKeysTimeLeft"] = -1,
+                // The win-count reward's time counts from now; idle-reward stacks grow from none
+                // (both read through View).
+                [WIN_COUNT_SINCE] = Now(),
+                ["winCountRewardVictoryCount"] = 0,
+                [IDLE_REWARD_SINCE] = Now(),
+                ["currentIdleRewardStacks"] = 0,
+                ["lastMatchState"] = 0,
                 ["adOffers"] = new JArray(),
                 ["heroList"] = new JArray(hero),
                 ["mapSlotList"] = new JArray(),

@@ -73,9 +73,145 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         public Dictionary<int, Dictionary<int, int>> SpellPointRequestSizes = new Dictionary<int, Dictionary<int, int>>();
 
+        /// <summary>
+        /// The playable heroes by hero definition id (the start hero among them): what an account
+        /// that unlocks one gets.
+        /// </summary>
+        public Dictionary<int, Hero> Heroes = new Dictionary<int, Hero>();
+
+        /// <summary>
+        /// The areas by area definition id, and the first of their chain.
+        /// </summary>
+        public Dictionary<int, Area> Areas = new Dictionary<int, Area>();
+        public int FirstAreaId;
+
+        /// <summary>
+        /// The reward definitions by id: what collecting one grants.
+        /// </summary>
+        public Dictionary<int, Reward> Rewards = new Dictionary<int, Reward>();
+
+        /// <summary>
+        /// The shop packages (and the areas' idle-reward and hero-key packages) by definition id.
+        /// </summary>
+        public Dictionary<int, ShopPackage> ShopPackages = new Dictionary<int, ShopPackage>();
+
+        /// <summary>
+        /// The player stats of the achievement database by stat type name.
+        /// </summary>
+        public Dictionary<string, PlayerStat> PlayerStats = new Dictionary<string, PlayerStat>();
+
+        /// <summary>
+        /// What a currency cheat that sends no amount grants, by the account's currency field
+        /// (softCurrency, hardCurrency, credits, unlockTokens), and a runes cheat: the dearest single
+        /// price the data asks in it, so that one cheat pays for any one thing.
+        /// </summary>
+        public Dictionary<string, int> CheatAmounts = new Dictionary<string, int>();
+        public int CheatRunes;
+
+        /// <summary>
+        /// The game's win-count rule (WinCountRewardHelper): the victories and the seconds a
+        /// win-count reward asks before it can be collected.
+        /// </summary>
+        public int WinCountRequiredWins;
+        public int WinCountCooldown;
+
+        /// <summary>
+        /// The game's idle-reward storage (User.IdleRewardStorage): the stacks it holds at most.
+        /// </summary>
+        public int IdleRewardMaxStacks;
+
+        public class Hero
+        {
+            public int DefaultSkinId;
+            public int SpellTreeDefinitionId;
+            /// <summary>Every slot of its spell tree, as a new account holds the start hero's.</summary>
+            public List<StartSpell> Spells = new List<StartSpell>();
+            /// <summary>Its skins by skin definition id.</summary>
+            public Dictionary<int, Skin> Skins = new Dictionary<int, Skin>();
+        }
+
+        public class Skin
+        {
+            public int PricePerFragment;
+            public int RequiredFragments;
+        }
+
+        public class Area
+        {
+            public int NextAreaId = -1;
+            public List<int> StageIds = new List<int>();
+            public List<int> RewardIds = new List<int>();
+            public int IdleRewardPackageId = -1;
+            public int HeroKeysPackageId = -1;
+            public bool Endgame;
+        }
+
+        /// <summary>
+        /// A reward definition: its condition type name (EConditionType), duration (-1: none),
+        /// weight among the area's rewards of its condition, what it grants, and for a quest the
+        /// hard currency a parallel start costs (QuestDetails.StartParalellPrice).
+        /// </summary>
+        public class Reward
+        {
+            public string ConditionType;
+            public int Duration = -1;
+            public int Weight = 1;
+            public int ParallelQuestPrice;
+            /// <summary>The friend bonus score a friend bonus reward asks (FriendBonusDetails.MinScore).</summary>
+            public int FriendBonusMinScore;
+            public List<RewardItem> Items = new List<RewardItem>();
+        }
+
+        /// <summary>
+        /// One entry of a reward list: the reward type name (ERewardType), the amount between min
+        /// and max, the chance it is granted at all and the definitions it names with their weights.
+        /// </summary>
+        public class RewardItem
+        {
+            public string Type;
+            public float Min;
+            public float Max;
+            public float Chance = 1;
+            public List<Defined> Defined = new List<Defined>();
+        }
+
+        /// <summary>
+        /// A definition a reward entry names: its kind (Hero, Spell, Skin, Reward), id, the hero of
+        /// a skin, its weight.
+        /// </summary>
+        public class Defined
+        {
+            public string Kind;
+            public int Id;
+            public int HeroId;
+            public int Weight;
+        }
+
+        /// <summary>
+        /// A shop package: its payment type name (EShopPaymentType), cost and reward (-1: none).
+        /// </summary>
+        public class ShopPackage
+        {
+            public string PaymentType;
+            public int Amount;
+            public int RewardDefinitionId = -1;
+        }
+
+        /// <summary>
+        /// A player stat: its start value and milestones (the counter each asks, its reward).
+        /// </summary>
+        public class PlayerStat
+        {
+            public int InitValue;
+            public List<int> MilestoneCounters = new List<int>();
+            public List<int> MilestoneRewards = new List<int>();
+        }
+
         public class Stage
         {
             public int AreaDefinitionId;
+            /// <summary>The stage points the stage asks before its area boss can be fought.</summary>
+            public int Points;
             public List<MapSlot> MapSlots = new List<MapSlot>();
         }
 

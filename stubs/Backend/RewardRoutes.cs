@@ -4,31 +4,33 @@ using Newtonsoft.Json.Linq;
 namespace SuperSpellSaga.Backend
 {
     /// <summary>
-    /// A reward, purchase or match result is answered in the reward result shape with the account;
-    /// the stand-in grants no amounts (what a reward holds, prices, odds and timers are the real
-    /// server's; a started quest runs for its reward's duration in the game's data). A purchase
-    /// whose request sends no cost is refused; a quest speed-up takes the cost its request sends. Store purchases are unpaid (a failed result), and no season or event
-    /// is kept.
+    /// A reward, purchase or match result is answered in the reward result shape with the account:
+    /// a reward the request names grants its RewardDefinition's reward list from the game's data
+    /// (AccountGrants) and is marked collected where the account keeps that; a reward not (yet)
+    /// there to collect is answered NotExisting. A shop package costs its data's price; a started
+    /// quest runs for its reward's duration; a quest speed-up takes the cost its request sends.
+    /// An online match's result is the room server's, not known here: its reward grants nothing.
+    /// Store purchases are unpaid (a failed result), and no season or event is kept.
     /// </summary>
     public partial class BackendServer
     {
         private void AddRewardRoutes()
         {
             routes["reward/match"] = call => MatchRewardReply(call.User);
-            routes["reward/offlinematch"] = call => MatchRewardReply(call.User);
-            routes["reward/collectachievementreward"] = call => RewardReply(call.User);
+            routes["reward/offlinematch"] = OfflineMatchReward;
+            routes["reward/collectachievementreward"] = call => RewardReply(call.User, Accounts.CollectAchievementReward(call.User, call.Value("value")));
             routes["reward/collectfriendbonus"] = CollectFriendBonus;
-            routes["reward/collectidlereward"] = call => RewardReply(call.User);
+            routes["reward/collectidlereward"] = call => RewardReply(call.User, Accounts.CollectIdleReward(call.User));
             routes["reward/collectmapreward"] = CollectMapReward;
-            routes["reward/collectwincountreward"] = call => RewardReply(call.User);
+            routes["reward/collectwincountreward"] = call => RewardReply(call.User, Accounts.CollectWinCountReward(call.User));
             routes["reward/generateendgamereward"] = call => Reply.NotExisting();
-            routes["match/left"] = call => UserReply(call.User);
+            routes["match/left"] = LeftMatch;
             routes["match/updatebossdamage"] = UpdateBossDamage;
             routes["quest/start"] = StartQuest;
             routes["quest/speedup"] = SpeedUpQuest;
             routes["quest/adbonus"] = AddQuestBonus;
             routes["shop/buyiap"] = BuyIap;
-            routes["shop/buypackage"] = call => Reply.Refused();
+            routes["shop/buypackage"] = BuyShopPackage;
             routes["shop/collectadreward"] = call => RewardReply(call.User, call.Get<int>("valueTwo"));
             routes["shop/collectherokeys"] = CollectHeroKeys;
             routes["shop/getproducts"] = call => Reply.Of(new JObject { ["products"] = new JArray(), ["placement"] = new JObject() });
@@ -39,31 +41,80 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// BackendMatchReward: the player's reward result, no opponent reward (-1).
+        /// BackendMatchReward: the player's reward result (what was granted, or nothing), no
+        /// opponent reward (-1).
         /// </summary>
-        private Reply MatchRewardReply(JObject user)
+        private Reply MatchRewardReply(JObject user, JObject granted = null)
         {
-            return Reply.Of(new JObject
-            {
-                ["rewards"] = new JObject { ["definitionId"] = 0, ["user"] = UserView(user) },
-                ["opponentRewardDefinitionId"] = -1
-            });
-        }
-
-        private Reply CollectFriendBonus(Call call)
-        {
-            call.User["friendObject"]["friendBonusCollected"] = true;
-            return RewardReply(call.User);
+            granted = granted ?? new JObject { ["definitionId"] = 0 };
+            granted["user"] = UserView(user);
+            return Reply.Of(new JObject { ["rewards"] = granted, ["opponentRewardDefinitionId"] = -1 });
         }
 
         /// <summary>
-        /// The collected keys leave no cooldown of the stand-in's: 0 seconds left, which the game
-        /// reads as collected.
+        /// Body: BackendOfflineMatchResult; a match the player won (the winner is the user's id)
+        /// counts one win and grants one of the area's match rewards, chosen by their weights.
+        /// </summary>
+        private Reply OfflineMatchReward(Call call)
+        {
+            JObject result = call.Get<JObject>("matchResult");
+            if (result == null || (string)result["winnerId"] != (string)call.User["id"])
+            {
+                return MatchRewardReply(call.User);
+            }
+            Accounts.CountWin(call.User);
+            return MatchRewardReply(call.User, Accounts.Grant(call.User, Accounts.ChooseAreaReward(call.User, "MATCH_REWARD")));
+        }
+
+        /// <summary>
+        /// The player left a match: the next start tells it (the game's LastMatchState.Left).
+        /// </summary>
+        private Reply LeftMatch(Call call)
+        {
+            call.User["lastMatchState"] = 1;
+            return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// Body: {value: shop package id}.
+        /// </summary>
+        private Reply BuyShopPackage(Call call)
+        {
+            JObject granted;
+            AccountStore.Purchase purchase = Accounts.BuyShopPackage(call.User, call.Get<int>("value"), out granted);
+            return PurchaseReply(call.User, purchase, granted);
+        }
+
+        /// <summary>
+        /// The friend bonus once its score reaches the area's friend bonus reward's minimum and it
+        /// is not collected: the reward granted and marked collected.
+        /// </summary>
+        private Reply CollectFriendBonus(Call call)
+        {
+            JObject friend = (JObject)call.User["friendObject"];
+            int rewardId = Accounts.AreaReward(call.User, "FRIENDBONUS_REWARD");
+            NewPlayerSetup.Reward reward;
+            if ((bool?)friend["friendBonusCollected"] == true || !setup.Rewards.TryGetValue(rewardId, out reward)
+                || ((int?)friend["friendBonusScore"] ?? 0) < reward.FriendBonusMinScore)
+            {
+                return Reply.NotExisting();
+            }
+            friend["friendBonusCollected"] = true;
+            return RewardReply(call.User, Accounts.Grant(call.User, rewardId));
+        }
+
+        /// <summary>
+        /// The area's free hero keys package: its reward granted; the collected keys leave no
+        /// cooldown of the stand-in's: 0 seconds left, which the game reads as collected.
         /// </summary>
         private Reply CollectHeroKeys(Call call)
         {
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.ShopPackage package;
+            int rewardId = setup.Areas.TryGetValue((int)call.User["areaDefinitionId"], out area) && setup.ShopPackages.TryGetValue(area.HeroKeysPackageId, out package)
+                ? package.RewardDefinitionId : -1;
             call.User["nextHeroKeysTimeLeft"] = 0;
-            return RewardReply(call.User);
+            return RewardReply(call.User, Accounts.Grant(call.User, rewardId));
         }
 
         /// <summary>
@@ -92,24 +143,25 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: map slot id}; the slot's reward is collected and leaves the slot.
+        /// Body: {value: map slot id}; the slot's reward, once ready, is granted and leaves the slot.
         /// </summary>
         private Reply CollectMapReward(Call call)
         {
             JObject slot = FindMapSlot(call.User, call.Value("value"));
-            if (slot == null)
+            if (slot == null || !Accounts.RewardReady(call.User, slot))
             {
                 return Reply.NotExisting();
             }
 
             int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
             slot["mapReward"] = AccountStore.EmptyMapReward();
-            return RewardReply(call.User, definitionId);
+            return RewardReply(call.User, Accounts.Grant(call.User, definitionId));
         }
 
         /// <summary>
         /// Body: {valueOne: map slot id, valueTwo: the heroes' definition ids, -1 for none}; the
-        /// quest runs for its reward's duration.
+        /// quest runs from now for its reward's duration; started while another runs, it costs the
+        /// parallel price (refused as out of sync when the account cannot pay it).
         /// </summary>
         private Reply StartQuest(Call call)
         {
@@ -118,17 +170,16 @@ namespace SuperSpellSaga.Backend
             {
                 return Reply.NotExisting();
             }
-
-            int duration;
-            setup.RewardDurations.TryGetValue((int)slot["mapReward"]["rewardDefinitionId"], out duration);
-            slot["mapReward"]["timeLeft"] = duration;
-            slot["mapReward"]["assignedHeroes"] = call.Get<JArray>("valueTwo") ?? new JArray();
+            if (!Accounts.StartQuest(call.User, slot, call.Get<JArray>("valueTwo") ?? new JArray()))
+            {
+                return Reply.Error(409, null);
+            }
             return UserReply(call.User);
         }
 
         /// <summary>
         /// Body: {valueOne: map slot id, valueTwo: the hard currency cost the game showed}; the cost
-        /// is taken and the quest's reward is collected, leaving the slot.
+        /// is taken and the quest's reward is granted, leaving the slot.
         /// </summary>
         private Reply SpeedUpQuest(Call call)
         {
@@ -138,15 +189,14 @@ namespace SuperSpellSaga.Backend
                 return Reply.NotExisting();
             }
             int cost = call.Get<int>("valueTwo");
-            if ((int)call.User["hardCurrency"] < cost)
+            if (!AccountStore.Charge(call.User, "hardCurrency", cost))
             {
-                return Reply.Refused();
+                return Reply.Error(409, null);
             }
 
-            call.User["hardCurrency"] = (int)call.User["hardCurrency"] - cost;
             int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
             slot["mapReward"] = AccountStore.EmptyMapReward();
-            return RewardReply(call.User, definitionId);
+            return RewardReply(call.User, Accounts.Grant(call.User, definitionId));
         }
 
         /// <summary>

@@ -7,9 +7,9 @@ namespace SuperSpellSaga.Backend
 {
     /// <summary>
     /// What a request sets is stored in the account, and the answer carries the account. Prices are
-    /// not the stand-in's: a purchase whose request sends no cost is refused, and a spell upgrade
-    /// takes the cost of the game's data; unlocks with tokens, which the game reckons on its own
-    /// side, are not charged.
+    /// the game's data: a spell upgrade takes its level's cost, skin fragments their skin's price;
+    /// unlocks with tokens, which the game reckons on its own side, are not charged. A cheat changes
+    /// the account as its name says (AccountGrants).
     /// </summary>
     public partial class BackendServer
     {
@@ -27,8 +27,7 @@ namespace SuperSpellSaga.Backend
             routes["user/updateads"] = call => UserReply(call.User);
             routes["user/updateflareattributes"] = SetAttributes;
             routes["hero/setskin"] = SetSkin;
-            // The fragments' price is not sent, and the stand-in holds no prices.
-            routes["hero/buyskinfragment"] = call => Reply.Refused();
+            routes["hero/buyskinfragment"] = BuySkinFragment;
             routes["spelltree/setselectedspells"] = SetSelectedSpells;
             routes["spelltree/upgradespell"] = UpgradeSpell;
             routes["spelltree/unlockspellwithtokens"] = UnlockSpell;
@@ -41,7 +40,7 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         private JObject UserView(JObject user)
         {
-            JObject view = (JObject)user.DeepClone();
+            JObject view = Accounts.View(user);
             view["friendList"] = FriendList(user);
             return view;
         }
@@ -57,6 +56,38 @@ namespace SuperSpellSaga.Backend
         private Reply RewardReply(JObject user, int definitionId = 0)
         {
             return Reply.Of(new JObject { ["definitionId"] = definitionId, ["user"] = UserView(user) });
+        }
+
+        /// <summary>
+        /// A reward result of the account store's (what was granted) with the account; null, the
+        /// reward not there to collect, is answered NotExisting.
+        /// </summary>
+        private Reply RewardReply(JObject user, JObject granted)
+        {
+            if (granted == null)
+            {
+                return Reply.NotExisting();
+            }
+            granted["user"] = UserView(user);
+            return Reply.Of(granted);
+        }
+
+        /// <summary>
+        /// A purchase's answer: the reward result, NotExisting, or for an account that cannot pay
+        /// the game's out-of-sync error (409): the game checks the price before it asks, so a
+        /// refusal means its account differs from the server's.
+        /// </summary>
+        private Reply PurchaseReply(JObject user, AccountStore.Purchase purchase, JObject granted)
+        {
+            switch (purchase)
+            {
+                case AccountStore.Purchase.Done:
+                    return RewardReply(user, granted);
+                case AccountStore.Purchase.CannotPay:
+                    return Reply.Error(409, null);
+                default:
+                    return Reply.NotExisting();
+            }
         }
 
         private static JObject FindHero(JObject user, string heroId)
@@ -85,17 +116,21 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: user id (none for a new player), valueTwo: language, valueThree: store}.
+        /// The answer carries the last match state once (match/left sets it).
         /// </summary>
         private Reply Login(Call call)
         {
             JObject user = Accounts.Login(call.Value("valueOne"));
             JObject clan = ClanOf(user);
-            return Reply.Of(new JObject
+            JObject answer = new JObject
             {
                 ["user"] = UserView(user),
                 ["clan"] = clan != null ? ClanView(clan, true) : new JObject { ["tag"] = "" },
                 ["eventList"] = new JArray()
-            });
+            };
+            // A left match is told once, at the next start.
+            user["lastMatchState"] = 0;
+            return Reply.Of(answer);
         }
 
         /// <summary>
@@ -236,6 +271,16 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
+        /// Body: {heroId, skinId, amount}; amount × the skin's price per fragment in credits.
+        /// </summary>
+        private Reply BuySkinFragment(Call call)
+        {
+            JObject granted;
+            AccountStore.Purchase purchase = Accounts.BuySkinFragments(call.User, FindHero(call.User, call.Value("heroId")), call.Get<int>("skinId"), call.Get<int>("amount"), out granted);
+            return PurchaseReply(call.User, purchase, granted);
+        }
+
+        /// <summary>
         /// Body: {valueOne: hero id, valueTwo: spell definition ids in deck slot order}; each spell
         /// of the hero takes the slot of its definition id, or none.
         /// </summary>
@@ -360,24 +405,209 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {cheat, parameters}. A cheat's effect is the real server's: the account is answered as
-        /// it is, in the shape the cheat's caller reads (a reward result for "getReward", a match
-        /// reward for "winMatch"/"loseMatch", else the user).
+        /// Body: {cheat, parameters}: the account changes as the cheat's name says, by the amount or
+        /// ids it sends; where it sends none, by one step (a level, a stage, an area) or the data's
+        /// amount (a currency: the dearest single price in it; spell points: each unlocked spell of
+        /// the hero its next upgrade's points). Answered in the shape the cheat's caller reads (a
+        /// reward result for "getReward", a match reward for "winMatch"/"loseMatch", else the
+        /// user). A cheat that names nothing the account holds (log level, papertrail, ...)
+        /// answers it as it is.
         /// </summary>
         private Reply Cheat(Call call)
         {
             string cheat = call.Value("cheat");
             string[] parameters = call.Get<string[]>("parameters") ?? new string[0];
+            JObject user = call.User;
+            Func<int, int?> number = index =>
+            {
+                int value;
+                return index < parameters.Length && int.TryParse(parameters[index], out value) ? value : (int?)null;
+            };
+            JObject hero = parameters.Length > 0 ? FindHero(user, parameters[0]) : null;
             switch (cheat)
             {
                 case "getReward":
-                    int definitionId;
-                    return RewardReply(call.User, parameters.Length > 0 && int.TryParse(parameters[0], out definitionId) ? definitionId : 0);
+                    return RewardReply(user, Accounts.Grant(user, number(0) ?? -1));
                 case "winMatch":
+                    Accounts.CountWin(user);
+                    return MatchRewardReply(user, Accounts.Grant(user, Accounts.ChooseAreaReward(user, "MATCH_REWARD")));
                 case "loseMatch":
-                    return MatchRewardReply(call.User);
-                default:
-                    return UserReply(call.User);
+                    return MatchRewardReply(user);
+                case "getSoftCurrency":
+                case "getHardCurrency":
+                case "getCredits":
+                case "getUnlockTokens":
+                    string currency = cheat == "getSoftCurrency" ? "softCurrency" : cheat == "getHardCurrency" ? "hardCurrency" : cheat == "getCredits" ? "credits" : "unlockTokens";
+                    int amount;
+                    setup.CheatAmounts.TryGetValue(currency, out amount);
+                    user[currency] = (int)user[currency] + (number(0) ?? amount);
+                    break;
+                case "addRenamingTokens":
+                    user["renamingTokens"] = ((int?)user["renamingTokens"] ?? 0) + (number(0) ?? 1);
+                    break;
+                case "setPremiumScore":
+                    user["premiumScore"] = number(0) ?? 0;
+                    break;
+                case "unlockHeroes":
+                    foreach (int heroId in setup.Heroes.Keys)
+                    {
+                        Accounts.UnlockHero(user, heroId);
+                    }
+                    break;
+                case "unlockHero":
+                    if (!Accounts.UnlockHero(user, number(0) ?? -1))
+                    {
+                        return Reply.NotExisting();
+                    }
+                    break;
+                case "unlockSpells":
+                    foreach (JObject held in user["heroList"])
+                    {
+                        Accounts.UnlockSpells(held);
+                    }
+                    break;
+                case "unlockAllSkins":
+                    foreach (JObject held in user["heroList"])
+                    {
+                        foreach (int skinId in Accounts.Skins(held))
+                        {
+                            Accounts.UnlockSkin(held, skinId);
+                        }
+                    }
+                    break;
+                case "unlockSkin":
+                    JObject owner = AccountStore.FindHeroByDefinition(user, number(0) ?? -1);
+                    if (owner == null || !Accounts.UnlockSkin(owner, number(1) ?? -1))
+                    {
+                        return Reply.NotExisting();
+                    }
+                    break;
+                case "unlockSpellsForHero":
+                case "getSpellPoints":
+                case "getRunes":
+                case "levelUpHero":
+                case "maxHeroLevel":
+                case "changeHeroRank":
+                    if (hero == null)
+                    {
+                        return Reply.NotExisting();
+                    }
+                    HeroCheat(cheat, hero, number(1));
+                    break;
+                case "nextArea":
+                    Accounts.NextArea(user);
+                    break;
+                case "unlockNextStage":
+                    Accounts.NextStage(user);
+                    break;
+                case "unlockBossStage":
+                    Accounts.UnlockBossStage(user);
+                    break;
+                case "unlockEndgame":
+                    Accounts.UnlockEndgame(user);
+                    break;
+                case "getQuest":
+                    Accounts.PlaceMapReward(user, Accounts.ChooseAreaReward(user, "QUEST"), false);
+                    break;
+                case "getInstantReward":
+                    Accounts.PlaceMapReward(user, Accounts.ChooseAreaReward(user, "MATCH_REWARD"), true);
+                    break;
+                case "finishQuests":
+                    AccountStore.FinishQuests(user);
+                    break;
+                case "finishWinCountReward":
+                    Accounts.SetWinCount(user, setup.WinCountCooldown, Math.Max(setup.WinCountRequiredWins, (int)user["winCountRewardVictoryCount"]));
+                    break;
+                case "resetWinCountReward":
+                    Accounts.SetWinCount(user, 0, 0);
+                    break;
+                case "resetFreeKeysPackage":
+                    user["nextHeroKeysTimeLeft"] = -1;
+                    break;
+                case "resetFreeSpellbookPackage":
+                    Accounts.SetIdleRewardStacks(user, setup.IdleRewardMaxStacks);
+                    break;
+                case "resetAdTimer":
+                    user["nextAdChestTimeLeft"] = 0;
+                    break;
+                case "unlockFriendBonus":
+                    int minScore = 0;
+                    foreach (NewPlayerSetup.Reward reward in setup.Rewards.Values)
+                    {
+                        minScore = reward.ConditionType == "FRIENDBONUS_REWARD" ? Math.Max(minScore, reward.FriendBonusMinScore) : minScore;
+                    }
+                    user["friendObject"]["friendBonusScore"] = Math.Max((int?)user["friendObject"]["friendBonusScore"] ?? 0, minScore);
+                    user["friendObject"]["friendBonusCollected"] = false;
+                    break;
+                case "addFriendBonusScore":
+                    user["friendObject"]["friendBonusScore"] = ((int?)user["friendObject"]["friendBonusScore"] ?? 0) + (number(0) ?? 1);
+                    break;
+                case "resetSpellSharing":
+                    user["spellSharingData"]["sharingResetCooldown"] = 0;
+                    user["spellSharingData"]["receivedIncome"] = 0;
+                    break;
+                case "resetSpellRequest":
+                    user["spellSharingData"]["requestCooldown"] = 0;
+                    break;
+                case "increasePlayerStat":
+                    if (parameters.Length > 0)
+                    {
+                        Accounts.IncreaseStat(user, parameters[0], number(1) ?? 1, number(2));
+                    }
+                    break;
+                case "clearSeasonRewards":
+                    foreach (JObject slot in user["mapSlotList"])
+                    {
+                        if (!string.IsNullOrEmpty((string)slot["mapReward"]["seasonId"]))
+                        {
+                            slot["mapReward"] = AccountStore.EmptyMapReward();
+                        }
+                    }
+                    break;
+            }
+            return UserReply(user);
+        }
+
+        /// <summary>
+        /// A cheat on one hero: its spells unlocked; each unlocked spell given its next upgrade's
+        /// points; the runes the data asks to unlock a hero; a level up (XP 0) or the last level;
+        /// its rank moved by the amount sent, not below 0.
+        /// </summary>
+        private void HeroCheat(string cheat, JObject hero, int? amount)
+        {
+            List<int> levelXp;
+            setup.HeroLevelXp.TryGetValue((int)hero["heroDefinitionId"], out levelXp);
+            int lastLevel = (levelXp != null ? levelXp.Count : 0) + 1;
+            switch (cheat)
+            {
+                case "unlockSpellsForHero":
+                    Accounts.UnlockSpells(hero);
+                    break;
+                case "getSpellPoints":
+                    foreach (JObject spell in hero["spellTree"]["spellSlotList"])
+                    {
+                        List<NewPlayerSetup.UpgradeCost> costs;
+                        int level = (int)spell["level"];
+                        if (level >= 1 && setup.SpellUpgradeCosts.TryGetValue((int)spell["spellDefinitionId"], out costs) && level <= costs.Count)
+                        {
+                            spell["spellPoints"] = (int)spell["spellPoints"] + (amount ?? costs[level - 1].SpellPoints);
+                        }
+                    }
+                    break;
+                case "getRunes":
+                    hero["runes"] = ((int?)hero["runes"] ?? 0) + (amount ?? setup.CheatRunes);
+                    break;
+                case "levelUpHero":
+                    hero["level"] = Math.Min(lastLevel, (int)hero["level"] + 1);
+                    hero["xp"] = 0;
+                    break;
+                case "maxHeroLevel":
+                    hero["level"] = lastLevel;
+                    hero["xp"] = 0;
+                    break;
+                case "changeHeroRank":
+                    hero["highestReachedRank"] = Math.Max(0, ((int?)hero["highestReachedRank"] ?? 0) + (amount ?? 1));
+                    break;
             }
         }
     }

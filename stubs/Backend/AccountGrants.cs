@@ -1,0 +1,842 @@
+// Stand-in for the game's backend server: what changes an account by the game's data (rewards granted, packages bought, heroes, the area and stage chain, timers read).
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace SuperSpellSaga.Backend
+{
+    /// <summary>
+    /// The account changes a request or cheat asks for, reckoned from the game's data in the setup.
+    /// A reward grants its reward list: each entry with its chance, an amount between its min and
+    /// max (whole numbers, max included, as the game's own match reward draws them), a definition
+    /// it names chosen by the weights it gives (the account's spells or heroes alike where it names
+    /// none). Times are the machine's clock; stored times are kept under names the view leaves out.
+    /// </summary>
+    public partial class AccountStore
+    {
+        private const string WIN_COUNT_SINCE = "_winCountSince";
+        private const string IDLE_REWARD_SINCE = "_idleRewardSince";
+        private const string QUEST_STARTED = "_startedAt";
+
+        public enum Purchase { Done, NotExisting, CannotPay }
+
+        /// <summary>Seconds since 1970, by the machine's clock.</summary>
+        public static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        /// <summary>
+        /// The account as the game reads it, at this moment: a copy with the win-count time passed,
+        /// the idle-reward stacks and time left and each started quest's time left reckoned from
+        /// the stored times, which the copy leaves out.
+        /// </summary>
+        public JObject View(JObject user)
+        {
+            JObject view = (JObject)user.DeepClone();
+            long now = Now();
+            view["winCountRewardTimePassed"] = (int)Math.Min(int.MaxValue, now - ((long?)user[WIN_COUNT_SINCE] ?? now));
+            int stacks = IdleRewardStacks(user, out int timeLeft);
+            view["currentIdleRewardStacks"] = stacks;
+            view["nextIdleRewardTimeLeft"] = timeLeft;
+            foreach (JObject slot in view["mapSlotList"])
+            {
+                JObject reward = slot["mapReward"] as JObject;
+                if (reward != null && reward[QUEST_STARTED] != null)
+                {
+                    reward["timeLeft"] = (int)Math.Max(0, (int)reward["duration"] - (now - (long)reward[QUEST_STARTED]));
+                }
+            }
+            Strip(view);
+            return view;
+        }
+
+        private static void Strip(JToken token)
+        {
+            if (token is JObject obj)
+            {
+                foreach (JProperty property in new List<JProperty>(obj.Properties()))
+                {
+                    if (property.Name.StartsWith("_"))
+                    {
+                        property.Remove();
+                    }
+                    else
+                    {
+                        Strip(property.Value);
+                    }
+                }
+            }
+            else if (token is JArray array)
+            {
+                foreach (JToken item in array)
+                {
+                    Strip(item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The idle-reward stacks: one more each full duration of the area's idle-reward package's
+        /// reward since the last change, up to the game's most; the seconds to the next one (0 when full).
+        /// </summary>
+        private int IdleRewardStacks(JObject user, out int timeLeft)
+        {
+            int stacks = (int?)user["currentIdleRewardStacks"] ?? 0;
+            timeLeft = 0;
+            int duration = IdleRewardDuration(user);
+            if (duration <= 0 || stacks >= setup.IdleRewardMaxStacks)
+            {
+                return Math.Min(stacks, setup.IdleRewardMaxStacks);
+            }
+
+            long passed = Now() - ((long?)user[IDLE_REWARD_SINCE] ?? Now());
+            stacks = (int)Math.Min(setup.IdleRewardMaxStacks, stacks + passed / duration);
+            timeLeft = stacks < setup.IdleRewardMaxStacks ? (int)(duration - passed % duration) : 0;
+            return stacks;
+        }
+
+        private int IdleRewardDuration(JObject user)
+        {
+            NewPlayerSetup.Reward reward = IdleReward(user);
+            return reward != null ? reward.Duration : 0;
+        }
+
+        private NewPlayerSetup.Reward IdleReward(JObject user)
+        {
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.ShopPackage package;
+            NewPlayerSetup.Reward reward;
+            return setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) && setup.ShopPackages.TryGetValue(area.IdleRewardPackageId, out package)
+                && setup.Rewards.TryGetValue(package.RewardDefinitionId, out reward) ? reward : null;
+        }
+
+        /// <summary>
+        /// The idle-reward stacks from now on (their time counts anew).
+        /// </summary>
+        public void SetIdleRewardStacks(JObject user, int stacks)
+        {
+            user["currentIdleRewardStacks"] = Math.Max(0, Math.Min(setup.IdleRewardMaxStacks, stacks));
+            user[IDLE_REWARD_SINCE] = Now();
+        }
+
+        /// <summary>
+        /// Takes one idle-reward stack and grants the package's reward; null when none is stacked.
+        /// </summary>
+        public JObject CollectIdleReward(JObject user)
+        {
+            int stacks = IdleRewardStacks(user, out int timeLeft);
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.ShopPackage package;
+            if (stacks < 1 || !setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) || !setup.ShopPackages.TryGetValue(area.IdleRewardPackageId, out package))
+            {
+                return null;
+            }
+
+            // The stack being filled keeps its time: it started that many seconds before now.
+            int duration = IdleRewardDuration(user);
+            user["currentIdleRewardStacks"] = stacks - 1;
+            user[IDLE_REWARD_SINCE] = Now() - (stacks < setup.IdleRewardMaxStacks ? duration - timeLeft : 0);
+            return Grant(user, package.RewardDefinitionId);
+        }
+
+        /// <summary>
+        /// The win-count reward: its time passed and victories set, as if it began that many
+        /// seconds ago.
+        /// </summary>
+        public void SetWinCount(JObject user, int timePassed, int victories)
+        {
+            user[WIN_COUNT_SINCE] = Now() - timePassed;
+            user["winCountRewardVictoryCount"] = victories;
+        }
+
+        /// <summary>
+        /// The win-count reward once the game's rule lets it be collected (its time passed and
+        /// victories): the area's win-count reward granted, the count begun anew; else null.
+        /// </summary>
+        public JObject CollectWinCountReward(JObject user)
+        {
+            long passed = Now() - ((long?)user[WIN_COUNT_SINCE] ?? Now());
+            int rewardId = AreaReward(user, "WIN_COUNT_REWARD");
+            if (passed < setup.WinCountCooldown || (int)user["winCountRewardVictoryCount"] < setup.WinCountRequiredWins || rewardId < 0)
+            {
+                return null;
+            }
+
+            SetWinCount(user, 0, 0);
+            return Grant(user, rewardId);
+        }
+
+        /// <summary>
+        /// A won match: the win-count reward counts one victory and the MatchWon stat one more.
+        /// </summary>
+        public void CountWin(JObject user)
+        {
+            user["winCountRewardVictoryCount"] = ((int?)user["winCountRewardVictoryCount"] ?? 0) + 1;
+            IncreaseStat(user, "MatchWon", 1, null);
+        }
+
+        /// <summary>
+        /// The stat's counter goes up by the amount (a stat the account lacks is added); its
+        /// collected rewards are set where given.
+        /// </summary>
+        public void IncreaseStat(JObject user, string key, int amount, int? rewardCollected)
+        {
+            JArray stats = (JArray)user["publicProfile"]["playerStatList"];
+            JObject stat = FindStat(user, key);
+            if (stat == null)
+            {
+                stat = new JObject { ["key"] = key, ["counter"] = 0, ["rewardCollected"] = 0 };
+                stats.Add(stat);
+            }
+            stat["counter"] = (int)stat["counter"] + amount;
+            if (rewardCollected.HasValue)
+            {
+                stat["rewardCollected"] = rewardCollected.Value;
+            }
+        }
+
+        private static JObject FindStat(JObject user, string key)
+        {
+            foreach (JObject stat in user["publicProfile"]["playerStatList"])
+            {
+                if ((string)stat["key"] == key)
+                {
+                    return stat;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The stat's next milestone reward, once its counter has reached the milestone: granted
+        /// and marked collected; else null.
+        /// </summary>
+        public JObject CollectAchievementReward(JObject user, string key)
+        {
+            JObject stat = FindStat(user, key);
+            NewPlayerSetup.PlayerStat definition;
+            if (stat == null || !setup.PlayerStats.TryGetValue(key, out definition))
+            {
+                return null;
+            }
+            int next = (int)stat["rewardCollected"];
+            if (next >= definition.MilestoneCounters.Count || (int)stat["counter"] < definition.MilestoneCounters[next])
+            {
+                return null;
+            }
+
+            stat["rewardCollected"] = next + 1;
+            return Grant(user, definition.MilestoneRewards[next]);
+        }
+
+        /// <summary>
+        /// The first reward of the account's area with that condition type (EConditionType name),
+        /// -1 for none.
+        /// </summary>
+        public int AreaReward(JObject user, string conditionType)
+        {
+            List<int> rewards = AreaRewards(user, conditionType);
+            return rewards.Count > 0 ? rewards[0] : -1;
+        }
+
+        /// <summary>
+        /// One of the area's rewards with that condition type, chosen by their weights; -1 for none.
+        /// </summary>
+        public int ChooseAreaReward(JObject user, string conditionType)
+        {
+            List<int> rewards = AreaRewards(user, conditionType);
+            return rewards.Count > 0 ? rewards[Choose(rewards.ConvertAll(id => setup.Rewards[id].Weight))] : -1;
+        }
+
+        private List<int> AreaRewards(JObject user, string conditionType)
+        {
+            List<int> rewards = new List<int>();
+            NewPlayerSetup.Area area;
+            if (setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area))
+            {
+                rewards = area.RewardIds.FindAll(id => setup.Rewards[id].ConditionType == conditionType);
+            }
+            return rewards;
+        }
+
+        /// <summary>
+        /// Pays for the shop package in its currency and grants its reward (the reward result,
+        /// without the user, in <paramref name="result"/>). Free packages cost nothing; a package
+        /// the store or an ad pays for is not bought this way (NotExisting); an account that cannot
+        /// pay keeps what it has.
+        /// </summary>
+        public Purchase BuyShopPackage(JObject user, int shopPackageId, out JObject result)
+        {
+            result = null;
+            NewPlayerSetup.ShopPackage package;
+            if (!setup.ShopPackages.TryGetValue(shopPackageId, out package))
+            {
+                return Purchase.NotExisting;
+            }
+            string currency = package.PaymentType == "SoftCurrency" ? "softCurrency" : package.PaymentType == "HardCurrency" ? "hardCurrency" : null;
+            if (currency == null && package.PaymentType != "Free")
+            {
+                return Purchase.NotExisting;
+            }
+            if (currency != null && !Charge(user, currency, package.Amount))
+            {
+                return Purchase.CannotPay;
+            }
+
+            result = Grant(user, package.RewardDefinitionId);
+            return Purchase.Done;
+        }
+
+        /// <summary>
+        /// Takes the amount of the currency (the account's field: softCurrency, hardCurrency,
+        /// credits, unlockTokens); false, and nothing taken, when the account holds less.
+        /// </summary>
+        public static bool Charge(JObject user, string currency, int amount)
+        {
+            if ((int)user[currency] < amount)
+            {
+                return false;
+            }
+            user[currency] = (int)user[currency] - amount;
+            return true;
+        }
+
+        /// <summary>
+        /// Grants the reward definition's reward list to the account; answers the reward result
+        /// (BackendRewardResult without the user): the definition id and what was granted.
+        /// </summary>
+        public JObject Grant(JObject user, int rewardDefinitionId)
+        {
+            JObject result = new JObject
+            {
+                ["definitionId"] = Math.Max(0, rewardDefinitionId),
+                ["spellSlotRewardsList"] = new JArray(),
+                ["heroDefinitionIdToRunesList"] = new JArray(),
+                ["heroDefinitionIdToKeyAmount"] = new JArray(),
+                ["skinFragments"] = new JArray(),
+                ["mapSlotIdToMapRewardDefinitionIdList"] = new JArray()
+            };
+            NewPlayerSetup.Reward reward;
+            if (!setup.Rewards.TryGetValue(rewardDefinitionId, out reward))
+            {
+                return result;
+            }
+
+            foreach (NewPlayerSetup.RewardItem item in reward.Items)
+            {
+                if (random.NextDouble() >= item.Chance)
+                {
+                    continue;
+                }
+                int amount = (int)Math.Floor(item.Min + random.NextDouble() * (Math.Max(item.Min, item.Max) + 1 - item.Min));
+                GrantItem(user, item, amount, result);
+            }
+            return result;
+        }
+
+        private void GrantItem(JObject user, NewPlayerSetup.RewardItem item, int amount, JObject result)
+        {
+            NewPlayerSetup.Defined defined = item.Defined.Count > 0 ? item.Defined[Choose(item.Defined.ConvertAll(d => d.Weight))] : null;
+            switch (item.Type)
+            {
+                case "SOFT_CURRENCY":
+                    Add(user, result, "softCurrency", amount);
+                    break;
+                case "HARD_CURRENCY":
+                    Add(user, result, "hardCurrency", amount);
+                    break;
+                case "CREDITS":
+                    Add(user, result, "credits", amount);
+                    break;
+                case "UNLOCK_TOKENS":
+                    Add(user, result, "unlockTokens", amount);
+                    break;
+                case "STAGE_POINTS":
+                    Add(user, result, "stagePoints", amount);
+                    break;
+                case "PREMIUM_SCORE":
+                    user["premiumScore"] = ((int?)user["premiumScore"] ?? 0) + amount;
+                    break;
+                case "SPELL_POINTS":
+                    GrantSpellPoints(user, defined, amount, result);
+                    break;
+                case "HERO_RUNES":
+                case "HERO_KEYS":
+                {
+                    JObject hero = defined != null && defined.Kind == "Hero" ? FindHeroByDefinition(user, defined.Id) : ActiveHero(user);
+                    if (hero != null)
+                    {
+                        string field = item.Type == "HERO_RUNES" ? "runes" : "keys";
+                        hero[field] = ((int?)hero[field] ?? 0) + amount;
+                        ((JArray)result[item.Type == "HERO_RUNES" ? "heroDefinitionIdToRunesList" : "heroDefinitionIdToKeyAmount"])
+                            .Add(new JObject { ["valueOne"] = hero["heroDefinitionId"], ["valueTwo"] = amount });
+                    }
+                    break;
+                }
+                case "SKIN_FRAGMENT":
+                    if (defined != null && defined.Kind == "Skin" && FindHeroByDefinition(user, defined.HeroId) != null)
+                    {
+                        AddSkinFragments(FindHeroByDefinition(user, defined.HeroId), defined.Id, amount);
+                        ((JArray)result["skinFragments"]).Add(new JObject { ["heroId"] = defined.HeroId, ["skinId"] = defined.Id, ["amount"] = amount });
+                    }
+                    break;
+                case "MAP_REWARD":
+                    JObject slot = defined != null && defined.Kind == "Reward" ? PlaceMapReward(user, defined.Id, false) : null;
+                    if (slot != null)
+                    {
+                        ((JArray)result["mapSlotIdToMapRewardDefinitionIdList"]).Add(new JObject { ["valueOne"] = slot["mapSlotDefinitionId"], ["valueTwo"] = defined.Id });
+                    }
+                    break;
+            }
+        }
+
+        private static void Add(JObject user, JObject result, string field, int amount)
+        {
+            user[field] = ((int?)user[field] ?? 0) + amount;
+            result[field] = ((int?)result[field] ?? 0) + amount;
+        }
+
+        /// <summary>
+        /// The points go to one unlocked spell: of the spell or hero the entry names, else of any
+        /// hero the account holds.
+        /// </summary>
+        private void GrantSpellPoints(JObject user, NewPlayerSetup.Defined defined, int amount, JObject result)
+        {
+            List<KeyValuePair<JObject, JObject>> spells = new List<KeyValuePair<JObject, JObject>>();
+            foreach (JObject hero in user["heroList"])
+            {
+                if (defined != null && defined.Kind == "Hero" && (int)hero["heroDefinitionId"] != defined.Id)
+                {
+                    continue;
+                }
+                foreach (JObject spell in hero["spellTree"]["spellSlotList"])
+                {
+                    if ((int)spell["level"] >= 1 && (defined == null || defined.Kind != "Spell" || (int)spell["spellDefinitionId"] == defined.Id))
+                    {
+                        spells.Add(new KeyValuePair<JObject, JObject>(hero, spell));
+                    }
+                }
+            }
+            if (spells.Count == 0)
+            {
+                return;
+            }
+
+            KeyValuePair<JObject, JObject> chosen = spells[random.Next(spells.Count)];
+            chosen.Value["spellPoints"] = (int)chosen.Value["spellPoints"] + amount;
+            ((JArray)result["spellSlotRewardsList"]).Add(new JObject
+            {
+                ["heroDefinitionId"] = chosen.Key["heroDefinitionId"],
+                ["spellSlotDefinitionId"] = chosen.Value["spellSlotDefinitionId"],
+                ["spellPoints"] = amount,
+                ["convertible"] = false
+            });
+        }
+
+        /// <summary>
+        /// An index by the weights (all alike where none is above 0).
+        /// </summary>
+        private int Choose(List<int> weights)
+        {
+            int total = 0;
+            weights.ForEach(weight => total += Math.Max(0, weight));
+            if (total == 0)
+            {
+                return random.Next(weights.Count);
+            }
+            int pick = random.Next(total);
+            for (int i = 0; i < weights.Count; i++)
+            {
+                pick -= Math.Max(0, weights[i]);
+                if (pick < 0)
+                {
+                    return i;
+                }
+            }
+            return weights.Count - 1;
+        }
+
+        /// <summary>
+        /// The reward goes into the first map slot of the account's area that holds none: a quest
+        /// not started, any other reward ready (<paramref name="ready"/>) or running its duration.
+        /// Null when every slot is taken.
+        /// </summary>
+        public JObject PlaceMapReward(JObject user, int rewardDefinitionId, bool ready)
+        {
+            NewPlayerSetup.Reward reward;
+            NewPlayerSetup.Area area;
+            if (!setup.Rewards.TryGetValue(rewardDefinitionId, out reward) || !setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area))
+            {
+                return null;
+            }
+            foreach (JObject slot in user["mapSlotList"])
+            {
+                if (!string.IsNullOrEmpty((string)slot["mapReward"]["id"]) || !InArea(area, (int)slot["mapSlotDefinitionId"]))
+                {
+                    continue;
+                }
+                bool quest = reward.ConditionType == "QUEST";
+                slot["mapReward"] = new JObject
+                {
+                    ["id"] = NewId(),
+                    ["rewardDefinitionId"] = rewardDefinitionId,
+                    ["areaDefinitionId"] = user["areaDefinitionId"],
+                    ["timeLeft"] = quest ? -1 : ready ? 0 : Math.Max(0, reward.Duration),
+                    ["heroSlotList"] = new JArray(HeroSlots(slot)),
+                    ["assignedHeroes"] = new JArray()
+                };
+                return slot;
+            }
+            return null;
+        }
+
+        private bool InArea(NewPlayerSetup.Area area, int mapSlotDefinitionId)
+        {
+            foreach (int stageId in area.StageIds)
+            {
+                if (setup.Stages[stageId].MapSlots.Exists(slot => slot.MapSlotDefinitionId == mapSlotDefinitionId))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private List<int> HeroSlots(JObject slot)
+        {
+            foreach (NewPlayerSetup.Stage stage in setup.Stages.Values)
+            {
+                NewPlayerSetup.MapSlot definition = stage.MapSlots.Find(s => s.MapSlotDefinitionId == (int)slot["mapSlotDefinitionId"]);
+                if (definition != null)
+                {
+                    return definition.HeroSlots;
+                }
+            }
+            return new List<int>();
+        }
+
+        /// <summary>
+        /// The quest in the slot runs from now for its reward's duration with those heroes; a quest
+        /// started while another runs costs the data's parallel-quest price in hard currency (false,
+        /// nothing changed, when the account cannot pay it).
+        /// </summary>
+        public bool StartQuest(JObject user, JObject slot, JArray heroes)
+        {
+            JObject reward = (JObject)slot["mapReward"];
+            NewPlayerSetup.Reward definition;
+            setup.Rewards.TryGetValue((int)reward["rewardDefinitionId"], out definition);
+            bool running = false;
+            JObject view = View(user);
+            foreach (JObject other in view["mapSlotList"])
+            {
+                running |= (string)other["id"] != (string)slot["id"] && other["mapReward"]["assignedHeroes"] is JArray assigned && assigned.Count > 0
+                    && (int)other["mapReward"]["timeLeft"] > 0;
+            }
+            if (running && !Charge(user, "hardCurrency", definition != null ? definition.ParallelQuestPrice : 0))
+            {
+                return false;
+            }
+
+            int duration = definition != null ? Math.Max(0, definition.Duration) : 0;
+            reward["timeLeft"] = duration;
+            reward["duration"] = duration;
+            reward[QUEST_STARTED] = Now();
+            reward["assignedHeroes"] = heroes;
+            return true;
+        }
+
+        /// <summary>
+        /// Every started quest is done from now on.
+        /// </summary>
+        public static void FinishQuests(JObject user)
+        {
+            foreach (JObject slot in user["mapSlotList"])
+            {
+                JObject reward = (JObject)slot["mapReward"];
+                if (reward[QUEST_STARTED] != null)
+                {
+                    reward[QUEST_STARTED] = Now() - (int)reward["duration"];
+                }
+                reward["timeLeft"] = 0;
+            }
+        }
+
+        /// <summary>
+        /// True once the slot's reward can be collected: a quest started and run its time, any
+        /// other reward with no time left.
+        /// </summary>
+        public bool RewardReady(JObject user, JObject slot)
+        {
+            JObject reward = (JObject)slot["mapReward"];
+            foreach (JObject viewed in View(user)["mapSlotList"])
+            {
+                if ((string)viewed["id"] == (string)slot["id"])
+                {
+                    return (int)viewed["mapReward"]["timeLeft"] == 0;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// A hero of that definition as a new account holds the start hero: level 1, its default
+        /// skin, its spell tree with the slots of a default slot unlocked at their start level.
+        /// </summary>
+        public JObject NewHero(int heroDefinitionId)
+        {
+            NewPlayerSetup.Hero definition;
+            List<NewPlayerSetup.StartSpell> slots = setup.StartSpells;
+            int skinId = setup.SkinDefinitionId;
+            int treeId = setup.SpellTreeDefinitionId;
+            if (setup.Heroes.TryGetValue(heroDefinitionId, out definition))
+            {
+                slots = definition.Spells;
+                skinId = definition.DefaultSkinId;
+                treeId = definition.SpellTreeDefinitionId;
+            }
+            JArray spells = new JArray();
+            foreach (NewPlayerSetup.StartSpell spell in slots)
+            {
+                spells.Add(new JObject
+                {
+                    ["id"] = NewId(),
+                    ["spellSlotDefinitionId"] = spell.SpellSlotDefinitionId,
+                    ["spellDefinitionId"] = spell.SpellDefinitionId,
+                    ["spentSpellPoints"] = 0,
+                    ["spellPoints"] = 0,
+                    ["level"] = spell.Level,
+                    ["slotIndex"] = spell.SlotIndex
+                });
+            }
+            return new JObject
+            {
+                ["id"] = NewId(),
+                ["heroDefinitionId"] = heroDefinitionId,
+                ["skinDefinitionId"] = skinId,
+                ["level"] = 1,
+                ["xp"] = 0,
+                ["elo"] = 0,
+                ["skillElo"] = 0,
+                ["active"] = false,
+                ["runes"] = 0,
+                ["keys"] = 0,
+                ["highestReachedRank"] = 0,
+                ["skinIds"] = new JArray(skinId),
+                ["skinIdToFragments"] = new JArray(),
+                ["spellTree"] = new JObject
+                {
+                    ["id"] = NewId(),
+                    ["spellTreeDefinitionId"] = treeId,
+                    ["spellSlotList"] = spells
+                }
+            };
+        }
+
+        /// <summary>
+        /// The account holds the playable hero from now on (false for a hero the data does not have).
+        /// </summary>
+        public bool UnlockHero(JObject user, int heroDefinitionId)
+        {
+            if (!setup.Heroes.ContainsKey(heroDefinitionId))
+            {
+                return false;
+            }
+            if (FindHeroByDefinition(user, heroDefinitionId) == null)
+            {
+                ((JArray)user["heroList"]).Add(NewHero(heroDefinitionId));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Every spell of the hero's tree is held, at least at level 1.
+        /// </summary>
+        public void UnlockSpells(JObject hero)
+        {
+            NewPlayerSetup.Hero definition;
+            if (setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition))
+            {
+                JArray held = (JArray)hero["spellTree"]["spellSlotList"];
+                foreach (NewPlayerSetup.StartSpell slot in definition.Spells)
+                {
+                    bool found = false;
+                    foreach (JObject spell in held)
+                    {
+                        found |= (int)spell["spellSlotDefinitionId"] == slot.SpellSlotDefinitionId;
+                    }
+                    if (!found)
+                    {
+                        held.Add(new JObject
+                        {
+                            ["id"] = NewId(), ["spellSlotDefinitionId"] = slot.SpellSlotDefinitionId, ["spellDefinitionId"] = slot.SpellDefinitionId,
+                            ["spentSpellPoints"] = 0, ["spellPoints"] = 0, ["level"] = 1, ["slotIndex"] = -1
+                        });
+                    }
+                }
+            }
+            foreach (JObject spell in hero["spellTree"]["spellSlotList"])
+            {
+                spell["level"] = Math.Max(1, (int)spell["level"]);
+            }
+        }
+
+        /// <summary>
+        /// The hero holds the skin (false for a skin that is not the hero's in the data).
+        /// </summary>
+        public bool UnlockSkin(JObject hero, int skinId)
+        {
+            NewPlayerSetup.Hero definition;
+            if (!setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) || !definition.Skins.ContainsKey(skinId))
+            {
+                return false;
+            }
+            JArray skins = (JArray)hero["skinIds"];
+            if (!skins.Contains(skinId))
+            {
+                skins.Add(skinId);
+            }
+            return true;
+        }
+
+        /// <summary>The skins of the hero in the data.</summary>
+        public IEnumerable<int> Skins(JObject hero)
+        {
+            NewPlayerSetup.Hero definition;
+            return setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) ? definition.Skins.Keys : (IEnumerable<int>)new int[0];
+        }
+
+        /// <summary>
+        /// Buys that many fragments of the hero's skin for credits at the skin's price per
+        /// fragment; a skin whose fragments reach the number it asks is the hero's from then on.
+        /// </summary>
+        public Purchase BuySkinFragments(JObject user, JObject hero, int skinId, int amount, out JObject result)
+        {
+            result = null;
+            NewPlayerSetup.Hero definition;
+            NewPlayerSetup.Skin skin;
+            if (hero == null || amount < 1 || !setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) || !definition.Skins.TryGetValue(skinId, out skin))
+            {
+                return Purchase.NotExisting;
+            }
+            if (!Charge(user, "credits", amount * skin.PricePerFragment))
+            {
+                return Purchase.CannotPay;
+            }
+
+            if (AddSkinFragments(hero, skinId, amount) >= skin.RequiredFragments)
+            {
+                UnlockSkin(hero, skinId);
+            }
+            result = Grant(user, -1);
+            ((JArray)result["skinFragments"]).Add(new JObject { ["heroId"] = hero["heroDefinitionId"], ["skinId"] = skinId, ["amount"] = amount });
+            return Purchase.Done;
+        }
+
+        private static int AddSkinFragments(JObject hero, int skinId, int amount)
+        {
+            JArray fragments = (JArray)hero["skinIdToFragments"];
+            foreach (JObject pair in fragments)
+            {
+                if ((int)pair["skinId"] == skinId)
+                {
+                    pair["fragments"] = (int)pair["fragments"] + amount;
+                    return (int)pair["fragments"];
+                }
+            }
+            fragments.Add(new JObject { ["skinId"] = skinId, ["fragments"] = amount });
+            return amount;
+        }
+
+        public static JObject FindHeroByDefinition(JObject user, int heroDefinitionId)
+        {
+            foreach (JObject hero in user["heroList"])
+            {
+                if ((int)hero["heroDefinitionId"] == heroDefinitionId)
+                {
+                    return hero;
+                }
+            }
+            return null;
+        }
+
+        public static JObject ActiveHero(JObject user)
+        {
+            foreach (JObject hero in user["heroList"])
+            {
+                if ((bool?)hero["active"] == true)
+                {
+                    return hero;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The account moves to the first stage of the next area in the data's chain (false at its end).
+        /// </summary>
+        public bool NextArea(JObject user)
+        {
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.Area next;
+            if (!setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) || !setup.Areas.TryGetValue(area.NextAreaId, out next) || next.StageIds.Count == 0)
+            {
+                return false;
+            }
+            EnterStage(user, next.StageIds[0]);
+            return true;
+        }
+
+        /// <summary>
+        /// The account moves to the next stage of its area, past the last one to the next area's first.
+        /// </summary>
+        public bool NextStage(JObject user)
+        {
+            NewPlayerSetup.Area area;
+            if (!setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area))
+            {
+                return false;
+            }
+            int index = area.StageIds.IndexOf((int)user["stageDefinitionId"]);
+            if (index >= 0 && index + 1 < area.StageIds.Count)
+            {
+                EnterStage(user, area.StageIds[index + 1]);
+                return true;
+            }
+            return NextArea(user);
+        }
+
+        /// <summary>
+        /// The account is on the last stage of its area with the stage points that stage asks, so
+        /// the area boss can be fought.
+        /// </summary>
+        public bool UnlockBossStage(JObject user)
+        {
+            NewPlayerSetup.Area area;
+            if (!setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) || area.StageIds.Count == 0)
+            {
+                return false;
+            }
+            int last = area.StageIds[area.StageIds.Count - 1];
+            EnterStage(user, last);
+            user["stagePoints"] = Math.Max((int?)user["stagePoints"] ?? 0, setup.Stages[last].Points);
+            return true;
+        }
+
+        /// <summary>
+        /// The account moves to the first endgame area of the chain (false when the data has none).
+        /// </summary>
+        public bool UnlockEndgame(JObject user)
+        {
+            for (int id = setup.FirstAreaId; setup.Areas.ContainsKey(id); id = setup.Areas[id].NextAreaId)
+            {
+                if (setup.Areas[id].Endgame && setup.Areas[id].StageIds.Count > 0)
+                {
+                    EnterStage(user, setup.Areas[id].StageIds[0]);
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}
