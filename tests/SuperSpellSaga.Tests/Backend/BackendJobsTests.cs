@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock;
+using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Enums;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Backend
+{
+    /// <summary>
+    /// Jobs that rest on the backend stand-in changing the account from the game's data, run by a
+    /// developer's taps from the player's start: cheats from the options, then "Reload game".
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class BackendJobsTests
+    {
+        private const string Main = "DialogController/MainDialog(Clone)/";
+        private const string Cheats = "DialogController/CheatDialog(Clone)/";
+        private const string SpellDetails = "DialogController/SpellDetailsDialog(Clone)/";
+
+        [Fact]
+        public void SpellPointsFromTheCheatPayForASpellUpgradeAtTheDatasCost()
+        {
+            using (PlayerRun run = Developer())
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                Cheat("Heroes", "Active Hero", "Get Spells points");
+                List<int> levels = Spells(account).Select(spell => (int)spell["level"]).ToList();
+                int soft = (int)account["softCurrency"];
+
+                ToTheFirstSpell();
+                Tap(SpellDetails + "UpgradeButton");
+                Frames.RunUntil(() => Spells(account).Select(spell => (int)spell["level"]).Sum() > levels.Sum(), "The spell was not upgraded.");
+
+                List<JObject> spells = Spells(account);
+                int index = Enumerable.Range(0, spells.Count).Single(i => (int)spells[i]["level"] == levels[i] + 1);
+                int cost = GameData.NewPlayerSetup().SpellUpgradeCosts[(int)spells[index]["spellDefinitionId"]][levels[index] - 1].SoftCurrency;
+                Assert.Equal(soft - cost, (int)account["softCurrency"]);
+            }
+        }
+
+        [Fact]
+        public void AnUpgradeTheAccountCannotPayOpensTheBuyCurrencyDialogAndChangesNothing()
+        {
+            using (PlayerRun run = Developer(account =>
+            {
+                account["softCurrency"] = 0;
+                Spells(account).ForEach(spell => spell["spellPoints"] = 100);
+            }))
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                string before = account.ToString();
+                ToTheFirstSpell();
+                Tap(SpellDetails + "UpgradeButton");
+
+                Frames.RunUntil(() => Open<BuyCurrencyDialog>() != null, "The buy-currency dialog did not open.");
+                Assert.Equal(before, account.ToString());
+            }
+        }
+
+        [Fact]
+        public void APackageBoughtWithHardCurrencyIsChargedAndItsRewardShown()
+        {
+            using (PlayerRun run = Developer())
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                Cheat("Economy", "Currencies", "Hard Currency");
+                int hard = (int)account["hardCurrency"];
+                int points = Spells(account).Sum(spell => (int)spell["spellPoints"]);
+
+                Tap(Main + "tabBar/TabButton(Clone)");
+                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+
+                Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] < hard, "The package was not bought.");
+                Assert.Equal(hard - GameData.NewPlayerSetup().ShopPackages[5].Amount, (int)account["hardCurrency"]);
+                Assert.Equal(points + 10, Spells(account).Sum(spell => (int)spell["spellPoints"]));
+            }
+        }
+
+        [Fact]
+        public void NextAreaOpensTheClansAndOneAreaOnTheUnlockTokens()
+        {
+            using (PlayerRun run = Developer())
+            {
+                FeatureService features = GlobalContext.GetService<FeatureService>();
+                Assert.Equal(EFeatureStatus.LOCKED, features.GetFeatureStatus(EFeatures.CLANS));
+                Cheat("Progression", "Next area");
+                Assert.Equal(EFeatureStatus.UNLOCKED, features.GetFeatureStatus(EFeatures.CLANS));
+                Assert.Equal(EFeatureStatus.LOCKED, features.GetFeatureStatus(EFeatures.UNLOCK_TOKENS));
+                Cheat("Progression", "Next area");
+                Assert.Equal(EFeatureStatus.UNLOCKED, features.GetFeatureStatus(EFeatures.UNLOCK_TOKENS));
+            }
+        }
+
+        [Fact]
+        public void TheWinCountRewardIsCollectedOnceFinished()
+        {
+            using (PlayerRun run = Developer())
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                Cheat("Economy", "Rewards", "Finish win count");
+                int soft = (int)account["softCurrency"];
+
+                Tap(Main + "tabView/content/MapTab(Clone)/winCountWidget/collectButton");
+
+                Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["softCurrency"] > soft, "The win-count reward was not collected.");
+                Assert.Equal(0, (int)account["winCountRewardVictoryCount"]);
+            }
+        }
+
+        /// <summary>A returning developer past the tutorial, at the menu.</summary>
+        private static PlayerRun Developer(Action<JObject> prepare = null)
+        {
+            PlayerRun run = PlayerRun.Returning("developer", account =>
+            {
+                account["accountLevel"] = "DEVELOPER";
+                prepare?.Invoke(account);
+            });
+            run.AcceptAgreement();
+            WaitForMain();
+            return run;
+        }
+
+        private static void WaitForMain()
+        {
+            Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
+        }
+
+        /// <summary>
+        /// The cheat by its categories, once the backend has answered; then back to the cheats'
+        /// root and "Reload game", which brings the menu back with the account.
+        /// </summary>
+        private static void Cheat(params string[] path)
+        {
+            int executed = 0;
+            Action<ToastVO> onToast = toast => executed += toast.Message.Localize() == "Cheat Executed" ? 1 : 0;
+            GlobalContext.GetSignal<ShowToastSignal>().AddListener(onToast);
+            Tap(Main + "tabView/content/MapTab(Clone)/settingsButton");
+            Tap("DialogController/GameOptionsDialog(Clone)/cheatButton");
+            Tap("DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button");
+            for (int i = 0; i < path.Length - 1; i++)
+            {
+                Tap(Cheats + "container/Btn_Cat_" + path[i]);
+            }
+            Tap(Cheats + "container/Btn_Cheat_" + path[path.Length - 1]);
+            Frames.RunUntil(() => executed > 0, "The cheat got no answer.");
+            GlobalContext.GetSignal<ShowToastSignal>().RemoveListener(onToast);
+            for (int i = 0; i < path.Length - 1; i++)
+            {
+                Tap(Cheats + "categoryButton");
+            }
+            Tap(Cheats + "container/Btn_Cheat_Reload game");
+            Frames.RunUntil(() => Open<MainDialog>() == null, "The game did not reload.");
+            WaitForMain();
+        }
+
+        private static void ToTheFirstSpell()
+        {
+            Tap(Main + "tabBar/TabButton(Clone)[1]");
+            Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+            Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
+        }
+
+        private static List<JObject> Spells(JObject account)
+        {
+            return account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Cast<JObject>().ToList();
+        }
+
+        /// <summary>Taps the object at the tap path once it has been there and taken taps for half a second.</summary>
+        private static void Tap(string path)
+        {
+            GameObject target = null;
+            int shown = 0;
+            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
+            Taps.Tap(target);
+            Engine.Frame();
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
