@@ -115,17 +115,24 @@ public sealed class DeviceLines
 
     /// <summary>
     /// The native activity hands the link that opened the app to the UrlManager (UnitySendMessage). A shared
-    /// web link (https://host/?action=key&amp;...) is opened by its page in the app's own scheme, as
-    /// superspell://host/key?... with the rest of its query.
+    /// web link (https://host/?action=key&amp;name=value...) is opened by its page in the app's own scheme, as
+    /// superspell://host/key?name=value... with each value escaped (the page reads its whole address, a
+    /// value's '#' too).
     /// </summary>
     private static void OpenUrl(string link)
     {
-        Uri uri;
-        if (Uri.TryCreate(link, UriKind.Absolute, out uri) && uri.Scheme.StartsWith("http") && uri.Query.StartsWith("?action="))
+        int action = link.IndexOf("/?action=", StringComparison.Ordinal);
+        if (link.StartsWith("http") && action > 0)
         {
-            string query = uri.Query.Substring("?action=".Length) + "&";
-            int and = query.IndexOf('&');
-            link = "superspell://" + uri.Host + "/" + query.Substring(0, and) + "?" + query.Substring(and + 1).TrimEnd('&');
+            string[] parts = link.Substring(action + "/?action=".Length).Split('&');
+            link = "superspell://" + new Uri(link.Substring(0, action)).Host + "/" + parts[0] + "?";
+            for (int i = 1; i < parts.Length; i++)
+            {
+                int equals = parts[i].IndexOf('=');
+                string value = equals < 0 ? "" : Uri.UnescapeDataString(parts[i].Substring(equals + 1));
+                link += (i > 1 ? "&" : "") + (equals < 0 ? parts[i] : parts[i].Substring(0, equals)) + "=" + Uri.EscapeDataString(value);
+            }
+            Console.WriteLine("  the page opens the app: " + link);
         }
         GameObject receiver = GameObject.Find(UrlReceiver);
         if (receiver == null)

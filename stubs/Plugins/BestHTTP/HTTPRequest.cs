@@ -1,4 +1,5 @@
-// Stand-in for BestHTTP: a request sent through System.Net.Http; the callback runs on the engine's main loop.
+// Stand-in for BestHTTP: a request sent through System.Net.Http; the callback runs on the engine's main loop. With no
+// internet reachability (the device offline) a request fails as a connection that cannot be made.
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -45,11 +46,12 @@ namespace BestHTTP
             Response = null;
             HTTPManager.EnsureRunner();
             int sentIn = HTTPManager.Generation;
-            Task.Run(() => Run(sentIn));
+            bool offline = UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable;
+            Task.Run(() => Run(sentIn, offline));
             return this;
         }
 
-        private async Task Run(int sentIn)
+        private async Task Run(int sentIn, bool offline)
         {
             State = HTTPRequestStates.Processing;
             HTTPResponse response = null;
@@ -59,6 +61,10 @@ namespace BestHTTP
             {
                 try
                 {
+                    if (offline)
+                    {
+                        throw new HttpRequestException("Network is unreachable.");
+                    }
                     using (HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), Uri))
                     {
                         if (RawData != null)

@@ -137,6 +137,7 @@ namespace UnityEngine
             Paused = false;
             Input.ResetKeys();
             Application.isFocused = true;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         // ---- Internals ----
