@@ -153,15 +153,16 @@ public static partial class GameData
     /// A blank child holding the component (or a plain child) for each component or GameObject field
     /// of the component, and of the serializable values it holds; each child's component gets its own
     /// blank children the same way (down to a few levels, a type not again below itself). A field
-    /// named as a prefab (tabPrefabs.MapTab, buttonPrefab) holds a prefab the code instantiates: its
-    /// blank object is made apart, as a prefab, rather than as a child.
+    /// that holds a prefab the code instantiates (named as one: tabPrefabs.MapTab, buttonPrefab; or
+    /// handed to an instantiation: a matchmaking intro controller's defaultIntro) has its blank
+    /// object made apart, as a prefab, rather than as a child.
     /// </summary>
     private static void AddBlankChildren(object owner, Transform parent, List<Type> chain, bool prefabs)
     {
         foreach (FieldInfo field in SerializedFields(owner.GetType()))
         {
             Type type = field.FieldType;
-            bool prefab = prefabs || field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            bool prefab = prefabs || field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || IsInstantiated(field);
             if (!type.IsValueType && IsSerializable(type) && type.GetConstructor(Type.EmptyTypes) != null && !chain.Contains(type) && chain.Count < ChildDepth)
             {
                 object nested = field.GetValue(owner) ?? Activator.CreateInstance(type);
@@ -208,6 +209,34 @@ public static partial class GameData
                 FillUnsetOfGameComponents(child);
             }
         }
+    }
+
+    /// <summary>
+    /// A part of the same prefab, named by its path from the prefab's root ("/slotListWidget"): a
+    /// widget that refers to a sibling part, as the prefab wires it. The blank child made for the
+    /// field goes.
+    /// </summary>
+    private static UnityEngine.Object InPrefab(Component owner, FieldInfo field, string path, string name)
+    {
+        Transform root = owner.transform;
+        while (root.parent != null && root.parent != holder.transform)
+        {
+            root = root.parent;
+        }
+        Transform found = root.Find(path);
+        UnityEngine.Object part = found == null ? null : field.FieldType == typeof(GameObject) ? (UnityEngine.Object)found.gameObject : found.GetComponent(field.FieldType);
+        if (part == null)
+        {
+            Debug.LogWarning("Game data " + name + ": no " + field.FieldType.Name + " at " + path + " in the prefab");
+            return field.GetValue(owner) as UnityEngine.Object;
+        }
+        Component blank = field.GetValue(owner) as Component;
+        GameObject blankObject = blank != null ? blank.gameObject : field.GetValue(owner) as GameObject;
+        if (blankObject != null && blankObject.transform.parent == owner.transform)
+        {
+            UnityEngine.Object.DestroyImmediate(blankObject);
+        }
+        return part;
     }
 
     private static Component Above(Transform start, Type type)
@@ -269,6 +298,13 @@ public static partial class GameData
             // Where the code measures between parts (a map's scale from two marker points), the
             // part's place in its parent.
             child.transform.localPosition = (Vector3)Convert(position, typeof(Vector3), name + ".localPosition", null);
+        }
+        JObject size = entry["sizeDelta"] as JObject;
+        if (size != null && child.transform is RectTransform)
+        {
+            // Where the code or a touch reads a part's extent (a map's input area over the screen),
+            // its size in the prefab's layout.
+            ((RectTransform)child.transform).sizeDelta = (Vector2)Convert(size, typeof(Vector2), name + ".sizeDelta", null);
         }
         List<Component> beside = AddComponentsBeside(child, entry);
         Component component = child.GetComponent(type) ?? child.AddComponent(type);
@@ -496,6 +532,12 @@ public static partial class GameData
             if (field == null)
             {
                 Debug.LogWarning("Game data " + owner + ": " + target.GetType().Name + " has no serialized field " + property.Name);
+                continue;
+            }
+            string value = property.Value.Type == JTokenType.String ? (string)property.Value : null;
+            if (value != null && value.StartsWith("/") && target is Component && (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType)))
+            {
+                field.SetValue(target, InPrefab((Component)target, field, value.Substring(1), owner + "." + property.Name));
                 continue;
             }
             if (property.Value is JObject && typeof(Component).IsAssignableFrom(field.FieldType) && target is Component)

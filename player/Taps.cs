@@ -1,10 +1,16 @@
 // The start: stands in for the device's touch screen and the engine's input module. Standard input
 // is the screen: one tap a line, naming the tapped object by its path in the running scenes (as
 // Transform.Find takes it from a root, the root's name first). The player sends the object the
-// pointer events the engine's input module sends on a touch (enter, down, up, click, exit), and
-// prints the dialogs that open and close with the paths of the objects in them that take taps.
-// An object in the world that takes no pointer events (a grid cell's card) is touched on the screen
-// where it shows: the finger goes down there; a line of several paths joined by " > " is one touch
+// pointer events the engine's input module sends on a touch (enter, down, up, click, exit), with the
+// touch's place on the screen (where the object shows through its canvas's camera) and the raycast
+// that found it, and prints the dialogs that open and close; once a dialog has shown for a moment,
+// the paths of the objects in it that take taps and its texts (the localization key and its
+// arguments, as no text tables ship), and each toast that shows. What a device does not show (a
+// pooled list cell with no data) is not offered, and what does not take taps yet (a click area
+// during its animation) is waited for.
+// An object in the world that takes no pointer events (a grid cell's card, a map slot) is touched on
+// the screen where it shows: what the event system's raycast finds there takes the tap (the map's
+// input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined by " > " is one touch
 // that swipes over each in turn (a frame each) and lifts on the last. In a match, the player prints
 // the user's grid (each cell's card and its path) once it has settled after a change.
 using System;
@@ -18,13 +24,18 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.Toasts.Widgets;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using Assets.GameToolBox.UnityUtilities.UI.Layout.Renderers;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public sealed class Taps
 {
@@ -42,6 +53,14 @@ public sealed class Taps
     private int waited;
     private int shown;
     private Vector3 lastPlace;
+    // Dialogs opened, with the frames they have shown, until their taps and texts are printed.
+    private readonly List<KeyValuePair<Type, int>> opened = new List<KeyValuePair<Type, int>>();
+    // The texts printed of each dialog still open, and the frames since they were last looked at.
+    private readonly Dictionary<ADialog, List<string>> texts = new Dictionary<ADialog, List<string>>();
+    private int textsAge;
+    // Whether a toast was sent since the last frame, and what each toast widget last showed.
+    private bool toastSent;
+    private readonly Dictionary<ToastWidget, object> toastsShown = new Dictionary<ToastWidget, object>();
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -58,8 +77,9 @@ public sealed class Taps
         reader.Start();
         GlobalContext.GetSignal<GridEntrySpawnedSignal>().AddListener((player, entry) => gridChanged = 0);
         GlobalContext.GetSignal<GridEntryDestroyedSignal>().AddListener(entry => gridChanged = 0);
-        GlobalContext.GetSignal<DialogOpenedSignal>().AddListener(OnDialogOpened);
+        GlobalContext.GetSignal<DialogOpenedSignal>().AddListener(type => { OnDialogOpened(type); opened.Add(new KeyValuePair<Type, int>(type, 0)); });
         GlobalContext.GetSignal<DialogClosedSignal>().AddListener(OnDialogClosed);
+        GlobalContext.GetSignal<ShowToastSignal>().AddListener(toast => toastSent = true);
     }
 
     // The finger on the screen during a touch: its place for each coming frame, and whether it is down.
@@ -73,6 +93,7 @@ public sealed class Taps
             gridChanged = -1;
             PrintGrid();
         }
+        PrintShown();
         if (MoveFinger())
         {
             return;
@@ -108,7 +129,7 @@ public sealed class Taps
             {
                 Tap(target);
             }
-            else
+            else if (targets.Count > 1 || !TapWhereShown(target))
             {
                 Touch(targets);
             }
@@ -185,13 +206,27 @@ public sealed class Taps
 
     /// <summary>
     /// What the UI raycast hits: an active object whose canvas is shown and whose canvas groups
-    /// let raycasts and interaction through.
+    /// let raycasts and interaction through, not in a list cell that holds no data (a pooled cell
+    /// the list does not show), and whose handler of the touch (the first object up that has one)
+    /// is enabled.
     /// </summary>
     public static bool TakesTaps(GameObject target)
     {
-        if (!target.activeInHierarchy)
+        if (!target.activeInHierarchy || !Shows(target))
         {
             return false;
+        }
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            List<Component> handlers = Handlers<IEventSystemHandler>(t.gameObject, true).FindAll(h => h is IPointerClickHandler || h is IPointerDownHandler);
+            if (handlers.Count > 0)
+            {
+                if (!handlers.Exists(h => !(h is Behaviour) || ((Behaviour)h).isActiveAndEnabled))
+                {
+                    return false;
+                }
+                break;
+            }
         }
         Canvas canvas = target.GetComponentInParent<Canvas>();
         if (canvas != null && !canvas.enabled)
@@ -216,10 +251,26 @@ public sealed class Taps
         return true;
     }
 
-    /// <summary>The events of one touch, to the handlers the engine's event system picks.</summary>
+    /// <summary>
+    /// The events of one touch, to the handlers the engine's event system picks: on the screen
+    /// where the object shows, through the raycaster of its canvas (or at the given hit).
+    /// </summary>
     public static void Tap(GameObject target)
     {
+        BaseRaycaster raycaster = target.GetComponentInParent<BaseRaycaster>();
+        Camera camera = raycaster == null ? null : raycaster.eventCamera;
+        Vector3 place = target.transform.position;
+        Vector2 position = camera == null ? (Vector2)place : (Vector2)camera.WorldToScreenPoint(place);
+        Tap(target, new RaycastResult { gameObject = target, module = raycaster, screenPosition = position });
+    }
+
+    private static void Tap(GameObject target, RaycastResult hit)
+    {
         PointerEventData data = new PointerEventData(EventSystem.current);
+        data.position = hit.screenPosition;
+        data.pressPosition = hit.screenPosition;
+        data.pointerCurrentRaycast = hit;
+        data.pointerPressRaycast = hit;
         data.button = PointerEventData.InputButton.Left;
         data.eligibleForClick = true;
         data.rawPointerPress = target;
@@ -243,6 +294,56 @@ public sealed class Taps
         Execute<IPointerExitHandler>(target, true, h => h.OnPointerExit(data));
         data.pointerEnter = null;
     }
+
+    /// <summary>
+    /// A tap on the screen where a world object shows, through each camera that draws a canvas:
+    /// the event system's raycast there, and the first object hit that handles the touch takes it
+    /// (the map's input area for a map slot). False where nothing there takes it.
+    /// </summary>
+    private static bool TapWhereShown(GameObject target)
+    {
+        if (EventSystem.current == null)
+        {
+            return false;
+        }
+        List<Camera> cameras = new List<Camera>();
+        foreach (GraphicRaycaster raycaster in UnityEngine.Object.FindObjectsOfType<GraphicRaycaster>())
+        {
+            Camera camera = raycaster.eventCamera;
+            if (camera != null && !cameras.Contains(camera))
+            {
+                cameras.Add(camera);
+                PointerEventData data = new PointerEventData(EventSystem.current);
+                data.position = camera.WorldToScreenPoint(target.transform.position);
+                List<RaycastResult> hits = new List<RaycastResult>();
+                EventSystem.current.RaycastAll(data, hits);
+                foreach (RaycastResult hit in hits)
+                {
+                    if (Handler<IPointerClickHandler>(hit.gameObject) != null || Handler<IPointerDownHandler>(hit.gameObject) != null)
+                    {
+                        Tap(hit.gameObject, hit);
+                        return true;
+                    }
+                }
+            }
+        }
+        return false;
+    }
+
+    /// <summary>False inside a list cell that holds no data: the list shows only the cells it fills.</summary>
+    private static bool Shows(GameObject target)
+    {
+        foreach (DynamicCellRenderer cell in target.GetComponentsInParent<DynamicCellRenderer>(true))
+        {
+            if (CellData.GetValue(cell) == null)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    private static readonly System.Reflection.FieldInfo CellData = typeof(DynamicCellRenderer).GetField("data", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
     /// <summary>
     /// A touch on the screen where the objects show (through the main camera, if any): down on the
@@ -311,13 +412,19 @@ public sealed class Taps
 
     private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
     {
-        List<T> handlers = new List<T>();
+        return Handlers<T>(go, false).ConvertAll(h => (T)(object)h);
+    }
+
+    /// <summary>The components of that kind on the object: the active and enabled ones, or all.</summary>
+    private static List<Component> Handlers<T>(GameObject go, bool disabledToo) where T : class, IEventSystemHandler
+    {
+        List<Component> handlers = new List<Component>();
         foreach (Component component in go.GetComponents<Component>())
         {
             Behaviour behaviour = component as Behaviour;
-            if (component is T && (behaviour == null || behaviour.isActiveAndEnabled))
+            if (component is T && (disabledToo || behaviour == null || behaviour.isActiveAndEnabled))
             {
-                handlers.Add((T)(object)component);
+                handlers.Add(component);
             }
         }
         return handlers;
@@ -357,13 +464,128 @@ public sealed class Taps
     private static void OnDialogOpened(Type dialogType)
     {
         Console.WriteLine("Dialog opened: " + dialogType.Name);
-        foreach (ADialog dialog in OpenDialogs(dialogType))
+    }
+
+    /// <summary>
+    /// What has shown for a moment: each dialog opened (its taps and texts, once it has come in)
+    /// and each toast sent since the last frame.
+    /// </summary>
+    private void PrintShown()
+    {
+        for (int i = opened.Count - 1; i >= 0; i--)
         {
-            foreach (string path in TapPaths(dialog.gameObject))
+            opened[i] = new KeyValuePair<Type, int>(opened[i].Key, opened[i].Value + 1);
+            if (opened[i].Value < ShownFrames)
             {
-                Console.WriteLine("  tap: " + path);
+                continue;
+            }
+            foreach (ADialog dialog in OpenDialogs(opened[i].Key))
+            {
+                Console.WriteLine("Dialog shown: " + opened[i].Key.Name);
+                foreach (string path in TapPaths(dialog.gameObject))
+                {
+                    Console.WriteLine("  tap: " + path);
+                }
+                texts[dialog] = new List<string>(Texts(dialog.gameObject));
+                texts[dialog].ForEach(text => Console.WriteLine("  text: " + text));
+            }
+            opened.RemoveAt(i);
+        }
+        // A shown dialog's texts that change (an answer from the backend, a started timer).
+        if (++textsAge >= ShownFrames)
+        {
+            textsAge = 0;
+            foreach (ADialog dialog in new List<ADialog>(texts.Keys))
+            {
+                if (dialog == null || !dialog.IsOpen)
+                {
+                    texts.Remove(dialog);
+                    continue;
+                }
+                List<string> now = new List<string>(Texts(dialog.gameObject));
+                List<string> changed = now.FindAll(text => !texts[dialog].Contains(text));
+                if (changed.Count > 0)
+                {
+                    Console.WriteLine("Dialog changed: " + dialog.GetType().Name);
+                    changed.ForEach(text => Console.WriteLine("  text: " + text));
+                }
+                texts[dialog] = now;
             }
         }
+        if (!toastSent)
+        {
+            return;
+        }
+        toastSent = false;
+        foreach (ToastWidget toast in UnityEngine.Object.FindObjectsOfType<ToastWidget>())
+        {
+            LocalizedTextComponent label = (LocalizedTextComponent)typeof(ToastWidget).GetField("messageLabel", Private).GetValue(toast);
+            object message = label == null ? null : LabelText.GetValue(label);
+            object before;
+            if (message != null && (!toastsShown.TryGetValue(toast, out before) || before != message))
+            {
+                toastsShown[toast] = message;
+                Console.WriteLine("Toast: " + Describe(message));
+            }
+        }
+    }
+
+    private const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+    private static readonly System.Reflection.FieldInfo LabelText = typeof(LocalizedTextComponent).GetField("localizedText", Private);
+
+    /// <summary>
+    /// The texts the dialog shows: each shown label's localized text (its key and arguments) and
+    /// each shown plain text, with its path in the dialog.
+    /// </summary>
+    private static IEnumerable<string> Texts(GameObject dialog)
+    {
+        string root = PathOf(dialog.transform) + "/";
+        foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
+        {
+            LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
+            object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
+            string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
+            if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled))
+            {
+                yield return PathOf(text.transform).Substring(root.Length) + ": " + shown;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A localized text as "key(argument, ...)", the arguments described the same way; a text
+    /// that wraps others (colored, chained) as theirs; any other as it localizes.
+    /// </summary>
+    private static string Describe(object text)
+    {
+        if (text is LocalizedText)
+        {
+            string key = (string)typeof(LocalizedText).GetField("key", Private).GetValue(text);
+            object[] arguments = (object[])typeof(LocalizedText).GetField("parameters", Private).GetValue(text);
+            return key + (arguments == null || arguments.Length == 0 ? "" : "(" + string.Join(", ", Array.ConvertAll(arguments, Describe)) + ")");
+        }
+        ILocalizedText localized = text as ILocalizedText;
+        if (localized == null)
+        {
+            return Convert.ToString(text, System.Globalization.CultureInfo.InvariantCulture);
+        }
+        List<string> parts = new List<string>();
+        foreach (System.Reflection.FieldInfo field in text.GetType().GetFields(Private))
+        {
+            object value = field.GetValue(text);
+            if (value is ILocalizedText)
+            {
+                parts.Add(Describe(value));
+            }
+            else if (value is IEnumerable<ILocalizedText>)
+            {
+                foreach (ILocalizedText part in (IEnumerable<ILocalizedText>)value)
+                {
+                    parts.Add(Describe(part));
+                }
+            }
+        }
+        return parts.Count > 0 ? string.Join(" ", parts) : localized.Localize();
     }
 
     private static void OnDialogClosed(Type dialogType)
@@ -388,11 +610,15 @@ public sealed class Taps
         }
     }
 
-    /// <summary>The paths of the objects in the dialog that take a click or a press.</summary>
+    /// <summary>The paths of the objects in the dialog that take a click or a press, where they show.</summary>
     private static IEnumerable<string> TapPaths(GameObject dialog)
     {
-        foreach (Transform t in dialog.GetComponentsInChildren<Transform>(true))
+        foreach (Transform t in dialog.GetComponentsInChildren<Transform>(false))
         {
+            if (!TakesTaps(t.gameObject))
+            {
+                continue;
+            }
             foreach (Component component in t.GetComponents<Component>())
             {
                 if (component is IPointerClickHandler || component is IPointerDownHandler)

@@ -18,9 +18,10 @@ namespace UnityEngine
         [SerializeField] private float m_ScaleFactor = 1f;
         [SerializeField] private float m_ReferencePixelsPerUnit = 100f;
 
-        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
+        /// <summary>A nested canvas draws as its root canvas does: the root's render mode and camera.</summary>
+        public RenderMode renderMode { get { return isRootCanvas ? m_RenderMode : rootCanvas.renderMode; } set { m_RenderMode = value; } }
 
-        public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
+        public Camera worldCamera { get { return isRootCanvas ? m_Camera : rootCanvas.worldCamera; } set { m_Camera = value; } }
 
         /// <summary>A nested canvas sorts by its own values only when it overrides sorting.</summary>
         public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
