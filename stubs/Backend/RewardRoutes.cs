@@ -1,4 +1,4 @@
-// Stand-in for the game's backend server: rewards, match results, questsand the shop (reward/, match/left, match/updatebossdamage, quest/, shop/).
+// Stand-in for the game's backend server: rewards, match results, quests and the shop (reward/, match/left, match/updatebossdamage, quest/, shop/).
 using Newtonsoft.Json.Linq;
 
 namespace SuperSpellSaga.Backend
