@@ -13,11 +13,17 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
     /// </summary>
     public class RequestSpellPointsRequest : ASuperSpellBackendRequest<RequestSpellPointsRequest> {
         /// <summary>
-        /// A null handler falls back to the default exception handler.
+        /// A null handler falls back to the default exception handler. The answer is the clan with
+        /// the new request, which the player's clan takes.
         /// </summary>
         public static IPromise SendRequest(string heroId, int spellSlotDefinitionId, bool withIndicator, System.Action<System.Exception> exceptionHandler) {
             BackendGenericPair<string, int> request = new BackendGenericPair<string, int>(heroId, spellSlotDefinitionId);
-            return SendRequest(request, withIndicator, exceptionHandler ?? DefaultExceptionHandler);
+            return SendRequest<BackendClan>(request, withIndicator, exceptionHandler ?? DefaultExceptionHandler)
+                .Then(clan =>
+                {
+                    BackendResponseHandler.HandleBackendClan(clan, true, false);
+                    return Promise.Resolved();
+                });
         }
 
 

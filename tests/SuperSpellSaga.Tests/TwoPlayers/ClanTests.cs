@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.TwoPlayers
+{
+    /// <summary>
+    /// A clan of two on one backend: the local player, and the other one, whose part is the
+    /// requests its game sends to the same backend.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class ClanTests
+    {
+        [Fact]
+        public void ACreatesAClanBFindsAndJoinsItAPromotesAndDemotesBBLeavesAndAsClanLogShowsIt()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", InTheThirdArea))
+            {
+                BackendClient b = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
+                string bTag = (string)b.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
+                run.ToTheMenu();
+                ClanService clans = GlobalContext.GetService<ClanService>();
+                Frames.Wait(clans.CreateHandler.CreateClan("Two of Us", new ClanModificationData(), false));
+
+                JToken found = b.Send("clan/find", "player-b", new JObject { ["name"] = "two of" })["value"].Single();
+                b.Send("clan/join", "player-b", new JObject { ["clanTag"] = found["tag"], ["token"] = "" });
+                ClanMember member = Refreshed(() => clans.GetMemberOfPlayerClan(bTag) != null).GetMemberOfPlayerClan(bTag);
+
+                Frames.Wait(clans.MemberLevelHandler.Promote(bTag, false).Then(() => 0));
+                Assert.Equal(1, LevelOf(b, (string)found["tag"], bTag));
+                Frames.Wait(clans.MemberLevelHandler.Demote(bTag, false, false).Then(() => 0));
+                Assert.Equal(0, LevelOf(b, (string)found["tag"], bTag));
+
+                b.Send("clan/leave", "player-b", new JObject());
+                Refreshed(() => clans.GetMemberOfPlayerClan(bTag) == null);
+                List<EventClanLogMessage> log = GlobalContext.GetService<ClanChatService>().ClanLog.Messages
+                    .Select(message => message.Message).OfType<EventClanLogMessage>().ToList();
+                Assert.Equal(new[] { EClanLogEvents.Join, EClanLogEvents.Promotion, EClanLogEvents.Demotion }, log.Select(entry => entry.EventType));
+                Assert.Equal(member.Tag, log[1].TargetUserTag);
+            }
+        }
+
+        [Fact]
+        public void BRequestsSpellPointsForASpellADonatesAndBsSpellPointsRise()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-b", InTheThirdArea))
+            {
+                BackendClient a = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
+                a.Send("user/login", null, new JObject { ["valueOne"] = "player-a" });
+                foreach (JObject spell in run.Backend.Accounts.Find("player-a")["heroList"][0]["spellTree"]["spellSlotList"])
+                {
+                    spell["spellPoints"] = 10;
+                }
+                string clanTag = (string)a.Send("clan/create", "player-a", new JObject { ["valueOne"] = "Spell Friends", ["valueTwo"] = new JObject() })["tag"];
+                run.ToTheMenu();
+                ClanService clans = GlobalContext.GetService<ClanService>();
+                SpellSharingService sharing = GlobalContext.GetService<SpellSharingService>();
+                Frames.Wait(clans.JoinHandler.JoinClan(clanTag, "", false));
+
+                User b = GlobalContext.GetModel<IGameState>().User;
+                SpellVO asked = b.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => sharing.GetSharingState(spell) == Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Helpers.ESpellSharingRequestState.CanBeRequested);
+                int before = (int)asked.SpellPoints;
+                Frames.Wait(sharing.RequestSpellPoints(asked, false).Then(() => 0));
+
+                // A sees the request in the clan and gives what it asks for.
+                JToken request = a.Send("clan/get", "player-a", new JObject { ["valueOne"] = clanTag, ["valueTwo"] = -1 })["memberList"]
+                    .Single(entry => (string)entry["tag"] == b.PlayerTag)["spellPointRequest"];
+                int asks = (int)request["requestedSpellPoints"];
+                a.Send("clan/sharespellpoints", "player-a", new JObject { ["valueOne"] = b.PlayerTag, ["valueTwo"] = asks });
+
+                Refreshed(sharing.CanCollectRequest);
+                sharing.Collect();
+                Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
+            }
+        }
+
+        private static void InTheThirdArea(JObject account)
+        {
+            // Clans unlock in the third area; a clan costs soft currency.
+            account["areaDefinitionId"] = 3;
+            account["stageDefinitionId"] = 31;
+            account["softCurrency"] = 1000;
+        }
+
+        /// <summary>
+        /// The local player's clan fetched again until it shows what the other player did (a fetch
+        /// still running from before the change answers the clan as it was).
+        /// </summary>
+        private static ClanService Refreshed(System.Func<bool> until)
+        {
+            Frames.RunUntil(() =>
+            {
+                GlobalContext.GetService<ClanUpdateService>().UpdatePlayerClan(true);
+                return until();
+            }, "The clan did not show the other player's change.");
+            return GlobalContext.GetService<ClanService>();
+        }
+
+        private static int LevelOf(BackendClient player, string clanTag, string memberTag)
+        {
+            JToken clan = player.Send("clan/get", "player-b", new JObject { ["valueOne"] = clanTag, ["valueTwo"] = -1 });
+            return (int)clan["memberList"].Single(entry => (string)entry["tag"] == memberTag)["level"];
+        }
+    }
+}
