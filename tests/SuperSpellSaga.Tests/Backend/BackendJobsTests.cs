@@ -78,7 +78,7 @@ namespace SuperSpellSaga.Tests.Backend
                 int points = Spells(account).Sum(spell => (int)spell["spellPoints"]);
 
                 Tap(Main + "tabBar/TabButton(Clone)");
-                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Tap(Main + "tabView/content/ShopTab(Clone)/categories4/availableUIPacks0/Button");
 
                 Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] < hard, "The package was not bought.");
                 Assert.Equal(hard - GameData.NewPlayerSetup().ShopPackages[5].Amount, (int)account["hardCurrency"]);

@@ -75,13 +75,13 @@ namespace SuperSpellSaga.Tests.Menu
                     Open<SpellDetailsDialog>().RequestClose();
                     Open<SpellTreeDialog>().RequestClose();
 
-                    // Shop: a package's details; buying it goes to the backend, whose refusal a popup tells.
+                    // Shop: a package's details; buying it goes to the backend, which charges and grants it.
                     Tap(Main + "tabBar/TabButton(Clone)");
                     Tap(Tabs + "ShopTab(Clone)/categories0/availableUIPacks0/Button");
                     WaitOpen<ShopPackageDetailsDialog>();
+                    int soft = (int)account["softCurrency"];
                     Tap("DialogController/ShopPackageDetailsDialog(Clone)/buyButton");
-                    WaitOpen<PopupDialog>();
-                    Open<PopupDialog>().RequestClose();
+                    Frames.RunUntil(() => (int)account["softCurrency"] > soft, "The soft currency package was not bought.");
 
                     // Clans, unlocked in this area: the clan search.
                     Tap(Main + "tabBar/TabButton(Clone)[4]");
