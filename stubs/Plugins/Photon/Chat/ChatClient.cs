@@ -1,5 +1,6 @@
 // Stand-in for Photon Chat: a chat client connected to the chat of this one process (no server);
-// its answers reach its listener inside Service().
+// its answers reach its listener inside Service(). With no internet reachability connecting fails and
+// a connection drops.
 using System;
 using System.Collections.Generic;
 
@@ -41,6 +42,11 @@ namespace ExitGames.Client.Photon.Chat
             pending.Enqueue(() =>
             {
                 if (State != ChatState.ConnectingToFrontEnd) return;
+                if (Offline)
+                {
+                    Drop();
+                    return;
+                }
                 State = ChatState.ConnectedToFrontEnd;
                 LocalChatServer.Connect(this);
                 listener.OnChatStateChange(State);
@@ -67,6 +73,13 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Hands everything that arrived since the last call to the listener, in order.</summary>
         public void Service()
         {
+            if (State == ChatState.ConnectedToFrontEnd && Offline)
+            {
+                LocalChatServer.Disconnect(this);
+                Status = OfflineStatus;
+                StatusMessage = null;
+                Drop();
+            }
             int count = pending.Count;
             for (int i = 0; i < count; i++)
             {
@@ -156,6 +169,18 @@ namespace ExitGames.Client.Photon.Chat
         private bool IsReady
         {
             get { return State == ChatState.ConnectedToFrontEnd; }
+        }
+
+        private static bool Offline
+        {
+            get { return UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable; }
+        }
+
+        private void Drop()
+        {
+            State = ChatState.Disconnected;
+            listener.OnChatStateChange(State);
+            listener.OnDisconnected();
         }
 
         private void ChangeState(ChatState newState)
