@@ -75,13 +75,13 @@ namespace SuperSpellSaga.Tests.Menu
                     Open<SpellDetailsDialog>().RequestClose();
                     Open<SpellTreeDialog>().RequestClose();
 
-                    // Shop: a package's details; buying it goes to the backend, whose refusal a popup tells.
+                    // Shop: a package's details; buying it goes to the backend, which charges its price.
                     Tap(Main + "tabBar/TabButton(Clone)");
                     Tap(Tabs + "ShopTab(Clone)/categories0/availableUIPacks0/Button");
                     WaitOpen<ShopPackageDetailsDialog>();
+                    int hardCurrency = (int)account["hardCurrency"];
                     Tap("DialogController/ShopPackageDetailsDialog(Clone)/buyButton");
-                    WaitOpen<PopupDialog>();
-                    Open<PopupDialog>().RequestClose();
+                    Frames.RunUntil(() => (int)account["hardCurrency"] < hardCurrency, "The package was not bought.");
 
                     // Clans, unlocked in this area: the clan search.
                     Tap(Main + "tabBar/TabButton(Clone)[4]");
