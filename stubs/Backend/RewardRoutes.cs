@@ -1,4 +1,4 @@
-// Stand-in for the game's backend server: rewards, match results, quests, the shop and events (reward/, match/left, match/updatebossdamage, quest/, shop/, event/).
+// Stand-in for the game's backend server: rewards, match results, quests and the shop (reward/, match/left, match/updatebossdamage, quest/, shop/).
 using Newtonsoft.Json.Linq;
 
 namespace SuperSpellSaga.Backend
@@ -23,7 +23,6 @@ namespace SuperSpellSaga.Backend
             routes["reward/collectidlereward"] = call => RewardReply(call.User, Accounts.CollectIdleReward(call.User));
             routes["reward/collectmapreward"] = CollectMapReward;
             routes["reward/collectwincountreward"] = call => RewardReply(call.User, Accounts.CollectWinCountReward(call.User));
-            routes["reward/generateendgamereward"] = call => Reply.NotExisting();
             routes["match/left"] = LeftMatch;
             routes["match/updatebossdamage"] = UpdateBossDamage;
             routes["quest/start"] = StartQuest;
@@ -34,10 +33,6 @@ namespace SuperSpellSaga.Backend
             routes["shop/collectadreward"] = call => RewardReply(call.User, call.Get<int>("valueTwo"));
             routes["shop/collectherokeys"] = CollectHeroKeys;
             routes["shop/getproducts"] = call => Reply.Of(new JObject { ["products"] = new JArray(), ["placement"] = new JObject() });
-            routes["event/buypromotion"] = call => Reply.Refused();
-            routes["event/get"] = call => Reply.NotExisting();
-            routes["event/getactive"] = call => Reply.Of(new JObject { ["value"] = new JArray() });
-            routes["event/getflareevents"] = call => Reply.Of(new JObject { ["value"] = new JArray() });
         }
 
         /// <summary>
