@@ -16,7 +16,8 @@ namespace SuperSpellSaga.Backend
     {
         private const string WIN_COUNT_SINCE = "_winCountSince";
         private const string IDLE_REWARD_SINCE = "_idleRewardSince";
-        private const string QUEST_STARTED = "_startedAt";
+        private const string STARTED = "_startedAt";
+        private const string DURATION = "_duration";
 
         public enum Purchase { Done, NotExisting, CannotPay }
 
@@ -28,8 +29,8 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// The account as the game reads it, at this moment: a copy with the win-count time passed,
-        /// the idle-reward stacks and time left and each started quest's time left reckoned from
-        /// the stored times, which the copy leaves out.
+        /// the idle-reward stacks and time left and each running map reward's time left reckoned
+        /// from the stored times, which the copy leaves out.
         /// </summary>
         public JObject View(JObject user)
         {
@@ -42,9 +43,9 @@ namespace SuperSpellSaga.Backend
             foreach (JObject slot in view["mapSlotList"])
             {
                 JObject reward = slot["mapReward"] as JObject;
-                if (reward != null && reward[QUEST_STARTED] != null)
+                if (reward != null && reward[STARTED] != null)
                 {
-                    reward["timeLeft"] = (int)Math.Max(0, (int)reward["duration"] - (now - (long)reward[QUEST_STARTED]));
+                    reward["timeLeft"] = (int)Math.Max(0, (int)reward[DURATION] - (now - (long)reward[STARTED]));
                 }
             }
             Strip(view);
@@ -477,15 +478,20 @@ namespace SuperSpellSaga.Backend
                     continue;
                 }
                 bool quest = reward.ConditionType == "QUEST";
-                slot["mapReward"] = new JObject
+                JObject placed = new JObject
                 {
                     ["id"] = NewId(),
                     ["rewardDefinitionId"] = rewardDefinitionId,
                     ["areaDefinitionId"] = user["areaDefinitionId"],
-                    ["timeLeft"] = quest ? -1 : ready ? 0 : Math.Max(0, reward.Duration),
+                    ["timeLeft"] = quest ? -1 : 0,
                     ["heroSlotList"] = new JArray(HeroSlots(slot)),
                     ["assignedHeroes"] = new JArray()
                 };
+                if (!quest && !ready)
+                {
+                    StartTimer(placed, reward.Duration);
+                }
+                slot["mapReward"] = placed;
                 return slot;
             }
             return null;
@@ -538,12 +544,19 @@ namespace SuperSpellSaga.Backend
                 return false;
             }
 
-            int duration = definition != null ? Math.Max(0, definition.Duration) : 0;
-            reward["timeLeft"] = duration;
-            reward["duration"] = duration;
-            reward[QUEST_STARTED] = Now();
+            StartTimer(reward, definition != null ? definition.Duration : 0);
             reward["assignedHeroes"] = heroes;
             return true;
+        }
+
+        /// <summary>
+        /// The map reward runs from now for the duration (none: ready at once).
+        /// </summary>
+        public static void StartTimer(JObject reward, int duration)
+        {
+            reward["timeLeft"] = Math.Max(0, duration);
+            reward[DURATION] = Math.Max(0, duration);
+            reward[STARTED] = Now();
         }
 
         /// <summary>
@@ -554,11 +567,10 @@ namespace SuperSpellSaga.Backend
             foreach (JObject slot in user["mapSlotList"])
             {
                 JObject reward = (JObject)slot["mapReward"];
-                if (reward[QUEST_STARTED] != null)
+                if (reward[STARTED] != null && ((JArray)reward["assignedHeroes"]).Count > 0)
                 {
-                    reward[QUEST_STARTED] = Now() - (int)reward["duration"];
+                    reward[STARTED] = Now() - (int)reward[DURATION];
                 }
-                reward["timeLeft"] = 0;
             }
         }
 
@@ -568,7 +580,6 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         public bool RewardReady(JObject user, JObject slot)
         {
-            JObject reward = (JObject)slot["mapReward"];
             foreach (JObject viewed in View(user)["mapSlotList"])
             {
                 if ((string)viewed["id"] == (string)slot["id"])

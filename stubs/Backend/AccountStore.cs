@@ -174,7 +174,7 @@ namespace SuperSpellSaga.Backend
         /// <summary>
         /// The account is on the stage from now on, in the stage's area, and holds the stage's map
         /// slots besides those it has: a new slot carries its unlock reward, a quest not started
-        /// (-1), any other reward running for its duration (ready, 0, when it has none).
+        /// (-1), any other reward running from now for its duration (ready, 0, when it has none).
         /// </summary>
         public void EnterStage(JObject user, int stageDefinitionId)
         {
@@ -207,8 +207,12 @@ namespace SuperSpellSaga.Backend
                     reward["id"] = NewId();
                     reward["rewardDefinitionId"] = slot.RewardDefinitionId;
                     reward["areaDefinitionId"] = stage.AreaDefinitionId;
-                    reward["timeLeft"] = slot.Quest ? -1 : Math.Max(0, duration);
+                    reward["timeLeft"] = -1;
                     reward["heroSlotList"] = new JArray(slot.HeroSlots);
+                    if (!slot.Quest)
+                    {
+                        StartTimer(reward, duration);
+                    }
                 }
                 slots.Add(new JObject { ["id"] = NewId(), ["mapSlotDefinitionId"] = slot.MapSlotDefinitionId, ["mapReward"] = reward });
             }

@@ -6,6 +6,7 @@ using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Enums;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
@@ -78,11 +79,36 @@ namespace SuperSpellSaga.Tests.Backend
                 int points = Spells(account).Sum(spell => (int)spell["spellPoints"]);
 
                 Tap(Main + "tabBar/TabButton(Clone)");
-                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Tap(Main + "tabView/content/ShopTab(Clone)/categories4/availableUIPacks0/Button");
 
                 Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] < hard, "The package was not bought.");
                 Assert.Equal(hard - GameData.NewPlayerSetup().ShopPackages[5].Amount, (int)account["hardCurrency"]);
                 Assert.Equal(points + 10, Spells(account).Sum(spell => (int)spell["spellPoints"]));
+            }
+        }
+
+        [Fact]
+        public void ASkinFragmentIsBoughtWithCreditsAtTheSkinsPrice()
+        {
+            // The hero holds one fragment of its second skin (a skin is for sale once one is held).
+            using (PlayerRun run = Developer(account =>
+            {
+                account["credits"] = 100;
+                account["heroList"][0]["skinIdToFragments"] = new JArray(new JObject { ["skinId"] = 12, ["fragments"] = 1 });
+            }))
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                Tap(Main + "tabBar/TabButton(Clone)[1]");
+                Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                Tap("DialogController/SpellTreeDialog(Clone)/skinsButton");
+                // The skin list's cell of that skin (the list takes its cells from a pool, in no fixed order).
+                HeroSkinCell cell = null;
+                Frames.RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<HeroSkinCell>().FirstOrDefault(c => c.Skin != null && c.Skin.Id == 12)) != null, "The skin is not listed.");
+                Tap(Taps.PathOf(cell.transform.Find("button")));
+                Tap("DialogController/SkinDialog(Clone)/skinDetailsWidget/buyFragmentButton");
+
+                Frames.RunUntil(() => (int)account["heroList"][0]["skinIdToFragments"][0]["fragments"] == 2, "No fragment was bought.");
+                Assert.Equal(100 - GameData.NewPlayerSetup().Heroes[1].Skins[12].PricePerFragment, (int)account["credits"]);
             }
         }
 
