@@ -718,8 +718,7 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Buys that many fragments of the hero's skin for credits at the skin's price per
-        /// fragment; a skin whose fragments reach the number it asks is the hero's from then on.
+        /// Buys that many fragments of the hero's skin for credits at the skin's price per fragment.
         /// </summary>
         public Purchase BuySkinFragments(JObject user, JObject hero, int skinId, int amount, out JObject result)
         {
@@ -735,28 +734,38 @@ namespace SuperSpellSaga.Backend
                 return Purchase.CannotPay;
             }
 
-            if (AddSkinFragments(hero, skinId, amount) >= skin.RequiredFragments)
-            {
-                UnlockSkin(hero, skinId);
-            }
+            AddSkinFragments(hero, skinId, amount);
             result = Grant(user, -1);
             ((JArray)result["skinFragments"]).Add(new JObject { ["heroId"] = hero["heroDefinitionId"], ["skinId"] = skinId, ["amount"] = amount });
             return Purchase.Done;
         }
 
-        private static int AddSkinFragments(JObject hero, int skinId, int amount)
+        /// <summary>
+        /// The hero holds that many more fragments of the skin; a skin whose fragments reach the
+        /// number it asks is the hero's from then on.
+        /// </summary>
+        private void AddSkinFragments(JObject hero, int skinId, int amount)
         {
             JArray fragments = (JArray)hero["skinIdToFragments"];
+            JObject held = null;
             foreach (JObject pair in fragments)
             {
-                if ((int)pair["skinId"] == skinId)
-                {
-                    pair["fragments"] = (int)pair["fragments"] + amount;
-                    return (int)pair["fragments"];
-                }
+                held = (int)pair["skinId"] == skinId ? pair : held;
             }
-            fragments.Add(new JObject { ["skinId"] = skinId, ["fragments"] = amount });
-            return amount;
+            if (held == null)
+            {
+                held = new JObject { ["skinId"] = skinId, ["fragments"] = 0 };
+                fragments.Add(held);
+            }
+            held["fragments"] = (int)held["fragments"] + amount;
+
+            NewPlayerSetup.Hero definition;
+            NewPlayerSetup.Skin skin;
+            if (setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) && definition.Skins.TryGetValue(skinId, out skin)
+                && (int)held["fragments"] >= skin.RequiredFragments)
+            {
+                UnlockSkin(hero, skinId);
+            }
         }
 
         public static JObject FindHeroByDefinition(JObject user, int heroDefinitionId)
