@@ -486,12 +486,15 @@ public sealed class Taps
                 {
                     Console.WriteLine("  tap: " + path);
                 }
-                texts[dialog] = new List<string>(Texts(dialog.gameObject));
-                texts[dialog].ForEach(text => Console.WriteLine("  text: " + text));
+                foreach (string text in Texts(dialog.gameObject, false))
+                {
+                    Console.WriteLine("  text: " + text);
+                }
+                texts[dialog] = new List<string>(Texts(dialog.gameObject, true));
             }
             opened.RemoveAt(i);
         }
-        // A shown dialog's texts that change (an answer from the backend, a started timer).
+        // The texts of the dialog in front that change (an answer from the backend, a started timer).
         if (++textsAge >= ShownFrames)
         {
             textsAge = 0;
@@ -502,7 +505,11 @@ public sealed class Taps
                     texts.Remove(dialog);
                     continue;
                 }
-                List<string> now = new List<string>(Texts(dialog.gameObject));
+                if (!dialog.IsForeground)
+                {
+                    continue;
+                }
+                List<string> now = new List<string>(Texts(dialog.gameObject, true));
                 List<string> changed = now.FindAll(text => !texts[dialog].Contains(text));
                 if (changed.Count > 0)
                 {
@@ -535,9 +542,10 @@ public sealed class Taps
 
     /// <summary>
     /// The texts the dialog shows: each shown label's localized text (its key and arguments) and
-    /// each shown plain text, with its path in the dialog.
+    /// each shown plain text, with its path in the dialog; or only those with a key (not a number
+    /// or a running timer).
     /// </summary>
-    private static IEnumerable<string> Texts(GameObject dialog)
+    private static IEnumerable<string> Texts(GameObject dialog, bool keyedOnly)
     {
         string root = PathOf(dialog.transform) + "/";
         foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
@@ -545,7 +553,7 @@ public sealed class Taps
             LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
             object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
             string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
-            if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled))
+            if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled) && (!keyedOnly || localized is LocalizedText || localized != null && shown != ((ILocalizedText)localized).Localize()))
             {
                 yield return PathOf(text.transform).Substring(root.Length) + ": " + shown;
             }
