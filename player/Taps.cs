@@ -25,6 +25,8 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
@@ -486,6 +488,10 @@ public sealed class Taps
                 {
                     Console.WriteLine("  tap: " + path);
                 }
+                foreach (string path in MapSpots(dialog.gameObject))
+                {
+                    Console.WriteLine("  tap: " + path);
+                }
                 foreach (string text in Texts(dialog.gameObject, false))
                 {
                     Console.WriteLine("  text: " + text);
@@ -614,6 +620,26 @@ public sealed class Taps
                         yield return dialog;
                     }
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Where the dialog shows the map (its world widget, active): the map's spots that a touch
+    /// picks (stages, slots, bosses), drawn by the canvas's camera outside the dialog.
+    /// </summary>
+    private static IEnumerable<string> MapSpots(GameObject dialog)
+    {
+        AreaWorldWidget map = dialog.GetComponentInChildren<AreaWorldWidget>();
+        if (map == null || map.InputController == null)
+        {
+            yield break;
+        }
+        foreach (Component spot in UnityEngine.Object.FindObjectsOfType<Component>())
+        {
+            if (spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent)
+            {
+                yield return PathOf(spot.transform);
             }
         }
     }
