@@ -10,9 +10,10 @@
 // during its animation) is waited for.
 // An object in the world that takes no pointer events (a grid cell's card, a map slot) is touched on
 // the screen where it shows: what the event system's raycast finds there takes the tap (the map's
-// input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined by " > " is one touch
-// that swipes over each in turn (a frame each) and lifts on the last. In a match, the player prints
-// the user's grid (each cell's card and its path) once it has settled after a change.
+// input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined
+// by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. In a
+// match, the player prints the user's grid (each cell's card and its path) once it has settled after
+// a change.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,9 +26,9 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.Toasts.Widgets;
