@@ -56,6 +56,7 @@ public sealed class Taps
     private int waited;
     private int shown;
     private Vector3 lastPlace;
+    private readonly DeviceLines device = new DeviceLines();
     // Dialogs opened, with the frames they have shown, until their taps and texts are printed.
     private readonly List<KeyValuePair<Type, int>> opened = new List<KeyValuePair<Type, int>>();
     // The texts printed of each dialog still open, and the frames since they were last looked at.
@@ -110,6 +111,12 @@ public sealed class Taps
         }
         if (pending == null)
         {
+            return;
+        }
+        // The device's other lines (typing, the back key, pause, links, the network): DeviceLines.cs.
+        if (device.Owns(pending))
+        {
+            pending = device.Run(pending) ? null : pending;
             return;
         }
 
