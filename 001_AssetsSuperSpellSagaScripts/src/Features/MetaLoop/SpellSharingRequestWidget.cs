@@ -161,8 +161,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
         }
 
         /// <summary>
-        /// With no spell set, the state falls back to NotRequestable, so only the request button is
-        /// shown.
+        /// With no spell set, the state falls back to NotRequestable, so no button is shown.
         /// </summary>
         private void UpdateUI()
         {
@@ -176,7 +175,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             this.cooldownButton.gameObject.SetActive(state == ESpellSharingRequestState.Cooldown);
             // LevelDifference still shows the request button. The click handler then explains the
             // level gap instead of sending a request.
-            this.requestButton.gameObject.SetActive(state == ESpellSharingRequestState.NotRequestable || state == ESpellSharingRequestState.LevelDifference);
+            this.requestButton.gameObject.SetActive(state == ESpellSharingRequestState.CanBeRequested || state == ESpellSharingRequestState.LevelDifference);
             this.otherRequestButton.gameObject.SetActive(state == ESpellSharingRequestState.OtherRequestRunning);
             this.collectButton.gameObject.SetActive(state == ESpellSharingRequestState.Collectable);
 
@@ -200,7 +199,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop
             // last updated.
             var state = GlobalContext.GetService<SpellSharingService>().GetSharingState(this.spell);
             
-            if (state == ESpellSharingRequestState.NotRequestable)
+            if (state == ESpellSharingRequestState.CanBeRequested)
             {
                 // After a successful request, the UI refreshes to show the new state.
                 GlobalContext.GetService<SpellSharingService>().RequestSpellPoints(this.spell, true)
