@@ -22,6 +22,8 @@ public static partial class GameData
     // Prefabs are kept under an inactive holder, outside the scenes the game loads and unloads, as
     // assets are. The engine's reset destroys it with every asset: the next Load reads the data again.
     private static GameObject holder;
+    // The prefab whose fields are being filled: a field may name an object of it by its path there.
+    private static GameObject filling;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
     private static string Folder
@@ -62,6 +64,7 @@ public static partial class GameData
         foreach (KeyValuePair<UnityEngine.Object, JObject> entry in entries)
         {
             GameObject prefab = entry.Key as GameObject;
+            filling = prefab;
             object target = prefab != null ? (object)prefab.GetComponent(TypeOf(entry.Value)) : entry.Key;
             JObject fields = entry.Value["fields"] as JObject;
             if (fields != null)
@@ -75,6 +78,7 @@ public static partial class GameData
             }
             FillUnset(target, 0);
         }
+        filling = null;
 
         // As the engine does once an asset is read: Awake and OnEnable, every field in place.
         foreach (KeyValuePair<UnityEngine.Object, JObject> entry in entries)
@@ -542,6 +546,11 @@ public static partial class GameData
             }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
+            if (found == null && filling != null && !string.IsNullOrEmpty(name) && filling.transform.Find(name) != null)
+            {
+                // An object of the prefab being filled, by its path there (a step's world widget).
+                found = As(filling.transform.Find(name).gameObject, type);
+            }
             if (found == null && !string.IsNullOrEmpty(name))
             {
                 Debug.LogWarning("Game data " + owner + ": no " + type.Name + " named " + name);

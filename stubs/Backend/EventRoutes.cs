@@ -133,7 +133,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// BackendEventList: the seasons that have not ended yet.
+        /// BackendEventList: the seasons that have not ended, and those whose reward is pending for
+        /// the account.
         /// </summary>
         private Reply GetActiveEvents(Call call)
         {
@@ -141,9 +142,10 @@ namespace SuperSpellSaga.Backend
             JArray list = new JArray();
             foreach (JObject season in Events["events"])
             {
-                if (now < (double)season["end"])
+                JObject view = EventView(season, call.UserId, now);
+                if ((string)view["eventStatus"] != "Ended")
                 {
-                    list.Add(EventView(season, call.UserId, now));
+                    list.Add(view);
                 }
             }
             return Reply.Of(new JObject { ["value"] = list });
