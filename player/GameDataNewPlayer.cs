@@ -112,6 +112,10 @@ public static partial class GameData
             }
         }
         setup.FirstAreaId = database.FirstArea.Id;
+        // Every package and reward of the database too: a special offer's package and a season's
+        // end reward are in no area's lists.
+        database.ShopDatabase.ShopPacks.ForEach(package => AddShopPackage(setup, package));
+        database.RewardDefinitions.ForEach(reward => AddReward(setup, reward));
 
         // Each area's stages with their map slots (the slot's unlock reward; a quest's hero slots
         // from its first hero slot list), and the spell point request size of each spell there.

@@ -571,6 +571,13 @@ public sealed class Taps
             object[] arguments = (object[])typeof(LocalizedText).GetField("parameters", Private).GetValue(text);
             return key + (arguments == null || arguments.Length == 0 ? "" : "(" + string.Join(", ", Array.ConvertAll(arguments, Describe)) + ")");
         }
+        if (text is LocalizedTimerWithUnits)
+        {
+            // A timer: its key by the units it shows, and their values.
+            string key = (string)typeof(LocalizedTimerWithUnits).GetField("locaKey", Private).GetValue(text);
+            object[] values = Array.FindAll((object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text), value => value != null);
+            return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe)) + ")";
+        }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)
         {

@@ -161,8 +161,9 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: the promotion's eventId}. Outside its time the game hears TimedOut (it
-        /// tells the offer has expired); bought out, AlreadyFullfilled.
+        /// Body: {value: the promotion's eventId}: its package bought as shop/buypackage buys it.
+        /// Outside its time the game hears TimedOut (it tells the offer has expired); bought out,
+        /// AlreadyFullfilled.
         /// </summary>
         private Reply BuyPromotion(Call call)
         {
@@ -180,8 +181,14 @@ namespace SuperSpellSaga.Backend
                 return Reply.Error(400, "AlreadyFullfilled");
             }
 
-            // TODO: the package's cost and reward (shop/buypackage's charge and grant).
-            return Reply.Refused();
+            JObject granted;
+            string package = CustomParam(offer, "definitionId");
+            AccountStore.Purchase purchase = Accounts.BuyShopPackage(call.User, string.IsNullOrEmpty(package) ? -1 : int.Parse(package), out granted);
+            if (purchase == AccountStore.Purchase.Done)
+            {
+                promotionsBought[call.UserId + "/" + offer["eventId"]] = Bought(call.UserId, offer) + 1;
+            }
+            return PurchaseReply(call.User, purchase, granted);
         }
 
         /// <summary>
@@ -200,8 +207,10 @@ namespace SuperSpellSaga.Backend
                 return Reply.Error(425, null);
             }
             string key = call.UserId + "/" + season["id"];
+            NewPlayerSetup.Area area;
             JObject slot = FreeMapSlot(call.User);
-            if (seasonRewardsGenerated.Contains(key) || slot == null)
+            if (!setup.Areas.TryGetValue((int)call.User["areaDefinitionId"], out area) || !area.Endgame
+                || seasonRewardsGenerated.Contains(key) || slot == null)
             {
                 return Reply.Refused();
             }
@@ -227,11 +236,9 @@ namespace SuperSpellSaga.Backend
         {
             foreach (JObject slot in user["mapSlotList"])
             {
-                NewPlayerSetup.Stage stage;
                 bool inArea = false;
-                foreach (var entry in setup.Stages)
+                foreach (NewPlayerSetup.Stage stage in setup.Stages.Values)
                 {
-                    stage = entry.Value;
                     inArea |= stage.AreaDefinitionId == (int)user["areaDefinitionId"]
                         && stage.MapSlots.Exists(mapSlot => mapSlot.MapSlotDefinitionId == (int)slot["mapSlotDefinitionId"]);
                 }

@@ -21,22 +21,22 @@ namespace SuperSpellSaga.Tests.Events
         {
             using (PlayerRun run = PlayerRun.Returning("events-endgame"))
             {
-                // In the endgame's area, at its stage.
-                run.Backend.Accounts.EnterStage(run.Backend.Accounts.Find("events-endgame"), 41);
+                // Past the "Unlock endgame" cheat.
+                Assert.True(run.Backend.Accounts.UnlockEndgame(run.Backend.Accounts.Find("events-endgame")));
                 // The season has ended: its reward is pending for the account.
                 ((JObject)run.Backend.Events["events"][0])["end"] = 0;
                 string generated = null;
                 run.ToTheMenu();
                 GlobalContext.GetSignal<GameEventRewardGeneratedSignal>().AddListener(id => generated = id);
                 GameEventService events = GlobalContext.GetService<GameEventService>();
-                Frames.RunUntil(() => events.CurrentEvent != null && events.CurrentEvent.EventStatus == EventStatus.RewardPending, "The season did not show.");
+                RunUntil(() => events.CurrentEvent != null && events.CurrentEvent.EventStatus == EventStatus.RewardPending, "The season did not show.");
                 RunUntil(() => generated == "season-1", "The season's reward was not generated.");
                 Assert.Contains(GlobalContext.GetModel<IGameState>().User.MapSlots, slot => slot.HasActiveMapReward()
                     && slot.ActiveMapReward.SeasonId == "season-1" && slot.ActiveMapReward.RewardDefinition.ConditionType == EConditionType.SEASON_END_REWARD);
             }
         }
 
-        /// <summary>The game asks again for a pending reward after 30 s.</summary>
+        /// <summary>The game asks for its events once 10 s have passed in the menu, for a pending reward after 30 s.</summary>
         private static void RunUntil(Func<bool> until, string failure)
         {
             DateTime deadline = DateTime.UtcNow.AddSeconds(30);
