@@ -136,7 +136,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
         [Fact]
         public void TheAreaBossMatchFromTheMapRunsToItsResultSendsTheBossDamageAndReturnsToTheMenu()
         {
-            using (PlayerRun run = PlayerRun.Returning("area-boss-player", account => { account["stageDefinitionId"] = 12; account["stagePoints"] = 50; }))
+            using (PlayerRun run = PlayerRun.Returning("area-boss-player"))
             {
                 MatchResultVO finished = null;
                 bool cast = false;

@@ -22,7 +22,7 @@ namespace SuperSpellSaga.Tests.Menu
         [Fact]
         public void ThePlayButtonLeadsThroughMatchmakingToTheGameSceneWithTheMatchContext()
         {
-            using (PlayerRun run = PlayerRun.Returning("returning-player", account => { account["stageDefinitionId"] = 12; account["stagePoints"] = 50; }))
+            using (PlayerRun run = PlayerRun.Returning("returning-player"))
             {
                 run.ToTheMenu();
                 RunUntil(() => Taps.Find("DialogController").GetComponent<DialogController>().IsForegroundDialog(typeof(MainDialog)), "The main dialog did not open.");

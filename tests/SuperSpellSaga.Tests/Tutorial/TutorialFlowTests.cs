@@ -74,9 +74,10 @@ namespace SuperSpellSaga.Tests.Tutorial
                 RunFrames(() => TapDialogue(lines) && lines.Count == 2, 3000, "No welcome dialogue.");
                 Assert.Equal(new[] { "tutorial_menu_welcome_1", "tutorial_menu_welcome_2" }, lines);
 
-                // The hint to start a fight; the map's fight button (the first stage: no boss to choose).
+                // The hint to start a fight; the map's fight button, then the normal fight.
                 RunFrames(() => UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null, 600, "No fight hint.");
                 TapWhenShown(MapTab + "fightButtonAudioComponent");
+                TapWhenShown(MapTab + "areaBossWidget/normalFightButton");
                 Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<DefaultMatchmakingDialog>() != null);
                 Frames.RunUntil(() => (int)run.Backend.Accounts.Find("menu-tutorial-player")["tutorialProgress"] == 1, "No menu tutorial progress.");
                 Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>());
