@@ -531,11 +531,9 @@ namespace SuperSpellSaga.Backend
                     user["nextAdChestTimeLeft"] = 0;
                     break;
                 case "unlockFriendBonus":
-                    int minScore = 0;
-                    foreach (NewPlayerSetup.Reward reward in setup.Rewards.Values)
-                    {
-                        minScore = reward.ConditionType == "FRIENDBONUS_REWARD" ? Math.Max(minScore, reward.FriendBonusMinScore) : minScore;
-                    }
+                    // The score the area's friend bonus reward asks, not collected.
+                    NewPlayerSetup.Reward friendBonus;
+                    int minScore = setup.Rewards.TryGetValue(Accounts.AreaReward(user, "FRIENDBONUS_REWARD"), out friendBonus) ? friendBonus.FriendBonusMinScore : 0;
                     user["friendObject"]["friendBonusScore"] = Math.Max((int?)user["friendObject"]["friendBonusScore"] ?? 0, minScore);
                     user["friendObject"]["friendBonusCollected"] = false;
                     break;

@@ -45,7 +45,7 @@ namespace SuperSpellSaga.Tests.Menu
             using (BackendServer backend = new BackendServer(aesKey, apiKey, GameData.NewPlayerSetup()))
             {
                 backend.Start();
-                // Past the tutorial, in the third area (index 2, where clans unlock), at its stage.
+                // Past the tutorial, in the third area (clans unlock from the second: GetAreaIndex counts from 1), at its stage.
                 JObject account = backend.Accounts.Login("returning");
                 account["tutorialProgress"] = 0;
                 account["areaDefinitionId"] = 3;
