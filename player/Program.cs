@@ -81,7 +81,7 @@ public static partial class Program
                 Console.WriteLine("A second player on this backend: export SSS_BACKEND=" + endpoint + " SSS_BACKEND_API_KEY=" + apiKey + " SSS_BACKEND_AES_KEY=" + aesKey);
                 if (returning)
                 {
-                    backend.Accounts.Login(playerId)["tutorialProgress"] = 0;
+                    backend.Accounts.Login(playerId)["tutorialProgress"] = int.MaxValue;
                 }
             }
             else
@@ -108,6 +108,7 @@ public static partial class Program
             }
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
+            TutorialScreen.Watch();
 
             // Frames run at the device's pace (60 per second), so answers from the backend arrive
             // within the frames as they would on a device. Taps are handed on after each frame.

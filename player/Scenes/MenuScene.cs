@@ -81,6 +81,7 @@ public static partial class Program
         contextRoot.SetActive(true);
         canvas.SetActive(true);
         eventSystem.SetActive(true);
+        BuildMenuTutorial(scene).SetActive(true);
     }
 
     /// <summary>
