@@ -565,7 +565,7 @@ public sealed class Taps
         foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
         {
             LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
-            object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
+            object localized = label == null ? null : LabelText.GetValue(label) ?? (string.IsNullOrEmpty(label.Key) ? null : new LocalizedText(label.Key));
             string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
             if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled) && (!keyedOnly || localized is LocalizedText || localized != null && shown != ((ILocalizedText)localized).Localize()))
             {
