@@ -106,11 +106,25 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
                 run.AcceptAgreement();
 
-                // The new account starts in the tutorial match; the user plays it on their grid.
-                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No tutorial match.");
-                Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
-                RunFrames(() => { if (!Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
-                Assert.True(finished.Winner.IsLocalPlayer);
+                // The new account starts in the tutorial match; the user taps its dialogues on and
+                // plays it on their grid, level after level: each result's tap starts the next.
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext"), "No tutorial match.");
+                TutorialGameModeDefinition tutorial = Assert.IsType<TutorialGameModeDefinition>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
+                int frame = 0;
+                while (true)
+                {
+                    RunFrames(() => { if (!Taps.MoveFinger() && !TapDialogue(++frame)) CastChain(); return finished != null; }, 20000, "The tutorial match did not finish.");
+                    Assert.True(finished.Winner.IsLocalPlayer);
+                    if (tutorial.HasFinishedTutorial)
+                    {
+                        break;
+                    }
+                    MatchResultDialog result = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
+                    RunFrames(() => result.GetComponentsInChildren<ClickablePanel>().Any(panel => panel.isActiveAndEnabled), 600, "The result was not shown.");
+                    Taps.Tap(result.GetComponentsInChildren<ClickablePanel>().First(panel => panel.isActiveAndEnabled).gameObject);
+                    finished = null;
+                    RunFrames(() => UnityEngine.Object.FindObjectOfType<MatchResultDialog>() == null && GlobalContext.IsContextInstalled("MatchContext"), 2000, "No next tutorial level.");
+                }
 
                 // The result, a tap, the tutorial's progress to the backend, the menu.
                 BackToTheMenu();
@@ -216,6 +230,17 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     return;
                 }
             }
+        }
+
+        /// <summary>A tutorial dialogue's click area, tapped every half second while it shows.</summary>
+        private static bool TapDialogue(int frame)
+        {
+            DialogueTutorialPanelScript panel = UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>();
+            if (panel != null && frame % 30 == 0)
+            {
+                Taps.Tap(panel.transform.Find("clickArea").gameObject);
+            }
+            return panel != null;
         }
 
         /// <summary>Frames as fast as they run (the match's own time), a short pause now and then for the servers.</summary>
