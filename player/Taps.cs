@@ -645,14 +645,16 @@ public sealed class Taps
     /// </summary>
     private static IEnumerable<string> MapSpots(GameObject dialog)
     {
-        AreaWorldWidget map = dialog.GetComponentInChildren<AreaWorldWidget>();
-        if (map == null || map.InputController == null)
+        // The map tab's world widget (its transitions hold blank ones with no world).
+        AreaWorldWidget[] maps = dialog.GetComponentsInChildren<AreaWorldWidget>();
+        if (!Array.Exists(maps, map => map.InputController != null))
         {
             yield break;
         }
+        HashSet<Transform> spots = new HashSet<Transform>();
         foreach (Component spot in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            if (spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent)
+            if ((spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent) && spots.Add(spot.transform))
             {
                 yield return PathOf(spot.transform);
             }

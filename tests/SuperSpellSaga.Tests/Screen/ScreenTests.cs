@@ -18,7 +18,7 @@ namespace SuperSpellSaga.Tests.Screen
     [Collection("GlobalContext")]
     public class ScreenTests
     {
-        private const string World = "[WorldContainer][6]/World(Clone)/";
+        private const string World = "[WorldContainer]/World(Clone)/";
         private const string Main = "DialogController/MainDialog(Clone)/";
 
         [Fact]
@@ -69,7 +69,6 @@ namespace SuperSpellSaga.Tests.Screen
             using (PlayerRun.Returning("cancel"))
             {
                 string printed = Play("Dialog closed: DefaultMatchmakingDialog", PlayerRun.Confirm, Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent",
-                    Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton",
                     "DialogController/DefaultMatchmakingDialog(Clone)/introController/DefaultMatchmakingIntro(Clone)/cancelButton");
 
                 Assert.DoesNotContain("introController/defaultIntro", printed);
