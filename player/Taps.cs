@@ -565,7 +565,7 @@ public sealed class Taps
         foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
         {
             LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
-            object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
+            object localized = label == null ? null : LabelText.GetValue(label) ?? (string.IsNullOrEmpty(label.Key) ? null : new LocalizedText(label.Key));
             string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
             if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled) && (!keyedOnly || localized is LocalizedText || localized != null && shown != ((ILocalizedText)localized).Localize()))
             {
@@ -645,14 +645,16 @@ public sealed class Taps
     /// </summary>
     private static IEnumerable<string> MapSpots(GameObject dialog)
     {
-        AreaWorldWidget map = dialog.GetComponentInChildren<AreaWorldWidget>();
-        if (map == null || map.InputController == null)
+        // The map tab's world widget (its transitions hold blank ones with no world).
+        AreaWorldWidget[] maps = dialog.GetComponentsInChildren<AreaWorldWidget>();
+        if (!Array.Exists(maps, map => map.InputController != null))
         {
             yield break;
         }
+        HashSet<Transform> spots = new HashSet<Transform>();
         foreach (Component spot in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            if (spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent)
+            if ((spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent) && spots.Add(spot.transform))
             {
                 yield return PathOf(spot.transform);
             }
