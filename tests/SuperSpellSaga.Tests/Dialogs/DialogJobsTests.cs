@@ -143,15 +143,29 @@ namespace SuperSpellSaga.Tests.Dialogs
         {
             using (PlayerRun run = PlayerRun.Returning("questing-player"))
             {
-                // The second stage of the first area: its quest slot besides the first stage's; a
+                // The second stage of the second area: its quest slot besides the first stage's; a
                 // second hero for it, as a hero on a quest goes on no other.
                 JObject account = run.Backend.Accounts.Find("questing-player");
+                run.Backend.Accounts.NextArea(account);
                 run.Backend.Accounts.NextStage(account);
                 run.Backend.Accounts.UnlockHero(account, 2);
                 run.ToTheMenu();
-                Quest("MapSlot_1_1", "startButton");
-                Quest("MapSlot_1_3", "currencyButton");
+                Quest("MapSlot_2_1", "startButton");
+                Quest("MapSlot_2_2", "currencyButton");
                 Assert.Equal(2, GlobalContext.GetModel<IGameState>().User.MapSlots.Count(slot => slot.HasActiveMapReward() && slot.ActiveMapReward.GetState() == MapReward.ERewardStates.Running));
+            }
+        }
+
+        [Fact]
+        public void ARewardWithNoConditionIsCollectedStraightOffTheMap()
+        {
+            using (PlayerRun run = Menu("finder"))
+            {
+                JObject account = run.Backend.Accounts.Find("finder");
+                int soft = (int)account["softCurrency"];
+                MapSlot slot = GlobalContext.GetModel<IGameState>().User.MapSlots.Single(s => s.MapSlotDefinition.name == "MapSlot_1_3");
+                Assert.Equal(MapReward.ERewardStates.Finished, slot.ActiveMapReward.GetState());
+                Play(() => Open<RewardsDialog>() != null && (int)account["softCurrency"] > soft, Main + "tabBar/TabButton(Clone)[2]", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_3");
             }
         }
 
