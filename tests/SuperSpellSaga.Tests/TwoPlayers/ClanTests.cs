@@ -69,9 +69,14 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Frames.Wait(clans.JoinHandler.JoinClan(clanTag, "", false));
 
                 User b = GlobalContext.GetModel<IGameState>().User;
-                SpellVO asked = b.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => sharing.GetSharingState(spell) == Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Helpers.ESpellSharingRequestState.CanBeRequested);
+                // The spell's details, from the heroes tab: its request button.
+                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[1]");
+                Tap("DialogController/MainDialog(Clone)/tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
+                Tap("DialogController/SpellDetailsDialog(Clone)/requestWidget/requestButton");
+                Frames.RunUntil(() => sharing.GetPlayerRequest() != null, "B's request did not start.");
+                SpellVO asked = sharing.GetPlayerRequest().Spell;
                 int before = (int)asked.SpellPoints;
-                Frames.Wait(sharing.RequestSpellPoints(asked, false).Then(() => 0));
 
                 // A sees the request in the clan and gives what it asks for.
                 JToken request = a.Send("clan/get", "player-a", new JObject { ["valueOne"] = clanTag, ["valueTwo"] = -1 })["memberList"]
@@ -83,6 +88,15 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 sharing.Collect();
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
             }
+        }
+
+        /// <summary>Taps the object once it has shown and taken taps for half a second, as the player's taps do.</summary>
+        private static void Tap(string path)
+        {
+            UnityEngine.GameObject target = null;
+            int shown = 0;
+            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
+            Taps.Tap(target);
         }
 
         private static void InTheThirdArea(JObject account)
