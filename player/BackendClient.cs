@@ -40,11 +40,11 @@ public class BackendClient
     }
 
     /// <summary>
-    /// The account of the id, made by its login, with its tutorial done.
+    /// The account of the id, made by its login, with its tutorials done (as the first player's).
     /// </summary>
     public void PrepareReturning(string playerId)
     {
         Send("user/login", null, new JObject { ["valueOne"] = playerId });
-        Send("user/updateTutorialProgress", playerId, new JObject { ["valueOne"] = 0, ["valueTwo"] = -1 });
+        Send("user/updateTutorialProgress", playerId, new JObject { ["valueOne"] = int.MaxValue, ["valueTwo"] = -1 });
     }
 }
