@@ -111,8 +111,9 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// BackendEvent: a season before its start is Scheduled, then Running until its end; after
-        /// it the account's reward is pending until it is generated, then the season has Ended. No
-        /// winner is reckoned (score -1).
+        /// it the account's reward is pending until it is generated, then the season has Ended. The
+        /// times are seconds until its start and its end (below 0 once past). No winner is reckoned
+        /// (score -1).
         /// </summary>
         private JObject EventView(JObject season, string userId, double now)
         {
@@ -126,7 +127,7 @@ namespace SuperSpellSaga.Backend
                 ["eventType"] = season["eventType"],
                 ["eventStatus"] = status,
                 ["month"] = season["month"],
-                ["timeUntil"] = (int)Math.Max(0, Math.Ceiling(start - now)),
+                ["timeUntil"] = (int)Math.Ceiling(start - now),
                 ["timeLeft"] = (int)Math.Ceiling(end - now),
                 ["result"] = new JObject { ["winnerName"] = "", ["winnerScore"] = -1 }
             };

@@ -1,49 +1,61 @@
 using System;
+using System.IO;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Signals;
-using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Events
 {
     /// <summary>
-    /// The endgame's season from the backend stand-in: shown on the map, its reward generated once it ends.
+    /// The endgame's season from the backend stand-in: shown on the map, its reward generated into
+    /// a map slot once it has ended, and collected there by the player's tap.
     /// </summary>
     [Collection("GlobalContext")]
     public class EndgameRewardTests
     {
         [Fact]
-        public void AnEndgamePlayersSeasonShowsAndItsRewardIsGeneratedIntoAMapSlotWhenItEnds()
+        public void AnEndgamePlayersEndedSeasonShowsAndItsRewardIsGeneratedAndCollectedFromItsMapSlot()
         {
             using (PlayerRun run = PlayerRun.Returning("events-endgame"))
             {
-                // Past the "Unlock endgame" cheat.
+                // Past the "Unlock endgame" cheat, after the season's end: its reward is pending.
                 Assert.True(run.Backend.Accounts.UnlockEndgame(run.Backend.Accounts.Find("events-endgame")));
-                // The season has ended: its reward is pending for the account.
                 ((JObject)run.Backend.Events["events"][0])["end"] = 0;
                 string generated = null;
                 run.ToTheMenu();
                 GlobalContext.GetSignal<GameEventRewardGeneratedSignal>().AddListener(id => generated = id);
                 GameEventService events = GlobalContext.GetService<GameEventService>();
-                RunUntil(() => events.CurrentEvent != null && events.CurrentEvent.EventStatus == EventStatus.RewardPending, "The season did not show.");
+                RunUntil(() => events.CurrentEvent != null && events.CurrentEvent.Id == "season-1" && events.CurrentEvent.EventStatus == EventStatus.RewardPending, "The season did not show.");
                 RunUntil(() => generated == "season-1", "The season's reward was not generated.");
-                Assert.Contains(GlobalContext.GetModel<IGameState>().User.MapSlots, slot => slot.HasActiveMapReward()
-                    && slot.ActiveMapReward.SeasonId == "season-1" && slot.ActiveMapReward.RewardDefinition.ConditionType == EConditionType.SEASON_END_REWARD);
+
+                // The endgame area's map slot holds it: the season's reward (30 hard currency).
+                User user = GlobalContext.GetModel<IGameState>().User;
+                int hard = user.HardCurrency.Amount;
+                taps = new Taps(new StringReader("[WorldContainer]/World(Clone)/maps3/MapSlot_4_1"));
+                RunUntil(() => user.HardCurrency.Amount == hard + 30, "The season's reward was not collected.");
             }
         }
 
-        /// <summary>The game asks for its events once 10 s have passed in the menu, for a pending reward after 30 s.</summary>
-        private static void RunUntil(Func<bool> until, string failure)
+        private Taps taps;
+
+        /// <summary>
+        /// Frames at the device's pace with the player's taps; the game asks for its events once 10 s
+        /// have passed in the menu, again for a pending reward after 30 s.
+        /// </summary>
+        private void RunUntil(Func<bool> until, string failure)
         {
             DateTime deadline = DateTime.UtcNow.AddSeconds(30);
             while (!until())
             {
                 Assert.True(DateTime.UtcNow < deadline, failure);
-                UnityEngine.Engine.Frame();
+                Engine.Frame();
+                taps?.Deliver();
                 System.Threading.Thread.Sleep(2);
             }
         }

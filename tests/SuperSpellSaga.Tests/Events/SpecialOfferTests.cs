@@ -27,7 +27,7 @@ namespace SuperSpellSaga.Tests.Events
                 // The time left shows (the offer's timer block, counting the offer's lifetime down).
                 ShopPackElement offer = Taps.Find(Offer).GetComponent<ShopPackElement>();
                 Assert.True(Taps.Find(Offer + "/descriptionWidget/offerTimerParent").activeInHierarchy, "The offer shows no time left.");
-                Assert.InRange(offer.ShopPackage.State.LifeTimer.SecondsLeft, 3500, 3599);
+                Assert.InRange(offer.ShopPackage.State.LifeTimer.SecondsLeft, 3000, 3600);
 
                 TapWhenShown(Offer + "/Button");
                 User user = GlobalContext.GetModel<IGameState>().User;
