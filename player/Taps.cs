@@ -575,8 +575,9 @@ public sealed class Taps
         {
             // A timer: its key by the units it shows, and their values.
             string key = (string)typeof(LocalizedTimerWithUnits).GetField("locaKey", Private).GetValue(text);
-            object[] values = Array.FindAll((object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text), value => value != null);
-            return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe)) + ")";
+            object[] values = (object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text);
+            int units = key.IndexOf("_localizedTimer") - "label_".Length;
+            return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe), 0, units) + ")";
         }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)
