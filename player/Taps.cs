@@ -10,9 +10,10 @@
 // during its animation) is waited for.
 // An object in the world that takes no pointer events (a grid cell's card, a map slot) is touched on
 // the screen where it shows: what the event system's raycast finds there takes the tap (the map's
-// input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined by " > " is one touch
-// that swipes over each in turn (a frame each) and lifts on the last. In a match, the player prints
-// the user's grid (each cell's card and its path) once it has settled after a change.
+// input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined
+// by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. In a
+// match, the player prints the user's grid (each cell's card and its path) once it has settled after
+// a change.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -26,6 +27,8 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.Toasts.Widgets;
@@ -493,12 +496,19 @@ public sealed class Taps
                 {
                     Console.WriteLine("  tap: " + path);
                 }
-                texts[dialog] = new List<string>(Texts(dialog.gameObject));
-                texts[dialog].ForEach(text => Console.WriteLine("  text: " + text));
+                foreach (string path in MapSpots(dialog.gameObject))
+                {
+                    Console.WriteLine("  tap: " + path);
+                }
+                foreach (string text in Texts(dialog.gameObject, false))
+                {
+                    Console.WriteLine("  text: " + text);
+                }
+                texts[dialog] = new List<string>(Texts(dialog.gameObject, true));
             }
             opened.RemoveAt(i);
         }
-        // A shown dialog's texts that change (an answer from the backend, a started timer).
+        // The texts of the dialog in front that change (an answer from the backend, a started timer).
         if (++textsAge >= ShownFrames)
         {
             textsAge = 0;
@@ -509,7 +519,11 @@ public sealed class Taps
                     texts.Remove(dialog);
                     continue;
                 }
-                List<string> now = new List<string>(Texts(dialog.gameObject));
+                if (!dialog.IsForeground)
+                {
+                    continue;
+                }
+                List<string> now = new List<string>(Texts(dialog.gameObject, true));
                 List<string> changed = now.FindAll(text => !texts[dialog].Contains(text));
                 if (changed.Count > 0)
                 {
@@ -542,9 +556,10 @@ public sealed class Taps
 
     /// <summary>
     /// The texts the dialog shows: each shown label's localized text (its key and arguments) and
-    /// each shown plain text, with its path in the dialog.
+    /// each shown plain text, with its path in the dialog; or only those with a key (not a number
+    /// or a running timer).
     /// </summary>
-    private static IEnumerable<string> Texts(GameObject dialog)
+    private static IEnumerable<string> Texts(GameObject dialog, bool keyedOnly)
     {
         string root = PathOf(dialog.transform) + "/";
         foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
@@ -552,7 +567,7 @@ public sealed class Taps
             LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
             object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
             string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
-            if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled))
+            if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled) && (!keyedOnly || localized is LocalizedText || localized != null && shown != ((ILocalizedText)localized).Localize()))
             {
                 yield return PathOf(text.transform).Substring(root.Length) + ": " + shown;
             }
@@ -621,6 +636,26 @@ public sealed class Taps
                         yield return dialog;
                     }
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Where the dialog shows the map (its world widget, active): the map's spots that a touch
+    /// picks (stages, slots, bosses), drawn by the canvas's camera outside the dialog.
+    /// </summary>
+    private static IEnumerable<string> MapSpots(GameObject dialog)
+    {
+        AreaWorldWidget map = dialog.GetComponentInChildren<AreaWorldWidget>();
+        if (map == null || map.InputController == null)
+        {
+            yield break;
+        }
+        foreach (Component spot in UnityEngine.Object.FindObjectsOfType<Component>())
+        {
+            if (spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent)
+            {
+                yield return PathOf(spot.transform);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace SuperSpellSaga.Tests.Events
                 // The endgame area's map slot holds it: the season's reward (30 hard currency).
                 User user = GlobalContext.GetModel<IGameState>().User;
                 int hard = user.HardCurrency.Amount;
-                taps = new Taps(new StringReader("[WorldContainer]/World(Clone)/maps3/MapSlot_4_1"));
+                taps = new Taps(new StringReader("[WorldContainer][6]/World(Clone)/maps3/MapSlot_4_1"));
                 RunUntil(() => user.HardCurrency.Amount == hard + 30, "The season's reward was not collected.");
             }
         }

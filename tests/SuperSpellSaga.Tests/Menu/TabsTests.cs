@@ -47,7 +47,7 @@ namespace SuperSpellSaga.Tests.Menu
                 backend.Start();
                 // Past the tutorial, in the third area (index 2, where clans unlock), at its stage.
                 JObject account = backend.Accounts.Login("returning");
-                account["tutorialProgress"] = 0;
+                account["tutorialProgress"] = int.MaxValue;
                 account["areaDefinitionId"] = 3;
                 account["stageDefinitionId"] = 31;
                 SceneManager.SceneBuilder = Program.BuildSceneRoots;
@@ -75,13 +75,13 @@ namespace SuperSpellSaga.Tests.Menu
                     Open<SpellDetailsDialog>().RequestClose();
                     Open<SpellTreeDialog>().RequestClose();
 
-                    // Shop: a package's details; buying it goes to the backend, whose refusal a popup tells.
+                    // Shop: a package's details; buying it goes to the backend, which charges its price.
                     Tap(Main + "tabBar/TabButton(Clone)");
                     Tap(Tabs + "ShopTab(Clone)/categories0/availableUIPacks0/Button");
                     WaitOpen<ShopPackageDetailsDialog>();
+                    int hardCurrency = (int)account["hardCurrency"];
                     Tap("DialogController/ShopPackageDetailsDialog(Clone)/buyButton");
-                    WaitOpen<PopupDialog>();
-                    Open<PopupDialog>().RequestClose();
+                    Frames.RunUntil(() => (int)account["hardCurrency"] < hardCurrency, "The package was not bought.");
 
                     // Clans, unlocked in this area: the clan search.
                     Tap(Main + "tabBar/TabButton(Clone)[4]");
