@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Services;
@@ -37,7 +38,10 @@ namespace SuperSpellSaga.Tests.Events
                 // The endgame area's map slot holds it: the season's reward (30 hard currency).
                 User user = GlobalContext.GetModel<IGameState>().User;
                 int hard = user.HardCurrency.Amount;
-                taps = new Taps(new StringReader("[WorldContainer][6]/World(Clone)/maps3/MapSlot_4_1"));
+                // The map's world is the root beside the other world widgets' (the player prints its path).
+                string slot = Enumerable.Range(0, 10).Select(i => "[WorldContainer][" + i + "]/World(Clone)/maps3/MapSlot_4_1")
+                    .First(path => Taps.Find(path) != null && Taps.Find(path).activeInHierarchy);
+                taps = new Taps(new StringReader(slot));
                 RunUntil(() => user.HardCurrency.Amount == hard + 30, "The season's reward was not collected.");
             }
         }

@@ -13,7 +13,7 @@ namespace SuperSpellSaga.Tests.Events
     [Collection("GlobalContext")]
     public class SpecialOfferTests
     {
-        private const string Offer = "DialogController/MainDialog(Clone)/tabView/content/ShopTab(Clone)/categories5/slots0/SpecialOffer(Clone)";
+        private const string Offer = "DialogController/MainDialog(Clone)/tabView/content/ShopTab(Clone)/categories4/slots0/SpecialOffer(Clone)";
         private const string Buy = "DialogController/ShopPackageDetailsDialog(Clone)/buyButton";
 
         [Fact]
