@@ -22,7 +22,7 @@ public static partial class GameData
     // Prefabs are kept under an inactive holder, outside the scenes the game loads and unloads, as
     // assets are. The engine's reset destroys it with every asset: the next Load reads the data again.
     private static GameObject holder;
-    // The prefab whose fields are being filled: a field may name an object of it by its path there.
+    // The prefab whose fields are being filled: a serializable value in it may name a part of it ("/path").
     private static GameObject filling;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
@@ -588,10 +588,11 @@ public static partial class GameData
             }
             string name = (string)value;
             UnityEngine.Object found = Resolve(name, type);
-            if (found == null && filling != null && !string.IsNullOrEmpty(name) && filling.transform.Find(name) != null)
+            if (found == null && filling != null && name != null && name.StartsWith("/") && filling.transform.Find(name.Substring(1)) != null)
             {
-                // An object of the prefab being filled, by its path there (a step's world widget).
-                found = As(filling.transform.Find(name).gameObject, type);
+                // A part of the prefab being filled, by its path from its root, held in a serializable
+                // value (a transition step's world widget).
+                found = As(filling.transform.Find(name.Substring(1)).gameObject, type);
             }
             if (found == null && !string.IsNullOrEmpty(name))
             {

@@ -565,7 +565,7 @@ public sealed class Taps
         foreach (TMPro.TMP_Text text in dialog.GetComponentsInChildren<TMPro.TMP_Text>(false))
         {
             LocalizedTextComponent label = text.GetComponent<LocalizedTextComponent>();
-            object localized = label == null ? null : LabelText.GetValue(label) ?? (label.Key.Length > 0 ? new LocalizedText(label.Key) : null);
+            object localized = label == null ? null : LabelText.GetValue(label) ?? (string.IsNullOrEmpty(label.Key) ? null : new LocalizedText(label.Key));
             string shown = localized != null ? Describe(localized) : string.IsNullOrEmpty(text.text) ? "" : "\"" + text.text + "\"";
             if (shown.Length > 0 && (text.canvas == null || text.canvas.enabled) && (!keyedOnly || localized is LocalizedText || localized != null && shown != ((ILocalizedText)localized).Localize()))
             {
@@ -590,8 +590,9 @@ public sealed class Taps
         {
             // A timer: its key by the units it shows, and their values.
             string key = (string)typeof(LocalizedTimerWithUnits).GetField("locaKey", Private).GetValue(text);
-            object[] values = Array.FindAll((object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text), value => value != null);
-            return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe)) + ")";
+            object[] values = (object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text);
+            int units = key.IndexOf("_localizedTimer") - "label_".Length;
+            return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe), 0, units) + ")";
         }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)
@@ -645,14 +646,16 @@ public sealed class Taps
     /// </summary>
     private static IEnumerable<string> MapSpots(GameObject dialog)
     {
-        AreaWorldWidget map = dialog.GetComponentInChildren<AreaWorldWidget>();
-        if (map == null || map.InputController == null)
+        // The map tab's world widget (its transitions hold blank ones with no world).
+        AreaWorldWidget[] maps = dialog.GetComponentsInChildren<AreaWorldWidget>();
+        if (!Array.Exists(maps, map => map.InputController != null))
         {
             yield break;
         }
+        HashSet<Transform> spots = new HashSet<Transform>();
         foreach (Component spot in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            if (spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent)
+            if ((spot is MapStageComponent || spot is MapSlotComponent || spot is MapBossComponent) && spots.Add(spot.transform))
             {
                 yield return PathOf(spot.transform);
             }
