@@ -101,7 +101,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
 
         private static void InTheThirdArea(JObject account)
         {
-            // Clans unlock in the third area; a clan costs soft currency.
+            // Clans unlock in the second area; a clan costs soft currency.
             account["areaDefinitionId"] = 3;
             account["stageDefinitionId"] = 31;
             account["softCurrency"] = 1000;
