@@ -69,7 +69,7 @@ namespace SuperSpellSaga.Tests.Screen
             using (PlayerRun.Returning("cancel"))
             {
                 string printed = Play("Dialog closed: DefaultMatchmakingDialog", PlayerRun.Confirm, Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent",
-                    "DialogController/DefaultMatchmakingDialog(Clone)/introController/DefaultMatchmakingIntro(Clone)/cancelButton");
+                    Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton", "DialogController/DefaultMatchmakingDialog(Clone)/introController/DefaultMatchmakingIntro(Clone)/cancelButton");
 
                 Assert.DoesNotContain("introController/defaultIntro", printed);
                 Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainDialog>().IsForeground, "The main dialog did not come back.");
