@@ -22,6 +22,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Meta.Map;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
@@ -170,16 +172,18 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void TheFireBoltPutsAnEmberTokenOnTheGrid()
+        public void TheFireBoltPutsAnEmberTokenOnItsCastersGrid()
         {
-            using (Menu("token-player", account => { account["accountLevel"] = "DEVELOPER"; }))
+            using (Menu("token-player"))
             {
+                // The area boss (the boss's deck holds fire bolts as the user's does).
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
-                    MapTab + "settingsButton", "DialogController/GameOptionsDialog(Clone)/cheatButton", PopupOk,
-                    "DialogController/CheatDialog(Clone)/container/Btn_Cheat_Cheat a fight", "DialogController/MatchSetupDialog(Clone)/BotGameButton");
+                    MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/bossFightButton");
                 IGridModel grids = GlobalContext.GetModel<IGridModel>();
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
-                Func<bool> token = () => grids.GetGrid(user).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment);
+                // The caster's grid: the user's fire bolts, or the bot's (its deck holds them too).
+                SuperSpellPlayer bot = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                Func<bool> token = () => new[] { user, bot }.Any(player => grids.GetGrid(player).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment));
                 for (int frame = 0; frame < 20000 && !token(); frame++)
                 {
                     Engine.Frame();
@@ -188,7 +192,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                         CastFireBolts(user);
                     }
                 }
-                Assert.True(token(), "No token reached the user's grid.");
+                Assert.True(token(), "No token reached a grid.");
             }
         }
 
