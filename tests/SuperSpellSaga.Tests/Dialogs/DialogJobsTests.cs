@@ -172,16 +172,16 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void TheFireBoltPutsAnEmberTokenOnItsCastersGrid()
+        public void TheWaterBoltPutsADropletTokenOnItsCastersGrid()
         {
             using (Menu("token-player"))
             {
-                // The area boss (the boss's deck holds fire bolts as the user's does).
+                // The area boss (the boss's deck holds water bolts as the user's does).
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
                     MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/bossFightButton");
                 IGridModel grids = GlobalContext.GetModel<IGridModel>();
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
-                // The caster's grid: the user's fire bolts, or the bot's (its deck holds them too).
+                // The caster's grid: the user's water bolts, or the bot's (its deck holds them too).
                 SuperSpellPlayer bot = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
                 Func<bool> token = () => new[] { user, bot }.Any(player => grids.GetGrid(player).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment));
                 for (int frame = 0; frame < 20000 && !token(); frame++)
@@ -189,7 +189,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                     Engine.Frame();
                     if (!Taps.MoveFinger())
                     {
-                        CastFireBolts(user);
+                        CastWaterBolts(user);
                     }
                 }
                 Assert.True(token(), "No token reached a grid.");
@@ -237,8 +237,8 @@ namespace SuperSpellSaga.Tests.Dialogs
             Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
         }
 
-        /// <summary>A chain of the user's fire bolts swiped, once nothing of the user's runs.</summary>
-        private static void CastFireBolts(SuperSpellPlayer user)
+        /// <summary>A chain of the user's water bolts swiped, once nothing of the user's runs.</summary>
+        private static void CastWaterBolts(SuperSpellPlayer user)
         {
             IMatchPlayerInputModel input = GlobalContext.GetModel<IMatchPlayerInputModel>();
             IMatchCastModel casts = GlobalContext.GetModel<IMatchCastModel>();
@@ -248,7 +248,7 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
             IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
             MatchInputService service = GlobalContext.GetService<MatchInputService>();
-            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_FireBolt").ToList())
+            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_WaterBolt").ToList())
             {
                 SpellChain chain = new SpellChain(user);
                 for (IGridEntry next = card; next != null && service.CanEntryBeAddedToSpellChain(chain, next); )
