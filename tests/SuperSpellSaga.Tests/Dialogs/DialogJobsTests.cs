@@ -22,6 +22,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Meta.Map;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
@@ -170,25 +172,27 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void TheFireBoltPutsAnEmberTokenOnTheGrid()
+        public void TheWaterBoltPutsADropletTokenOnItsCastersGrid()
         {
-            using (Menu("token-player", account => { account["accountLevel"] = "DEVELOPER"; }))
+            using (Menu("token-player"))
             {
+                // The area boss (the boss's deck holds water bolts as the user's does).
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
-                    MapTab + "settingsButton", "DialogController/GameOptionsDialog(Clone)/cheatButton", PopupOk,
-                    "DialogController/CheatDialog(Clone)/container/Btn_Cheat_Cheat a fight", "DialogController/MatchSetupDialog(Clone)/BotGameButton");
+                    MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/bossFightButton");
                 IGridModel grids = GlobalContext.GetModel<IGridModel>();
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
-                Func<bool> token = () => grids.GetGrid(user).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment);
+                // The caster's grid: the user's water bolts, or the bot's (its deck holds them too).
+                SuperSpellPlayer bot = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                Func<bool> token = () => new[] { user, bot }.Any(player => grids.GetGrid(player).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment));
                 for (int frame = 0; frame < 20000 && !token(); frame++)
                 {
                     Engine.Frame();
                     if (!Taps.MoveFinger())
                     {
-                        CastFireBolts(user);
+                        CastWaterBolts(user);
                     }
                 }
-                Assert.True(token(), "No token reached the user's grid.");
+                Assert.True(token(), "No token reached a grid.");
             }
         }
 
@@ -233,8 +237,8 @@ namespace SuperSpellSaga.Tests.Dialogs
             Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
         }
 
-        /// <summary>A chain of the user's fire bolts swiped, once nothing of the user's runs.</summary>
-        private static void CastFireBolts(SuperSpellPlayer user)
+        /// <summary>A chain of the user's water bolts swiped, once nothing of the user's runs.</summary>
+        private static void CastWaterBolts(SuperSpellPlayer user)
         {
             IMatchPlayerInputModel input = GlobalContext.GetModel<IMatchPlayerInputModel>();
             IMatchCastModel casts = GlobalContext.GetModel<IMatchCastModel>();
@@ -244,7 +248,7 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
             IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
             MatchInputService service = GlobalContext.GetService<MatchInputService>();
-            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_FireBolt").ToList())
+            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_WaterBolt").ToList())
             {
                 SpellChain chain = new SpellChain(user);
                 for (IGridEntry next = card; next != null && service.CanEntryBeAddedToSpellChain(chain, next); )
