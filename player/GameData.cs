@@ -39,6 +39,7 @@ public static partial class GameData
             return;
         }
         assets.Clear();
+        controllers.Clear();
         byPath.Clear();
         prefabs.Clear();
         holder = new GameObject("Prefabs");
@@ -137,6 +138,10 @@ public static partial class GameData
             return prefab;
         }
 
+        if (type == typeof(RuntimeAnimatorController))
+        {
+            return Controller(entry);
+        }
         if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
         {
             Debug.LogWarning("Game data " + Path.GetFileName(file) + ": " + type.Name + " is no concrete asset type, for " + (string)entry["asset"]);
@@ -673,6 +678,11 @@ public static partial class GameData
         if (assets.TryGetValue(name, out asset))
         {
             return As(asset, type);
+        }
+        RuntimeAnimatorController controller;
+        if (controllers.TryGetValue(name, out controller))
+        {
+            return As(controller, type);
         }
         GameObject prefab;
         return prefabs.TryGetValue(name, out prefab) ? As(prefab, type) : null;

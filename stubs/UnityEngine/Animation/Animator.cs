@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animator (parameters and current state kept; the controller's transitions
-// are taken on exit time or bool conditions; nothing is animated).
+// are taken on exit time or bool conditions, a state Play starts shown once before them; nothing is animated).
 using System;
 using System.Collections.Generic;
 
@@ -83,6 +83,8 @@ namespace UnityEngine
             public int StateHash;
             public double StartTime;
             public float Weight = 1f;
+            // A state Play starts: the engine shows it for an update before its transitions run.
+            public bool Played;
         }
 
         private static readonly Dictionary<string, int> s_Hashes = new Dictionary<string, int>();
@@ -200,16 +202,18 @@ namespace UnityEngine
                 normalizedTime = 0f;
             }
             s.StateHash = stateNameHash;
+            s.Played = true;
             s.StartTime = Time.timeAsDouble - normalizedTime * StateLength / (m_Speed == 0f ? 1f : m_Speed);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             LayerState s = Layer(layerIndex);
-            if (layerIndex == 0 && m_Controller != null)
+            if (layerIndex == 0 && m_Controller != null && !s.Played)
             {
                 TakeTransitions(s);
             }
+            s.Played = false;
             float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed;
             return new AnimatorStateInfo
             {
