@@ -1,0 +1,53 @@
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Rewards
+{
+    /// <summary>
+    /// The rewards dialog of a bought package, from the player's start: its intro plays out, the
+    /// reward shows, taps step through it and the dialog closes, the main dialog in front again.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class RewardsDialogTests
+    {
+        private const string Main = "DialogController/MainDialog(Clone)/";
+        private const string Widget = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
+
+        [Fact]
+        public void ABoughtPackagesRewardShowsAndTheDialogClosesByTaps()
+        {
+            using (PlayerRun run = PlayerRun.Returning("rewards", account => account["hardCurrency"] = 15))
+            {
+                run.AcceptAgreement();
+                Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
+                Tap(Main + "tabBar/TabButton(Clone)");
+                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
+
+                Tap(Widget);
+                Tap(Widget);
+
+                Frames.RunUntil(() => Open<RewardsDialog>() == null && Open<MainDialog>().IsForeground, "The rewards dialog did not close.");
+            }
+        }
+
+        /// <summary>Taps the object at the tap path once it has been there and taken taps for half a second.</summary>
+        private static void Tap(string path)
+        {
+            GameObject target = null;
+            int shown = 0;
+            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
+            Taps.Tap(target);
+            Engine.Frame();
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
