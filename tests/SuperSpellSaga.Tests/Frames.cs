@@ -21,6 +21,19 @@ namespace SuperSpellSaga.Tests
             }
         }
 
+        /// <summary>
+        /// Taps the object at the player's tap path once it has been there and taken taps for half
+        /// a second, as the player's taps do.
+        /// </summary>
+        public static void Tap(string path)
+        {
+            GameObject target = null;
+            int shown = 0;
+            RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
+            Taps.Tap(target);
+            Engine.Frame();
+        }
+
         public static T Wait<T>(IPromise<T> promise)
         {
             T result = default(T);

@@ -39,7 +39,7 @@ namespace SuperSpellSaga.Tests.Backend
                 int soft = (int)account["softCurrency"];
 
                 ToTheFirstSpell();
-                Tap(SpellDetails + "UpgradeButton");
+                Frames.Tap(SpellDetails + "UpgradeButton");
                 Frames.RunUntil(() => Spells(account).Select(spell => (int)spell["level"]).Sum() > levels.Sum(), "The spell was not upgraded.");
 
                 List<JObject> spells = Spells(account);
@@ -61,7 +61,7 @@ namespace SuperSpellSaga.Tests.Backend
                 JObject account = run.Backend.Accounts.Find("developer");
                 string before = account.ToString();
                 ToTheFirstSpell();
-                Tap(SpellDetails + "UpgradeButton");
+                Frames.Tap(SpellDetails + "UpgradeButton");
 
                 Frames.RunUntil(() => Open<BuyCurrencyDialog>() != null, "The buy-currency dialog did not open.");
                 Assert.Equal(before, account.ToString());
@@ -78,8 +78,8 @@ namespace SuperSpellSaga.Tests.Backend
                 int hard = (int)account["hardCurrency"];
                 int points = Spells(account).Sum(spell => (int)spell["spellPoints"]);
 
-                Tap(Main + "tabBar/TabButton(Clone)");
-                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Frames.Tap(Main + "tabBar/TabButton(Clone)");
+                Frames.Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
 
                 Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] < hard, "The package was not bought.");
                 Assert.Equal(hard - GameData.NewPlayerSetup().ShopPackages[5].Amount, (int)account["hardCurrency"]);
@@ -98,14 +98,14 @@ namespace SuperSpellSaga.Tests.Backend
             }))
             {
                 JObject account = run.Backend.Accounts.Find("developer");
-                Tap(Main + "tabBar/TabButton(Clone)[1]");
-                Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
-                Tap("DialogController/SpellTreeDialog(Clone)/skinsButton");
+                Frames.Tap(Main + "tabBar/TabButton(Clone)[1]");
+                Frames.Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                Frames.Tap("DialogController/SpellTreeDialog(Clone)/skinsButton");
                 // The skin list's cell of that skin (the list takes its cells from a pool, in no fixed order).
                 HeroSkinCell cell = null;
                 Frames.RunUntil(() => (cell = UnityEngine.Object.FindObjectsOfType<HeroSkinCell>().FirstOrDefault(c => c.Skin != null && c.Skin.Id == 12)) != null, "The skin is not listed.");
-                Tap(Taps.PathOf(cell.transform.Find("button")));
-                Tap("DialogController/SkinDialog(Clone)/skinDetailsWidget/buyFragmentButton");
+                Frames.Tap(Taps.PathOf(cell.transform.Find("button")));
+                Frames.Tap("DialogController/SkinDialog(Clone)/skinDetailsWidget/buyFragmentButton");
 
                 Frames.RunUntil(() => (int)account["heroList"][0]["skinIdToFragments"][0]["fragments"] == 2, "No fragment was bought.");
                 Assert.Equal(100 - GameData.NewPlayerSetup().Heroes[1].Skins[12].PricePerFragment, (int)account["credits"]);
@@ -136,7 +136,7 @@ namespace SuperSpellSaga.Tests.Backend
                 Cheat("Economy", "Rewards", "Finish win count");
                 int soft = (int)account["softCurrency"];
 
-                Tap(Main + "tabView/content/MapTab(Clone)/winCountWidget/collectButton");
+                Frames.Tap(Main + "tabView/content/MapTab(Clone)/winCountWidget/collectButton");
 
                 Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["softCurrency"] > soft, "The win-count reward was not collected.");
                 Assert.Equal(0, (int)account["winCountRewardVictoryCount"]);
@@ -170,45 +170,35 @@ namespace SuperSpellSaga.Tests.Backend
             int executed = 0;
             Action<ToastVO> onToast = toast => executed += toast.Message.Localize() == "Cheat Executed" ? 1 : 0;
             GlobalContext.GetSignal<ShowToastSignal>().AddListener(onToast);
-            Tap(Main + "tabView/content/MapTab(Clone)/settingsButton");
-            Tap("DialogController/GameOptionsDialog(Clone)/cheatButton");
-            Tap("DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button");
+            Frames.Tap(Main + "tabView/content/MapTab(Clone)/settingsButton");
+            Frames.Tap("DialogController/GameOptionsDialog(Clone)/cheatButton");
+            Frames.Tap("DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button");
             for (int i = 0; i < path.Length - 1; i++)
             {
-                Tap(Cheats + "container/Btn_Cat_" + path[i]);
+                Frames.Tap(Cheats + "container/Btn_Cat_" + path[i]);
             }
-            Tap(Cheats + "container/Btn_Cheat_" + path[path.Length - 1]);
+            Frames.Tap(Cheats + "container/Btn_Cheat_" + path[path.Length - 1]);
             Frames.RunUntil(() => executed > 0, "The cheat got no answer.");
             GlobalContext.GetSignal<ShowToastSignal>().RemoveListener(onToast);
             for (int i = 0; i < path.Length - 1; i++)
             {
-                Tap(Cheats + "categoryButton");
+                Frames.Tap(Cheats + "categoryButton");
             }
-            Tap(Cheats + "container/Btn_Cheat_Reload game");
+            Frames.Tap(Cheats + "container/Btn_Cheat_Reload game");
             Frames.RunUntil(() => Open<MainDialog>() == null, "The game did not reload.");
             WaitForMain();
         }
 
         private static void ToTheFirstSpell()
         {
-            Tap(Main + "tabBar/TabButton(Clone)[1]");
-            Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
-            Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
+            Frames.Tap(Main + "tabBar/TabButton(Clone)[1]");
+            Frames.Tap(Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+            Frames.Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
         }
 
         private static List<JObject> Spells(JObject account)
         {
             return account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Cast<JObject>().ToList();
-        }
-
-        /// <summary>Taps the object at the tap path once it has been there and taken taps for half a second.</summary>
-        private static void Tap(string path)
-        {
-            GameObject target = null;
-            int shown = 0;
-            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
-            Taps.Tap(target);
-            Engine.Frame();
         }
 
         private static T Open<T>() where T : ADialog

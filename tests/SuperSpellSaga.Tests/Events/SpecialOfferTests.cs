@@ -22,27 +22,19 @@ namespace SuperSpellSaga.Tests.Events
             using (PlayerRun run = PlayerRun.Returning("events-offer"))
             {
                 run.ToTheMenu();
-                TapWhenShown("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)");
                 Frames.RunUntil(() => Taps.Find(Offer) != null, "The shop shows no special offer.");
                 // The time left shows (the offer's timer block, counting the offer's lifetime down).
                 ShopPackElement offer = Taps.Find(Offer).GetComponent<ShopPackElement>();
                 Assert.True(Taps.Find(Offer + "/descriptionWidget/offerTimerParent").activeInHierarchy, "The offer shows no time left.");
                 Assert.InRange(offer.ShopPackage.State.LifeTimer.SecondsLeft, 3000, 3600);
 
-                TapWhenShown(Offer + "/Button");
+                Frames.Tap(Offer + "/Button");
                 User user = GlobalContext.GetModel<IGameState>().User;
                 int soft = user.SoftCurrency.Amount;
-                TapWhenShown(Buy);
+                Frames.Tap(Buy);
                 Frames.RunUntil(() => user.SoftCurrency.Amount == soft + 100, "The offer's reward did not come.");
             }
-        }
-
-        /// <summary>Taps the object once it has taken taps for half a second, as the player does.</summary>
-        private static void TapWhenShown(string path)
-        {
-            int shown = 0;
-            Frames.RunUntil(() => (shown = Taps.Find(path) != null && Taps.TakesTaps(Taps.Find(path)) ? shown + 1 : 0) >= 30, path + " was not there to tap.");
-            Taps.Tap(Taps.Find(path));
         }
     }
 }

@@ -147,8 +147,8 @@ namespace SuperSpellSaga.Tests.MatchFlow
 
                 // The map's fight button offers the area boss; the boss fight goes through the
                 // matchmaking dialog to the match.
-                TapWhenShown(MapTab + "fightButtonAudioComponent");
-                TapWhenShown(MapTab + "areaBossWidget/bossFightButton");
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No area boss match.");
                 Assert.Same(GameData.Asset<AreaBossGameModeDefinition>("GameMode_AreaBoss"), GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
 
@@ -191,14 +191,6 @@ namespace SuperSpellSaga.Tests.MatchFlow
         {
             DialogController menuDialogs = Taps.Find("DialogController").GetComponent<DialogController>();
             RunFrames(() => menuDialogs.IsForegroundDialog(typeof(MainDialog)), 60, "The main dialog was not in front.");
-        }
-
-        /// <summary>Taps the object once it has taken taps for half a second, as the player does.</summary>
-        private static void TapWhenShown(string path)
-        {
-            int shown = 0;
-            Frames.RunUntil(() => (shown = Taps.Find(path) != null && Taps.TakesTaps(Taps.Find(path)) ? shown + 1 : 0) >= 30, path + " was not there to tap.");
-            Taps.Tap(Taps.Find(path));
         }
 
         /// <summary>

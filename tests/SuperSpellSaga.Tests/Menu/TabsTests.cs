@@ -58,34 +58,34 @@ namespace SuperSpellSaga.Tests.Menu
                     root.SetActive(true);
                     GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("returning"));
                     WaitOpen<Assets._SuperSpellSaga.Scripts.Features.MetaLoop.UserAgreement.UserAgreementDialog>();
-                    Tap("SuperSpellSagaGameContext/LoadingScreen/DialogController/UserAgreementDialog/ConfirmButton");
+                    Frames.Tap("SuperSpellSagaGameContext/LoadingScreen/DialogController/UserAgreementDialog/ConfirmButton");
                     Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
 
                     // Map (the start tab): the options.
-                    Tap(Tabs + "MapTab(Clone)/settingsButton");
+                    Frames.Tap(Tabs + "MapTab(Clone)/settingsButton");
                     WaitOpen<GameOptionsDialog>();
                     Open<GameOptionsDialog>().RequestClose();
 
                     // Heroes: a hero's spell tree, a spell's details.
-                    Tap(Main + "tabBar/TabButton(Clone)[1]");
-                    Tap(Tabs + "HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                    Frames.Tap(Main + "tabBar/TabButton(Clone)[1]");
+                    Frames.Tap(Tabs + "HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
                     WaitOpen<SpellTreeDialog>();
-                    Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
+                    Frames.Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
                     WaitOpen<SpellDetailsDialog>();
                     Open<SpellDetailsDialog>().RequestClose();
                     Open<SpellTreeDialog>().RequestClose();
 
                     // Shop: a package's details; buying it goes to the backend, which charges its price.
-                    Tap(Main + "tabBar/TabButton(Clone)");
-                    Tap(Tabs + "ShopTab(Clone)/categories0/availableUIPacks0/Button");
+                    Frames.Tap(Main + "tabBar/TabButton(Clone)");
+                    Frames.Tap(Tabs + "ShopTab(Clone)/categories0/availableUIPacks0/Button");
                     WaitOpen<ShopPackageDetailsDialog>();
                     int hardCurrency = (int)account["hardCurrency"];
-                    Tap("DialogController/ShopPackageDetailsDialog(Clone)/buyButton");
+                    Frames.Tap("DialogController/ShopPackageDetailsDialog(Clone)/buyButton");
                     Frames.RunUntil(() => (int)account["hardCurrency"] < hardCurrency, "The package was not bought.");
 
                     // Clans, unlocked in this area: the clan search.
-                    Tap(Main + "tabBar/TabButton(Clone)[4]");
-                    Tap(Tabs + "ClanTab(Clone)/clanSearchButton");
+                    Frames.Tap(Main + "tabBar/TabButton(Clone)[4]");
+                    Frames.Tap(Tabs + "ClanTab(Clone)/clanSearchButton");
                     WaitOpen<ClanSearchDialog>();
 
                     Assert.Empty(exceptions);
@@ -99,19 +99,6 @@ namespace SuperSpellSaga.Tests.Menu
                     GlobalContext.GetSignal<UnityUpdateSignal>().ClearListeners();
                 }
             }
-        }
-
-        /// <summary>
-        /// Taps the object at the player's tap path once it has been there and taken taps for half
-        /// a second, as the player's taps do.
-        /// </summary>
-        private static void Tap(string path)
-        {
-            GameObject target = null;
-            int shown = 0;
-            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
-            Taps.Tap(target);
-            Engine.Frame();
         }
 
         private static T Open<T>() where T : ADialog

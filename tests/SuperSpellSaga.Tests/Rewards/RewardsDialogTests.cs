@@ -24,25 +24,15 @@ namespace SuperSpellSaga.Tests.Rewards
             {
                 run.AcceptAgreement();
                 Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
-                Tap(Main + "tabBar/TabButton(Clone)");
-                Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Frames.Tap(Main + "tabBar/TabButton(Clone)");
+                Frames.Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
                 Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
 
-                Tap(Widget);
-                Tap(Widget);
+                Frames.Tap(Widget);
+                Frames.Tap(Widget);
 
                 Frames.RunUntil(() => Open<RewardsDialog>() == null && Open<MainDialog>().IsForeground, "The rewards dialog did not close.");
             }
-        }
-
-        /// <summary>Taps the object at the tap path once it has been there and taken taps for half a second.</summary>
-        private static void Tap(string path)
-        {
-            GameObject target = null;
-            int shown = 0;
-            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
-            Taps.Tap(target);
-            Engine.Frame();
         }
 
         private static T Open<T>() where T : ADialog

@@ -76,8 +76,8 @@ namespace SuperSpellSaga.Tests.Tutorial
 
                 // The hint to start a fight; the map's fight button, then the normal fight.
                 RunFrames(() => UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null, 600, "No fight hint.");
-                TapWhenShown(MapTab + "fightButtonAudioComponent");
-                TapWhenShown(MapTab + "areaBossWidget/normalFightButton");
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.Tap(MapTab + "areaBossWidget/normalFightButton");
                 Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<DefaultMatchmakingDialog>() != null);
                 Frames.RunUntil(() => (int)run.Backend.Accounts.Find("menu-tutorial-player")["tutorialProgress"] == 1, "No menu tutorial progress.");
                 Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>());
@@ -132,13 +132,6 @@ namespace SuperSpellSaga.Tests.Tutorial
             stillFrames = 0;
             Taps.Touch(cards);
             return true;
-        }
-
-        private static void TapWhenShown(string path)
-        {
-            int shown = 0;
-            Frames.RunUntil(() => (shown = Taps.Find(path) != null && Taps.TakesTaps(Taps.Find(path)) ? shown + 1 : 0) >= 30, path + " was not there to tap.");
-            Taps.Tap(Taps.Find(path));
         }
 
         private static void RunFrames(Func<bool> done, int maxFrames, string failure)
