@@ -66,6 +66,11 @@ public static partial class GameData
             GameObject prefab = entry.Key as GameObject;
             filling = prefab;
             object target = prefab != null ? (object)prefab.GetComponent(TypeOf(entry.Value)) : entry.Key;
+            if (prefab != null)
+            {
+                // Named first, so a field can name one by its path in the prefab (a cell's state displays).
+                AddNamedChildren(prefab, entry.Value);
+            }
             JObject fields = entry.Value["fields"] as JObject;
             if (fields != null)
             {
@@ -74,7 +79,6 @@ public static partial class GameData
             if (prefab != null)
             {
                 FillBeside(prefab, entry.Value);
-                AddNamedChildren(prefab, entry.Value);
             }
             FillUnset(target, 0);
         }

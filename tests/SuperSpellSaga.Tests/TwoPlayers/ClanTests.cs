@@ -91,7 +91,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         }
 
         /// <summary>Taps the object once it has shown and taken taps for half a second, as the player's taps do.</summary>
-        private static void Tap(string path)
+        internal static void Tap(string path)
         {
             UnityEngine.GameObject target = null;
             int shown = 0;

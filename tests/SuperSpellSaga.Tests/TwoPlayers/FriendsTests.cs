@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
 using Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking;
 using Assets._SuperSpellSaga.Scripts.Features.Social.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Social.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
-using Assets._SuperSpellSaga.Scripts.Network.Requests;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
@@ -22,6 +24,8 @@ namespace SuperSpellSaga.Tests.TwoPlayers
     [Collection("GlobalContext")]
     public class FriendsTests
     {
+        private const string Popup = "DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button";
+
         [Fact]
         public void BOpensTheInviteLinkOfAWhoAddsBBackThenBothAreFriendsUntilARemovesB()
         {
@@ -29,12 +33,18 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             {
                 BackendClient b = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
                 string bTag = (string)b.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
-                User a = run.LogIn();
+                run.ToTheMenu();
+                User a = GlobalContext.GetModel<IGameState>().User;
                 var shared = new List<string>();
                 var popups = new List<string>();
+                string profileShown = null;
                 Application.LogCallback onLog = (message, stack, type) => shared.Add(message);
                 Application.logMessageReceived += onLog;
-                GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo => { if (vo.Context is PopUpDialogContext popup) popups.Add(popup.MessageText.Localize()); });
+                GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo =>
+                {
+                    if (vo.Context is PopUpDialogContext popup) popups.Add(popup.MessageText.Localize());
+                    if (vo.Context is PlayerProfileDialogContext profile) profileShown = profile.Profile.PublicProfile.Tag;
+                });
 
                 // A's invite link, as the share stand-in logs it, opened on B's device: a friend request.
                 GlobalContext.GetService<SharingService>().ShareFriendInvitation();
@@ -50,15 +60,25 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 GlobalContext.GetSignal<AddFriendSignal>().Dispatch(bTag, "undefined");
                 Frames.RunUntil(() => a.GetFriend(bTag) != null, "B is not in A's friend list.");
                 Assert.Contains("label_success_addFriend", popups[popups.Count - 1]);
+                ClanTests.Tap(Popup);
                 Assert.Equal(new[] { a.PlayerTag }, FriendTags(b));
                 Assert.Equal(a.PlayerTag, (string)b.Send("social/getpublicprofile", "player-b", new JObject { ["value"] = a.PlayerTag })["publicProfile"]["tag"]);
 
                 // A tag nobody has.
                 GlobalContext.GetSignal<AddFriendSignal>().Dispatch("NOSUCHTAG", "undefined");
                 Frames.RunUntil(() => popups[popups.Count - 1].Contains("label_failed_addFriend"), "No error for a tag nobody has.");
+                ClanTests.Tap(Popup);
 
-                Frames.Wait(RemoveFriendRequest.SendRequest(bTag, false).Then(() => 0));
-                Assert.Null(a.GetFriend(bTag));
+                // B's cell in A's friends dialog: its profile, then its remove button and the popup's remove.
+                const string Cell = "DialogController/FriendsDialog(Clone)/friendList/widget/layout[1]/FriendCell(Clone)/";
+                ClanTests.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[3]");
+                ClanTests.Tap("DialogController/MainDialog(Clone)/tabView/content/SocialTab(Clone)/friendsButton");
+                ClanTests.Tap(Cell + "profileButton");
+                Frames.RunUntil(() => profileShown == bTag, "B's profile did not open.");
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                ClanTests.Tap(Cell + "removeButton");
+                ClanTests.Tap(Popup);
+                Frames.RunUntil(() => a.GetFriend(bTag) == null, "B is still A's friend.");
                 Assert.Empty(FriendTags(b));
             }
         }
