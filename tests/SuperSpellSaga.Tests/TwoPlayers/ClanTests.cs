@@ -25,10 +25,12 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         [Fact]
         public void ACreatesAClanBFindsAndJoinsItAPromotesAndDemotesBBLeavesAndAsClanLogShowsIt()
         {
-            using (PlayerRun run = PlayerRun.Returning("player-a", InTheThirdArea))
+            using (PlayerRun run = PlayerRun.Returning("player-a", WithSpellPoints))
             {
                 BackendClient b = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
                 string bTag = (string)b.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
+                JObject bAccount = run.Backend.Accounts.Find("player-b");
+                InTheThirdArea(bAccount);
                 run.ToTheMenu();
                 ClanService clans = GlobalContext.GetService<ClanService>();
                 Frames.Wait(clans.CreateHandler.CreateClan("Two of Us", new ClanModificationData(), false));
@@ -41,6 +43,14 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Assert.Equal(1, LevelOf(b, (string)found["tag"], bTag));
                 Frames.Wait(clans.MemberLevelHandler.Demote(bTag, false, false).Then(() => 0));
                 Assert.Equal(0, LevelOf(b, (string)found["tag"], bTag));
+
+                // B asks for spell points; A gives from the request's cell in its clan log.
+                JObject hero = (JObject)bAccount["heroList"][0];
+                b.Send("clan/requestspellpoints", "player-b", new JObject { ["valueOne"] = hero["id"], ["valueTwo"] = hero["spellTree"]["spellSlotList"][0]["spellSlotDefinitionId"] });
+                Refreshed(() => clans.GetMemberOfPlayerClan(bTag).SpellPointRequest != null);
+                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/shareButton");
+                Frames.RunUntil(() => (int)RequestOf(b, (string)found["tag"], bTag)["receivedSpellPoints"] > 0, "A's points did not reach B's request.");
 
                 b.Send("clan/leave", "player-b", new JObject());
                 Refreshed(() => clans.GetMemberOfPlayerClan(bTag) == null);
@@ -121,10 +131,29 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             return GlobalContext.GetService<ClanService>();
         }
 
-        private static int LevelOf(BackendClient player, string clanTag, string memberTag)
+        private static void WithSpellPoints(JObject account)
+        {
+            InTheThirdArea(account);
+            foreach (JObject spell in account["heroList"][0]["spellTree"]["spellSlotList"])
+            {
+                spell["spellPoints"] = 10;
+            }
+        }
+
+        private static JToken MemberOf(BackendClient player, string clanTag, string memberTag)
         {
             JToken clan = player.Send("clan/get", "player-b", new JObject { ["valueOne"] = clanTag, ["valueTwo"] = -1 });
-            return (int)clan["memberList"].Single(entry => (string)entry["tag"] == memberTag)["level"];
+            return clan["memberList"].Single(entry => (string)entry["tag"] == memberTag);
+        }
+
+        private static int LevelOf(BackendClient player, string clanTag, string memberTag)
+        {
+            return (int)MemberOf(player, clanTag, memberTag)["level"];
+        }
+
+        private static JToken RequestOf(BackendClient player, string clanTag, string memberTag)
+        {
+            return MemberOf(player, clanTag, memberTag)["spellPointRequest"];
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
 using Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking;
 using Assets._SuperSpellSaga.Scripts.Features.Social.Services;
@@ -34,6 +35,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 BackendClient b = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
                 string bTag = (string)b.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
                 run.ToTheMenu();
+                Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainDialog>()?.IsForeground == true, "The menu did not show.");
                 User a = GlobalContext.GetModel<IGameState>().User;
                 var shared = new List<string>();
                 var popups = new List<string>();
