@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -94,8 +95,12 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 int asks = (int)request["requestedSpellPoints"];
                 a.Send("clan/sharespellpoints", "player-a", new JObject { ["valueOne"] = b.PlayerTag, ["valueTwo"] = asks });
 
+                // B collects from its request's cell in its clan log.
                 Refreshed(sharing.CanCollectRequest);
-                sharing.Collect();
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/collectButton");
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
             }
         }
