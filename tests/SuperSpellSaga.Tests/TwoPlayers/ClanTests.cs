@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -25,10 +26,12 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         [Fact]
         public void ACreatesAClanBFindsAndJoinsItAPromotesAndDemotesBBLeavesAndAsClanLogShowsIt()
         {
-            using (PlayerRun run = PlayerRun.Returning("player-a", InTheThirdArea))
+            using (PlayerRun run = PlayerRun.Returning("player-a", WithSpellPoints))
             {
                 BackendClient b = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
                 string bTag = (string)b.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
+                JObject bAccount = run.Backend.Accounts.Find("player-b");
+                InTheThirdArea(bAccount);
                 run.ToTheMenu();
                 ClanService clans = GlobalContext.GetService<ClanService>();
                 Frames.Wait(clans.CreateHandler.CreateClan("Two of Us", new ClanModificationData(), false));
@@ -41,6 +44,14 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Assert.Equal(1, LevelOf(b, (string)found["tag"], bTag));
                 Frames.Wait(clans.MemberLevelHandler.Demote(bTag, false, false).Then(() => 0));
                 Assert.Equal(0, LevelOf(b, (string)found["tag"], bTag));
+
+                // B asks for spell points; A gives from the request's cell in its clan log.
+                JObject hero = (JObject)bAccount["heroList"][0];
+                b.Send("clan/requestspellpoints", "player-b", new JObject { ["valueOne"] = hero["id"], ["valueTwo"] = hero["spellTree"]["spellSlotList"][0]["spellSlotDefinitionId"] });
+                Refreshed(() => clans.GetMemberOfPlayerClan(bTag).SpellPointRequest != null);
+                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/shareButton");
+                Frames.RunUntil(() => (int)RequestOf(b, (string)found["tag"], bTag)["receivedSpellPoints"] > 0, "A's points did not reach B's request.");
 
                 b.Send("clan/leave", "player-b", new JObject());
                 Refreshed(() => clans.GetMemberOfPlayerClan(bTag) == null);
@@ -84,14 +95,18 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 int asks = (int)request["requestedSpellPoints"];
                 a.Send("clan/sharespellpoints", "player-a", new JObject { ["valueOne"] = b.PlayerTag, ["valueTwo"] = asks });
 
+                // B collects from its request's cell in its clan log.
                 Refreshed(sharing.CanCollectRequest);
-                sharing.Collect();
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/collectButton");
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
             }
         }
 
         /// <summary>Taps the object once it has shown and taken taps for half a second, as the player's taps do.</summary>
-        private static void Tap(string path)
+        internal static void Tap(string path)
         {
             UnityEngine.GameObject target = null;
             int shown = 0;
@@ -121,10 +136,29 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             return GlobalContext.GetService<ClanService>();
         }
 
-        private static int LevelOf(BackendClient player, string clanTag, string memberTag)
+        private static void WithSpellPoints(JObject account)
+        {
+            InTheThirdArea(account);
+            foreach (JObject spell in account["heroList"][0]["spellTree"]["spellSlotList"])
+            {
+                spell["spellPoints"] = 10;
+            }
+        }
+
+        private static JToken MemberOf(BackendClient player, string clanTag, string memberTag)
         {
             JToken clan = player.Send("clan/get", "player-b", new JObject { ["valueOne"] = clanTag, ["valueTwo"] = -1 });
-            return (int)clan["memberList"].Single(entry => (string)entry["tag"] == memberTag)["level"];
+            return clan["memberList"].Single(entry => (string)entry["tag"] == memberTag);
+        }
+
+        private static int LevelOf(BackendClient player, string clanTag, string memberTag)
+        {
+            return (int)MemberOf(player, clanTag, memberTag)["level"];
+        }
+
+        private static JToken RequestOf(BackendClient player, string clanTag, string memberTag)
+        {
+            return MemberOf(player, clanTag, memberTag)["spellPointRequest"];
         }
     }
 }
