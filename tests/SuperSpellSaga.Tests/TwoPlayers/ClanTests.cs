@@ -49,8 +49,8 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 JObject hero = (JObject)bAccount["heroList"][0];
                 b.Send("clan/requestspellpoints", "player-b", new JObject { ["valueOne"] = hero["id"], ["valueTwo"] = hero["spellTree"]["spellSlotList"][0]["spellSlotDefinitionId"] });
                 Refreshed(() => clans.GetMemberOfPlayerClan(bTag).SpellPointRequest != null);
-                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
-                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/shareButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/shareButton");
                 Frames.RunUntil(() => (int)RequestOf(b, (string)found["tag"], bTag)["receivedSpellPoints"] > 0, "A's points did not reach B's request.");
 
                 b.Send("clan/leave", "player-b", new JObject());
@@ -81,10 +81,10 @@ namespace SuperSpellSaga.Tests.TwoPlayers
 
                 User b = GlobalContext.GetModel<IGameState>().User;
                 // The spell's details, from the heroes tab: its request button.
-                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[1]");
-                Tap("DialogController/MainDialog(Clone)/tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
-                Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
-                Tap("DialogController/SpellDetailsDialog(Clone)/requestWidget/requestButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[1]");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                Frames.Tap("DialogController/SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button");
+                Frames.Tap("DialogController/SpellDetailsDialog(Clone)/requestWidget/requestButton");
                 Frames.RunUntil(() => sharing.GetPlayerRequest() != null, "B's request did not start.");
                 SpellVO asked = sharing.GetPlayerRequest().Spell;
                 int before = (int)asked.SpellPoints;
@@ -99,19 +99,10 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Refreshed(sharing.CanCollectRequest);
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
-                Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
-                Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/collectButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/collectButton");
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
             }
-        }
-
-        /// <summary>Taps the object once it has shown and taken taps for half a second, as the player's taps do.</summary>
-        internal static void Tap(string path)
-        {
-            UnityEngine.GameObject target = null;
-            int shown = 0;
-            Frames.RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
-            Taps.Tap(target);
         }
 
         private static void InTheThirdArea(JObject account)

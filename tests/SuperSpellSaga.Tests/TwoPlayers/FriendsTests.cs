@@ -62,24 +62,24 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 GlobalContext.GetSignal<AddFriendSignal>().Dispatch(bTag, "undefined");
                 Frames.RunUntil(() => a.GetFriend(bTag) != null, "B is not in A's friend list.");
                 Assert.Contains("label_success_addFriend", popups[popups.Count - 1]);
-                ClanTests.Tap(Popup);
+                Frames.Tap(Popup);
                 Assert.Equal(new[] { a.PlayerTag }, FriendTags(b));
                 Assert.Equal(a.PlayerTag, (string)b.Send("social/getpublicprofile", "player-b", new JObject { ["value"] = a.PlayerTag })["publicProfile"]["tag"]);
 
                 // A tag nobody has.
                 GlobalContext.GetSignal<AddFriendSignal>().Dispatch("NOSUCHTAG", "undefined");
                 Frames.RunUntil(() => popups[popups.Count - 1].Contains("label_failed_addFriend"), "No error for a tag nobody has.");
-                ClanTests.Tap(Popup);
+                Frames.Tap(Popup);
 
                 // B's cell in A's friends dialog: its profile, then its remove button and the popup's remove.
                 const string Cell = "DialogController/FriendsDialog(Clone)/friendList/widget/layout[1]/FriendCell(Clone)/";
-                ClanTests.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[3]");
-                ClanTests.Tap("DialogController/MainDialog(Clone)/tabView/content/SocialTab(Clone)/friendsButton");
-                ClanTests.Tap(Cell + "profileButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[3]");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/SocialTab(Clone)/friendsButton");
+                Frames.Tap(Cell + "profileButton");
                 Frames.RunUntil(() => profileShown == bTag, "B's profile did not open.");
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
-                ClanTests.Tap(Cell + "removeButton");
-                ClanTests.Tap(Popup);
+                Frames.Tap(Cell + "removeButton");
+                Frames.Tap(Popup);
                 Frames.RunUntil(() => a.GetFriend(bTag) == null, "B is still A's friend.");
                 Assert.Empty(FriendTags(b));
             }
