@@ -153,6 +153,9 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Size = Vector2.one;
         [SerializeField] private SpriteMaskInteraction m_MaskInteraction;
 
+        /// <summary>A sprite renderer starts with the engine's default sprite material.</summary>
+        public SpriteRenderer() { sharedMaterial = new Material("Sprites/Default"); }
+
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; if (value != null && m_DrawMode == SpriteDrawMode.Simple) m_Size = value.bounds.size; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public Vector2 size { get { return m_Size; } set { m_Size = value; } }
