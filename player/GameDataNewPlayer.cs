@@ -194,7 +194,8 @@ public static partial class GameData
         }
         foreach (RewardPair pair in reward.RewardList ?? new List<RewardPair>())
         {
-            NewPlayerSetup.RewardItem item = new NewPlayerSetup.RewardItem { Type = pair.RewardType.ToString(), Min = pair.MinValue, Max = pair.MaxValue, Chance = pair.Chance };
+            NewPlayerSetup.RewardItem item = new NewPlayerSetup.RewardItem { Type = pair.RewardType.ToString(), Min = pair.MinValue, Max = pair.MaxValue, Chance = pair.Chance,
+                Convertible = reward.SpellpointRewardDetails != null && reward.SpellpointRewardDetails.ConversionAllowed };
             entry.Items.Add(item);
             foreach (DefinedReward defined in pair.DefinedRewards ?? new List<DefinedReward>())
             {

@@ -575,8 +575,9 @@ public sealed class Taps
     }
 
     /// <summary>
-    /// A localized text as "key(argument, ...)", the arguments described the same way; a text
-    /// that wraps others (colored, chained) as theirs; any other as it localizes.
+    /// A localized text as "key(argument, ...)", the arguments described the same way (a reward
+    /// amount as its key and amount); a text that wraps others (colored, chained) as theirs; any
+    /// other as it localizes.
     /// </summary>
     private static string Describe(object text)
     {
@@ -593,6 +594,12 @@ public sealed class Taps
             object[] values = (object[])typeof(LocalizedTimerWithUnits).GetField("parameters", Private).GetValue(text);
             int units = key.IndexOf("_localizedTimer") - "label_".Length;
             return key + "(" + string.Join(", ", Array.ConvertAll(values, Describe), 0, units) + ")";
+        }
+        if (text is LocalizedRewardAmount)
+        {
+            // A reward amount: its key and the amount it shows.
+            string key = (string)typeof(LocalizedRewardAmount).GetField("locaKey", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            return key + "(" + Describe(typeof(LocalizedRewardAmount).GetField("amount", Private).GetValue(text)) + ")";
         }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)

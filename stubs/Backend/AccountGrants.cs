@@ -360,7 +360,7 @@ namespace SuperSpellSaga.Backend
                     user["premiumScore"] = ((int?)user["premiumScore"] ?? 0) + amount;
                     break;
                 case "SPELL_POINTS":
-                    GrantSpellPoints(user, defined, amount, result);
+                    GrantSpellPoints(user, defined, amount, item.Convertible, result);
                     break;
                 case "HERO_RUNES":
                 case "HERO_KEYS":
@@ -400,9 +400,9 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// The points go to one unlocked spell: of the spell or hero the entry names, else of any
-        /// hero the account holds.
+        /// hero the account holds; convertible where the reward's data allows it.
         /// </summary>
-        private void GrantSpellPoints(JObject user, NewPlayerSetup.Defined defined, int amount, JObject result)
+        private void GrantSpellPoints(JObject user, NewPlayerSetup.Defined defined, int amount, bool convertible, JObject result)
         {
             List<KeyValuePair<JObject, JObject>> spells = new List<KeyValuePair<JObject, JObject>>();
             foreach (JObject hero in user["heroList"])
@@ -431,7 +431,7 @@ namespace SuperSpellSaga.Backend
                 ["heroDefinitionId"] = chosen.Key["heroDefinitionId"],
                 ["spellSlotDefinitionId"] = chosen.Value["spellSlotDefinitionId"],
                 ["spellPoints"] = amount,
-                ["convertible"] = false
+                ["convertible"] = convertible
             });
         }
 

@@ -173,6 +173,8 @@ namespace SuperSpellSaga.Backend
             public float Max;
             public float Chance = 1;
             public List<Defined> Defined = new List<Defined>();
+            /// <summary>Spell points the player may convert (the reward's spell point details allow it).</summary>
+            public bool Convertible;
         }
 
         /// <summary>
