@@ -4,12 +4,17 @@ using Assets._SuperSpellSaga.Scripts.Features.Characters.Models;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
+using RSG;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Rewards
@@ -127,6 +132,31 @@ namespace SuperSpellSaga.Tests.Rewards
                 Frames.RunUntil(() => Open<RewardsDialog>() == null && skin().IsUnlocked, "The skin was not unlocked.");
                 GlobalContext.GetSignal<ShowToastSignal>().RemoveListener(onToast);
                 Assert.Equal(0, failures);
+            }
+        }
+
+        [Fact]
+        public void RunesThatUnlockAHeroShowTheUnlockedHeroScreen()
+        {
+            // The backend stand-in unlocks no hero by runes, so the reward is the one the real
+            // server answers: the water mage unlocked (level 1, its runes spent) by its 20 runes.
+            using (PlayerRun run = Developer())
+            {
+                Cheat(new[] { "Heroes", "Unlock all heroes" });
+                User user = GlobalContext.GetModel<IGameState>().User;
+                Reward reward = new Reward(-1, EConditionType.NONE, new PlayerProfileSnapshot(user), new PlayerProfileSnapshot(user));
+                reward.Rewards.Add(new HeroRunesReward { Hero = user.HeroStorage.GetHero(2), Runes = 20 });
+                GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<RewardsDialog>(new RewardsDialogContext { RewardPromise = Promise<Reward>.Resolved(reward) });
+
+                // The hero shows for a second before a tap hides it.
+                Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
+                for (int i = 0; i < 60; i++)
+                {
+                    UnityEngine.Engine.Frame();
+                }
+                Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
+
+                WaitForMain();
             }
         }
 
