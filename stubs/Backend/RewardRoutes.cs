@@ -48,13 +48,18 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: BackendOfflineMatchResult; a match the player won (the winner is the user's id)
-        /// counts one win and grants one of the area's match rewards, chosen by their weights.
+        /// counts one win and grants one of the area's match rewards, chosen by their weights; a
+        /// match another player won counts one more in the MatchLost stat.
         /// </summary>
         private Reply OfflineMatchReward(Call call)
         {
             JObject result = call.Get<JObject>("matchResult");
             if (result == null || (string)result["winnerId"] != (string)call.User["id"])
             {
+                if (!string.IsNullOrEmpty((string)result?["winnerId"]))
+                {
+                    Accounts.IncreaseStat(call.User, "MatchLost", 1, null);
+                }
                 return MatchRewardReply(call.User);
             }
             Accounts.CountWin(call.User);

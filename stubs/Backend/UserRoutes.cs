@@ -432,6 +432,7 @@ namespace SuperSpellSaga.Backend
                     Accounts.CountWin(user);
                     return MatchRewardReply(user, Accounts.Grant(user, Accounts.ChooseAreaReward(user, "MATCH_REWARD")));
                 case "loseMatch":
+                    Accounts.IncreaseStat(user, "MatchLost", 1, null);
                     return MatchRewardReply(user);
                 case "getSoftCurrency":
                 case "getHardCurrency":
