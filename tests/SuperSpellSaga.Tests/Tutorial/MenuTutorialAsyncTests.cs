@@ -1,9 +1,19 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.Cheats;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.General;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -27,31 +37,157 @@ namespace SuperSpellSaga.Tests.Tutorial
         private static readonly int[] AllIds = Enumerable.Range(101, 15).ToArray();
 
         [Fact]
-        public void ARenameTokenBringsTheRenameHintsOverTheOptions()
+        public void TheFirstMenuShowsTheRenameHintsOverTheOptionsThenTheNoMultiplierDialogue()
         {
-            using (PlayerRun run = Menu(105))
+            // A new account holds a renaming token, and its victory point multiplier is 1.
+            using (PlayerRun run = Menu(105, 115))
             {
                 Assert.Equal("tutorial_rename_dialogue_1", Step());
                 Assert.Equal("tutorial_rename_hint1_text / tutorial_rename_hint1_title", Step());
                 Assert.Equal("tutorial_rename_hint2_title / tutorial_rename_hint2_text", Step());
-                Assert.True(Taps.Find(D + "GameOptionsDialog(Clone)") != null);
+                Assert.NotNull(Open<GameOptionsDialog>());
                 Done(run, 105);
+                Assert.Equal("tutorial_novpmultiplier_dialogue_1", Step());
+                Done(run, 115);
             }
         }
 
+        [Fact]
+        public void TheFirstDefeatIsToldOnceTheLossIsCounted()
+        {
+            using (PlayerRun run = Menu(101))
+            {
+                Cheat("Btn_Cat_Progression", "Btn_Cheat_Lose Match");
+                Assert.Equal("tutorial_firstdefeat_dialogue_1", Step());
+                // The hint at the fight button ends once the options (a fight's start, as the code
+                // counts it) or the matchmaking are in front.
+                Assert.Equal("- / -", Step(false));
+                Back();
+                Done(run, 101);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>());
+            }
+        }
+
+        [Fact]
+        public void AnUnlockedHeroIsAnnouncedThenSelectedByTheGuidance()
+        {
+            using (PlayerRun run = Menu(102, 103))
+            {
+                Cheat("Btn_Cat_Heroes", "Btn_Cheat_Unlock all heroes");
+                Assert.Equal("tutorial_herounlocked_dialogue_1", Step());
+                Done(run, 102);
+                Assert.Equal("tutorial_heroguidance_dialogue_1", Step());
+                Assert.Equal("- / -", Step());
+                Assert.Equal("tutorial_herounlocked_hint2_title / tutorial_herounlocked_hint2_text", Step(false));
+                Back();
+                Play(() => UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() == null, Tabs + "HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)[1]/selectButton");
+                Assert.Equal("Hero_WaterMage", GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.Definition.name);
+                Assert.Equal("tutorial_heroguidance_closing_dialogue_1", Step());
+                Done(run, 103);
+            }
+        }
+
+        [Fact]
+        public void TheSecondAreaShowsTheWorldMapAndTheClansThenItsSecondStageItsDialogue()
+        {
+            using (PlayerRun run = Menu(112, 113, 107))
+            {
+                Cheat("Btn_Cat_Progression", "Btn_Cheat_Next area");
+                Assert.Equal("tutorial_worldmap_dialogue_1", Step());
+                Assert.Equal("tutorial_area2_hint1_title / tutorial_area2_hint1_text", Step(false));
+                Back();
+                Play(() => UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() == null, Tabs + "MapTab(Clone)/worldMapButton");
+                Done(run, 112);
+                // The clans' hint follows at once, over the world map.
+                Assert.Equal("tutorial_clanhint_dialogue_1", Step());
+                Assert.Equal("- / -", Step());
+                Assert.Equal("tutorial_clanhint_hint1_title / tutorial_clanhint_hint1_text", Step());
+                Assert.True(GetMainDialog().IsTabOpened(EMainDialogTabs.Clan));
+                Done(run, 113);
+                Play(() => Open<WorldMapDialog>() == null, "back");
+                Cheat("Btn_Cat_Progression", "Btn_Cheat_Next stage");
+                Assert.Equal("tutorial_stage_dialogue_1", Step());
+                Done(run, 107);
+            }
+        }
+
+        [Fact]
+        public void TheFreeSpellbookHintStaysUntilTheIdleRewardIsCollected()
+        {
+            // The idle reward is ready (the account's two stacks full: no cooldown, else it is
+            // skipped), the hero levelled by the cheat.
+            using (PlayerRun run = Menu(new[] { 114 }, account => account["_idleRewardSince"] = 0))
+            {
+                Cheat("Btn_Cat_Heroes", "Btn_Cat_Active Hero", "Btn_Cheat_Level Up");
+                Assert.Equal("tutorial_freespellbook_dialogue_1", Step());
+                Assert.Equal("- / -", Step());
+                Back();
+                Assert.True(GetMainDialog().IsTabOpened(EMainDialogTabs.Shop));
+                Assert.Equal("tutorial_freespellbook_hint1_title / tutorial_freespellbook_hint1_text", Step(false));
+                for (int stack = 0; stack < 2; stack++)
+                {
+                    Play(() => Open<RewardsDialog>() != null, Tabs + "ShopTab(Clone)/categories2/availableUIPacks0/Button");
+                    Play(() => Open<RewardsDialog>() == null, D + "RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea");
+                }
+                Done(run, 114);
+            }
+        }
+
+        private static PlayerRun Menu(params int[] ids)
+        {
+            return Menu(ids, null);
+        }
+
         /// <summary>
-        /// A returning player whose other asynchronous tutorials are done, in the menu.
+        /// A developer account whose other asynchronous tutorials are done, in the menu.
         /// </summary>
-        private static PlayerRun Menu(int id, Action<JObject> prepare = null)
+        private static PlayerRun Menu(int[] ids, Action<JObject> prepare)
         {
             PlayerRun run = PlayerRun.Returning(Player, account =>
             {
+                account["accountLevel"] = "DEVELOPER";
                 account["tutorialProgress"] = 100;
-                account["asynchronousTutorialProgress"] = new JArray(AllIds.Where(other => other != id));
+                account["asynchronousTutorialProgress"] = new JArray(AllIds.Except(ids));
                 prepare?.Invoke(account);
             });
             run.ToTheMenu();
             return run;
+        }
+
+        /// <summary>
+        /// A cheat: the options, the cheats, its categories and itself, until the tutorial it brings
+        /// shows (over the cheats, as the back key would step its dialogue).
+        /// </summary>
+        private static void Cheat(params string[] buttons)
+        {
+            Play(() => UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>() != null || UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null,
+                new[] { Tabs + "MapTab(Clone)/settingsButton", D + "GameOptionsDialog(Clone)/cheatButton", D + "PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button" }
+                .Concat(buttons.Select(button => Cheats + button)).ToArray());
+        }
+
+        /// <summary>The back key until the cheats and the options are closed.</summary>
+        private static void Back()
+        {
+            Play(() => Open<CheatDialog>() == null && Open<GameOptionsDialog>() == null, "back", "back");
+        }
+
+        private static MainDialog GetMainDialog()
+        {
+            return UnityEngine.Object.FindObjectOfType<MainDialog>();
+        }
+
+        /// <summary>The player's lines handed on after each frame until the condition holds.</summary>
+        private static void Play(Func<bool> until, params string[] lines)
+        {
+            Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
+            for (int frame = 0; frame < 3000 && !until(); frame++)
+            {
+                Engine.Frame();
+                taps.Deliver();
+                // The backend stand-in answers on its own thread.
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
         }
 
         /// <summary>
@@ -69,37 +205,40 @@ namespace SuperSpellSaga.Tests.Tutorial
                 panel = now;
                 return shown > 30;
             }, "No tutorial step was shown.");
-            string keys;
-            if (panel is DialogueTutorialPanelScript dialogue)
-            {
-                keys = Key(dialogue.DialogTxt);
-            }
-            else
-            {
-                keys = (Field<RectTransform>(panel, "titlePanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "headlineText")) : "-")
-                    + " / " + (Field<RectTransform>(panel, "infoPanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "textText")) : "-");
-            }
+            string keys = Keys(panel);
             if (tap)
             {
                 Taps.Tap(panel.transform.Find("clickArea").gameObject);
-                Frames.RunUntil(() => panel == null || Key(panel) != keys);
+                Frames.RunUntil(() => panel == null || Keys(panel) != keys);
             }
             return keys;
         }
 
-        private static string Key(Component panel)
+        /// <summary>A dialogue's line key, or a hint's title and text keys ("-" where hidden).</summary>
+        private static string Keys(Component panel)
         {
-            return panel is DialogueTutorialPanelScript dialogue ? Key(dialogue.DialogTxt) : panel == null ? null : Key(Field<LocalizedTextComponent>(panel, "textText"));
+            if (panel is DialogueTutorialPanelScript dialogue)
+            {
+                return Key(dialogue.DialogTxt);
+            }
+            return (Field<RectTransform>(panel, "titlePanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "headlineText")) : "-")
+                + " / " + (Field<RectTransform>(panel, "infoPanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "textText")) : "-");
         }
 
         private static string Key(LocalizedTextComponent text)
         {
-            return Field<string>(Field<LocalizedText>(text, "localizedText"), "key");
+            LocalizedText given = Field<LocalizedText>(text, "localizedText");
+            return given == null ? "-" : Field<string>(given, "key");
         }
 
         private static T Field<T>(object owner, string name) where T : class
         {
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner) as T;
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
         }
 
         /// <summary>The tutorial's id reaches the backend as done.</summary>
