@@ -104,10 +104,24 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Assert.Equal("tutorial_clanhint_hint1_title / tutorial_clanhint_hint1_text", Step());
                 Assert.True(GetMainDialog().IsTabOpened(EMainDialogTabs.Clan));
                 Done(run, 113);
-                Play(() => Open<WorldMapDialog>() == null, "back");
+                Play(() => Open<WorldMapDialog>() == null && GetMainDialog().IsTabOpened(EMainDialogTabs.Map), "back", D + "MainDialog(Clone)/tabBar/TabButton(Clone)[2]");
                 Cheat("Btn_Cat_Progression", "Btn_Cheat_Next stage");
                 Assert.Equal("tutorial_stage_dialogue_1", Step());
                 Done(run, 107);
+            }
+        }
+
+        [Fact]
+        public void TheThirdAreaShowsTheUnlockTokensThenItsStageRangeDialogue()
+        {
+            using (PlayerRun run = Menu(109, 108))
+            {
+                Cheat("Btn_Cat_Progression", "Btn_Cheat_Next area", "Btn_Cheat_Next area");
+                Assert.Equal("tutorial_unlocktoken1_dialogue_1", Step());
+                Assert.Equal("tutorial_unlocktoken1_hint1_title / tutorial_unlocktoken1_hint1_text", Step());
+                Done(run, 109);
+                Assert.Equal("tutorial_stagerange_dialogue_1", Step());
+                Done(run, 108);
             }
         }
 
@@ -201,7 +215,7 @@ namespace SuperSpellSaga.Tests.Tutorial
             Frames.RunUntil(() =>
             {
                 Component now = (Component)UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>() ?? UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>();
-                shown = now != null && now == panel ? shown + 1 : 0;
+                shown = now != null && now == panel && Keys(now) != null ? shown + 1 : 0;
                 panel = now;
                 return shown > 30;
             }, "No tutorial step was shown.");
@@ -214,21 +228,23 @@ namespace SuperSpellSaga.Tests.Tutorial
             return keys;
         }
 
-        /// <summary>A dialogue's line key, or a hint's title and text keys ("-" where hidden).</summary>
+        /// <summary>A dialogue's line key, or a hint's title and text keys ("-" where hidden); null before its text.</summary>
         private static string Keys(Component panel)
         {
             if (panel is DialogueTutorialPanelScript dialogue)
             {
                 return Key(dialogue.DialogTxt);
             }
-            return (Field<RectTransform>(panel, "titlePanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "headlineText")) : "-")
-                + " / " + (Field<RectTransform>(panel, "infoPanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "textText")) : "-");
+            string title = Field<RectTransform>(panel, "titlePanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "headlineText")) : "-";
+            string text = Field<RectTransform>(panel, "infoPanel").gameObject.activeSelf ? Key(Field<LocalizedTextComponent>(panel, "textText")) : "-";
+            // A shown part with no text yet: the hint's text comes after its delay.
+            return title == null || text == null ? null : title + " / " + text;
         }
 
         private static string Key(LocalizedTextComponent text)
         {
             LocalizedText given = Field<LocalizedText>(text, "localizedText");
-            return given == null ? "-" : Field<string>(given, "key");
+            return given == null ? null : Field<string>(given, "key");
         }
 
         private static T Field<T>(object owner, string name) where T : class
