@@ -8,6 +8,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
@@ -114,7 +115,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         [Fact]
         public void TheThirdAreaShowsTheUnlockTokensThenItsStageRangeDialogue()
         {
-            using (PlayerRun run = Menu(109, 108))
+            using (PlayerRun run = Menu(109, 108, 110))
             {
                 Cheat("Btn_Cat_Progression", "Btn_Cheat_Next area", "Btn_Cheat_Next area");
                 Assert.Equal("tutorial_unlocktoken1_dialogue_1", Step());
@@ -122,6 +123,14 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Done(run, 109);
                 Assert.Equal("tutorial_stagerange_dialogue_1", Step());
                 Done(run, 108);
+                Back();
+                // Unlock tokens to spend on a locked spell of the hero's spell tree.
+                Cheat(() => GlobalContext.GetModel<IGameState>().User.UnlockTokens.Amount > 0, "Btn_Cat_Economy", "Btn_Cat_Currencies", "Btn_Cheat_Unlock Tokens");
+                Back();
+                Play(() => Open<SpellTreeDialog>() != null, D + "MainDialog(Clone)/tabBar/TabButton(Clone)[1]", Tabs + "HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton");
+                Assert.Equal("tutorial_unlocktoken2_hint1_title / tutorial_unlocktoken2_hint1_text", Step());
+                Assert.Equal("tutorial_unlocktoken2_hint2_title / tutorial_unlocktoken2_hint2_text", Step());
+                Done(run, 110);
             }
         }
 
@@ -174,7 +183,12 @@ namespace SuperSpellSaga.Tests.Tutorial
         /// </summary>
         private static void Cheat(params string[] buttons)
         {
-            Play(() => UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>() != null || UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null,
+            Cheat(() => UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>() != null || UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null, buttons);
+        }
+
+        private static void Cheat(Func<bool> until, params string[] buttons)
+        {
+            Play(until,
                 new[] { Tabs + "MapTab(Clone)/settingsButton", D + "GameOptionsDialog(Clone)/cheatButton", D + "PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button" }
                 .Concat(buttons.Select(button => Cheats + button)).ToArray());
         }
@@ -222,8 +236,16 @@ namespace SuperSpellSaga.Tests.Tutorial
             string keys = Keys(panel);
             if (tap)
             {
-                Taps.Tap(panel.transform.Find("clickArea").gameObject);
-                Frames.RunUntil(() => panel == null || Keys(panel) != keys);
+                // Tapped again each half second while it stays: a hint takes taps after its input delay.
+                int frames = 0;
+                Frames.RunUntil(() =>
+                {
+                    if (panel != null && Keys(panel) == keys && frames++ % 30 == 0)
+                    {
+                        Taps.Tap(panel.transform.Find("clickArea").gameObject);
+                    }
+                    return panel == null || Keys(panel) != keys;
+                });
             }
             return keys;
         }
