@@ -113,9 +113,9 @@ namespace SuperSpellSaga.Tests.Tutorial
         }
 
         [Fact]
-        public void TheThirdAreaShowsTheUnlockTokensThenItsStageRangeDialogue()
+        public void TheThirdAreaShowsTheUnlockTokensItsStageRangeDialogueThenTheTokensInTheSpellTreeAndTheIdleReward()
         {
-            using (PlayerRun run = Menu(109, 108, 110))
+            using (PlayerRun run = Menu(new[] { 109, 108, 110, 111, 106 }, account => account["_idleRewardSince"] = 0))
             {
                 Cheat("Btn_Cat_Progression", "Btn_Cheat_Next area", "Btn_Cheat_Next area");
                 Assert.Equal("tutorial_unlocktoken1_dialogue_1", Step());
@@ -131,6 +131,9 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Assert.Equal("tutorial_unlocktoken2_hint1_title / tutorial_unlocktoken2_hint1_text", Step());
                 Assert.Equal("tutorial_unlocktoken2_hint2_title / tutorial_unlocktoken2_hint2_text", Step());
                 Done(run, 110);
+                // Then the idle reward, ready since the start, for more tokens.
+                Assert.Equal("tutorial_unlocktoken3_dialogue_1", Step());
+                Done(run, 111);
             }
         }
 
