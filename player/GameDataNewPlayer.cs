@@ -53,6 +53,11 @@ public static partial class GameData
             });
         }
 
+        foreach (var category in database.MatchCategoryDatabase.MatchCategoryDefinitions)
+        {
+            setup.RankMinElo[category.Ranking] = category.MinElo;
+        }
+
         // Each hero's level-ups and the upgrade costs of its spells' categories; the playable
         // heroes with their spell tree slots and skins.
         foreach (var hero in database.CharacterDatabase.GetCharacters())

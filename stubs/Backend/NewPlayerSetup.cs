@@ -68,6 +68,12 @@ namespace SuperSpellSaga.Backend
         public Dictionary<int, List<int>> HeroLevelXp = new Dictionary<int, List<int>>();
 
         /// <summary>
+        /// The lowest Elo of each rank (the game's match categories: ranking and MinElo); a hero's
+        /// rank is the highest whose lowest Elo its Elo reaches.
+        /// </summary>
+        public SortedDictionary<int, int> RankMinElo = new SortedDictionary<int, int>();
+
+        /// <summary>
         /// The spell points a clan request asks for, by area definition id and spell definition id
         /// (the area's spell sharing request size of the spell's category).
         /// </summary>

@@ -1,6 +1,7 @@
 // Stand-in for the game's backend server: the paths of the account itself (user/, hero/, spelltree/, admin/cheat).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace SuperSpellSaga.Backend
@@ -570,7 +571,7 @@ namespace SuperSpellSaga.Backend
         /// <summary>
         /// A cheat on one hero: its spells unlocked; each unlocked spell given its next upgrade's
         /// points; the runes the data asks to unlock a hero; a level up (XP 0) or the last level;
-        /// its rank moved by the amount sent, not below 0.
+        /// its rank moved by the amount sent, not below 0 (its Elo to that rank's lowest, where the data has the rank).
         /// </summary>
         private void HeroCheat(string cheat, JObject hero, int? amount)
         {
@@ -606,6 +607,14 @@ namespace SuperSpellSaga.Backend
                     break;
                 case "changeHeroRank":
                     hero["highestReachedRank"] = Math.Max(0, ((int?)hero["highestReachedRank"] ?? 0) + (amount ?? 1));
+                    // The rank comes from the Elo: the hero's Elo goes to the lowest of the rank moved to.
+                    int elo = (int?)hero["elo"] ?? 0;
+                    int rank = setup.RankMinElo.Where(entry => entry.Value <= elo).Select(entry => entry.Key).DefaultIfEmpty(0).Max() + (amount ?? 1);
+                    int minElo;
+                    if (setup.RankMinElo.TryGetValue(rank, out minElo))
+                    {
+                        hero["elo"] = minElo;
+                    }
                     break;
             }
         }

@@ -89,6 +89,18 @@ namespace SuperSpellSaga.Tests.Tutorial
         }
 
         [Fact]
+        public void TheFirstRankUpBringsItsDialogue()
+        {
+            using (PlayerRun run = Menu(104))
+            {
+                Cheat("Btn_Cat_Heroes", "Btn_Cat_Active Hero", "Btn_Cheat_Rank Up");
+                Assert.Equal(1, GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.Rank);
+                Assert.Equal("tutorial_rankup_dialogue_1", Step());
+                Done(run, 104);
+            }
+        }
+
+        [Fact]
         public void TheSecondAreaShowsTheWorldMapAndTheClansThenItsSecondStageItsDialogue()
         {
             using (PlayerRun run = Menu(112, 113, 107))
