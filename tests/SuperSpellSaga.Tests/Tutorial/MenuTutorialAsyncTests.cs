@@ -6,7 +6,6 @@ using Assets._SuperSpellSaga.Scripts.Cheats;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
@@ -168,6 +167,17 @@ namespace SuperSpellSaga.Tests.Tutorial
                     Play(() => Open<RewardsDialog>() == null, D + "RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea");
                 }
                 Done(run, 114);
+            }
+        }
+
+        [Fact]
+        public void TheFreeSpellbookIsSkippedWhileTheIdleRewardCoolsDown()
+        {
+            // A new account's idle reward cools down: the tutorial is marked done, never shown.
+            using (PlayerRun run = Menu(114))
+            {
+                Done(run, 114);
+                Assert.Null(UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>());
             }
         }
 
