@@ -126,7 +126,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         [Fact]
         public void TheThirdAreaShowsTheUnlockTokensItsStageRangeDialogueThenTheTokensInTheSpellTreeAndTheIdleReward()
         {
-            using (PlayerRun run = Menu(new[] { 109, 108, 110, 111, 106 }, account => account["_idleRewardSince"] = 0))
+            using (PlayerRun run = Menu(new[] { 109, 108, 110, 111, 106 }, account => account["currentIdleRewardStacks"] = 2))
             {
                 Cheat("Btn_Cat_Progression", "Btn_Cheat_Next area", "Btn_Cheat_Next area");
                 Assert.Equal("tutorial_unlocktoken1_dialogue_1", Step());
@@ -153,7 +153,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         {
             // The idle reward is ready (the account's two stacks full: no cooldown, else it is
             // skipped), the hero levelled by the cheat.
-            using (PlayerRun run = Menu(new[] { 114 }, account => account["_idleRewardSince"] = 0))
+            using (PlayerRun run = Menu(new[] { 114 }, account => account["currentIdleRewardStacks"] = 2))
             {
                 Cheat("Btn_Cat_Heroes", "Btn_Cat_Active Hero", "Btn_Cheat_Level Up");
                 Assert.Equal("tutorial_freespellbook_dialogue_1", Step());
