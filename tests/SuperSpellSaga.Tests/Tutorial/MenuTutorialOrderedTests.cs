@@ -77,10 +77,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         {
             using (PlayerRun run = Menu("start-quest2-player", 3, account =>
             {
-                // A second quest, not started, in the first stage's second slot.
-                JObject second = (JObject)Slot(account, 101)["mapReward"].DeepClone();
-                second["id"] = "second-quest";
-                Slot(account, 102)["mapReward"] = second;
+                SecondQuest(account);
                 StartFirstQuest(account);
             }))
             {
@@ -106,17 +103,16 @@ namespace SuperSpellSaga.Tests.Tutorial
         }
 
         [Fact]
-        public void ReminderPointsAtTheFinishedQuestAndTheHeroLevelUpComesWithTheFirstUpgrade()
+        public void ReminderPointsAtTheQuestsNotStartedAndTheHeroLevelUpComesWithTheFirstUpgrade()
         {
             using (PlayerRun run = Menu("reminder-player", 5, account =>
             {
                 SpellPoints(account, 1);
-                StartFirstQuest(account);
-                SuperSpellSaga.Backend.AccountStore.FinishQuests(account);
+                SecondQuest(account);
             }))
             {
-                Play(() => Shows("tutorial_reminder_pickup_1"));
-                Play(() => Shows("tutorial_reminder_hint1_title"), Dialogue);
+                Play(() => Shows("tutorial_reminder_quest_1"));
+                Play(() => Shows("tutorial_reminder_hint2_title"), Dialogue);
                 Play(() => !Running(), Hint);
                 // The reminder passes no progress on; the hero's level 2 skips it, and the level-up
                 // shows in the spell tree where it came.
@@ -197,7 +193,15 @@ namespace SuperSpellSaga.Tests.Tutorial
         {
             JObject reward = (JObject)Slot(account, 101)["mapReward"];
             SuperSpellSaga.Backend.AccountStore.StartTimer(reward, 1800);
-            reward["assignedHeroes"] = new JArray(account["heroList"][0]["id"]);
+            reward["assignedHeroes"] = new JArray(account["heroList"][0]["heroDefinitionId"]);
+        }
+
+        /// <summary>A second quest, not started, in the first stage's second slot.</summary>
+        private static void SecondQuest(JObject account)
+        {
+            JObject second = (JObject)Slot(account, 101)["mapReward"].DeepClone();
+            second["id"] = "second-quest";
+            Slot(account, 102)["mapReward"] = second;
         }
 
         private static JObject Slot(JObject account, int mapSlotDefinitionId)
