@@ -220,7 +220,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         {
             SpellTreeDialog tree = UnityEngine.Object.FindObjectOfType<SpellTreeDialog>();
             var slot = tree.Hero.SpellTree.DeckSlots.First(deckSlot => deckSlot.Spell.SpellDefinition.Category == tree.AssigningSpell.SpellDefinition.Category);
-            return Taps.PathOf(tree.DeckWidget.GetSlotWidget(slot.Spell).transform);
+            return Taps.PathOf(tree.DeckWidget.GetSlotWidget(slot.Spell).transform) + "/clickArea";
         }
 
         private static int Progress(PlayerRun run)
