@@ -4,11 +4,11 @@ using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.General;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
@@ -169,8 +169,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         /// </summary>
         private static PlayerRun Menu(string playerId, int progress, Action<JObject> prepare = null)
         {
-            PlayerRun run = null;
-            run = PlayerRun.Returning(playerId, account =>
+            PlayerRun run = PlayerRun.Returning(playerId, account =>
             {
                 account["tutorialProgress"] = progress;
                 account["nextHeroKeysTimeLeft"] = 0;
