@@ -34,7 +34,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         private const string D = "DialogController/";
         private const string Tabs = D + "MainDialog(Clone)/tabView/content/";
         private const string Cheats = D + "CheatDialog(Clone)/container/";
-        private static readonly int[] AllIds = Enumerable.Range(101, 15).ToArray();
+        private static readonly int[] AllIds = Enumerable.Range(101, 15).Concat(new[] { 9, 10 }).ToArray();
 
         [Fact]
         public void TheFirstMenuShowsTheRenameHintsOverTheOptionsThenTheNoMultiplierDialogue()

@@ -173,6 +173,8 @@ namespace SuperSpellSaga.Tests.Tutorial
             {
                 account["tutorialProgress"] = progress;
                 account["nextHeroKeysTimeLeft"] = 0;
+                // The other asynchronous tutorials (Data/Tutorial/MenuAsync.json) done.
+                account["asynchronousTutorialProgress"] = new JArray(Enumerable.Range(101, 15));
                 prepare?.Invoke(account);
             });
             run.ToTheMenu();
