@@ -6,7 +6,8 @@
 // The game's backend is the stand-in server on 127.0.0.1; its address reaches the game only through the
 // connection info asset the player fills, never from an address in the code. A second player uses the
 // first one's backend: SSS_BACKEND (its address), SSS_BACKEND_API_KEY and SSS_BACKEND_AES_KEY (its keys)
-// are the setting, and with it the player starts no backend of its own. The first player prints the
+// are the setting, and with it the player starts no backend of its own; SSS_PHOTON (the first one's
+// Photon relay, PhotonRelay) has it use the first one's rooms and chat. The first player prints the
 // line that sets them.
 using System;
 using System.Collections.Generic;
@@ -78,7 +79,8 @@ public static partial class Program
                 backend.Start();
                 endpoint = backend.Endpoint;
                 Console.WriteLine("Backend stand-in at " + endpoint);
-                Console.WriteLine("A second player on this backend: export SSS_BACKEND=" + endpoint + " SSS_BACKEND_API_KEY=" + apiKey + " SSS_BACKEND_AES_KEY=" + aesKey);
+                Console.WriteLine("A second player on this backend: export SSS_BACKEND=" + endpoint + " SSS_BACKEND_API_KEY=" + apiKey + " SSS_BACKEND_AES_KEY=" + aesKey
+                    + " SSS_PHOTON=" + PhotonRelay.Listen());
                 if (returning)
                 {
                     backend.Accounts.Login(playerId)["tutorialProgress"] = int.MaxValue;
@@ -87,6 +89,12 @@ public static partial class Program
             else
             {
                 Console.WriteLine("Backend of another player at " + endpoint);
+                string photon = Environment.GetEnvironmentVariable("SSS_PHOTON");
+                if (photon != null)
+                {
+                    PhotonRelay.Connect(photon);
+                    Console.WriteLine("Photon of another player at " + photon);
+                }
                 if (returning)
                 {
                     // An account of its own there, its tutorial done, as the first player's is in

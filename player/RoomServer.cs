@@ -1,7 +1,13 @@
 // The start: hands the room server stand-in (MatchServer, which cannot reference the game) what it needs of the
 // game: the codec of event contents (the encrypter of the game's own Photon object, so the server reads and writes
 // them as the game's clients do) and the players' match profiles. The one client of this process is the local
-// user, so the one profile known is that user's, as the game's own parser writes it for a match.
+// user, so the one profile known is that user's, as the game's own parser writes it for a match. The clan log's chat
+// messages travel between two players' processes (PhotonRelay) through the game's own serializers of them.
+using System.IO;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
+using ExitGames.Client.Photon;
+using UnityUtilities.Persistence.Serializers.api;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
@@ -26,6 +32,18 @@ public static partial class Program
             }
             return JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(user), false);
         };
+        RegisterChatMessage(200, new ClanLogMessageSerializer());
+        RegisterChatMessage(201, new ClanUpdateSerializer());
+    }
+
+    private static void RegisterChatMessage<T>(byte code, ISerializer<T> serializer)
+    {
+        PhotonPeer.RegisterType(typeof(T), code, value =>
+        {
+            MemoryStream stream = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(stream)) serializer.Serialize(writer, (T)value);
+            return stream.ToArray();
+        }, bytes => serializer.Deserialize(new BinaryReader(new MemoryStream(bytes))));
     }
 
     private static IEncrypter PhotonEncrypter()

@@ -1,6 +1,7 @@
 // Stand-in for Photon's room server: the part it runs for the game's rooms (its server plugin). It answers, in this
 // process, the events the game's clients send to the server, with the event and content the waiting client reads.
 // It cannot reference the game: the player hands in the codec of event contents and the players' match profiles.
+// A second player's process (PhotonRelay) sends its player's profile with the event that names the player.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -25,6 +26,22 @@ public static class MatchServer
 
     /// <summary>A player's match profile (JSON) by player id, as the backend holds it; null for a player it does not know.</summary>
     public static Func<string, string> PlayerProfile;
+
+    /// <summary>Profiles second players' processes sent with their events, by player id.</summary>
+    internal static readonly Dictionary<string, string> SentProfiles = new Dictionary<string, string>();
+
+    /// <summary>
+    /// In a second player's process: the player id and profile of the player an event to the server names (player id,
+    /// bot or area boss request); null for any other event.
+    /// </summary>
+    internal static string[] SenderProfile(byte eventCode, object content)
+    {
+        if (eventCode != PLAYER_ID && eventCode != REQUEST_BOT_MATCH && eventCode != REQUEST_AREA_BOSS_MATCH) return null;
+        object[] args = (Decode != null && content is byte[] ? Decode((byte[])content) : content) as object[];
+        string playerId = args != null ? args[0] as string : null;
+        string profile = playerId != null && PlayerProfile != null ? PlayerProfile(playerId) : null;
+        return profile != null ? new[] { playerId, profile } : null;
+    }
 
     /// <summary>What the server keeps of a room's match: its id and what each actor sent.</summary>
     internal class Match
@@ -107,6 +124,7 @@ public static class MatchServer
         {
             string playerId = match.PlayerIds[player.ID];
             string profile = PlayerProfile != null ? PlayerProfile(playerId) : null;
+            if (profile == null) SentProfiles.TryGetValue(playerId, out profile);
             if (profile == null)
             {
                 foreach (PhotonPlayer receiver in players) Answer(room, receiver, ERROR, "No match profile for player " + playerId);

@@ -1,6 +1,8 @@
-// Stand-in for Photon PUN: the network client, run against the rooms of this one process and their room server
-// (MatchServer). Operations answer through the same callbacks PUN sends, on the engine player loop. Other players
-// in a room are RemoteActor listeners of this process.
+// Stand-in for Photon PUN: the network client, run against the rooms of this process and their room server
+// (MatchServer), or, in a second player's process, those of the first player's process (PhotonRelay). Operations
+// answer through the same callbacks PUN sends, on the engine player loop. Other players in a room are RemoteActor
+// listeners of this process (a second player's process is one), or, in a second player's process, the mirrored
+// players of the first one's room.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -162,6 +164,11 @@ public static class PhotonNetwork
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!connectedAndReady || inRoom) return false;
+        if (PhotonRelay.IsSecond)
+        {
+            PhotonRelay.CreateRoom(roomName, roomOptions, typedLobby ?? currentLobby, localPlayer);
+            return true;
+        }
         PlayerLoopQueue.Enqueue(() =>
         {
             Room created = LocalRoomServer.Create(roomName, roomOptions, typedLobby ?? currentLobby);
@@ -181,6 +188,11 @@ public static class PhotonNetwork
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter)
     {
         if (!connectedAndReady || inRoom) return false;
+        if (PhotonRelay.IsSecond)
+        {
+            PhotonRelay.JoinRandomRoom(typedLobby ?? currentLobby, expectedMaxPlayers, expectedCustomRoomProperties, localPlayer);
+            return true;
+        }
         PlayerLoopQueue.Enqueue(() =>
         {
             Room found = LocalRoomServer.FindRandom(typedLobby ?? currentLobby, expectedMaxPlayers, expectedCustomRoomProperties);
@@ -222,6 +234,11 @@ public static class PhotonNetwork
     /// <summary>From a player of the room: to the room server when it handles the code, else to the receivers.</summary>
     internal static void SendEvent(Room target, PhotonPlayer sender, byte eventCode, object eventContent, RaiseEventOptions options)
     {
+        if (target.Mirrored)
+        {
+            PhotonRelay.RaiseEvent(eventCode, eventContent, options);
+            return;
+        }
         if (MatchServer.Receive(target, sender, eventCode, eventContent)) return;
         options = options ?? RaiseEventOptions.Default;
         foreach (PhotonPlayer receiver in target.Players)
@@ -266,10 +283,17 @@ public static class PhotonNetwork
             Debug.LogError("PhotonView.RPC(" + methodName + ") needs a room; not sent.");
             return;
         }
-        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered) currentRoom.BufferRpc(localPlayer, view.viewID, methodName, parameters);
-        foreach (PhotonPlayer other in currentRoom.Players)
+        if (currentRoom.Mirrored)
         {
-            if (other != localPlayer && (target != PhotonTargets.MasterClient || other == currentRoom.MasterClient)) SendRpc(other, view.viewID, methodName, parameters);
+            PhotonRelay.Rpc(view.viewID, methodName, target, parameters);
+        }
+        else
+        {
+            if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered) currentRoom.BufferRpc(localPlayer, view.viewID, methodName, parameters);
+            foreach (PhotonPlayer other in currentRoom.Players)
+            {
+                if (other != localPlayer && (target != PhotonTargets.MasterClient || other == currentRoom.MasterClient)) SendRpc(other, view.viewID, methodName, parameters);
+            }
         }
         bool toLocal = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && isMasterClient);
         if (toLocal) view.ExecuteRpc(methodName, parameters);
@@ -341,18 +365,49 @@ public static class PhotonNetwork
         }
     }
 
-    private static void EnterRoom(Room target, TypedLobby typedLobby)
+    /// <summary>
+    /// A second player's process: the first one's answer to CreateRoom or JoinRandomRoom, the room mirrored with its
+    /// other players and the actor number it gave the local client. A client that left or disconnected meanwhile leaves it.
+    /// </summary>
+    internal static void EnterMirroredRoom(Room mirror, int actorNumber, bool created)
+    {
+        if (!connectedAndReady || inRoom)
+        {
+            PhotonRelay.LeaveRoom();
+            return;
+        }
+        EnterRoom(mirror, mirror.Lobby, actorNumber);
+        if (created) SendMonoMessage(PhotonNetworkingMessage.OnCreatedRoom);
+        SendMonoMessage(PhotonNetworkingMessage.OnJoinedRoom);
+    }
+
+    /// <summary>A second player's process: the first one found no room to join, or has one of that name already.</summary>
+    internal static void RelayedFailure(PhotonNetworkingMessage message, short code, string text)
+    {
+        if (!connectedAndReady || inRoom) return;
+        SendMonoMessage(message, new object[] { code, text });
+    }
+
+    private static void EnterRoom(Room target, TypedLobby typedLobby, int actorNumber = 0)
     {
         inLobby = false;
         if (typedLobby != null) currentLobby = typedLobby;
-        target.AddPlayer(localPlayer);
+        target.AddPlayer(localPlayer, actorNumber);
         currentRoom = target;
     }
 
     private static void LeaveCurrentRoom()
     {
         if (currentRoom == null) return;
-        LocalRoomServer.Leave(currentRoom, localPlayer);
+        if (currentRoom.Mirrored)
+        {
+            currentRoom.RemovePlayer(localPlayer);
+            PhotonRelay.LeaveRoom();
+        }
+        else
+        {
+            LocalRoomServer.Leave(currentRoom, localPlayer);
+        }
         currentRoom = null;
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for Photon PUN: a player (the local one, or another actor: a RemoteActor listener of this process).
+// Stand-in for Photon PUN: a player (the local one, or another actor: a RemoteActor listener of this process, or, in a
+// second player's process, a player of the first one's room).
 using ExitGames.Client.Photon;
 
 public class PhotonPlayer
@@ -26,12 +27,23 @@ public class PhotonPlayer
         get { return customProperties; }
     }
 
-    /// <summary>Merged into the player's properties (null removes a key); inside a room the change is reported to the room.</summary>
+    /// <summary>
+    /// Merged into the player's properties (null removes a key); inside a room the change is reported to the room
+    /// (in a second player's process, through the first one's).
+    /// </summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        customProperties.Merge(propertiesToSet);
-        PhotonNetwork.OnPlayerPropertiesSet(this, propertiesToSet);
+        ApplyProperties(propertiesToSet);
+        if (Room != null && Room.Mirrored && Actor == null) PhotonRelay.PlayerPropertiesSet(propertiesToSet);
+    }
+
+    /// <summary>Merged and reported to the local client and the room's other actors.</summary>
+    internal void ApplyProperties(Hashtable changes)
+    {
+        customProperties.Merge(changes);
+        PhotonNetwork.OnPlayerPropertiesSet(this, changes);
+        if (Room != null) Room.TellActors(this, actor => { if (actor.OnPlayerPropertiesSet != null) actor.OnPlayerPropertiesSet(this, changes); });
     }
 
     public override string ToString()

@@ -1,6 +1,9 @@
 // Stand-in for Photon: another player's client. The game's GlobalContext is static, so a second game client cannot
 // run in this process; a RemoteActor is a listener that joins the rooms of this process as another actor: events
 // and RPCs sent to it arrive at its callbacks, and its joining, leaving, events and RPCs reach the local client.
+// A second player's process is one (PhotonRelay): its callbacks go over the line to that process.
+using System;
+using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.Lite;
 
 public class RemoteActor
@@ -9,7 +12,19 @@ public class RemoteActor
     public PhotonNetwork.EventCallback OnEvent;
 
     /// <summary>RPCs that reach this actor: the view id, the method name and the arguments as the wire gives them back.</summary>
-    public System.Action<int, string, object[]> OnRpc;
+    public Action<int, string, object[]> OnRpc;
+
+    /// <summary>Another player joined this actor's room.</summary>
+    public Action<PhotonPlayer> OnOtherJoined;
+
+    /// <summary>Another player (by its actor number) left this actor's room.</summary>
+    public Action<int> OnOtherLeft;
+
+    /// <summary>Another player changed the properties of this actor's room.</summary>
+    public Action<Hashtable> OnRoomPropertiesSet;
+
+    /// <summary>Another player of this actor's room changed its properties.</summary>
+    public Action<PhotonPlayer, Hashtable> OnPlayerPropertiesSet;
 
     public RemoteActor(string nickName)
     {

@@ -1,4 +1,6 @@
-// Stand-in for Photon PUN: a room of this process (the local client's, or one other actors are in).
+// Stand-in for Photon PUN: a room of this process (the local client's, or one other actors are in), or, in a second
+// player's process, the mirror of the first one's room the local client is in (PhotonRelay).
+using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
@@ -7,6 +9,8 @@ public class Room : RoomInfo
     private readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     private readonly List<BufferedRpc> bufferedRpcs = new List<BufferedRpc>();
     private int lastActorNumber;
+    private bool isOpen;
+    private bool isVisible;
 
     internal Room(string name, RoomOptions options, TypedLobby lobby) : base(name)
     {
@@ -17,9 +21,29 @@ public class Room : RoomInfo
         if (options.CustomRoomProperties != null) customProperties.Merge(options.CustomRoomProperties);
     }
 
-    public bool IsOpen { get; set; }
+    /// <summary>A mirror's change goes to the first player's process, whose room it mirrors.</summary>
+    public bool IsOpen
+    {
+        get { return isOpen; }
+        set
+        {
+            isOpen = value;
+            if (Mirrored) PhotonRelay.RoomStateSet(this);
+        }
+    }
 
-    public bool IsVisible { get; set; }
+    public bool IsVisible
+    {
+        get { return isVisible; }
+        set
+        {
+            isVisible = value;
+            if (Mirrored) PhotonRelay.RoomStateSet(this);
+        }
+    }
+
+    /// <summary>In a second player's process: the first one's room, mirrored (PhotonRelay).</summary>
+    internal bool Mirrored { get; set; }
 
     public int PlayerCount
     {
@@ -44,8 +68,25 @@ public class Room : RoomInfo
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        customProperties.Merge(propertiesToSet);
-        PhotonNetwork.OnRoomPropertiesSet(this, propertiesToSet);
+        ApplyProperties(propertiesToSet);
+        if (Mirrored) PhotonRelay.RoomPropertiesSet(this, propertiesToSet);
+    }
+
+    /// <summary>Merged and reported to the local client and the other actors (not to the one that set them).</summary>
+    internal void ApplyProperties(Hashtable changes, PhotonPlayer setBy = null)
+    {
+        customProperties.Merge(changes);
+        PhotonNetwork.OnRoomPropertiesSet(this, changes);
+        TellActors(setBy, actor => { if (actor.OnRoomPropertiesSet != null) actor.OnRoomPropertiesSet(changes); });
+    }
+
+    /// <summary>Each actor of the room but the one left out.</summary>
+    internal void TellActors(PhotonPlayer except, Action<RemoteActor> tell)
+    {
+        foreach (PhotonPlayer player in players.ToArray())
+        {
+            if (player != except && player.Actor != null) tell(player.Actor);
+        }
     }
 
     /// <summary>The room server's record of this room's match (MatchServer).</summary>
@@ -53,26 +94,30 @@ public class Room : RoomInfo
 
     /// <summary>
     /// Players get actor numbers in the order they join, starting at 1; the first one is the master client.
-    /// The buffered RPCs of the others reach the new player.
+    /// The buffered RPCs of the others reach the new player, the other actors are told. A mirror takes the actor
+    /// number the first player's process gave.
     /// </summary>
-    internal void AddPlayer(PhotonPlayer player)
+    internal void AddPlayer(PhotonPlayer player, int actorNumber = 0)
     {
-        player.ID = ++lastActorNumber;
+        player.ID = actorNumber != 0 ? actorNumber : ++lastActorNumber;
         player.Room = this;
         players.Add(player);
+        TellActors(player, actor => { if (actor.OnOtherJoined != null) actor.OnOtherJoined(player); });
         foreach (BufferedRpc rpc in bufferedRpcs)
         {
             PhotonNetwork.SendRpc(player, rpc.ViewId, rpc.MethodName, rpc.Parameters);
         }
     }
 
-    /// <summary>The player's buffered RPCs leave with it.</summary>
+    /// <summary>The player's buffered RPCs leave with it; the other actors are told.</summary>
     internal void RemovePlayer(PhotonPlayer player)
     {
+        int actorNumber = player.ID;
         players.Remove(player);
         bufferedRpcs.RemoveAll(rpc => rpc.Sender == player);
         player.ID = -1;
         player.Room = null;
+        TellActors(player, actor => { if (actor.OnOtherLeft != null) actor.OnOtherLeft(actorNumber); });
     }
 
     /// <summary>Kept as the wire holds it when sent, for players who join later.</summary>

@@ -1,6 +1,6 @@
-// Stand-in for Photon Chat: a chat client connected to the chat of this one process (no server);
-// its answers reach its listener inside Service(). With no internet reachability connecting fails and
-// a connection drops.
+// Stand-in for Photon Chat: a chat client connected to the chat of this process (no server), or, in a
+// second player's process, to the first one's (PhotonRelay); its answers reach its listener inside
+// Service(). With no internet reachability connecting fails and a connection drops.
 using System;
 using System.Collections.Generic;
 
@@ -13,12 +13,22 @@ namespace ExitGames.Client.Photon.Chat
 
         private readonly IChatClientListener listener;
         private readonly Queue<Action> pending = new Queue<Action>();
+        private bool relayed;
 
         public ChatClient(IChatClientListener listener)
         {
             this.listener = listener;
             State = ChatState.Uninitialized;
             Friends = new HashSet<string>();
+        }
+
+        /// <summary>
+        /// The first player's process: the chat client of a second player's process, connected; what the chat tells
+        /// it goes at once to the listener, which sends it over the line.
+        /// </summary>
+        internal static ChatClient Relayed(string userId, IChatClientListener forwarder)
+        {
+            return new ChatClient(forwarder) { UserId = userId, State = ChatState.ConnectedToFrontEnd, relayed = true };
         }
 
         public ChatState State { get; private set; }
@@ -156,14 +166,15 @@ namespace ExitGames.Client.Photon.Chat
             if (!IsReady || friends == null) return false;
             foreach (string friend in friends)
             {
-                Friends.Remove(friend);
+                LocalChatServer.RemoveFriend(this, friend);
             }
             return true;
         }
 
         internal void Deliver(Action<IChatClientListener> callback)
         {
-            pending.Enqueue(() => callback(listener));
+            if (relayed) callback(listener);
+            else pending.Enqueue(() => callback(listener));
         }
 
         private bool IsReady

@@ -1,5 +1,7 @@
-// Stand-in for Photon Chat: the chat of this one process (channels with their history, connected users, friend status).
+// Stand-in for Photon Chat: the chat of this process (channels with their history, connected users, friend status),
+// which a second player's process joins through the first one's (PhotonRelay); there, each call goes to the first one.
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 namespace ExitGames.Client.Photon.Chat
 {
@@ -17,12 +19,14 @@ namespace ExitGames.Client.Photon.Chat
 
         public static void Connect(ChatClient client)
         {
+            if (Relay(client, new JObject { ["op"] = "chatConnect", ["user"] = client.UserId })) return;
             if (!clients.Contains(client)) clients.Add(client);
         }
 
         /// <summary>The client leaves all its channels and its friends see it offline.</summary>
         public static void Disconnect(ChatClient client)
         {
+            if (Relay(client, new JObject { ["op"] = "chatDisconnect" })) return;
             foreach (Channel channel in channels.Values)
             {
                 channel.Subscribers.Remove(client);
@@ -33,6 +37,7 @@ namespace ExitGames.Client.Photon.Chat
 
         public static void Subscribe(ChatClient client, string channelName, int messagesFromHistory)
         {
+            if (Relay(client, new JObject { ["op"] = "subscribe", ["channel"] = channelName, ["history"] = messagesFromHistory })) return;
             Channel channel = GetChannel(channelName);
             if (!channel.Subscribers.Contains(client)) channel.Subscribers.Add(client);
 
@@ -46,6 +51,7 @@ namespace ExitGames.Client.Photon.Chat
 
         public static void Unsubscribe(ChatClient client, string channelName)
         {
+            if (Relay(client, new JObject { ["op"] = "unsubscribe", ["channel"] = channelName })) return;
             Channel channel;
             if (channels.TryGetValue(channelName, out channel)) channel.Subscribers.Remove(client);
         }
@@ -53,6 +59,7 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>False if the sender is not subscribed to the channel.</summary>
         public static bool Publish(ChatClient sender, string channelName, object message)
         {
+            if (Relay(sender, new JObject { ["op"] = "publish", ["channel"] = channelName, ["message"] = PhotonRelay.Write(message) })) return true;
             Channel channel;
             if (!channels.TryGetValue(channelName, out channel) || !channel.Subscribers.Contains(sender)) return false;
             channel.Senders.Add(sender.UserId);
@@ -68,6 +75,7 @@ namespace ExitGames.Client.Photon.Chat
 
         public static void SendPrivate(ChatClient sender, string target, object message)
         {
+            if (Relay(sender, new JObject { ["op"] = "sendPrivate", ["target"] = target, ["message"] = PhotonRelay.Write(message) })) return;
             string channelName = sender.UserId + ":" + target;
             string senderId = sender.UserId;
             sender.Deliver(listener => listener.OnPrivateMessage(senderId, message, channelName));
@@ -81,6 +89,7 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Tells every connected client that has this user as a friend about the user's status.</summary>
         public static void AnnounceStatus(ChatClient user, bool online)
         {
+            if (Relay(user, new JObject { ["op"] = "setStatus", ["status"] = user.Status, ["message"] = PhotonRelay.Write(user.StatusMessage) })) return;
             string userId = user.UserId;
             int status = online ? user.Status : ChatClient.OfflineStatus;
             object message = online ? user.StatusMessage : null;
@@ -94,6 +103,7 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Tells the client the status of a friend who is connected and has set one.</summary>
         public static void TellStatusOf(string friendId, ChatClient client)
         {
+            if (Relay(client, new JObject { ["op"] = "addFriend", ["friend"] = friendId })) return;
             foreach (ChatClient friend in clients)
             {
                 if (friend == client || friend.UserId != friendId || friend.Status == ChatClient.OfflineStatus) continue;
@@ -102,6 +112,20 @@ namespace ExitGames.Client.Photon.Chat
                 client.Deliver(listener => listener.OnStatusUpdate(friendId, status, true, message));
                 return;
             }
+        }
+
+        public static void RemoveFriend(ChatClient client, string friendId)
+        {
+            client.Friends.Remove(friendId);
+            Relay(client, new JObject { ["op"] = "removeFriend", ["friend"] = friendId });
+        }
+
+        /// <summary>In a second player's process: the call goes to the first one's chat (true).</summary>
+        private static bool Relay(ChatClient client, JObject call)
+        {
+            if (!PhotonRelay.IsSecond) return false;
+            PhotonRelay.Chat(client, call);
+            return true;
         }
 
         private static Channel GetChannel(string name)
