@@ -317,7 +317,9 @@ public static class PhotonRelay
                     Send(link, new JObject { ["op"] = create ? "createFailed" : "randomFailed" });
                     return;
                 }
-                actor.JoinRoom(room.Name);
+                // A room created closed (a bot match's) is the creator's still.
+                if (create) room.AddPlayer(player);
+                else actor.JoinRoom(room.Name);
                 JArray players = new JArray();
                 foreach (PhotonPlayer inRoom in room.Players) players.Add(Snapshot(inRoom));
                 Send(link, new JObject
