@@ -11,7 +11,7 @@ public class PhotonPlayer
         ID = -1;
     }
 
-    /// <summary>The actor number in the current room; -1 outside a room.</summary>
+    /// <summary>The actor number in the current room; -1 for the local client outside a room.</summary>
     public int ID { get; internal set; }
 
     /// <summary>The room the player is in; null outside a room.</summary>

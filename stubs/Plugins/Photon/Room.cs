@@ -109,13 +109,16 @@ public class Room : RoomInfo
         }
     }
 
-    /// <summary>The player's buffered RPCs leave with it; the other actors are told.</summary>
+    /// <summary>
+    /// The player's buffered RPCs leave with it; the other actors are told. Another player keeps its actor number
+    /// (the callbacks that tell of its leaving name it); the local client's is -1 outside a room.
+    /// </summary>
     internal void RemovePlayer(PhotonPlayer player)
     {
         int actorNumber = player.ID;
         players.Remove(player);
         bufferedRpcs.RemoveAll(rpc => rpc.Sender == player);
-        player.ID = -1;
+        if (player == PhotonNetwork.player) player.ID = -1;
         player.Room = null;
         TellActors(player, actor => { if (actor.OnOtherLeft != null) actor.OnOtherLeft(actorNumber); });
     }
