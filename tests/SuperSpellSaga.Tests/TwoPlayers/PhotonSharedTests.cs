@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Assets._SuperSpellSaga.Scripts.Features.Chat.Enums;
+using Assets._SuperSpellSaga.Scripts.Features.Chat.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Chat.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.Chat.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using CodeStage.AntiCheat.ObscuredTypes;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
+
+namespace SuperSpellSaga.Tests.TwoPlayers
+{
+    /// <summary>
+    /// Two players on one backend and one Photon: the local player A, whose process holds the rooms, the room server
+    /// and the chat and listens for a second player (PhotonRelay), and B, whose part is the lines a second player's
+    /// process sends to it.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class PhotonSharedTests
+    {
+        private const byte PLAYER_ID = 1;
+        private const byte START_MATCH = 2;
+
+        [Fact]
+        public void FriendsSeeEachOtherOnlineAndTheStatusesTheCodeSendsUntilBQuits()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a"))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                string aTag = MakeFriends(run, "player-a", "player-b", out string bTag);
+                var statuses = new List<FriendOnlineStatusVo>();
+                GlobalContext.GetSignal<FriendOnlineStatusChangedSignal>().AddListener(statuses.Add);
+                ReachTheMenu(run);
+                Frames.RunUntil(() => GlobalContext.GetModel<IChatModel>().ChatClient.IsConnectedAndReady(), "A's chat did not connect.");
+
+                // B's chat: connected, in the menu, with A as its friend: each sees the other online.
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
+                b.Send(new JObject { ["op"] = "setStatus", ["status"] = (int)EPlayerStatus.MENU, ["message"] = null });
+                b.Send(new JObject { ["op"] = "addFriend", ["friend"] = aTag });
+                Frames.RunUntil(() => statuses.Any(s => s.friendTag == bTag && s.status == EPlayerStatus.MENU), "A does not see B online.");
+                b.WaitFor(line => (string)line["op"] == "status" && (string)line["user"] == aTag && (int)line["status"] == (int)EPlayerStatus.MENU, "B does not see A online.");
+
+                // A's status as its code changes it (looking for a friendly fight with B) reaches B.
+                GlobalContext.GetSignal<ChangeClientOnlineStatusSignal>().Dispatch(EPlayerStatus.LOOKING_FOR_FRIENDLYFIGHT, bTag);
+                b.WaitFor(line => (string)line["op"] == "status" && (int)line["status"] == (int)EPlayerStatus.LOOKING_FOR_FRIENDLYFIGHT && (string)line["message"] == bTag, "B does not see A's challenge.");
+
+                // B's process ends: A sees B offline.
+                b.Dispose();
+                Frames.RunUntil(() => statuses.Last(s => s.friendTag == bTag).status == EPlayerStatus.OFFLINE, "A still sees B online.");
+            }
+        }
+
+        /// <summary>
+        /// Random matchmaking with B waiting in its own room: A's matchmaking (as master or client) joins it, both send
+        /// their player id (B its profile with it), and the room server starts the match between the two, no bot.
+        /// </summary>
+        [Fact]
+        public void TwoPlayersWaitingAtOnceMeetInOneRoomAndTheServerStartsTheirMatch()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a"))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                ReachTheMenu(run);
+                string bProfile = MatchServer.PlayerProfile("player-a").Replace(GlobalContext.GetModel<IGameState>().User.PlayerTag, "BTAG0001");
+                b.Send(new JObject
+                {
+                    ["op"] = "create", ["room"] = null, ["max"] = 2, ["open"] = true, ["visible"] = true, ["props"] = null,
+                    ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
+                });
+                b.WaitFor(line => (string)line["op"] == "joined", "B's room was not created.");
+
+                IGameMode gameMode = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase.GetGameMode(EMatchTypes.PvPMatch);
+                List<IMatchParticipant> participants = null;
+                bool ended = false;
+                gameMode.MatchmakingController.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+                b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
+                b.Send(new JObject
+                {
+                    ["op"] = "event", ["code"] = PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
+                    ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = "player-b", ["profile"] = bProfile
+                });
+                Frames.RunUntil(() => ended, "A's matchmaking did not end.");
+
+                JObject started = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == START_MATCH, "B got no match data.");
+                JObject matchData = JObject.Parse((string)MatchServer.Decode(Convert.FromBase64String((string)started["content"]["bytes"])));
+                Assert.Equal(2, ((JArray)matchData["matchPlayerList"]).Count);
+                Assert.NotNull(participants);
+                Assert.Equal(2, participants.Count);
+                Assert.All(participants, participant => Assert.IsType<PlayerMatchParticipant>(participant));
+                Assert.Contains(participants, participant => ((PlayerMatchParticipant)participant).MatchPlayerId == PhotonNetwork.player.ID);
+            }
+        }
+
+        /// <summary>A and B friends on the backend (each adds the other by tag); A's tag, and B's.</summary>
+        private static string MakeFriends(PlayerRun run, string aId, string bId, out string bTag)
+        {
+            BackendClient client = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
+            string aTag = (string)client.Send("user/login", null, new JObject { ["valueOne"] = aId })["user"]["tag"];
+            bTag = (string)client.Send("user/login", null, new JObject { ["valueOne"] = bId })["user"]["tag"];
+            client.Send("social/addfriend", aId, new JObject { ["targetUserTag"] = bTag, ["targetUserToken"] = "undefined" });
+            client.Send("social/addfriend", bId, new JObject { ["targetUserTag"] = aTag, ["targetUserToken"] = "undefined" });
+            return aTag;
+        }
+
+        private static void ReachTheMenu(PlayerRun run)
+        {
+            ObscuredPrefs.SetInt("tutorial_level_index", int.MaxValue);
+            run.ToTheMenu();
+        }
+
+        /// <summary>A second player's process as the relay sees it: its lines out, and those that come back.</summary>
+        private sealed class SecondPlayer : IDisposable
+        {
+            private readonly TcpClient tcp = new TcpClient();
+            private readonly StreamWriter writer;
+            private readonly ConcurrentQueue<JObject> received = new ConcurrentQueue<JObject>();
+            private readonly List<JObject> seen = new List<JObject>();
+
+            public SecondPlayer(string address)
+            {
+                tcp.Connect("127.0.0.1", int.Parse(address.Substring(address.LastIndexOf(':') + 1)));
+                writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) { AutoFlush = true };
+                StreamReader reader = new StreamReader(tcp.GetStream(), new UTF8Encoding(false));
+                new Thread(() =>
+                {
+                    try
+                    {
+                        string line;
+                        while ((line = reader.ReadLine()) != null) received.Enqueue(JObject.Parse(line));
+                    }
+                    catch (IOException)
+                    {
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Send(JObject line)
+            {
+                writer.WriteLine(line.ToString(Formatting.None));
+            }
+
+            /// <summary>The first line (in order, also among those already read) that matches, while A's frames run.</summary>
+            public JObject WaitFor(Func<JObject, bool> match, string failure)
+            {
+                JObject found = null;
+                Frames.RunUntil(() =>
+                {
+                    JObject line;
+                    while (received.TryDequeue(out line)) seen.Add(line);
+                    found = seen.FirstOrDefault(match);
+                    return found != null;
+                }, failure);
+                seen.Remove(found);
+                return found;
+            }
+
+            public void Dispose()
+            {
+                tcp.Close();
+                PhotonRelay.Stop();
+            }
+        }
+    }
+}
