@@ -1,4 +1,5 @@
-// Stand-in for Photon (the Lite room server): the rooms of this one process; there is no remote server.
+// Stand-in for Photon (the Lite room server): the rooms of this process; there is no remote server. A second player's
+// process uses those of the first (PhotonRelay).
 using System;
 using System.Collections.Generic;
 
@@ -26,7 +27,7 @@ namespace ExitGames.Client.Photon.Lite
 
         /// <summary>
         /// An open, visible room of the lobby with a free place and, where given, the wanted player count and properties.
-        /// A SQL lobby filter is not evaluated: the only rooms here are those the one client of this process is in.
+        /// A SQL lobby filter is not evaluated: the only rooms here are those of the two players' clients.
         /// </summary>
         public static Room FindRandom(TypedLobby lobby, byte expectedMaxPlayers, Hashtable expectedProperties)
         {

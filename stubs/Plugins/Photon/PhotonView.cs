@@ -27,7 +27,7 @@ public class PhotonView : Photon.MonoBehaviour
         return views.TryGetValue(viewID, out view) && view != null ? view : null;
     }
 
-    /// <summary>Encryption needs no work here: nothing leaves the process.</summary>
+    /// <summary>Encryption needs no work here: nothing leaves this machine.</summary>
     public void RpcSecure(string methodName, PhotonTargets target, bool encrypt, params object[] parameters)
     {
         PhotonNetwork.RPC(this, methodName, target, parameters);
