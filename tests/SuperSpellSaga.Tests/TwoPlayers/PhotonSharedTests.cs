@@ -14,11 +14,15 @@ using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
+using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 using static Assets._SuperSpellSaga.Scripts.Game.Match.MatchTypes;
 
@@ -34,6 +38,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
     {
         private const byte PLAYER_ID = 1;
         private const byte START_MATCH = 2;
+        private const byte FRIEND_MATCH_PLAYER_DATA = 20;
 
         [Fact]
         public void FriendsSeeEachOtherOnlineAndTheStatusesTheCodeSendsUntilBQuits()
@@ -102,6 +107,63 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Assert.Equal(2, participants.Count);
                 Assert.All(participants, participant => Assert.IsType<PlayerMatchParticipant>(participant));
                 Assert.Contains(participants, participant => ((PlayerMatchParticipant)participant).MatchPlayerId == PhotonNetwork.player.ID);
+            }
+        }
+
+        /// <summary>
+        /// A challenges B: A's friend matchmaking creates the friendly room and waits; B joins it and sends its player
+        /// data (event 20); the room server answers both with the match id and both profiles, and A's matchmaking ends
+        /// with the two players.
+        /// </summary>
+        [Fact]
+        public void BJoinsTheFriendlyRoomOfAsChallengeAndTheServerAnswersBothProfiles()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a"))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                ReachTheMenu(run);
+                User a = GlobalContext.GetModel<IGameState>().User;
+                string bProfile = JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(NetworkParser.ParseBackendMatchPlayer(
+                    NetworkParser.ParseMatchPlayerProfile(a), GlobalContext.GetModel<GameDatabaseModel>().Database)), false);
+                IGameMode gameMode = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase.GetGameMode(EMatchTypes.FriendMatch);
+                ((ATargetUserMatchmakingController)gameMode.MatchmakingController).Configure(new List<string> { "BTAG0001" });
+                List<IMatchParticipant> participants = null;
+                bool ended = false;
+                gameMode.MatchmakingController.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+
+                // B looks for the friendly room until A has made it.
+                JObject joined = null;
+                while (joined == null)
+                {
+                    b.Send(new JObject
+                    {
+                        ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_" + gameMode.Id,
+                        ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
+                    });
+                    JObject answer = b.WaitFor(line => (string)line["op"] == "joined" || (string)line["op"] == "randomFailed", "B got no answer.");
+                    if ((string)answer["op"] == "joined") joined = answer;
+                    else
+                    {
+                        int frames = 0;
+                        Frames.RunUntil(() => ++frames > 30);
+                    }
+                }
+                b.Send(new JObject
+                {
+                    ["op"] = "event", ["code"] = FRIEND_MATCH_PLAYER_DATA,
+                    ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", bProfile })) },
+                    ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = null, ["profile"] = null
+                });
+                Frames.RunUntil(() => ended, "A's matchmaking did not end.");
+
+                JObject answered = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == FRIEND_MATCH_PLAYER_DATA, "B got no match id.");
+                object[] data = (object[])MatchServer.Decode(Convert.FromBase64String((string)answered["content"]["bytes"]));
+                Assert.Equal(5, data.Length);
+                Assert.Equal((int)joined["you"], data[3]);
+                Assert.Equal(bProfile, data[4]);
+                Assert.NotNull(participants);
+                Assert.Equal(2, participants.Count);
+                Assert.All(participants, participant => Assert.IsType<PlayerMatchParticipant>(participant));
             }
         }
 
