@@ -5,16 +5,15 @@
 // messages travel between two players' processes (PhotonRelay) through the game's own serializers of them.
 using System.IO;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
-using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
-using ExitGames.Client.Photon;
-using UnityUtilities.Persistence.Serializers.api;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Photon;
+using ExitGames.Client.Photon;
 using Galbezo.Network.Encrypter;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
+using UnityUtilities.Persistence.Serializers.api;
 
 public static partial class Program
 {
