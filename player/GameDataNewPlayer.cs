@@ -101,6 +101,9 @@ public static partial class GameData
         setup.WinCountRequiredWins = WinCountRewardHelper.RequiredWinCount;
         setup.WinCountCooldown = WinCountRewardHelper.CooldownDuration;
         setup.IdleRewardMaxStacks = 2;
+        setup.ClanCreationCost = user.ClanCreationCost;
+        setup.MatchStagePoints = (int)typeof(Assets._SuperSpellSaga.Scripts.Network.Requests.GetMatchRewardRequestResponseCreator)
+            .GetField("STAGE_POINTS", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetRawConstantValue();
         foreach (var stat in database.AchievementDatabase.PlayerStats)
         {
             NewPlayerSetup.PlayerStat entry = new NewPlayerSetup.PlayerStat { InitValue = stat.InitValue };
@@ -230,6 +233,7 @@ public static partial class GameData
     {
         setup.ShopPackages[package.Id] = new NewPlayerSetup.ShopPackage
         {
+            Type = package.Type.ToString(),
             PaymentType = package.Cost.PaymentType.ToString(),
             Amount = package.Cost.Amount,
             RewardDefinitionId = package.Reward != null ? AddReward(setup, package.Reward) : -1

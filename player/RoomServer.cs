@@ -1,7 +1,8 @@
 // The start: hands the room server stand-in (MatchServer, which cannot reference the game) what it needs of the
 // game: the codec of event contents (the encrypter of the game's own Photon object, so the server reads and writes
 // them as the game's clients do) and the players' match profiles. The one client of this process is the local
-// user, so the one profile known is that user's, as the game's own parser writes it for a match.
+// user, so the one profile known is that user's, as the game's own parser writes it for a match. Each match result
+// the room server keeps goes to the backend stand-in of this process.
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
@@ -26,6 +27,7 @@ public static partial class Program
             }
             return JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(user), false);
         };
+        MatchServer.ResultKept = result => SuperSpellSaga.Backend.BackendServer.Current?.KeepMatchResult(result.MatchId, result.PlayerIds, result.WinnerId, result.Draw, result.AreaBoss);
     }
 
     private static IEncrypter PhotonEncrypter()

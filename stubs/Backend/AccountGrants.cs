@@ -18,6 +18,7 @@ namespace SuperSpellSaga.Backend
         private const string IDLE_REWARD_SINCE = "_idleRewardSince";
         private const string STARTED = "_startedAt";
         private const string DURATION = "_duration";
+        private const string HERO_KEYS_SINCE = "_heroKeysSince";
 
         public enum Purchase { Done, NotExisting, CannotPay }
 
@@ -46,6 +47,17 @@ namespace SuperSpellSaga.Backend
                 if (reward != null && reward[STARTED] != null)
                 {
                     reward["timeLeft"] = (int)Math.Max(0, (int)reward[DURATION] - (now - (long)reward[STARTED]));
+                }
+            }
+            if (user[HERO_KEYS_SINCE] != null)
+            {
+                view["nextHeroKeysTimeLeft"] = (int)Math.Max(0, HeroKeysCooldown(user) - (now - (long)user[HERO_KEYS_SINCE]));
+            }
+            foreach (JObject offer in view["adOffers"])
+            {
+                if (offer[STARTED] != null)
+                {
+                    offer["timeLeft"] = (int)Math.Max(0, (int)offer[DURATION] - (now - (long)offer[STARTED]));
                 }
             }
             Strip(view);
@@ -142,6 +154,95 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
+        /// The area's free hero keys package's reward, or null.
+        /// </summary>
+        private NewPlayerSetup.Reward HeroKeysReward(JObject user, out int rewardId)
+        {
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.ShopPackage package;
+            NewPlayerSetup.Reward reward;
+            rewardId = setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) && setup.ShopPackages.TryGetValue(area.HeroKeysPackageId, out package)
+                ? package.RewardDefinitionId : -1;
+            return setup.Rewards.TryGetValue(rewardId, out reward) ? reward : null;
+        }
+
+        /// <summary>The free hero keys' cooldown: their package's reward duration (none: 0).</summary>
+        private int HeroKeysCooldown(JObject user)
+        {
+            NewPlayerSetup.Reward reward = HeroKeysReward(user, out int rewardId);
+            return reward != null ? Math.Max(0, reward.Duration) : 0;
+        }
+
+        /// <summary>
+        /// The area's free hero keys once their cooldown is over: the package's reward granted, the
+        /// cooldown running from now; else null.
+        /// </summary>
+        public JObject CollectHeroKeys(JObject user)
+        {
+            if ((int)View(user)["nextHeroKeysTimeLeft"] > 0)
+            {
+                return null;
+            }
+            HeroKeysReward(user, out int rewardId);
+            user[HERO_KEYS_SINCE] = Now();
+            return Grant(user, rewardId);
+        }
+
+        /// <summary>
+        /// The free hero keys can be collected again (-1: as never collected).
+        /// </summary>
+        public static void ResetHeroKeys(JObject user)
+        {
+            user.Remove(HERO_KEYS_SINCE);
+            user["nextHeroKeysTimeLeft"] = -1;
+        }
+
+        /// <summary>
+        /// The ad offers a new account holds: one for each ad-offer package of the data, its reward,
+        /// ready (0 s left).
+        /// </summary>
+        private JArray AdOffers()
+        {
+            JArray offers = new JArray();
+            foreach (NewPlayerSetup.ShopPackage package in setup.ShopPackages.Values)
+            {
+                if (package.Type == "AdOffer" && package.RewardDefinitionId >= 0)
+                {
+                    offers.Add(new JObject { ["rewardDefinitionId"] = package.RewardDefinitionId, ["timeLeft"] = 0 });
+                }
+            }
+            return offers;
+        }
+
+        /// <summary>
+        /// The ad offer at that index once ready: its reward granted, then it waits its reward's
+        /// duration; else null.
+        /// </summary>
+        public JObject CollectAdOffer(JObject user, int index)
+        {
+            JArray offers = (JArray)user["adOffers"];
+            if (index < 0 || index >= offers.Count || (int)View(user)["adOffers"][index]["timeLeft"] > 0)
+            {
+                return null;
+            }
+            JObject offer = (JObject)offers[index];
+            NewPlayerSetup.Reward reward;
+            StartTimer(offer, setup.Rewards.TryGetValue((int)offer["rewardDefinitionId"], out reward) ? reward.Duration : 0);
+            return Grant(user, (int)offer["rewardDefinitionId"]);
+        }
+
+        /// <summary>
+        /// Every ad offer is ready again.
+        /// </summary>
+        public static void ResetAdOffers(JObject user)
+        {
+            foreach (JObject offer in user["adOffers"])
+            {
+                StartTimer(offer, 0);
+            }
+        }
+
+        /// <summary>
         /// The win-count reward: its time passed and victories set, as if it began that many
         /// seconds ago.
         /// </summary>
@@ -174,27 +275,96 @@ namespace SuperSpellSaga.Backend
         public void CountWin(JObject user)
         {
             user["winCountRewardVictoryCount"] = ((int?)user["winCountRewardVictoryCount"] ?? 0) + 1;
-            IncreaseStat(user, "MatchWon", 1, null);
+            IncreaseStat(user, "MatchWon", 1);
         }
 
         /// <summary>
-        /// The stat's counter goes up by the amount (a stat the account lacks is added); its
-        /// collected rewards are set where given.
+        /// A finished match: MatchPlayed one more; a win counts as CountWin does, a loss MatchLost
+        /// one more (a draw is neither).
         /// </summary>
-        public void IncreaseStat(JObject user, string key, int amount, int? rewardCollected)
+        public void CountMatch(JObject user, bool won, bool lost)
         {
-            JArray stats = (JArray)user["publicProfile"]["playerStatList"];
+            IncreaseStat(user, "MatchPlayed", 1);
+            if (won)
+            {
+                CountWin(user);
+            }
+            if (lost)
+            {
+                IncreaseStat(user, "MatchLost", 1);
+            }
+        }
+
+        /// <summary>
+        /// A won match's reward, as the game's own match reward shapes it: one of the area's match
+        /// rewards (for the area boss, the area's boss rewards) chosen by their weights, and the
+        /// game's stage points; the account's victory points (its score) rise by as many.
+        /// </summary>
+        public JObject GrantWin(JObject user, bool areaBoss)
+        {
+            JObject result = Grant(user, ChooseAreaReward(user, areaBoss ? "MATCH_REWARD_AREA_BOSS" : "MATCH_REWARD"));
+            Add(user, result, "stagePoints", setup.MatchStagePoints);
+            user["scoreObject"]["score"] = (int)user["scoreObject"]["score"] + setup.MatchStagePoints;
+            return result;
+        }
+
+        /// <summary>
+        /// The stat's counter goes up by the amount (a stat the account lacks is added).
+        /// </summary>
+        public void IncreaseStat(JObject user, string key, int amount)
+        {
+            JObject stat = Stat(user, key);
+            stat["counter"] = (int)stat["counter"] + amount;
+        }
+
+        /// <summary>
+        /// The stat's counter and collected rewards are set (a stat the account lacks is added).
+        /// </summary>
+        public void SetStat(JObject user, string key, int counter, int rewardCollected)
+        {
+            JObject stat = Stat(user, key);
+            stat["counter"] = counter;
+            stat["rewardCollected"] = rewardCollected;
+        }
+
+        private static JObject Stat(JObject user, string key)
+        {
             JObject stat = FindStat(user, key);
             if (stat == null)
             {
                 stat = new JObject { ["key"] = key, ["counter"] = 0, ["rewardCollected"] = 0 };
-                stats.Add(stat);
+                ((JArray)user["publicProfile"]["playerStatList"]).Add(stat);
             }
-            stat["counter"] = (int)stat["counter"] + amount;
-            if (rewardCollected.HasValue)
+            return stat;
+        }
+
+        /// <summary>
+        /// The stats of what the account has reached, as it holds it now: AreaUnlocked the areas up to
+        /// its own along the data's chain, StageUnlocked the stages up to its own, HeroUnlocked its heroes.
+        /// </summary>
+        private void KeepProgressStats(JObject user)
+        {
+            int areas = 0;
+            int stages = 0;
+            bool reached = false;
+            for (int id = setup.FirstAreaId; !reached && setup.Areas.ContainsKey(id); id = setup.Areas[id].NextAreaId)
             {
-                stat["rewardCollected"] = rewardCollected.Value;
+                areas++;
+                foreach (int stageId in setup.Areas[id].StageIds)
+                {
+                    if (!reached)
+                    {
+                        stages++;
+                        reached = stageId == (int)user["stageDefinitionId"];
+                    }
+                }
             }
+            if (reached)
+            {
+                Stat(user, "AreaUnlocked")["counter"] = areas;
+                Stat(user, "StageUnlocked")["counter"] = stages;
+            }
+            Stat(user, "HeroUnlocked")["counter"] = ((JArray)user["heroList"]).Count;
         }
 
         private static JObject FindStat(JObject user, string key)
@@ -656,6 +826,7 @@ namespace SuperSpellSaga.Backend
             if (FindHeroByDefinition(user, heroDefinitionId) == null)
             {
                 ((JArray)user["heroList"]).Add(NewHero(heroDefinitionId));
+                KeepProgressStats(user);
             }
             return true;
         }
@@ -703,7 +874,7 @@ namespace SuperSpellSaga.Backend
                 return false;
             }
             JArray skins = (JArray)hero["skinIds"];
-            if (!skins.Contains(skinId))
+            if (!new List<int>(skins.Values<int>()).Contains(skinId))
             {
                 skins.Add(skinId);
             }

@@ -159,7 +159,7 @@ namespace SuperSpellSaga.Backend
                 [IDLE_REWARD_SINCE] = Now(),
                 ["currentIdleRewardStacks"] = 0,
                 ["lastMatchState"] = 0,
-                ["adOffers"] = new JArray(),
+                ["adOffers"] = AdOffers(),
                 ["heroList"] = new JArray(hero),
                 ["mapSlotList"] = new JArray(),
                 ["boughtNonConsumableProducts"] = new JArray(),
@@ -216,6 +216,7 @@ namespace SuperSpellSaga.Backend
                 }
                 slots.Add(new JObject { ["id"] = NewId(), ["mapSlotDefinitionId"] = slot.MapSlotDefinitionId, ["mapReward"] = reward });
             }
+            KeepProgressStats(user);
         }
 
         /// <summary>

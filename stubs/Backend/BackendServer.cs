@@ -50,6 +50,12 @@ namespace SuperSpellSaga.Backend
         public AccountStore Accounts { get; private set; }
 
         /// <summary>
+        /// The server started last in this process and not yet disposed, or null: the room server's
+        /// match results go to it.
+        /// </summary>
+        public static BackendServer Current { get; private set; }
+
+        /// <summary>
         /// "http://127.0.0.1:{port}/" once started.
         /// </summary>
         public string Endpoint { get; private set; }
@@ -82,10 +88,15 @@ namespace SuperSpellSaga.Backend
 
             thread = new Thread(Listen) { IsBackground = true, Name = "Backend stand-in" };
             thread.Start();
+            Current = this;
         }
 
         public void Dispose()
         {
+            if (Current == this)
+            {
+                Current = null;
+            }
             listener.Close();
         }
 
@@ -162,6 +173,7 @@ namespace SuperSpellSaga.Backend
                 {
                     return Reply.Error(404, "NotExisting");
                 }
+                CountMatchResults(call.User);
             }
             return route(call);
         }

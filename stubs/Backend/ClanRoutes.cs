@@ -159,6 +159,12 @@ namespace SuperSpellSaga.Backend
             {
                 return Reply.Refused();
             }
+            // The data's creation cost in soft currency; the game checks it before it asks, so a
+            // refusal means its account differs from the server's.
+            if (!AccountStore.Charge(call.User, "softCurrency", setup.ClanCreationCost))
+            {
+                return Reply.Error(409, null);
+            }
 
             JObject clan = new JObject
             {

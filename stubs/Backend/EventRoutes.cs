@@ -217,6 +217,7 @@ namespace SuperSpellSaga.Backend
             }
 
             seasonRewardsGenerated.Add(key);
+            AddSeasonResult(call.User, (string)season["id"]);
             slot["mapReward"] = new JObject
             {
                 ["id"] = AccountStore.NewId(),
@@ -228,6 +229,28 @@ namespace SuperSpellSaga.Backend
                 ["assignedHeroes"] = new JArray()
             };
             return UserReply(call.User);
+        }
+
+        /// <summary>
+        /// The account's result of the ended season (BackendSeasonResult), its reward generated: its
+        /// score (victory points) then, its rank among the accounts by score and the share of them
+        /// up to that rank; the hall of fame's score is the sum of its seasons' scores.
+        /// </summary>
+        private void AddSeasonResult(JObject user, string seasonId)
+        {
+            JObject score = (JObject)user["scoreObject"];
+            List<JObject> accounts = Accounts.All();
+            int rank = 1;
+            accounts.ForEach(other => rank += (int)other["scoreObject"]["score"] > (int)score["score"] ? 1 : 0);
+            ((JArray)score["seasonResults"]).Add(new JObject
+            {
+                ["seasonId"] = seasonId,
+                ["rank"] = rank,
+                ["score"] = score["score"],
+                ["topXPercent"] = 100f * rank / accounts.Count,
+                ["rewardGenerated"] = true
+            });
+            score["hallOfFameScore"] = (int)score["hallOfFameScore"] + (int)score["score"];
         }
 
         /// <summary>

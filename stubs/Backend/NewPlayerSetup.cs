@@ -120,6 +120,17 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         public int IdleRewardMaxStacks;
 
+        /// <summary>
+        /// The soft currency a clan costs to create (UserDefinition.clanCreationCost).
+        /// </summary>
+        public int ClanCreationCost;
+
+        /// <summary>
+        /// The stage points a won match adds (the game's own match reward, GetMatchRewardRequestResponseCreator);
+        /// the account's victory points rise by as many.
+        /// </summary>
+        public int MatchStagePoints;
+
         public class Hero
         {
             public int DefaultSkinId;
@@ -188,10 +199,12 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// A shop package: its payment type name (EShopPaymentType), cost and reward (-1: none).
+        /// A shop package: its type name (EShopPackageType), payment type name (EShopPaymentType),
+        /// cost and reward (-1: none).
         /// </summary>
         public class ShopPackage
         {
+            public string Type;
             public string PaymentType;
             public int Amount;
             public int RewardDefinitionId = -1;

@@ -9,14 +9,14 @@ namespace SuperSpellSaga.Backend
     /// (AccountGrants) and is marked collected where the account keeps that; a reward not (yet)
     /// there to collect is answered NotExisting. A shop package costs its data's price; a started
     /// quest runs for its reward's duration; a quest speed-up takes the cost its request sends.
-    /// An online match's result is the room server's, not known here: its reward grants nothing.
+    /// An online or area boss match's result is the room server's, handed over (MatchResults).
     /// Store purchases are unpaid (a failed result), and no season or event is kept.
     /// </summary>
     public partial class BackendServer
     {
         private void AddRewardRoutes()
         {
-            routes["reward/match"] = call => MatchRewardReply(call.User);
+            routes["reward/match"] = MatchReward;
             routes["reward/offlinematch"] = OfflineMatchReward;
             routes["reward/collectachievementreward"] = call => RewardReply(call.User, Accounts.CollectAchievementReward(call.User, call.Value("value")));
             routes["reward/collectfriendbonus"] = CollectFriendBonus;
@@ -30,7 +30,7 @@ namespace SuperSpellSaga.Backend
             routes["quest/adbonus"] = AddQuestBonus;
             routes["shop/buyiap"] = BuyIap;
             routes["shop/buypackage"] = BuyShopPackage;
-            routes["shop/collectadreward"] = call => RewardReply(call.User, call.Get<int>("valueTwo"));
+            routes["shop/collectadreward"] = call => RewardReply(call.User, Accounts.CollectAdOffer(call.User, call.Get<int>("valueOne")));
             routes["shop/collectherokeys"] = CollectHeroKeys;
             routes["shop/getproducts"] = call => Reply.Of(new JObject { ["products"] = new JArray(), ["placement"] = new JObject() });
         }
@@ -47,27 +47,31 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: BackendOfflineMatchResult; a match the player won (the winner is the user's id)
-        /// counts one win and grants one of the area's match rewards, chosen by their weights.
+        /// Body: BackendOfflineMatchResult; the match counts as played, won (the winner is the
+        /// user's id) or lost (another winner; none: a draw); a win grants the win's reward (the
+        /// area boss's for opponent type "AreaBoss").
         /// </summary>
         private Reply OfflineMatchReward(Call call)
         {
             JObject result = call.Get<JObject>("matchResult");
-            if (result == null || (string)result["winnerId"] != (string)call.User["id"])
+            string winnerId = result != null ? (string)result["winnerId"] : "";
+            bool won = winnerId == (string)call.User["id"];
+            Accounts.CountMatch(call.User, won, !won && !string.IsNullOrEmpty(winnerId));
+            if (!won)
             {
                 return MatchRewardReply(call.User);
             }
-            Accounts.CountWin(call.User);
-            return MatchRewardReply(call.User, Accounts.Grant(call.User, Accounts.ChooseAreaReward(call.User, "MATCH_REWARD")));
+            return MatchRewardReply(call.User, Accounts.GrantWin(call.User, call.Value("opponentType") == "AreaBoss"));
         }
 
         /// <summary>
-        /// The player left a match: the next start tells it (the game's LastMatchState.Left).
+        /// The player left a match: this answer tells it (the game's LastMatchState.Left), once.
         /// </summary>
         private Reply LeftMatch(Call call)
         {
-            call.User["lastMatchState"] = 1;
-            return UserReply(call.User);
+            JObject view = UserView(call.User);
+            view["lastMatchState"] = 1;
+            return Reply.Of(view);
         }
 
         /// <summary>
@@ -99,17 +103,12 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The area's free hero keys package: its reward granted; the collected keys leave no
-        /// cooldown of the stand-in's: 0 seconds left, which the game reads as collected.
+        /// The area's free hero keys package: its reward granted, then its cooldown (the reward's
+        /// duration) runs; while it runs the keys are NotExisting.
         /// </summary>
         private Reply CollectHeroKeys(Call call)
         {
-            NewPlayerSetup.Area area;
-            NewPlayerSetup.ShopPackage package;
-            int rewardId = setup.Areas.TryGetValue((int)call.User["areaDefinitionId"], out area) && setup.ShopPackages.TryGetValue(area.HeroKeysPackageId, out package)
-                ? package.RewardDefinitionId : -1;
-            call.User["nextHeroKeysTimeLeft"] = 0;
-            return RewardReply(call.User, Accounts.Grant(call.User, rewardId));
+            return RewardReply(call.User, Accounts.CollectHeroKeys(call.User));
         }
 
         /// <summary>

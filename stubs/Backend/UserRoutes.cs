@@ -429,9 +429,10 @@ namespace SuperSpellSaga.Backend
                 case "getReward":
                     return RewardReply(user, Accounts.Grant(user, number(0) ?? -1));
                 case "winMatch":
-                    Accounts.CountWin(user);
-                    return MatchRewardReply(user, Accounts.Grant(user, Accounts.ChooseAreaReward(user, "MATCH_REWARD")));
+                    Accounts.CountMatch(user, true, false);
+                    return MatchRewardReply(user, Accounts.GrantWin(user, false));
                 case "loseMatch":
+                    Accounts.CountMatch(user, false, true);
                     return MatchRewardReply(user);
                 case "getSoftCurrency":
                 case "getHardCurrency":
@@ -522,13 +523,14 @@ namespace SuperSpellSaga.Backend
                     Accounts.SetWinCount(user, 0, 0);
                     break;
                 case "resetFreeKeysPackage":
-                    user["nextHeroKeysTimeLeft"] = -1;
+                    AccountStore.ResetHeroKeys(user);
                     break;
                 case "resetFreeSpellbookPackage":
                     Accounts.SetIdleRewardStacks(user, setup.IdleRewardMaxStacks);
                     break;
                 case "resetAdTimer":
                     user["nextAdChestTimeLeft"] = 0;
+                    AccountStore.ResetAdOffers(user);
                     break;
                 case "unlockFriendBonus":
                     // The score the area's friend bonus reward asks, not collected.
@@ -550,13 +552,16 @@ namespace SuperSpellSaga.Backend
                 case "increasePlayerStat":
                     if (parameters.Length > 0)
                     {
-                        Accounts.IncreaseStat(user, parameters[0], number(1) ?? 1, number(2));
+                        Accounts.SetStat(user, parameters[0], number(1) ?? 0, number(2) ?? 0);
                     }
                     break;
                 case "clearSeasonRewards":
+                    // "True": every season reward; else those of a season no longer here to ask for
+                    // (their collection finds no season).
                     foreach (JObject slot in user["mapSlotList"])
                     {
-                        if (!string.IsNullOrEmpty((string)slot["mapReward"]["seasonId"]))
+                        string seasonId = (string)slot["mapReward"]["seasonId"];
+                        if (!string.IsNullOrEmpty(seasonId) && (parameters.Length > 0 && parameters[0] == bool.TrueString || FindEvent(Events["events"], "id", seasonId) == null))
                         {
                             slot["mapReward"] = AccountStore.EmptyMapReward();
                         }

@@ -26,10 +26,29 @@ public static class MatchServer
     /// <summary>A player's match profile (JSON) by player id, as the backend holds it; null for a player it does not know.</summary>
     public static Func<string, string> PlayerProfile;
 
+    /// <summary>A finished match's result as the server keeps it: its players' ids, the winner's (null for a draw or
+    /// a bot's win), the winner's hitpoint fraction, and whether it was an area boss match.</summary>
+    public class MatchResult
+    {
+        public string MatchId;
+        public List<string> PlayerIds;
+        public string WinnerId;
+        public bool Draw;
+        public float WinnerHitpoints;
+        public bool AreaBoss;
+    }
+
+    /// <summary>Each finished match's result by match id, kept at its first match-finished event (3).</summary>
+    public static readonly Dictionary<string, MatchResult> Results = new Dictionary<string, MatchResult>();
+
+    /// <summary>Told each result as it is kept; the player hands it to the backend stand-in.</summary>
+    public static Action<MatchResult> ResultKept;
+
     /// <summary>What the server keeps of a room's match: its id and what each actor sent.</summary>
     internal class Match
     {
         public string Id;
+        public bool AreaBoss;
         public readonly Dictionary<int, string> PlayerIds = new Dictionary<int, string>();
         public readonly Dictionary<int, string> FriendProfiles = new Dictionary<int, string>();
     }
@@ -38,9 +57,9 @@ public static class MatchServer
     /// False for an event the server does not handle (it goes to its receivers). Player id (1): when the room is
     /// full and every player sent theirs, all get the match data (2). Bot or area boss match request (4, 5): a
     /// player alone gets the match data with itself alone (its client adds the bot it asked for); a bot request in
-    /// a full room counts as a player id. Match finished (3) and player replaced by a bot (6): the sender gets the
-    /// match id. Friend match player data (20): when the room is full and every player sent theirs, all get the
-    /// match id with each actor number and profile.
+    /// a full room counts as a player id. Match finished (3), its result kept (KeepResult), and player replaced by a
+    /// bot (6): the sender gets the match id. Friend match player data (20): when the room is full and every player
+    /// sent theirs, all get the match id with each actor number and profile.
     /// </summary>
     internal static bool Receive(Room room, PhotonPlayer sender, byte eventCode, object content)
     {
@@ -61,10 +80,14 @@ public static class MatchServer
             case REQUEST_BOT_MATCH:
             case REQUEST_AREA_BOSS_MATCH:
                 match.PlayerIds[sender.ID] = (string)args[0];
+                match.AreaBoss = eventCode == REQUEST_AREA_BOSS_MATCH;
                 if (room.PlayerCount == 1) SendMatchData(room, match, new[] { sender });
                 else StartWhenAllSent(room, match);
                 break;
             case FINISH_MATCH:
+                KeepResult(match, args);
+                Answer(room, sender, eventCode, match.Id);
+                break;
             case REPLACE_PLAYER_WITH_BOT:
                 Answer(room, sender, eventCode, match.Id);
                 break;
@@ -82,6 +105,29 @@ public static class MatchServer
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Event 3's content: the winner's actor number (-1 for a draw) and hitpoint fraction; a winner who is no player
+    /// of the match (the bot) leaves no winner id. Kept once a match.
+    /// </summary>
+    private static void KeepResult(Match match, object[] args)
+    {
+        if (match.Id == null || args == null || args.Length < 2 || Results.ContainsKey(match.Id)) return;
+        int winner = Convert.ToInt32(args[0]);
+        string winnerId;
+        match.PlayerIds.TryGetValue(winner, out winnerId);
+        MatchResult result = new MatchResult
+        {
+            MatchId = match.Id,
+            PlayerIds = new List<string>(match.PlayerIds.Values),
+            WinnerId = winnerId,
+            Draw = winner == -1,
+            WinnerHitpoints = Convert.ToSingle(args[1]),
+            AreaBoss = match.AreaBoss
+        };
+        Results[match.Id] = result;
+        ResultKept?.Invoke(result);
     }
 
     private static bool IsFull(Room room, Dictionary<int, string> sent)

@@ -47,12 +47,12 @@ namespace Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls
             // it.
             var userUpdateHandle = BackendResponseHandler.RegisterUserUpdate();
             
-            // The flag is wrapped in a generic value object, not sent as a bare bool.
+            // The flag goes as its value's text ("True" or "False"), as every cheat parameter does.
             var param = new BackendGenericValue<bool>
             {
                 value = clearAll
             };
-            CheatBackendRequest.SendRequest<BackendUser>("clearSeasonRewards", param).Then(user =>
+            CheatBackendRequest.SendRequest<BackendUser>("clearSeasonRewards", param.value).Then(user =>
             {
                 BackendResponseHandler.HandleBackendUser(userUpdateHandle, user);
                 var voToast = new ToastVO(new FixedLocalizedText(clearAll ? "All" : "Outdated events cleared!"));

@@ -1,0 +1,75 @@
+// Stand-in for the game's backend server: an online or area boss match's result, as the room server hands it over, and its reward (reward/match).
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace SuperSpellSaga.Backend
+{
+    /// <summary>
+    /// The room server hands each finished match over (<see cref="KeepMatchResult"/>, from its own
+    /// thread); each player's account counts it at that player's next request: played, won (the
+    /// win count and MatchWon) or lost, a draw played only. The winner's reward/match for that
+    /// match grants the win's reward once (<see cref="AccountStore.GrantWin"/>).
+    /// </summary>
+    public partial class BackendServer
+    {
+        private readonly Dictionary<string, MatchResult> matchResults = new Dictionary<string, MatchResult>();
+
+        private class MatchResult
+        {
+            public string WinnerId;
+            public bool Draw;
+            public bool AreaBoss;
+            public bool Rewarded;
+            /// <summary>The players whose accounts have not counted the match yet.</summary>
+            public HashSet<string> Uncounted;
+        }
+
+        /// <summary>
+        /// A finished match of the room server: its players' user ids, the winner's (null for a
+        /// draw or the bot's win), whether it was a draw and whether it was against the area boss.
+        /// </summary>
+        public void KeepMatchResult(string matchId, IEnumerable<string> playerIds, string winnerId, bool draw, bool areaBoss)
+        {
+            lock (matchResults)
+            {
+                matchResults[matchId] = new MatchResult { WinnerId = winnerId, Draw = draw, AreaBoss = areaBoss, Uncounted = new HashSet<string>(playerIds) };
+            }
+        }
+
+        /// <summary>
+        /// The account counts each kept match of its player it has not counted yet.
+        /// </summary>
+        private void CountMatchResults(JObject user)
+        {
+            string userId = (string)user["id"];
+            lock (matchResults)
+            {
+                foreach (MatchResult result in matchResults.Values)
+                {
+                    if (result.Uncounted.Remove(userId))
+                    {
+                        Accounts.CountMatch(user, result.WinnerId == userId, !result.Draw && result.WinnerId != userId);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Body: {value: match id}. The match's winner gets the win's reward, once; anyone else, or
+        /// a match the room server did not hand over, nothing.
+        /// </summary>
+        private Reply MatchReward(Call call)
+        {
+            MatchResult result;
+            lock (matchResults)
+            {
+                if (!matchResults.TryGetValue(call.Value("value") ?? "", out result) || result.WinnerId != (string)call.User["id"] || result.Rewarded)
+                {
+                    return MatchRewardReply(call.User);
+                }
+                result.Rewarded = true;
+            }
+            return MatchRewardReply(call.User, Accounts.GrantWin(call.User, result.AreaBoss));
+        }
+    }
+}
