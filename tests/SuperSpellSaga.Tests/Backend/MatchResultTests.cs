@@ -1,0 +1,161 @@
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Meta.Shop;
+using Assets._SuperSpellSaga.Scripts.Network.Data;
+using Assets._SuperSpellSaga.Scripts.Network.Requests;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Backend
+{
+    /// <summary>
+    /// A match's result as the room server hands it to the backend stand-in, and the account's
+    /// scores, stats, costs and cooldowns that rest on it, from a returning player's start.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class MatchResultTests
+    {
+        private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
+
+        /// <summary>A lost online match counts as played and lost, and grants nothing.</summary>
+        [Fact]
+        public void AnOnlineLossCountsAsLostWithoutAReward()
+        {
+            using (PlayerRun run = PlayerRun.Returning("loser"))
+            {
+                JObject account = run.Backend.Accounts.Find("loser");
+                Play(run, "normalFightButton", localWins: false);
+                Frames.RunUntil(() => Stat(account, "MatchLost") == 1, "The loss was not counted.");
+                Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<MatchResultDialog>() != null, "No result.");
+
+                Assert.Equal(1, Stat(account, "MatchPlayed"));
+                Assert.Equal(0, Stat(account, "MatchWon"));
+                Assert.Equal(0, (int)account["scoreObject"]["score"]);
+            }
+        }
+
+        /// <summary>
+        /// The profile's stats follow the account: "Next area" and "Unlock all heroes" raise the
+        /// areas, stages and heroes; "Reset achievements" sets every stat to 0, as its request says.
+        /// </summary>
+        [Fact]
+        public void StatsFollowTheAccountAndResetAchievementsSetsThem()
+        {
+            using (PlayerRun run = PlayerRun.Returning("stats"))
+            {
+                JObject account = run.Backend.Accounts.Find("stats");
+                run.ToTheMenu();
+                Assert.Equal(1, Stat(account, "AreaUnlocked"));
+                Frames.Wait(CheatBackendRequest.SendRequest<BackendUser>("nextArea"));
+                Frames.Wait(CheatBackendRequest.SendRequest<BackendUser>("unlockHeroes"));
+                Assert.Equal(2, Stat(account, "AreaUnlocked"));
+                Assert.Equal(2, Stat(account, "StageUnlocked"));
+                Assert.Equal(2, Stat(account, "HeroUnlocked"));
+
+                new UpdateAchievementsCheat("Reset achievements", 0, 0).Execute();
+                Frames.RunUntil(() => account["publicProfile"]["playerStatList"].All(stat => (int)stat["counter"] == 0), "The stats were not reset.");
+            }
+        }
+
+        /// <summary>
+        /// A clan costs the data's creation cost; the free hero keys wait their package's reward
+        /// duration after a collection; the data's ad-offer package is an offer in the shop.
+        /// </summary>
+        [Fact]
+        public void ClanCostKeyCooldownAndAdOffersComeFromTheData()
+        {
+            using (PlayerRun run = PlayerRun.Returning("costs", account => account["softCurrency"] = 150))
+            {
+                JObject account = run.Backend.Accounts.Find("costs");
+                run.ToTheMenu();
+                Frames.RunUntil(() => GlobalContext.GetService<ShopPackageService>().AdOffers.Count == 1, "No ad offer in the shop.");
+
+                Frames.Wait(CheatBackendRequest.SendRequest<BackendUser>("nextArea"));
+                Frames.Wait(CreateClanRequest.SendRequest("Wizards", new ClanModificationData(), false));
+                Assert.Equal(150 - GameData.NewPlayerSetup().ClanCreationCost, (int)account["softCurrency"]);
+
+                Frames.Wait(CollectHeroKeysBackendRequest.SendRequest(false));
+                Assert.True(GlobalContext.GetModel<IGameState>().User.HeroKeyPackageCooldown.SecondsLeft > 0);
+                Assert.ThrowsAny<System.Exception>(() => Frames.Wait(CollectHeroKeysBackendRequest.SendRequest(false)));
+            }
+        }
+
+        /// <summary>The left-match notice is told by the match/left answer and not again at the next login.</summary>
+        [Fact]
+        public void TheLeftMatchNoticeIsToldOnce()
+        {
+            using (PlayerRun run = PlayerRun.Returning("leaver"))
+            {
+                run.ToTheMenu();
+                Frames.Wait(LeftMatchBackendRequest.SendRequest(false).Then(() => 0));
+                Assert.Equal(1, GlobalContext.GetModel<IGameState>().User.LastMatchState);
+
+                run.Restart();
+                Frames.RunUntil(() => GlobalContext.GetModel<IGameState>() != null && GlobalContext.GetModel<IGameState>().IsProfileLoaded, "No login.");
+                Assert.Equal(0, GlobalContext.GetModel<IGameState>().User.LastMatchState);
+            }
+        }
+
+        /// <summary>
+        /// "Clear Season Rewards": "Only Outdated" clears the reward of a season the backend no
+        /// longer has; "All" every season reward.
+        /// </summary>
+        [Fact]
+        public void ClearSeasonRewardsTellsAllFromOutdated()
+        {
+            using (PlayerRun run = PlayerRun.Returning("seasons", account =>
+            {
+                JArray slots = (JArray)account["mapSlotList"];
+                slots[0]["mapReward"] = new JObject { ["id"] = "a", ["rewardDefinitionId"] = 12, ["seasonId"] = "season-1", ["timeLeft"] = 0, ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
+                slots[1]["mapReward"] = new JObject { ["id"] = "b", ["rewardDefinitionId"] = 12, ["seasonId"] = "season-0", ["timeLeft"] = 0, ["heroSlotList"] = new JArray(), ["assignedHeroes"] = new JArray() };
+            }))
+            {
+                JObject account = run.Backend.Accounts.Find("seasons");
+                run.ToTheMenu();
+                ClearSeasonRewards(false);
+                Frames.RunUntil(() => SeasonRewards(account) == 1, "Only Outdated did not clear the outdated season reward.");
+                Assert.Equal("season-1", (string)account["mapSlotList"][0]["mapReward"]["seasonId"]);
+
+                ClearSeasonRewards(true);
+                Frames.RunUntil(() => SeasonRewards(account) == 0, "All did not clear every season reward.");
+            }
+        }
+
+        /// <summary>
+        /// From the menu's fight button to a running match; then the opponent (or the user) falls,
+        /// as a spell would make them, and the match finishes through the game and the room server.
+        /// </summary>
+        private static void Play(PlayerRun run, string fightButton, bool localWins)
+        {
+            run.ToTheMenu();
+            Frames.Tap(MapTab + "fightButtonAudioComponent");
+            Frames.Tap(MapTab + "areaBossWidget/" + fightButton);
+            Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+            PlayerService players = GlobalContext.GetService<PlayerService>();
+            (localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer()).SetHitpoints(0);
+        }
+
+        /// <summary>The cheat's request for the popup's button: "All" (true) or "Only Outdated" (false).</summary>
+        private static void ClearSeasonRewards(bool all)
+        {
+            typeof(ClearSeasonRewardsCheat).GetMethod("SendClearRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(new ClearSeasonRewardsCheat(), new object[] { all });
+        }
+
+        private static int Stat(JObject account, string key)
+        {
+            return account["publicProfile"]["playerStatList"].Where(stat => (string)stat["key"] == key).Select(stat => (int)stat["counter"]).FirstOrDefault();
+        }
+
+        private static int SeasonRewards(JObject account)
+        {
+            return account["mapSlotList"].Count(slot => !string.IsNullOrEmpty((string)slot["mapReward"]["seasonId"]));
+        }
+    }
+}
