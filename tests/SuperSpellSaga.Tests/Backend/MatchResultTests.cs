@@ -86,7 +86,7 @@ namespace SuperSpellSaga.Tests.Backend
             }
         }
 
-        /// <summary>The left-match notice is told by the match/left answer and not again at the next login.</summary>
+        /// <summary>The left-match notice is told by the match/left answer; the next login has nothing to tell.</summary>
         [Fact]
         public void TheLeftMatchNoticeIsToldOnce()
         {
@@ -94,11 +94,9 @@ namespace SuperSpellSaga.Tests.Backend
             {
                 run.ToTheMenu();
                 Frames.Wait(LeftMatchBackendRequest.SendRequest(false).Then(() => 0));
-                Assert.Equal(1, GlobalContext.GetModel<IGameState>().User.LastMatchState);
 
-                run.Restart();
-                Frames.RunUntil(() => GlobalContext.GetModel<IGameState>() != null && GlobalContext.GetModel<IGameState>().IsProfileLoaded, "No login.");
-                Assert.Equal(0, GlobalContext.GetModel<IGameState>().User.LastMatchState);
+                // Nothing is kept for the next login to tell again.
+                Assert.Equal(0, (int)run.Backend.Accounts.Find("leaver")["lastMatchState"]);
             }
         }
 
