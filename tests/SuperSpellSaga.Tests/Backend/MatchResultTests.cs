@@ -4,7 +4,9 @@ using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 using Assets._SuperSpellSaga.Scripts.Network.Data;
 using Assets._SuperSpellSaga.Scripts.Network.Requests;
@@ -22,6 +24,34 @@ namespace SuperSpellSaga.Tests.Backend
     public class MatchResultTests
     {
         private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
+
+        /// <summary>
+        /// Random matchmaking (the room server's bot) or the area boss from the map; the opponent
+        /// falls, the room server keeps the result, and the win's reward reaches the account: the
+        /// area's match or boss reward, the stage and victory points, the win count and the stats.
+        /// The score lists the player on the global board.
+        /// </summary>
+        [Theory]
+        [InlineData("normalFightButton", "softCurrency")]
+        [InlineData("bossFightButton", "hardCurrency")]
+        public void AnOnlineOrBossWinGrantsItsRewardAndCounts(string fightButton, string rewardCurrency)
+        {
+            using (PlayerRun run = PlayerRun.Returning("winner"))
+            {
+                JObject account = run.Backend.Accounts.Find("winner");
+                int currency = (int)account[rewardCurrency];
+                Play(run, fightButton, localWins: true);
+                Frames.RunUntil(() => (int)account["scoreObject"]["score"] > 0, "The win was not rewarded.");
+
+                Assert.True((int)account[rewardCurrency] > currency);
+                Assert.Equal(GameData.NewPlayerSetup().MatchStagePoints, (int)account["stagePoints"]);
+                Assert.Equal(GameData.NewPlayerSetup().MatchStagePoints, (int)account["scoreObject"]["score"]);
+                Assert.Equal(1, (int)account["winCountRewardVictoryCount"]);
+                Assert.Equal(1, Stat(account, "MatchWon"));
+                Assert.Equal(1, Stat(account, "MatchPlayed"));
+                Assert.Contains(Frames.Wait(GetTopPlayerListBackendRequest.SendRequest("global", "", 10, false)), score => score.Tag == (string)account["tag"]);
+            }
+        }
 
         /// <summary>A lost online match counts as played and lost, and grants nothing.</summary>
         [Fact]
@@ -127,7 +157,8 @@ namespace SuperSpellSaga.Tests.Backend
 
         /// <summary>
         /// From the menu's fight button to a running match; then the opponent (or the user) falls,
-        /// as a spell would make them, and the match finishes through the game and the room server.
+        /// as a spell's damage and its kill check make them, and the match finishes through the
+        /// game and the room server.
         /// </summary>
         private static void Play(PlayerRun run, string fightButton, bool localWins)
         {
@@ -136,7 +167,9 @@ namespace SuperSpellSaga.Tests.Backend
             Frames.Tap(MapTab + "areaBossWidget/" + fightButton);
             Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
             PlayerService players = GlobalContext.GetService<PlayerService>();
-            (localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer()).SetHitpoints(0);
+            SuperSpellPlayer loser = localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer();
+            loser.SetHitpoints(0);
+            GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(loser);
         }
 
         /// <summary>The cheat's request for the popup's button: "All" (true) or "Only Outdated" (false).</summary>
