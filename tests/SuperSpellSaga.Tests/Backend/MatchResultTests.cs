@@ -3,6 +3,7 @@ using Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
@@ -131,8 +132,8 @@ namespace SuperSpellSaga.Tests.Backend
         }
 
         /// <summary>
-        /// "Clear Season Rewards": "Only Outdated" clears the reward of a season the backend no
-        /// longer has; "All" every season reward.
+        /// "Clear Season Rewards", its popup's buttons: "Only Outdated" clears the reward of a
+        /// season the backend no longer has; "All" every season reward.
         /// </summary>
         [Fact]
         public void ClearSeasonRewardsTellsAllFromOutdated()
@@ -146,11 +147,14 @@ namespace SuperSpellSaga.Tests.Backend
             {
                 JObject account = run.Backend.Accounts.Find("seasons");
                 run.ToTheMenu();
-                ClearSeasonRewards(false);
+                Frames.RunUntil(() => UnityEngine.Object.FindObjectsOfType<MainDialog>(true).Any(dialog => dialog.IsOpen && dialog.IsForeground), "The main dialog did not open.");
+                new ClearSeasonRewardsCheat().Execute();
+                Frames.Tap("DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)[1]/button");
                 Frames.RunUntil(() => SeasonRewards(account) == 1, "Only Outdated did not clear the outdated season reward.");
                 Assert.Equal("season-1", (string)account["mapSlotList"][0]["mapReward"]["seasonId"]);
 
-                ClearSeasonRewards(true);
+                new ClearSeasonRewardsCheat().Execute();
+                Frames.Tap("DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button");
                 Frames.RunUntil(() => SeasonRewards(account) == 0, "All did not clear every season reward.");
             }
         }
@@ -170,13 +174,6 @@ namespace SuperSpellSaga.Tests.Backend
             SuperSpellPlayer loser = localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer();
             loser.SetHitpoints(0);
             GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(loser);
-        }
-
-        /// <summary>The cheat's request for the popup's button: "All" (true) or "Only Outdated" (false).</summary>
-        private static void ClearSeasonRewards(bool all)
-        {
-            typeof(ClearSeasonRewardsCheat).GetMethod("SendClearRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(new ClearSeasonRewardsCheat(), new object[] { all });
         }
 
         private static int Stat(JObject account, string key)
