@@ -54,6 +54,30 @@ namespace SuperSpellSaga.Tests.Backend
             }
         }
 
+        /// <summary>
+        /// A season's end: the account's season result (its victory points then, its rank) goes into
+        /// its score entry, and the hall of fame lists it by them; before, it lists nobody.
+        /// </summary>
+        [Fact]
+        public void ASeasonsResultPutsThePlayerInTheHallOfFame()
+        {
+            using (PlayerRun run = PlayerRun.Returning("famous", account => account["scoreObject"]["score"] = 50))
+            {
+                JObject account = run.Backend.Accounts.Find("famous");
+                run.Backend.Accounts.UnlockEndgame(account);
+                ((JObject)run.Backend.Events["events"][0])["end"] = 0;
+                run.ToTheMenu();
+                Assert.Empty(Frames.Wait(GetTopPlayerListBackendRequest.SendRequest("hallOfFame", "", 10, false)));
+
+                Frames.Wait(GenerateEndgameRewardRequest.SendRequest("season-1", false).Then(() => 0));
+                JObject result = (JObject)account["scoreObject"]["seasonResults"].Single();
+                Assert.Equal(50, (int)result["score"]);
+                Assert.Equal(1, (int)result["rank"]);
+                Assert.True((bool)result["rewardGenerated"]);
+                Assert.Contains(Frames.Wait(GetTopPlayerListBackendRequest.SendRequest("hallOfFame", "", 10, false)), score => score.HallOfFameScore.Value == 50);
+            }
+        }
+
         /// <summary>A lost online match counts as played and lost, and grants nothing.</summary>
         [Fact]
         public void AnOnlineLossCountsAsLostWithoutAReward()
