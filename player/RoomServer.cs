@@ -2,7 +2,8 @@
 // game: the codec of event contents (the encrypter of the game's own Photon object, so the server reads and writes
 // them as the game's clients do) and the players' match profiles. The one client of this process is the local
 // user, so the one profile known is that user's, as the game's own parser writes it for a match. The clan log's chat
-// messages travel between two players' processes (PhotonRelay) through the game's own serializers of them.
+// messages travel between two players' processes (PhotonRelay) through the game's own serializers of them. Each
+// match result the room server keeps goes to the backend stand-in of this process.
 using System.IO;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
@@ -31,6 +32,7 @@ public static partial class Program
             }
             return JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(user), false);
         };
+        MatchServer.ResultKept = result => SuperSpellSaga.Backend.BackendServer.Current?.KeepMatchResult(result.MatchId, result.PlayerIds, result.WinnerId, result.Draw, result.AreaBoss);
         RegisterChatMessage(200, new ClanLogMessageSerializer());
         RegisterChatMessage(201, new ClanUpdateSerializer());
     }
