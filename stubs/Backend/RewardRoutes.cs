@@ -59,10 +59,6 @@ namespace SuperSpellSaga.Backend
             Accounts.CountMatch(call.User, won, !won && !string.IsNullOrEmpty(winnerId));
             if (!won)
             {
-                if (!string.IsNullOrEmpty((string)result?["winnerId"]))
-                {
-                    Accounts.IncreaseStat(call.User, "MatchLost", 1, null);
-                }
                 return MatchRewardReply(call.User);
             }
             return MatchRewardReply(call.User, Accounts.GrantWin(call.User, call.Value("opponentType") == "AreaBoss"));
