@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Clans.Widgets.CellRenderers;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroLevelUp;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellUpgrade;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Api;
+using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Dialogs
+{
+    /// <summary>
+    /// The spell upgrade and what follows it, the shares, the clan log's chat and spell sharing
+    /// cells and the match's emotes, each played by the player's lines from a returning player's start.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class DialogJobsMoreTests
+    {
+        private const string Main = "DialogController/MainDialog(Clone)/";
+        private const string Tree = "DialogController/SpellTreeDialog(Clone)/";
+        private const string Entries = Tree + "collectionWidget/layouter/categoryWidgetPrefab(Clone)";
+        private const string Upgrade = "DialogController/SpellUpgradeDialog(Clone)/ClickArea";
+        private const string ClanTab = Main + "tabView/content/ClanTab(Clone)/";
+
+        // The dialogs opened, by type name, in order.
+        private readonly List<string> opened = new List<string>();
+
+        [Fact]
+        public void AnUpgradeClosesItsDialogAndTheHeroLevelUpFollowsBeforeASecondUpgrade()
+        {
+            using (Menu("upgrading-player", account => SpellPoints(account, 5)))
+            {
+                Play(() => opened.Count(name => name == "HeroLevelUpDialog") == 1 && Open<SpellUpgradeDialog>() == null, SpellTree(),
+                    Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton", Upgrade, Upgrade, Upgrade);
+                Play(() => opened.Count(name => name == "SpellDetailsDialog") == 2 && Open<SpellUpgradeDialog>() != null, "DialogController/HeroLevelUpDialog(Clone)/clickArea",
+                    "DialogController/HeroLevelUpDialog(Clone)/clickArea", Entries + "/entryPrefab(Clone)[1]/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton");
+            }
+        }
+
+        [Fact]
+        public void AnUpgradeWithoutTheSoftCurrencyOpensTheBuyCurrencyDialog()
+        {
+            using (Menu("poor-player", account => { SpellPoints(account, 5); account["softCurrency"] = 10; }))
+            {
+                Play(() => Open<BuyCurrencyDialog>() != null, SpellTree(), Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton");
+                Assert.Null(Open<SpellUpgradeDialog>());
+            }
+        }
+
+        [Fact]
+        public void ASpellUnlockedWithTokensIsSwappedIntoTheDeck()
+        {
+            using (PlayerRun run = PlayerRun.Returning("unlocking-player", account => { account["unlockTokens"] = 100; ActiveHero(account)["level"] = 2; }))
+            {
+                JObject account = run.Backend.Accounts.Find("unlocking-player");
+                run.Backend.Accounts.NextArea(account);
+                run.Backend.Accounts.NextArea(account);
+                Menu(run);
+                string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
+                Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
+                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/UnlockButton", unlock, unlock, unlock);
+                Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
+            }
+        }
+
+        [Fact]
+        public void TheSpellTreesDeckShareIsLoggedByTheShareStandIn()
+        {
+            string shared = null;
+            Application.LogCallback onLog = (message, stack, type) => shared = message.StartsWith("[NativeShare]") ? message : shared;
+            Application.logMessageReceived += onLog;
+            try
+            {
+                using (Menu("sharing-player"))
+                {
+                    Play(() => shared != null, SpellTree(), Tree + "shareDeckButton", Tree + "deckShareWidget/linkShareButton");
+                    Assert.Contains("action=share_deck", shared);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        [Fact]
+        public void AChatMessageShowsInTheClanLogAndASpellRequestOffersNoCollectBeforeItIsFull()
+        {
+            using (PlayerRun run = PlayerRun.Returning("chatting-player", account => SpellPoints(account, 0)))
+            {
+                run.Backend.Accounts.NextArea(run.Backend.Accounts.Find("chatting-player"));
+                Menu(run);
+                Play(() => Cells<TextClanLogCellRenderer>().Any(cell => Text(cell, "messageTxt") == "Hello clan\n"),
+                    Main + "tabBar/TabButton(Clone)[4]", ClanTab + "clanCreateButton", "type DialogController/ClanModifyDialog(Clone)/clanNameInputField = Wizards",
+                    "DialogController/ClanModifyDialog(Clone)/createButton", ClanTab + "sendMessageButton", "keyboard Hello clan");
+
+                Play(() => Cells<SpellSharingClanLogCellRenderer>().Any(), SpellTree(), Entries + "/entryPrefab(Clone)/button",
+                    "DialogController/SpellDetailsDialog(Clone)/requestWidget/requestButton", "back", "back", Main + "tabBar/TabButton(Clone)[4]");
+                SpellSharingClanLogCellRenderer request = Cells<SpellSharingClanLogCellRenderer>().Single();
+                Assert.False(request.transform.Find("CollectVisuals/collectButton").gameObject.activeInHierarchy);
+            }
+        }
+
+        [Fact]
+        public void AnEmoteIsSentFromTheMatchsEmotePanel()
+        {
+            using (Menu("emoting-player"))
+            {
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("GameUI(Clone)/EmotePanel/entries1/button") != null,
+                    Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/bossFightButton");
+                Play(() => Taps.Find("GameUI(Clone)/EmoteManager/localPlayerAnchor").GetComponentsInChildren<_SuperSpellSaga.Scripts.Features.Emotes.PlayableComponent>().Any(emote => emote.IsPlaying),
+                    "GameUI(Clone)/EmotePanel/toggleButton", "GameUI(Clone)/EmotePanel/entries1/button");
+            }
+        }
+
+        /// <summary>A returning player's start to the menu, the dialogs opened noted.</summary>
+        private PlayerRun Menu(string playerId, Action<JObject> prepare = null)
+        {
+            PlayerRun run = PlayerRun.Returning(playerId, prepare);
+            Menu(run);
+            return run;
+        }
+
+        private void Menu(PlayerRun run)
+        {
+            run.ToTheMenu();
+            GlobalContext.GetSignal<OpenDialogSignal>().AddListener(open => opened.Add(open.DialogType.Name));
+        }
+
+        private static string SpellTree()
+        {
+            return Main + "tabBar/TabButton(Clone)[1]\n" + Main + "tabView/content/HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton";
+        }
+
+        /// <summary>The active hero's unlocked spells each hold the points.</summary>
+        private static void SpellPoints(JObject account, int points)
+        {
+            foreach (JObject spell in ActiveHero(account)["spellTree"]["spellSlotList"].Where(spell => (int)spell["level"] > 0))
+            {
+                spell["spellPoints"] = points;
+            }
+        }
+
+        private static JObject ActiveHero(JObject account)
+        {
+            return (JObject)account["heroList"].First(hero => (bool)hero["active"]);
+        }
+
+        private static List<string> Deck()
+        {
+            List<ISpellCard> cards = new List<ISpellCard>();
+            GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.GetCardDeck().GetCards(cards);
+            return cards.Select(card => card.SpellDefinition.name).ToList();
+        }
+
+        /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>
+        private void Play(Func<bool> until, params string[] lines)
+        {
+            Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
+            for (int frame = 0; frame < 3000 && !until(); frame++)
+            {
+                Engine.Frame();
+                taps.Deliver();
+                // The backend stand-in answers on its own thread.
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(until(), "Not reached by: " + string.Join(" | ", lines) + " (opened: " + string.Join(", ", opened) + ")");
+        }
+
+        private static IEnumerable<T> Cells<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().Where(cell => cell.gameObject.activeInHierarchy);
+        }
+
+        private static string Text(Component cell, string child)
+        {
+            return cell.transform.Find(child).GetComponent<TMPro.TMP_Text>().text;
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
