@@ -2,7 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Common.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.impl;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Replays.View;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Clans.Widgets.CellRenderers;
@@ -122,6 +138,44 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
         }
 
+        [Fact]
+        public void AnUploadedMatchIsSharedFromTheReplayListAndItsReplayLoadsAndQuitsToTheMenu()
+        {
+            using (Menu("replaying-player"))
+            {
+                // A random matchmaking match (the room server's bot) played to its end: its replay
+                // is uploaded and kept in the player's profile.
+                MatchResultVO finished = null;
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
+                Play(() => finished != null && UnityEngine.Object.FindObjectOfType<MatchResultDialog>() != null, 20000,
+                    Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
+                MatchData match = finished.ReplayData;
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
+
+                // The profile's replays: the cell's share, then its play.
+                string shared = null;
+                string cell = null;
+                Application.LogCallback onLog = (message, stack, type) => shared = message.StartsWith("[NativeShare]") ? message : shared;
+                Application.logMessageReceived += onLog;
+                try
+                {
+                    Play(() => Cells<ReplayListCellRenderer>().Any(), Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]");
+                    cell = Taps.PathOf(Cells<ReplayListCellRenderer>().Single().transform);
+                    Play(() => shared != null, cell + "/shareButton", Taps.PathOf(Open<PlayerProfileDialog>().GetComponentsInChildren<ShareWidget>(true).Single().transform) + "/linkShareButton");
+                    Assert.Contains("action=share_replay", shared);
+                    Assert.Contains(match.Id, shared);
+                }
+                finally
+                {
+                    Application.logMessageReceived -= onLog;
+                }
+                // The replay loads its UI (the replay console) in place of the match UI.
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
+                    && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null, cell + "/showButton");
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && !GlobalContext.IsContextInstalled("MatchContext"), "ReplayUI(Clone)/ReplayConsole/quitButton");
+            }
+        }
+
         /// <summary>A returning player's start to the menu, the dialogs opened noted.</summary>
         private PlayerRun Menu(string playerId, Action<JObject> prepare = null)
         {
@@ -165,8 +219,13 @@ namespace SuperSpellSaga.Tests.Dialogs
         /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>
         private void Play(Func<bool> until, params string[] lines)
         {
+            Play(until, 3000, lines);
+        }
+
+        private void Play(Func<bool> until, int frames, params string[] lines)
+        {
             Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
-            for (int frame = 0; frame < 3000 && !until(); frame++)
+            for (int frame = 0; frame < frames && !until(); frame++)
             {
                 Engine.Frame();
                 taps.Deliver();
