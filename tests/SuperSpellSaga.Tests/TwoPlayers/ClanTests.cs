@@ -50,7 +50,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 b.Send("clan/requestspellpoints", "player-b", new JObject { ["valueOne"] = hero["id"], ["valueTwo"] = hero["spellTree"]["spellSlotList"][0]["spellSlotDefinitionId"] });
                 Refreshed(() => clans.GetMemberOfPlayerClan(bTag).SpellPointRequest != null);
                 Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
-                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/shareButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/ShareVisuals/shareButton");
                 Frames.RunUntil(() => (int)RequestOf(b, (string)found["tag"], bTag)["receivedSpellPoints"] > 0, "A's points did not reach B's request.");
 
                 b.Send("clan/leave", "player-b", new JObject());
@@ -100,7 +100,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
                 Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
-                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/collectButton");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/CollectVisuals/collectButton");
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
             }
         }
