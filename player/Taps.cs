@@ -5,9 +5,9 @@
 // touch's place on the screen (where the object shows through its canvas's camera) and the raycast
 // that found it, and prints the dialogs that open and close; once a dialog has shown for a moment,
 // the paths of the objects in it that take taps and its texts (the localization key and its
-// arguments, as no text tables ship), and each toast that shows. What a device does not show (a
-// pooled list cell with no data) is not offered, and what does not take taps yet (a click area
-// during its animation) is waited for.
+// arguments, as no text tables ship), each toast that shows, and the top bar's currency amounts
+// when they change. What a device does not show (a pooled list cell with no data) is not offered,
+// and what does not take taps yet (a click area during its animation) is waited for.
 // An object in the world that takes no pointer events (a grid cell's card, a map slot) is touched on
 // the screen where it shows: what the event system's raycast finds there takes the tap (the map's
 // input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined
@@ -28,6 +28,7 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualiz
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
@@ -39,6 +40,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using TopBar = Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets.CurrencyBarWidget;
 
 public sealed class Taps
 {
@@ -65,6 +67,8 @@ public sealed class Taps
     // Whether a toast was sent since the last frame, and what each toast widget last showed.
     private bool toastSent;
     private readonly Dictionary<ToastWidget, object> toastsShown = new Dictionary<ToastWidget, object>();
+    // The top bar's amounts as last printed.
+    private string topBarShown;
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -384,7 +388,9 @@ public sealed class Taps
 
     /// <summary>
     /// The first object from the target up that has an active handler of that kind; each of its
-    /// handlers gets the event (every object up the chain, for enter and exit).
+    /// handlers gets the event (every object up the chain, for enter and exit). A handler that
+    /// throws (a button's listener, through its UnityEvent) has its exception logged, and the
+    /// touch goes on, as the engine's event system does.
     /// </summary>
     private static GameObject Execute<T>(GameObject target, bool everyParent, Action<T> send) where T : class, IEventSystemHandler
     {
@@ -394,7 +400,14 @@ public sealed class Taps
             List<T> handlers = Handlers<T>(t.gameObject);
             foreach (T handler in handlers)
             {
-                send(handler);
+                try
+                {
+                    send(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             if (handlers.Count > 0)
             {
@@ -532,6 +545,7 @@ public sealed class Taps
                 }
                 texts[dialog] = now;
             }
+            PrintTopBar();
         }
         if (!toastSent)
         {
@@ -553,6 +567,38 @@ public sealed class Taps
 
     private const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
     private static readonly System.Reflection.FieldInfo LabelText = typeof(LocalizedTextComponent).GetField("localizedText", Private);
+    private static readonly System.Reflection.FieldInfo AmountText = typeof(CurrencyWidget).GetField("amountTxt", Private);
+
+    /// <summary>
+    /// The top bar's currency amounts (each currency's name key and the amount it shows), once
+    /// they have come to rest after a change: a charge, a grant, a new amount from the backend.
+    /// </summary>
+    private void PrintTopBar()
+    {
+        foreach (TopBar bar in UnityEngine.Object.FindObjectsOfType<TopBar>())
+        {
+            List<string> amounts = new List<string>();
+            foreach (CurrencyWidget widget in bar.GetComponentsInChildren<CurrencyWidget>())
+            {
+                LocalizedTextComponent label = (LocalizedTextComponent)AmountText.GetValue(widget);
+                object amount = label == null ? null : LabelText.GetValue(label);
+                if (amount != null && widget.IsInTransition)
+                {
+                    return;
+                }
+                if (amount != null && widget.Currency != null)
+                {
+                    amounts.Add(widget.Currency.CurrencyName + " " + Describe(amount));
+                }
+            }
+            string shown = string.Join(", ", amounts);
+            if (amounts.Count > 0 && shown != topBarShown)
+            {
+                topBarShown = shown;
+                Console.WriteLine("Top bar: " + shown);
+            }
+        }
+    }
 
     /// <summary>
     /// The texts the dialog shows: each shown label's localized text (its key and arguments) and

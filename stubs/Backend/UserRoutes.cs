@@ -510,7 +510,7 @@ namespace SuperSpellSaga.Backend
                     Accounts.PlaceMapReward(user, Accounts.ChooseAreaReward(user, "QUEST"), false);
                     break;
                 case "getInstantReward":
-                    Accounts.PlaceMapReward(user, Accounts.ChooseAreaReward(user, "MATCH_REWARD"), true);
+                    Accounts.PlaceMapReward(user, Accounts.ChooseAreaReward(user, "NONE"), true);
                     break;
                 case "finishQuests":
                     AccountStore.FinishQuests(user);

@@ -1,4 +1,7 @@
-// Stand-in for the Zendesk Unity SDK: the help center screen; nothing is shown.
+// Stand-in for the Zendesk Unity SDK: the help center screen; there is no native screen here, so the help center
+// asked for is only logged.
+using UnityEngine;
+
 namespace ZendeskSDK
 {
     public static class ZDKHelpCenter
@@ -19,6 +22,8 @@ namespace ZendeskSDK
 
         public static void ShowHelpCenter(HelpCenterOptions options)
         {
+            Debug.Log("[Zendesk] help center " + ZDKConfig.Url + " (" + ZDKConfig.UserLocale + "): article voting " + options.ArticleVoting
+                + ", collapsed sections " + options.CollapseSections + ", contact us button " + options.ContactUsButtonVisibility);
         }
     }
 }
