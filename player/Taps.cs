@@ -92,6 +92,11 @@ public sealed class Taps
 
     // The finger on the screen during a touch: its place for each coming frame, and whether it is down.
     private static readonly Queue<KeyValuePair<Vector3, bool>> finger = new Queue<KeyValuePair<Vector3, bool>>();
+    // A hand's pace: frames from one touch going down to the next (half a second), and the frames
+    // since the finger last went down; whether it is down now.
+    private const int TouchFrames = 30;
+    private static int framesSinceDown = TouchFrames;
+    private static bool fingerDown;
 
     /// <summary>Hands on the next tap once its object takes taps; called after each frame.</summary>
     public void Deliver()
@@ -374,14 +379,29 @@ public sealed class Taps
         finger.Enqueue(new KeyValuePair<Vector3, bool>(finger.ToArray()[finger.Count - 1].Key, false));
     }
 
-    /// <summary>Lays the finger down for the coming frame; false once no touch goes on.</summary>
+    /// <summary>
+    /// Lays the finger down for the coming frame; false once no touch goes on. A new touch goes
+    /// down at a hand's pace, no sooner than TouchFrames after the last went down (sooner, the game
+    /// takes it for a second tap of the last: a double tap, not a touch of its own).
+    /// </summary>
     public static bool MoveFinger()
     {
+        framesSinceDown = Math.Min(framesSinceDown + 1, TouchFrames);
         if (finger.Count == 0)
         {
             return false;
         }
-        KeyValuePair<Vector3, bool> step = finger.Dequeue();
+        KeyValuePair<Vector3, bool> step = finger.Peek();
+        if (step.Value && !fingerDown)
+        {
+            if (framesSinceDown < TouchFrames)
+            {
+                return true;
+            }
+            framesSinceDown = 0;
+        }
+        finger.Dequeue();
+        fingerDown = step.Value;
         Input.SetPointer(step.Key, step.Value);
         return true;
     }
