@@ -111,7 +111,8 @@ namespace SuperSpellSaga.Tests.Screen
                 GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
                 Taps.Touch(first.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
                 Taps.Touch(second.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
-                for (int i = 0; i < 120; i++)
+                // Each chain locks in once the casts before it leave it a turn.
+                for (int i = 0; i < 900 && cast < 2; i++)
                 {
                     Taps.MoveFinger();
                     Engine.Frame();
