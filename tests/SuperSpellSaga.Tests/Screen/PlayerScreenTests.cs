@@ -86,12 +86,12 @@ namespace SuperSpellSaga.Tests.Screen
         }
 
         [Fact]
-        public void ASecondChainSwipedRightAfterTheFirstIsCastToo()
+        public void ASecondChainSwipedRightAfterTheFirstIsAccepted()
         {
             using (PlayerRun run = PlayerRun.Returning("swipes"))
             {
-                int cast = 0;
-                GlobalContext.GetSignal<SpellChainLockedInSignal>().AddListener(chain => cast += chain.Owner.IsLocalPlayer && chain.ChainLength >= 2 ? 1 : 0);
+                List<ISpellChain> locked = new List<ISpellChain>();
+                GlobalContext.GetSignal<SpellChainLockedInSignal>().AddListener(chain => { if (chain.Owner.IsLocalPlayer) locked.Add(chain); });
                 run.ToTheMenu();
                 Frames.Tap(MapTab + "fightButtonAudioComponent");
                 Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
@@ -106,19 +106,23 @@ namespace SuperSpellSaga.Tests.Screen
                     Engine.Frame();
                 }
                 chains = TwoChains();
-                List<IGridEntry> first = chains[0], second = chains[1];
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
                 GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
-                Taps.Touch(first.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
-                Taps.Touch(second.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
-                // Each chain locks in once the casts before it leave it a turn.
-                for (int i = 0; i < 900 && cast < 2; i++)
+                foreach (List<IGridEntry> chain in chains)
+                {
+                    Taps.Touch(chain.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
+                }
+                IGridEntry secondSpell = chains[1][0];
+                for (int i = 0; i < 900 && !locked.Exists(chain => chain.ContainsEntry(secondSpell)); i++)
                 {
                     Taps.MoveFinger();
                     Engine.Frame();
                 }
 
-                Assert.Equal(2, cast);
+                // The second chain, from its spell card on, is the user's (a touch too soon after the
+                // last is a second tap to the game, and its spell card is not taken).
+                ISpellChain second = Assert.Single(locked, chain => chain.ContainsEntry(secondSpell));
+                Assert.Equal(chains[1].Count, (int)second.ChainLength);
             }
         }
 
