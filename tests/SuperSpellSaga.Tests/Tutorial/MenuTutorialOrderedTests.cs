@@ -31,6 +31,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         private const string MapSlot = "[WorldContainer]/World(Clone)/maps0/MapSlot_1_";
         private const string SpellTreeButton = Tabs + "HeroSelectionTab(Clone)/heroList/listLayouter/heroCellPrefab(Clone)/spellTreeButton";
         private const string HeroLevelUp = D + "HeroLevelUpDialog(Clone)/clickArea";
+        private const string Upgrade = D + "SpellUpgradeDialog(Clone)/ClickArea";
         private const string FirstSpell = D + "SpellTreeDialog(Clone)/collectionWidget/layouter/categoryWidgetPrefab(Clone)/entryPrefab(Clone)/button";
 
         private Taps taps;
@@ -61,9 +62,9 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Play(() => Shows("tutorial_upgradespell_hint3_title"), SpellTreeButton);
                 Play(() => Shows("tutorial_upgradespell_hint5_title"), FirstSpell);
                 Play(() => Progress(run) == 3, D + "SpellDetailsDialog(Clone)/UpgradeButton");
-                // The upgrade's presentation (the back key skips it to the level-up, to its result,
-                // then closes it), then the hero's level-up (the first level-up costs no XP).
-                Play(() => Shows("tutorial_upgradespell_closing_1"), "back", "back", "back", HeroLevelUp);
+                // The upgrade's presentation (its click area skips it to the level-up, to its result,
+                // then closes it), then the hero's level-up (the first level-up costs no XP: skip, hide).
+                Play(() => Shows("tutorial_upgradespell_closing_1"), Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
                 Play(() => Shows("tutorial_upgradespell_hint6_title"), Dialogue);
                 // Its last hints: to the map (the spell tree closed by its button), then to the fight
                 // (the options count as its start).
@@ -118,7 +119,7 @@ namespace SuperSpellSaga.Tests.Tutorial
                 // shows in the spell tree where it came.
                 Assert.Equal(5, Progress(run));
                 Play(() => Open<SpellTreeDialog>(), D + "MainDialog(Clone)/tabBar/TabButton(Clone)[1]", SpellTreeButton);
-                Play(() => Shows("tutorial_herolevelup_opening_1"), FirstSpell, D + "SpellDetailsDialog(Clone)/UpgradeButton", "back", "back", "back", HeroLevelUp);
+                Play(() => Shows("tutorial_herolevelup_opening_1"), FirstSpell, D + "SpellDetailsDialog(Clone)/UpgradeButton", Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
                 Play(() => Progress(run) == 7, Dialogue);
             }
         }
