@@ -41,6 +41,10 @@ public static partial class GameData
         {
             setup.Emotes.Add(emote.Id);
         }
+        foreach (var emote in database.EmoteDatabase.GetEmotes())
+        {
+            setup.AllEmotes.Add(emote.Id);
+        }
         // The start tree's slots; those with a default slot start unlocked, as the game's spell tree shows them.
         foreach (var slot in user.StartHero.SpellTree.Spells)
         {

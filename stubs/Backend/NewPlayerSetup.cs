@@ -21,6 +21,8 @@ namespace SuperSpellSaga.Backend
         public int AreaDefinitionId;
         public int StageDefinitionId;
         public List<int> Emotes = new List<int>();
+        /// <summary>Every emote of the data's emote database (the "unlockEmotes" cheat unlocks them).</summary>
+        public List<int> AllEmotes = new List<int>();
         public int LogLevel;
 
         /// <summary>

@@ -462,6 +462,9 @@ namespace SuperSpellSaga.Backend
                         return Reply.NotExisting();
                     }
                     break;
+                case "unlockEmotes":
+                    user["emotes"] = new JArray(setup.AllEmotes);
+                    break;
                 case "unlockSpells":
                     foreach (JObject held in user["heroList"])
                     {

@@ -129,14 +129,22 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
         }
 
+        // The data's sixth emote (Emote_Wow), which a new account holds locked.
+        private const int WowEmoteId = 6;
+
         [Fact]
-        public void TheEmoteSelectionShowsFiveChosenEmotes()
+        public void TheEmoteSelectionShowsFiveChosenEmotesAndPutsAnUnlockedOneIntoASlot()
         {
-            using (Menu("emote-player", account => { account["accountLevel"] = "DEVELOPER"; }))
+            using (PlayerRun run = Menu("emote-player", account => { account["accountLevel"] = "DEVELOPER"; }))
             {
                 Play(() => Open<EmoteSelectionDialog>() != null, MapTab + "settingsButton", "DialogController/GameOptionsDialog(Clone)/cheatButton", PopupOk,
                     "DialogController/CheatDialog(Clone)/container/Btn_Cat_Misc", "DialogController/CheatDialog(Clone)/container/Btn_Cheat_Show Emote selection");
                 Assert.Equal(5, GlobalContext.GetModel<IGameState>().User.EmoteStorage.GetEmotes().Count(emote => emote.IsSelected));
+                // The dialog's unlock-all (the "unlockEmotes" cheat), then the sixth emote into the third slot (user/setemote).
+                string dialog = "DialogController/EmoteSelectionDialog(Clone)/";
+                JObject account = run.Backend.Accounts.Find("emote-player");
+                Play(() => (int)account["selectedEmotes"][2] == WowEmoteId, dialog + "unlockAllButton", dialog + "listContainer/cellPrefab(Clone)[5]/button",
+                    dialog + "assignPanel/slotContainer/cellPrefab(Clone)[2]/button");
             }
         }
 
