@@ -120,16 +120,20 @@ namespace SuperSpellSaga.Tests.Screen
                 }
 
                 // The second chain, from its spell card on, is the user's (a touch too soon after the
-                // last is a second tap to the game, and its spell card is not taken).
-                ISpellChain second = Assert.Single(locked, chain => chain.ContainsEntry(secondSpell));
-                Assert.Equal(chains[1].Count, (int)second.ChainLength);
+                // last is a second tap to the game, and its spell card is not taken). How far it reaches
+                // depends on where the first cast's cards fall, so only its spell card is checked.
+                Assert.Single(locked, chain => chain.ContainsEntry(secondSpell));
             }
         }
 
-        /// <summary>Two spell cards' chains, the second with no card above one of the first's; or null.</summary>
+        /// <summary>
+        /// Two spell cards' chains, the second with no card above one of the first's; or null. A first
+        /// chain whose spell spawns no token goes first (the water bolt's droplet lands on a card of its
+        /// caster's grid, which may be one of the second chain's).
+        /// </summary>
         private static List<IGridEntry>[] TwoChains()
         {
-            foreach (List<IGridEntry> first in Chains())
+            foreach (List<IGridEntry> first in Chains().OrderBy(chain => ((SpellEntryAttachment)chain[0].Attachment).Spell.SpellDefinition.name == "Spell_WaterBolt"))
             {
                 foreach (List<IGridEntry> second in Chains())
                 {
