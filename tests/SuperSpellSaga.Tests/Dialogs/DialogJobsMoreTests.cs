@@ -10,6 +10,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.impl;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
@@ -139,7 +140,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void AnUploadedMatchIsSharedFromTheReplayListAndItsReplayLoadsAndQuitsToTheMenu()
+        public void AnUploadedMatchIsSharedFromTheReplayListAndItsReplayPlaysToItsEndOrQuitsToTheMenu()
         {
             using (Menu("replaying-player"))
             {
@@ -169,9 +170,21 @@ namespace SuperSpellSaga.Tests.Dialogs
                 {
                     Application.logMessageReceived -= onLog;
                 }
-                // The replay loads its UI (the replay console) in place of the match UI.
+                // The replay loads its UI (the replay console) in place of the match UI and plays
+                // the recorded match to its end: the played match's winner at its last tick; the
+                // result dialog returns to the menu.
+                int winner = finished.IsDraw ? -1 : finished.Winner.MatchPlayerId;
+                finished = null;
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
                     && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null, cell + "/showButton");
+                Play(() => finished != null && UnityEngine.Object.FindObjectOfType<MatchResultDialog>() != null, 20000);
+                Assert.Equal(match.Replay.MatchEndTick, (int)GlobalContext.GetModel<IMatchStateModel>().CurrentTick);
+                Assert.Equal(winner, finished.IsDraw ? -1 : finished.Winner.MatchPlayerId);
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
+
+                // Its quit button returns to the menu before the end.
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null,
+                    Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]", cell + "/showButton");
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && !GlobalContext.IsContextInstalled("MatchContext"), "ReplayUI(Clone)/ReplayConsole/quitButton");
             }
         }

@@ -1,5 +1,6 @@
 using Assets._SuperSpellSaga.Scripts.Features.Common.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets.GameToolBox.GameUtilities.Conditions.api;
@@ -13,13 +14,19 @@ namespace Assets._SuperSpellSaga.Scripts.Game.Match.Conditions {
 	public class PlayerInSyncCondition : ICondition {
 		private readonly IPlayerModel playerModel;
 		private readonly IMatchStateModel matchStateModel;
+		private readonly IMatchConfigurationModel matchConfigurationModel;
 
 		public PlayerInSyncCondition(IPlayerModel playerModel, IMatchStateModel matchStateModel, IMatchConfigurationModel matchConfigurationModel) {
 			this.playerModel = playerModel;
 			this.matchStateModel = matchStateModel;
+			this.matchConfigurationModel = matchConfigurationModel;
 		}
 
 		public bool IsFullfilled() {
+			// An offline match (a replay) has no other player reporting turns.
+			if (matchConfigurationModel.GameMode.ConnectionMode == EConnectionModes.Offline) {
+				return true;
+			}
 			int currentTurn = matchStateModel.CurrentTurn;
 			foreach (SuperSpellPlayer player in playerModel.GetPlayers()) {
 				if (!player.IsLocalPlayer && player.ReportedTurn < currentTurn) {
