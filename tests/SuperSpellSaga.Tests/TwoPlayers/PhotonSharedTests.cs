@@ -10,6 +10,10 @@ using Assets._SuperSpellSaga.Scripts.Features.Chat.Enums;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
@@ -39,6 +43,9 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         private const byte PLAYER_ID = 1;
         private const byte START_MATCH = 2;
         private const byte FRIEND_MATCH_PLAYER_DATA = 20;
+        /// <summary>The code the player registers the clan log's chat messages under (player/RoomServer.cs).</summary>
+        private const byte CLAN_LOG_MESSAGE = 200;
+        private const string ClanTab = "DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/";
 
         [Fact]
         public void FriendsSeeEachOtherOnlineAndTheStatusesTheCodeSendsUntilBQuits()
@@ -167,6 +174,56 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             }
         }
 
+        /// <summary>
+        /// The clan chat between the two processes: A's line, typed from its clan tab, reaches B's subscription to the
+        /// clan's channel as the game's serializer writes it; B's line shows in A's clan log, in the other members' cell.
+        /// </summary>
+        [Fact]
+        public void ClanChatLinesReachTheOtherPlayersLogEachWay()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", InAClanArea))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                ReachTheMenu(run);
+                ClanService clans = GlobalContext.GetService<ClanService>();
+                Frames.Wait(clans.CreateHandler.CreateClan("Two of Us", new ClanModificationData(), false));
+                string channel = "Clan_" + clans.GetPlayerClan().Tag;
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = "BTAG0001" });
+                b.Send(new JObject { ["op"] = "subscribe", ["channel"] = channel, ["history"] = 0 });
+
+                Taps taps = new Taps(new StringReader(string.Join("\n",
+                    "DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]", ClanTab + "sendMessageButton", "keyboard Hello from A")));
+                ClanLog log = GlobalContext.GetService<ClanChatService>().ClanLog;
+                Frames.RunUntil(() =>
+                {
+                    taps.Deliver();
+                    return log.Messages.Any(message => message.MessageType == EClanLogTypes.Text);
+                }, "A's line did not reach its own log.");
+                // B's chat gets the clan's messages (A's join, then its line) as the second process reads them.
+                JObject received = b.WaitFor(line => (string)line["op"] == "messages" && (string)line["channel"] == channel
+                    && ReadClanLogMessage(line["messages"]["items"].Single()).MessageType == EClanLogTypes.Text, "A's line did not reach B.");
+                ClanLogMessage fromA = ReadClanLogMessage(received["messages"]["items"].Single());
+                Assert.Equal(GlobalContext.GetModel<IGameState>().User.PlayerTag, fromA.Sender.Tag);
+                Assert.Equal("Hello from A", fromA.GetMessage<TextClanLogMessage>().Message);
+
+                MemoryStream bytes = new MemoryStream();
+                using (BinaryWriter writer = new BinaryWriter(bytes))
+                {
+                    new ClanLogMessageSerializer().Serialize(writer, new ClanLogMessage(new ClanLogMessageSender(DateTime.UtcNow, "BTAG0001", "Brook"), new TextClanLogMessage(0, "Hi back from B")));
+                }
+                b.Send(new JObject
+                {
+                    ["op"] = "publish", ["channel"] = channel,
+                    ["message"] = new JObject { ["custom"] = CLAN_LOG_MESSAGE, ["bytes"] = Convert.ToBase64String(bytes.ToArray()) }
+                });
+                Frames.RunUntil(() =>
+                {
+                    GameObject text = Taps.Find(ClanTab + "clanLogWidget/layout[1]/LeftText(Clone)/messageTxt");
+                    return text != null && text.GetComponent<TMPro.TMP_Text>().text == "Hi back from B\n";
+                }, "B's line did not show in A's clan log.");
+            }
+        }
+
         /// <summary>A and B friends on the backend (each adds the other by tag); A's tag, and B's.</summary>
         private static string MakeFriends(PlayerRun run, string aId, string bId, out string bTag)
         {
@@ -176,6 +233,21 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             client.Send("social/addfriend", aId, new JObject { ["targetUserTag"] = bTag, ["targetUserToken"] = "undefined" });
             client.Send("social/addfriend", bId, new JObject { ["targetUserTag"] = aTag, ["targetUserToken"] = "undefined" });
             return aTag;
+        }
+
+        /// <summary>A clan log message as it travels (its registered code and bytes), read by the game's serializer.</summary>
+        private static ClanLogMessage ReadClanLogMessage(JToken sent)
+        {
+            Assert.Equal(CLAN_LOG_MESSAGE, (byte)sent["custom"]);
+            return new ClanLogMessageSerializer().Deserialize(new BinaryReader(new MemoryStream(Convert.FromBase64String((string)sent["bytes"]))));
+        }
+
+        /// <summary>Clans open in the second area; a clan costs soft currency.</summary>
+        private static void InAClanArea(JObject account)
+        {
+            account["areaDefinitionId"] = 3;
+            account["stageDefinitionId"] = 31;
+            account["softCurrency"] = 1000;
         }
 
         private static void ReachTheMenu(PlayerRun run)
