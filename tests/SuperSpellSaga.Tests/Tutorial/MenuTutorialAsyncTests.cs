@@ -7,6 +7,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
@@ -145,6 +146,37 @@ namespace SuperSpellSaga.Tests.Tutorial
                 // Then the idle reward, ready since the start, for more tokens.
                 Assert.Equal("tutorial_unlocktoken3_dialogue_1", Step());
                 Done(run, 111);
+            }
+        }
+
+        [Fact]
+        public void TheWinCountRewardsSpellPointSummaryInTheThirdAreaPointsAtTheSpellsToConvert()
+        {
+            // In the third area, where unlock tokens open, the summary lets its spells be converted.
+            using (PlayerRun run = Menu(new[] { 106 }, account =>
+            {
+                account["areaDefinitionId"] = 3;
+                account["stageDefinitionId"] = 31;
+            }))
+            {
+                const string Widgets = D + "RewardsDialog(Clone)/rewardWidgetContainer/";
+                Cheat(() => (int)run.Backend.Accounts.Find(Player)["winCountRewardVictoryCount"] > 0, "Btn_Cat_Economy", "Btn_Cat_Rewards", "Btn_Cheat_Finish win count");
+                Play(() => Open<CheatDialog>() == null && Open<MainDialog>() != null && Open<MainDialog>().IsForeground,
+                    D + "CheatDialog(Clone)/categoryButton", D + "CheatDialog(Clone)/categoryButton", Cheats + "Btn_Cheat_Reload game");
+                Play(() => Open<RewardsDialog>() != null, Tabs + "MapTab(Clone)/winCountWidget/collectButton");
+                Play(() => Open<RewardsDialog>().PresentationState == ERewardPresentationStates.SpellConversionSelection,
+                    Widgets + "CurrenciesRewardWidget(Clone)/clickArea", Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea",
+                    Widgets + "SpellPointsRewardWidget(Clone)", Widgets + "SpellPointsRewardWidget(Clone)", Widgets + "SpellPointsRewardWidget(Clone)", Widgets + "SpellPointsRewardWidget(Clone)",
+                    Widgets + "SpellPointRewardSummaryWidget(Clone)");
+                Assert.Equal("tutorial_spellconversion_dialogue_1", Step());
+                Assert.Equal("tutorial_unlocktoken4_hint1_title / tutorial_unlocktoken4_hint1_text", Step());
+                Done(run, 106);
+                // The cells it points at: one selected and converted into unlock tokens.
+                JObject account = run.Backend.Accounts.Find(Player);
+                Func<int> points = () => account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Sum(spell => (int)spell["spellPoints"]);
+                int before = points();
+                Play(() => points() < before,
+                    Widgets + "SpellPointRewardSummaryWidget(Clone)/scroller/m_Content/SpellPointRewardSummaryCell(Clone)/selectButton", Widgets + "SpellPointRewardSummaryWidget(Clone)/convertButton");
             }
         }
 
