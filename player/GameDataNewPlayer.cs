@@ -85,7 +85,7 @@ public static partial class GameData
                 continue;
             }
 
-            NewPlayerSetup.Hero entry = new NewPlayerSetup.Hero { DefaultSkinId = hero.DefaultSkin.Id, SpellTreeDefinitionId = hero.SpellTree.Id };
+            NewPlayerSetup.Hero entry = new NewPlayerSetup.Hero { DefaultSkinId = hero.DefaultSkin.Id, SpellTreeDefinitionId = hero.SpellTree.Id, RunesToUnlock = hero.RunesToUnlock };
             setup.Heroes[hero.Id] = entry;
             setup.CheatRunes = Math.Max(setup.CheatRunes, (int)hero.RunesToUnlock);
             foreach (var slot in hero.SpellTree.Spells)

@@ -19,6 +19,7 @@ namespace SuperSpellSaga.Backend
         private const string STARTED = "_startedAt";
         private const string DURATION = "_duration";
         private const string HERO_KEYS_SINCE = "_heroKeysSince";
+        private const string HERO_RUNES = "_heroRunes";
 
         public enum Purchase { Done, NotExisting, CannotPay }
 
@@ -536,6 +537,15 @@ namespace SuperSpellSaga.Backend
                 case "HERO_KEYS":
                 {
                     JObject hero = defined != null && defined.Kind == "Hero" ? FindHeroByDefinition(user, defined.Id) : ActiveHero(user);
+                    if (hero == null && item.Type == "HERO_RUNES" && defined != null && defined.Kind == "Hero")
+                    {
+                        hero = KeepRunes(user, defined.Id, amount);
+                        if (hero != null)
+                        {
+                            ((JArray)result["heroDefinitionIdToRunesList"]).Add(new JObject { ["valueOne"] = hero["heroDefinitionId"], ["valueTwo"] = amount });
+                        }
+                        break;
+                    }
                     if (hero != null)
                     {
                         string field = item.Type == "HERO_RUNES" ? "runes" : "keys";
@@ -560,6 +570,34 @@ namespace SuperSpellSaga.Backend
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Runes of a playable hero the account does not hold are kept; once they reach the runes
+        /// the hero's data asks, those are spent: the account holds the hero with the runes left
+        /// over, and the hero is answered (else null).
+        /// </summary>
+        private JObject KeepRunes(JObject user, int heroDefinitionId, int amount)
+        {
+            NewPlayerSetup.Hero definition;
+            if (!setup.Heroes.TryGetValue(heroDefinitionId, out definition))
+            {
+                return null;
+            }
+            JObject kept = user[HERO_RUNES] as JObject ?? new JObject();
+            user[HERO_RUNES] = kept;
+            int runes = ((int?)kept[heroDefinitionId.ToString()] ?? 0) + amount;
+            kept[heroDefinitionId.ToString()] = runes;
+            if (runes < definition.RunesToUnlock)
+            {
+                return null;
+            }
+
+            kept.Remove(heroDefinitionId.ToString());
+            UnlockHero(user, heroDefinitionId);
+            JObject hero = FindHeroByDefinition(user, heroDefinitionId);
+            hero["runes"] = runes - definition.RunesToUnlock;
+            return hero;
         }
 
         private static void Add(JObject user, JObject result, string field, int amount)

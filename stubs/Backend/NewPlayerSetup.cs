@@ -143,6 +143,8 @@ namespace SuperSpellSaga.Backend
         {
             public int DefaultSkinId;
             public int SpellTreeDefinitionId;
+            /// <summary>The runes that unlock it for an account that does not hold it (0: none asked).</summary>
+            public int RunesToUnlock;
             /// <summary>Every slot of its spell tree, as a new account holds the start hero's.</summary>
             public List<StartSpell> Spells = new List<StartSpell>();
             /// <summary>Its skins by skin definition id.</summary>

@@ -7,14 +7,11 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
-using Assets._SuperSpellSaga.Scripts.Meta.Definitions;
-using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
-using RSG;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Rewards
@@ -138,16 +135,13 @@ namespace SuperSpellSaga.Tests.Rewards
         [Fact]
         public void RunesThatUnlockAHeroShowTheUnlockedHeroScreen()
         {
-            // The backend stand-in unlocks no hero by runes, so the reward is the one the real
-            // server answers: the water mage unlocked (level 1, its runes spent) by its 20 runes.
-            using (PlayerRun run = Developer())
+            // The backend keeps 15 of the water mage's 20 runes; the win-count reward's 5 unlock it.
+            using (PlayerRun run = Developer(account => account["_heroRunes"] = new JObject { ["2"] = 15 }))
             {
-                Cheat(new[] { "Heroes", "Unlock all heroes" });
-                User user = GlobalContext.GetModel<IGameState>().User;
-                Reward reward = new Reward(-1, EConditionType.NONE, new PlayerProfileSnapshot(user), new PlayerProfileSnapshot(user));
-                reward.Rewards.Add(new HeroRunesReward { Hero = user.HeroStorage.GetHero(2), Runes = 20 });
-                GlobalContext.GetSignal<OpenDialogSignal>().Dispatch<RewardsDialog>(new RewardsDialogContext { RewardPromise = Promise<Reward>.Resolved(reward) });
+                Cheat(new[] { "Economy", "Rewards", "Finish win count" });
+                CollectWinCount();
 
+                Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
                 // The hero shows for a second before a tap hides it.
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
                 for (int i = 0; i < 60; i++)
@@ -155,8 +149,12 @@ namespace SuperSpellSaga.Tests.Rewards
                     UnityEngine.Engine.Frame();
                 }
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
+                Frames.Tap(Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea");
+                StepThroughSpellPoints();
+                Frames.Tap(Summary + "/continueButton");
 
                 WaitForMain();
+                Assert.False(GlobalContext.GetModel<IGameState>().User.HeroStorage.GetHero(2).IsLocked());
             }
         }
 
