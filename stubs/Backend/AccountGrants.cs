@@ -584,8 +584,11 @@ namespace SuperSpellSaga.Backend
             {
                 return null;
             }
-            JObject kept = user[HERO_RUNES] as JObject ?? new JObject();
-            user[HERO_RUNES] = kept;
+            if (user[HERO_RUNES] == null)
+            {
+                user[HERO_RUNES] = new JObject();
+            }
+            JObject kept = (JObject)user[HERO_RUNES];
             int runes = ((int?)kept[heroDefinitionId.ToString()] ?? 0) + amount;
             kept[heroDefinitionId.ToString()] = runes;
             if (runes < definition.RunesToUnlock)
