@@ -135,12 +135,19 @@ namespace SuperSpellSaga.Tests.Rewards
         [Fact]
         public void RunesThatUnlockAHeroShowTheUnlockedHeroScreen()
         {
-            // The backend keeps 15 of the water mage's 20 runes; the win-count reward's 5 unlock it.
-            using (PlayerRun run = Developer(account => account["_heroRunes"] = new JObject { ["2"] = 15 }))
+            // The backend keeps 10 of the water mage's 20 runes; two win-count rewards' 5 each unlock it.
+            using (PlayerRun run = Developer(account => account["_heroRunes"] = new JObject { ["2"] = 10 }))
             {
                 Cheat(new[] { "Economy", "Rewards", "Finish win count" });
                 CollectWinCount();
+                Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
+                Frames.Tap(Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea");
+                StepThroughSpellPoints();
+                Frames.Tap(Summary + "/continueButton");
+                WaitForMain();
 
+                Cheat(new[] { "Economy", "Rewards", "Finish win count" });
+                CollectWinCount();
                 Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
                 // The hero shows for a second before a tap hides it.
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
@@ -149,7 +156,7 @@ namespace SuperSpellSaga.Tests.Rewards
                     UnityEngine.Engine.Frame();
                 }
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
-                Frames.Tap(Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea");
+                Frames.Tap(Widgets + "SkinFragmentRewardWidget(Clone)/clickArea");
                 StepThroughSpellPoints();
                 Frames.Tap(Summary + "/continueButton");
 
