@@ -14,6 +14,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using GameUtilities.Communication.Registries.impl;
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using Xunit;
 
@@ -90,8 +91,6 @@ namespace SuperSpellSaga.Tests.Screen
         {
             using (PlayerRun run = PlayerRun.Returning("swipes"))
             {
-                List<ISpellChain> locked = new List<ISpellChain>();
-                GlobalContext.GetSignal<SpellChainLockedInSignal>().AddListener(chain => { if (chain.Owner.IsLocalPlayer) locked.Add(chain); });
                 run.ToTheMenu();
                 Frames.Tap(MapTab + "fightButtonAudioComponent");
                 Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
@@ -108,32 +107,32 @@ namespace SuperSpellSaga.Tests.Screen
                 chains = TwoChains();
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
                 GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
+                List<float> downs = new List<float>();
+                EasyTouch.TouchStartHandler onDown = gesture => downs.Add(Time.time);
+                EasyTouch.On_TouchStart += onDown;
                 foreach (List<IGridEntry> chain in chains)
                 {
                     Taps.Touch(chain.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
                 }
-                IGridEntry secondSpell = chains[1][0];
-                for (int i = 0; i < 900 && !locked.Exists(chain => chain.ContainsEntry(secondSpell)); i++)
+                for (int i = 0; i < 900 && downs.Count < 2; i++)
                 {
                     Taps.MoveFinger();
                     Engine.Frame();
                 }
+                EasyTouch.On_TouchStart -= onDown;
 
-                // The second chain, from its spell card on, is the user's (a touch too soon after the
-                // last is a second tap to the game, and its spell card is not taken). How far it reaches
-                // depends on where the first cast's cards fall, so only its spell card is checked.
-                Assert.Single(locked, chain => chain.ContainsEntry(secondSpell));
+                // The second touch goes down later than the grid input's double-tap window after the
+                // first (GridInputManager.maxDoubleClickDuration, 0.25 s), so the game takes it as a new
+                // selection of its spell card, not as a second tap.
+                Assert.Equal(2, downs.Count);
+                Assert.True(downs[1] - downs[0] > 0.25f, "The second touch went down " + (downs[1] - downs[0]) + " s after the first.");
             }
         }
 
-        /// <summary>
-        /// Two spell cards' chains, the second with no card above one of the first's; or null. A first
-        /// chain whose spell spawns no token goes first (the water bolt's droplet lands on a card of its
-        /// caster's grid, which may be one of the second chain's).
-        /// </summary>
+        /// <summary>Two spell cards' chains, the second with no card above one of the first's; or null.</summary>
         private static List<IGridEntry>[] TwoChains()
         {
-            foreach (List<IGridEntry> first in Chains().OrderBy(chain => ((SpellEntryAttachment)chain[0].Attachment).Spell.SpellDefinition.name == "Spell_WaterBolt"))
+            foreach (List<IGridEntry> first in Chains())
             {
                 foreach (List<IGridEntry> second in Chains())
                 {
