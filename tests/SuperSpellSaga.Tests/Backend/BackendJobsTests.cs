@@ -144,7 +144,7 @@ namespace SuperSpellSaga.Tests.Backend
         }
 
         /// <summary>A returning developer past the tutorial, at the menu.</summary>
-        private static PlayerRun Developer(Action<JObject> prepare = null)
+        internal static PlayerRun Developer(Action<JObject> prepare = null)
         {
             PlayerRun run = PlayerRun.Returning("developer", account =>
             {
@@ -156,7 +156,7 @@ namespace SuperSpellSaga.Tests.Backend
             return run;
         }
 
-        private static void WaitForMain()
+        internal static void WaitForMain()
         {
             Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
         }

@@ -12,6 +12,7 @@ using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
+using SuperSpellSaga.Tests.Backend;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Rewards
@@ -191,22 +192,14 @@ namespace SuperSpellSaga.Tests.Rewards
             return account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Sum(spell => (int)spell["spellPoints"]);
         }
 
-        /// <summary>A returning developer past the tutorial, at the menu.</summary>
         private static PlayerRun Developer(Action<JObject> prepare = null)
         {
-            PlayerRun run = PlayerRun.Returning("developer", account =>
-            {
-                account["accountLevel"] = "DEVELOPER";
-                prepare?.Invoke(account);
-            });
-            run.AcceptAgreement();
-            WaitForMain();
-            return run;
+            return BackendJobsTests.Developer(prepare);
         }
 
         private static void WaitForMain()
         {
-            Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog is not in front.");
+            BackendJobsTests.WaitForMain();
         }
 
         /// <summary>
