@@ -99,11 +99,13 @@ public static partial class Program
         SetField(dialogs, typeof(DialogController), "dialogsToPreload", new List<Assets._SuperSpellSaga.Scripts.UISystem.View.impl.ADialog>());
         SetField(uiService, typeof(UIMatchService), "dialogController", dialogs);
 
+        // The match context wakes first: its replay recorder hears the match's finish before the
+        // PvP context's room service builds the replay from it.
+        context.SetActive(true);
         if (pvpContext != null)
         {
             pvpContext.gameObject.SetActive(true);
         }
-        context.SetActive(true);
         arena.SetActive(true);
         loading.SetActive(true);
         ui.SetActive(true);

@@ -151,6 +151,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                 Play(() => finished != null && UnityEngine.Object.FindObjectOfType<MatchResultDialog>() != null, 20000,
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
                 MatchData match = finished.ReplayData;
+                Assert.All(match.Replay.GetPlayers(), player => Assert.Equal(finished.IsDraw ? EMatchResults.Draw : player.MatchPlayerId == finished.Winner.MatchPlayerId ? EMatchResults.Victory : EMatchResults.Defeat, player.Result));
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
 
                 // The profile's replays: the cell's share, then its play.
