@@ -32,6 +32,8 @@ public static partial class Program
 {
     // The matchmaking dialog's default intro (Data/Scenes/Dialogs.json).
     private const string MatchmakingIntroPrefab = "Dialogs/Matchmaking/DefaultMatchmakingIntro";
+    // The main dialog (Data/Scenes/Dialogs.json).
+    private const string MainDialogPrefab = "Dialogs/MainDialog";
     // The toasts' controller and its toast (Data/Scenes/Toast.json).
     private const string ToastsPrefab = "Menu/Toasts";
     private const string ToastPrefab = "Menu/Toast";
@@ -57,7 +59,8 @@ public static partial class Program
 
         DialogController dialogController = canvas.AddComponent<DialogController>();
         SetField(dialogController, typeof(DialogController), "dialogProvider", GameData.Asset<DialogProviderDefinition>(DialogProviderAsset));
-        SetField(dialogController, typeof(DialogController), "dialogsToPreload", new List<ADialog>());
+        // The main dialog is preloaded, as the scene holds it: its tabs' controllers start before it opens.
+        SetField(dialogController, typeof(DialogController), "dialogsToPreload", new List<ADialog> { (ADialog)GameData.Resource(MainDialogPrefab, typeof(ADialog)) });
 
         UiSystemConfig uiSystemConfig = contextRoot.AddComponent<UiSystemConfig>();
         SetField(uiSystemConfig, typeof(UiSystemConfig), "dialogController", dialogController);

@@ -73,6 +73,7 @@ namespace UnityEngine
                 try { handlers(this); }
                 catch (Exception e) { Debug.LogException(e); }
             }
+            Coroutines.ResumeWaiters(this);
         }
     }
 

@@ -186,8 +186,9 @@ namespace UnityEngine
             }
         }
 
-        // A coroutine waiting on one that has just finished goes on in the same frame.
-        private static void ResumeWaiters(Coroutine finished)
+        // A coroutine waiting on one that has just finished goes on in the same frame; one waiting on an
+        // async operation goes on as it completes (a loaded scene's objects have woken, not yet started).
+        internal static void ResumeWaiters(object finished)
         {
             foreach (Coroutine w in s_Running.ToArray())
             {

@@ -1,7 +1,10 @@
 using System.Linq;
+using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
@@ -24,6 +27,7 @@ namespace SuperSpellSaga.Tests.Backend
     [Collection("GlobalContext")]
     public class MatchResultTests
     {
+        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
         private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
 
         /// <summary>
@@ -51,6 +55,10 @@ namespace SuperSpellSaga.Tests.Backend
                 Assert.Equal(1, Stat(account, "MatchWon"));
                 Assert.Equal(1, Stat(account, "MatchPlayed"));
                 Assert.Contains(Frames.Wait(GetTopPlayerListBackendRequest.SendRequest("global", "", 10, false)), score => score.Tag == (string)account["tag"]);
+
+                // Back in the menu, the map's reward transition counts the win on its win-count widget.
+                Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
+                Frames.RunUntil(() => WinCountShown() == "1, 5", "The map's win count did not show the win.");
             }
         }
 
@@ -198,6 +206,14 @@ namespace SuperSpellSaga.Tests.Backend
             SuperSpellPlayer loser = localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer();
             loser.SetHitpoints(0);
             GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(loser);
+        }
+
+        /// <summary>The count the map's win-count widget shows: its text's arguments.</summary>
+        private static string WinCountShown()
+        {
+            UnityEngine.GameObject text = Taps.Find(MapTab + "winCountWidget/victoryCountText");
+            LocalizedText shown = text == null ? null : typeof(LocalizedTextComponent).GetField("localizedText", Private).GetValue(text.GetComponent<LocalizedTextComponent>()) as LocalizedText;
+            return shown == null ? null : string.Join(", ", (object[])typeof(LocalizedText).GetField("parameters", Private).GetValue(shown));
         }
 
         private static int Stat(JObject account, string key)
