@@ -645,7 +645,7 @@ public sealed class Taps
     /// amount as its key and amount); a text that wraps others (colored, chained) as theirs; any
     /// other as it localizes.
     /// </summary>
-    private static string Describe(object text)
+    public static string Describe(object text)
     {
         if (text is LocalizedText)
         {

@@ -4,7 +4,6 @@ using Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
@@ -58,7 +57,7 @@ namespace SuperSpellSaga.Tests.Backend
 
                 // Back in the menu, the map's reward transition counts the win on its win-count widget.
                 Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
-                Frames.RunUntil(() => WinCountShown() == "1, 5", "The map's win count did not show the win.");
+                Frames.RunUntil(() => WinCountShown() == "label_progress_winCountReward(1, 5)", "The map's win count did not show the win.");
             }
         }
 
@@ -208,12 +207,11 @@ namespace SuperSpellSaga.Tests.Backend
             GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(loser);
         }
 
-        /// <summary>The count the map's win-count widget shows: its text's arguments.</summary>
+        /// <summary>The map's win-count text, as the player prints it.</summary>
         private static string WinCountShown()
         {
             UnityEngine.GameObject text = Taps.Find(MapTab + "winCountWidget/victoryCountText");
-            LocalizedText shown = text == null ? null : typeof(LocalizedTextComponent).GetField("localizedText", Private).GetValue(text.GetComponent<LocalizedTextComponent>()) as LocalizedText;
-            return shown == null ? null : string.Join(", ", (object[])typeof(LocalizedText).GetField("parameters", Private).GetValue(shown));
+            return text == null ? null : Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", Private).GetValue(text.GetComponent<LocalizedTextComponent>()));
         }
 
         private static int Stat(JObject account, string key)
