@@ -13,7 +13,7 @@ namespace SuperSpellSaga.Backend
     /// errors for: full (30), closed, private without its token, score below the required one.
     /// A spell point request asks for the request size of the game's data (the member's area,
     /// the spell's category); its duration is not game data and the stand-in keeps no expiry: the
-    /// request stays open until its points arrive.
+    /// request stays open until its owner collects it.
     /// </summary>
     public partial class BackendServer
     {
@@ -366,8 +366,7 @@ namespace SuperSpellSaga.Backend
                 ["requestedSpellPoints"] = size,
                 ["receivedSpellPoints"] = 0,
                 ["timeLeft"] = int.MaxValue,
-                ["creationDate"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-                ["collectedSpellPoints"] = 0
+                ["creationDate"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
             };
             return Reply.Of(ClanView(clan, true));
         }
@@ -411,8 +410,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The points shared into the member's request since the last collect go to that spell, and
-        /// come back as a spell point reward.
+        /// The points shared into the member's request go to that spell, and come back as a spell
+        /// point reward; the request ends, as the game's collect ends it.
         /// </summary>
         private Reply CollectSpellPoints(Call call)
         {
@@ -423,10 +422,11 @@ namespace SuperSpellSaga.Backend
             }
 
             JArray rewards = new JArray();
-            JToken request = MemberOf(clan, call.User)["spellPointRequest"];
+            JObject member = MemberOf(clan, call.User);
+            JToken request = member["spellPointRequest"];
             if (request != null && request.Type == JTokenType.Object)
             {
-                int points = (int)request["receivedSpellPoints"] - (int)request["collectedSpellPoints"];
+                int points = (int)request["receivedSpellPoints"];
                 int slotId = (int)request["spellSlotId"];
                 foreach (JObject hero in call.User["heroList"])
                 {
@@ -434,10 +434,10 @@ namespace SuperSpellSaga.Backend
                     if (spell != null && points > 0)
                     {
                         spell["spellPoints"] = (int)spell["spellPoints"] + points;
-                        request["collectedSpellPoints"] = request["receivedSpellPoints"];
                         rewards.Add(new JObject { ["heroDefinitionId"] = request["heroId"], ["spellSlotDefinitionId"] = slotId, ["spellPoints"] = points, ["convertible"] = false });
                     }
                 }
+                member["spellPointRequest"] = null;
             }
 
             return Reply.Of(new JObject { ["definitionId"] = 0, ["user"] = UserView(call.User), ["spellSlotRewardsList"] = rewards });

@@ -102,6 +102,10 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[4]");
                 Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/clanLogWidget/layout[1]/SpellSharing(Clone)/CollectVisuals/collectButton");
                 Frames.RunUntil(() => asked.SpellPoints == before + asks, "B's spell points did not rise.");
+
+                // The collected request is over: the clan fetched again holds none for B.
+                Frames.Wait(clans.GetHandler.GetClan(clanTag));
+                Assert.Null(sharing.GetPlayerRequest());
             }
         }
 
