@@ -75,6 +75,7 @@ public static partial class GameData
                 {
                     CheatAmount(setup, "softCurrency", cost.SoftCurrency);
                 }
+                setup.SpellUnlockCosts[slot.Spell.Id] = slot.Spell.Category.SpellUnlockCosts;
                 foreach (int cost in slot.Spell.Category.SpellUnlockCosts)
                 {
                     CheatAmount(setup, "unlockTokens", cost);

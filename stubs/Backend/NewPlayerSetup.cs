@@ -64,6 +64,12 @@ namespace SuperSpellSaga.Backend
         public Dictionary<int, List<UpgradeCost>> SpellUpgradeCosts = new Dictionary<int, List<UpgradeCost>>();
 
         /// <summary>
+        /// The unlock token costs of each spell's category by spell definition id, one an unlock
+        /// the hero has done (the game's spellUnlockCosts).
+        /// </summary>
+        public Dictionary<int, List<int>> SpellUnlockCosts = new Dictionary<int, List<int>>();
+
+        /// <summary>
         /// The XP each level-up of a hero asks, by hero definition id, from level 1 (the game's
         /// requiredLevelXpAmount); the last level is one past the list.
         /// </summary>

@@ -8,8 +8,8 @@ namespace SuperSpellSaga.Backend
 {
     /// <summary>
     /// What a request sets is stored in the account, and the answer carries the account. Prices are
-    /// the game's data: a spell upgrade takes its level's cost, skin fragments their skin's price;
-    /// unlocks with tokens, which the game reckons on its own side, are not charged. A cheat changes
+    /// the game's data: a spell upgrade takes its level's cost, skin fragments their skin's price,
+    /// an unlock with tokens its category's cost at the hero's unlock counter. A cheat changes
     /// the account as its name says (AccountGrants).
     /// </summary>
     public partial class BackendServer
@@ -346,7 +346,8 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: hero id, valueTwo: spell slot definition id}; the hero holds that spell
-        /// from now on, at level 1.
+        /// from now on, at level 1, for the unlock tokens the game's UnlockTokenService asks: its
+        /// category's cost at the hero's unlock counter (the last one past the list), which rises.
         /// </summary>
         private Reply UnlockSpell(Call call)
         {
@@ -358,6 +359,15 @@ namespace SuperSpellSaga.Backend
 
             int slotId = call.Get<int>("valueTwo");
             JObject spell = FindSpell(hero, s => (int)s["spellSlotDefinitionId"] == slotId);
+            List<int> costs;
+            int counter = (int?)hero["spellUnlockCounter"] ?? 0;
+            int price = spell != null && setup.SpellUnlockCosts.TryGetValue((int)spell["spellDefinitionId"], out costs) && costs.Count > 0
+                ? costs[Math.Min(Math.Max(counter, 0), costs.Count - 1)] : 0;
+            if (!AccountStore.Charge(call.User, "unlockTokens", price))
+            {
+                return PurchaseReply(call.User, AccountStore.Purchase.CannotPay, null);
+            }
+            hero["spellUnlockCounter"] = counter + 1;
             if (spell == null)
             {
                 ((JArray)hero["spellTree"]["spellSlotList"]).Add(new JObject

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.VOs;
@@ -26,6 +27,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Clans.Widgets.CellRendere
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroLevelUp;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellUpgrade;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Api;
+using Assets._SuperSpellSaga.Scripts.Features.UnlockTokens;
+using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
@@ -85,7 +88,30 @@ namespace SuperSpellSaga.Tests.Dialogs
                 string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
                 Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
                     Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/UnlockButton", unlock, unlock, unlock);
+                // The first unlock of the category took its 50 tokens; the next one asks its second cost.
+                UnlockTokenService tokens = GlobalContext.GetService<UnlockTokenService>();
+                Assert.Equal(50, tokens.GetUnlockTokens());
+                Assert.Equal(100, tokens.GetRequiredTokens(GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => spell.SpellDefinition.name == "Spell_WaterHeal")));
                 Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
+            }
+        }
+
+        [Fact]
+        public void AnUnlockTheServersAccountCannotPayIsRefusedAsOutOfSync()
+        {
+            using (PlayerRun run = PlayerRun.Returning("refused-player", account => { account["unlockTokens"] = 100; ActiveHero(account)["level"] = 2; }))
+            {
+                JObject account = run.Backend.Accounts.Find("refused-player");
+                run.Backend.Accounts.NextArea(account);
+                run.Backend.Accounts.NextArea(account);
+                Menu(run);
+                Play(() => Open<SpellDetailsDialog>() != null, SpellTree(), Entries + "/entryPrefab(Clone)[2]/button");
+                // The server's account holds no tokens while the game still shows them.
+                account["unlockTokens"] = 0;
+                PopUpDialogContext popup = null;
+                GlobalContext.GetSignal<OpenDialogSignal>().AddListener(open => popup = open.Context as PopUpDialogContext ?? popup);
+                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/UnlockButton");
+                Assert.Same(ErrorCodes.OutOfSync.Code, popup.CodeText);
             }
         }
 
