@@ -202,6 +202,10 @@ public static partial class GameData
         setup.Rewards[reward.Id] = entry;
         if (reward.QuestDetails != null)
         {
+            if (reward.QuestDetails.AvailableHeroSlots.Length > 0)
+            {
+                entry.HeroSlots = reward.QuestDetails.AvailableHeroSlots[0].HeroSlots.ConvertAll(mana => mana != null ? (int)mana.Id : -1);
+            }
             CheatAmount(setup, "hardCurrency", (int)reward.QuestDetails.TotalSkipPrice);
             CheatAmount(setup, "hardCurrency", entry.ParallelQuestPrice);
         }

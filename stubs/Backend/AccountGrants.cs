@@ -695,7 +695,7 @@ namespace SuperSpellSaga.Backend
                     ["rewardDefinitionId"] = rewardDefinitionId,
                     ["areaDefinitionId"] = user["areaDefinitionId"],
                     ["timeLeft"] = quest ? -1 : 0,
-                    ["heroSlotList"] = new JArray(HeroSlots(slot)),
+                    ["heroSlotList"] = new JArray(reward.HeroSlots),
                     ["assignedHeroes"] = new JArray()
                 };
                 if (!quest && !ready)
@@ -718,19 +718,6 @@ namespace SuperSpellSaga.Backend
                 }
             }
             return false;
-        }
-
-        private List<int> HeroSlots(JObject slot)
-        {
-            foreach (NewPlayerSetup.Stage stage in setup.Stages.Values)
-            {
-                NewPlayerSetup.MapSlot definition = stage.MapSlots.Find(s => s.MapSlotDefinitionId == (int)slot["mapSlotDefinitionId"]);
-                if (definition != null)
-                {
-                    return definition.HeroSlots;
-                }
-            }
-            return new List<int>();
         }
 
         /// <summary>

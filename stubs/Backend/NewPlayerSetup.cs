@@ -186,6 +186,8 @@ namespace SuperSpellSaga.Backend
             public int ParallelQuestPrice;
             /// <summary>The friend bonus score a friend bonus reward asks (FriendBonusDetails.MinScore).</summary>
             public int FriendBonusMinScore;
+            /// <summary>A quest's hero slots: the mana definition ids of its first hero slot list.</summary>
+            public List<int> HeroSlots = new List<int>();
             public List<RewardItem> Items = new List<RewardItem>();
         }
 

@@ -143,6 +143,26 @@ namespace SuperSpellSaga.Tests.Backend
             }
         }
 
+        [Fact]
+        public void TheQuestOfTheGetQuestCheatStartsWithAHero()
+        {
+            using (PlayerRun run = Developer())
+            {
+                JObject account = run.Backend.Accounts.Find("developer");
+                Cheat("Progression", "Get quest");
+
+                // The map's slot takes its touch through the map's input area, as the player's tap lines give it.
+                Taps taps = new Taps(new System.IO.StringReader("[WorldContainer][0]/World(Clone)/maps0/MapSlot_1_2\n"
+                    + "DialogController/QuestDetailsDialog(Clone)/heroSelectionWidget/selectionListContainer[1]/heroListCellPrefab(Clone)/button\n"
+                    + "DialogController/QuestDetailsDialog(Clone)/startButton"));
+                Frames.RunUntil(() =>
+                {
+                    taps.Deliver();
+                    return account["mapSlotList"].Single(slot => (int)slot["mapSlotDefinitionId"] == 102)["mapReward"]["assignedHeroes"].Any();
+                }, "The cheat's quest did not start.");
+            }
+        }
+
         /// <summary>A returning developer past the tutorial, at the menu.</summary>
         internal static PlayerRun Developer(Action<JObject> prepare = null)
         {
