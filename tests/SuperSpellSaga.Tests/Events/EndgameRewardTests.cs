@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
@@ -43,6 +44,14 @@ namespace SuperSpellSaga.Tests.Events
                     .First(path => Taps.Find(path) != null && Taps.Find(path).activeInHierarchy);
                 taps = new Taps(new StringReader(slot));
                 RunUntil(() => user.HardCurrency.Amount == hard + 30, "The season's reward was not collected.");
+
+                // The rewards dialog opens with the season's intro: tapped once it asks for a tap, then
+                // the reward's tap closes the dialog, and the menu takes taps again.
+                const string Rewards = "DialogController/RewardsDialog(Clone)/";
+                RunUntil(() => Taps.Find(Rewards + "introContainer/SeasonRewardIntro(Clone)/continueOverlay")?.activeInHierarchy == true, "The season's intro did not show.");
+                taps = new Taps(new StringReader(Rewards + "introContainer/SeasonRewardIntro(Clone)\n" + Rewards + "rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea"));
+                RunUntil(() => !UnityEngine.Object.FindObjectsOfType<RewardsDialog>(true).Any(dialog => dialog.IsOpen), "The rewards dialog did not close.");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[1]");
             }
         }
 
