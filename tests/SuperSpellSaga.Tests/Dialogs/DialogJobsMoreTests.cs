@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
@@ -128,12 +130,15 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void AnEmoteIsSentFromTheMatchsEmotePanel()
+        public void TheBossFightsMatchmakingShowsTheBossHeaderAndAnEmoteIsSentFromTheMatchsEmotePanel()
         {
             using (Menu("emoting-player"))
             {
-                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("GameUI(Clone)/EmotePanel/entries1/button") != null,
+                string header = "DialogController/DefaultMatchmakingDialog(Clone)/introController/DefaultMatchmakingIntro(Clone)/headerTxt";
+                Play(() => Taps.Find(header) is GameObject text && Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(text.GetComponent<LocalizedTextComponent>())) == "label_matchmaking_header_boss",
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/bossFightButton");
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("GameUI(Clone)/EmotePanel/entries1/button") != null);
                 Play(() => Taps.Find("GameUI(Clone)/EmoteManager/localPlayerAnchor").GetComponentsInChildren<_SuperSpellSaga.Scripts.Features.Emotes.PlayableComponent>().Any(emote => emote.IsPlaying),
                     "GameUI(Clone)/EmotePanel/toggleButton", "GameUI(Clone)/EmotePanel/entries1/button");
             }
@@ -163,6 +168,9 @@ namespace SuperSpellSaga.Tests.Dialogs
                 {
                     Play(() => Cells<ReplayListCellRenderer>().Any(), Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]");
                     cell = Taps.PathOf(Cells<ReplayListCellRenderer>().Single().transform);
+                    // The cell shows the player's result, and no other.
+                    Assert.Equal(new[] { finished.IsDraw ? "Draw" : finished.Winner.IsLocalPlayer ? "Victory" : "Defeat" }, Cells<ReplayListCellRenderer>().Single()
+                        .GetComponentsInChildren<TMPro.TMP_Text>().Select(text => text.text).Where(text => text == "Victory" || text == "Defeat" || text == "Draw"));
                     Play(() => shared != null, cell + "/shareButton", Taps.PathOf(Open<PlayerProfileDialog>().GetComponentsInChildren<ShareWidget>(true).Single().transform) + "/linkShareButton");
                     Assert.Contains("action=share_replay", shared);
                     Assert.Contains(match.Id, shared);

@@ -74,6 +74,10 @@ namespace SuperSpellSaga.Tests.Dialogs
 
                 Play(() => GlobalContext.GetService<ClanService>().GetPlayerClanInfo()?.ClanName == "Wizards", PopupOk,
                     "type DialogController/ClanModifyDialog(Clone)/clanNameInputField = Wizards", "DialogController/ClanModifyDialog(Clone)/createButton");
+
+                // Its details show the clan (the details widget is not hidden with its score tooltip).
+                Play(() => Open<ClanDetailsDialog>()?.transform.Find("detailsWidget/nameTxt") is Transform name && name.gameObject.activeInHierarchy
+                    && name.GetComponent<TMPro.TMP_Text>().text == "Wizards", Main + "tabView/content/ClanTab(Clone)/clanDetailsButton");
             }
         }
 
