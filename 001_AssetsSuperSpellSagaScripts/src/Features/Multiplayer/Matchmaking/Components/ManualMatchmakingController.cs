@@ -21,6 +21,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
 
         public Role SelectedRole { get; set; }
 
+        protected override Role ChooseMatchmakingRole() => SelectedRole;
+
         public ManualMatchmakingController(IGameMode gameMode, IMatchParticipantCreator matchParticipantCreator) : base(gameMode, matchParticipantCreator)
         {
             MatchType = Scripts.Features.MatchConfiguration.GameModes.EMatchTypes.PvPMatch;
