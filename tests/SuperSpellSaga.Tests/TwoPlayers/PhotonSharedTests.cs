@@ -70,6 +70,13 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 GlobalContext.GetSignal<ChangeClientOnlineStatusSignal>().Dispatch(EPlayerStatus.LOOKING_FOR_FRIENDLYFIGHT, bTag);
                 b.WaitFor(line => (string)line["op"] == "status" && (int)line["status"] == (int)EPlayerStatus.LOOKING_FOR_FRIENDLYFIGHT && (string)line["message"] == bTag, "B does not see A's challenge.");
 
+                // A's connection drops and comes back: its new chat connection asks for its friends' statuses again.
+                int seen = statuses.Count;
+                Application.internetReachability = NetworkReachability.NotReachable;
+                Frames.RunUntil(() => !GlobalContext.GetModel<IChatModel>().ChatClient.IsConnectedAndReady(), "A's chat did not drop.");
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                Frames.RunUntil(() => statuses.Skip(seen).Any(s => s.friendTag == bTag && s.status == EPlayerStatus.MENU), "A does not see B online after its reconnect.");
+
                 // B's process ends: A sees B offline.
                 b.Dispose();
                 Frames.RunUntil(() => statuses.Last(s => s.friendTag == bTag).status == EPlayerStatus.OFFLINE, "A still sees B online.");

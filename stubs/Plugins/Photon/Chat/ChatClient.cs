@@ -48,6 +48,7 @@ namespace ExitGames.Client.Photon.Chat
         {
             if (State != ChatState.Uninitialized && State != ChatState.Disconnected) return false;
             UserId = authValues != null ? authValues.UserId : null;
+            Friends.Clear();
             ChangeState(ChatState.ConnectingToFrontEnd);
             pending.Enqueue(() =>
             {
