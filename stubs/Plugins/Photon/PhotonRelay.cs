@@ -342,7 +342,7 @@ public static class PhotonRelay
                 });
                 break;
             case "rpc":
-                actor.RPC((int)message["view"], (string)message["method"], (PhotonTargets)(int)message["target"], (object[])Read(message["args"]));
+                if (player.Room != null && player.Room.PlayerCount > 1) actor.RPC((int)message["view"], (string)message["method"], (PhotonTargets)(int)message["target"], (object[])Read(message["args"]));
                 break;
             case "roomProps":
                 if (player.Room != null) player.Room.ApplyProperties((Hashtable)Read(message["props"]), player);

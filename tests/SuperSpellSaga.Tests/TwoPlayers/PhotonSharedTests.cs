@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.Enums;
@@ -19,6 +20,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -85,7 +87,8 @@ namespace SuperSpellSaga.Tests.TwoPlayers
 
         /// <summary>
         /// Random matchmaking with B waiting in its own room: A's matchmaking (as master or client) joins it, both send
-        /// their player id (B its profile with it), and the room server starts the match between the two, no bot.
+        /// their player id (B its profile with it), and the room server starts the match between the two, no bot. Once A
+        /// is out of the room, B's RPCs there do not reach A.
         /// </summary>
         [Fact]
         public void TwoPlayersWaitingAtOnceMeetInOneRoomAndTheServerStartsTheirMatch()
@@ -121,6 +124,23 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 Assert.Equal(2, participants.Count);
                 Assert.All(participants, participant => Assert.IsType<PlayerMatchParticipant>(participant));
                 Assert.Contains(participants, participant => ((PlayerMatchParticipant)participant).MatchPlayerId == PhotonNetwork.player.ID);
+
+                // A's connection drops and A is out of the room: B's turn handshake there (a selection, which only a
+                // match can read) reaches nobody, and A's process reads none of it.
+                var exceptions = new List<string>();
+                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+                Application.logMessageReceived += onLog;
+                Application.internetReachability = NetworkReachability.NotReachable;
+                b.WaitFor(line => (string)line["op"] == "otherLeft", "A did not leave B's room.");
+                b.Send(new JObject
+                {
+                    ["op"] = "rpc", ["view"] = 124, ["method"] = "TransmitHandshakeRPC", ["target"] = (int)PhotonTargets.OthersBuffered,
+                    ["args"] = new JObject { ["array"] = "System.Object", ["items"] = new JArray(Handshake()) }
+                });
+                b.Send(new JObject { ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null });
+                b.WaitFor(line => (string)line["op"] == "randomFailed" || (string)line["op"] == "joined", "B's lines after its RPC were not handled.");
+                Application.logMessageReceived -= onLog;
+                Assert.Empty(exceptions);
             }
         }
 
@@ -240,6 +260,25 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             client.Send("social/addfriend", aId, new JObject { ["targetUserTag"] = bTag, ["targetUserToken"] = "undefined" });
             client.Send("social/addfriend", bId, new JObject { ["targetUserTag"] = aTag, ["targetUserToken"] = "undefined" });
             return aTag;
+        }
+
+        /// <summary>
+        /// A turn handshake of B's as the game's serializers write it: the handshake's registered code (as the relay
+        /// writes one) and the bytes of player 2's turn 1 with one selection (action type 101: owner, chain, tick,
+        /// turn, entry).
+        /// </summary>
+        private static JObject Handshake()
+        {
+            JObject handshake = (JObject)typeof(PhotonRelay).GetMethod("Write", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new TurnHandshakeVO(2, 1, 0, 0) });
+            MemoryStream bytes = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(bytes))
+            {
+                foreach (int value in new[] { 2, 1, 0 }) writer.Write(value);
+                writer.Write(0L);
+                foreach (int value in new[] { 1, 101, 2, 0, 0, 1, 0 }) writer.Write(value);
+            }
+            handshake["bytes"] = Convert.ToBase64String(bytes.ToArray());
+            return handshake;
         }
 
         /// <summary>A clan log message as it travels (its registered code and bytes), read by the game's serializer.</summary>
