@@ -145,6 +145,37 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         }
 
         /// <summary>
+        /// The cheats' match setup: A's "Join room" makes A a client, which makes no room of its own and joins the
+        /// room B creates.
+        /// </summary>
+        [Fact]
+        public void AJoinsFromTheMatchSetupTheRoomBCreates()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", account => account["accountLevel"] = "DEVELOPER"))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                ReachTheMenu(run);
+                foreach (string path in new[] { "MainDialog(Clone)/tabView/content/MapTab(Clone)/settingsButton", "GameOptionsDialog(Clone)/cheatButton",
+                    "PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button", "CheatDialog(Clone)/container/Btn_Cheat_Cheat a fight", "MatchSetupDialog(Clone)/JoinRoomButton" })
+                {
+                    Frames.Tap("DialogController/" + path);
+                }
+                int frames = 0;
+                Frames.RunUntil(() => ++frames > 30);
+                b.Send(new JObject { ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null });
+                Assert.Equal("randomFailed", (string)b.WaitFor(line => (string)line["op"] == "randomFailed" || (string)line["op"] == "joined", "B got no answer.")["op"]);
+
+                b.Send(new JObject
+                {
+                    ["op"] = "create", ["room"] = null, ["max"] = 2, ["open"] = true, ["visible"] = true, ["props"] = null,
+                    ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
+                });
+                b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
+                Assert.False(PhotonNetwork.isMasterClient);
+            }
+        }
+
+        /// <summary>
         /// A challenges B: A's friend matchmaking creates the friendly room and waits; B joins it and sends its player
         /// data (event 20); the room server answers both with the match id and both profiles, and A's matchmaking ends
         /// with the two players.
