@@ -81,12 +81,8 @@ namespace SuperSpellSaga.Tests.Dialogs
         [Fact]
         public void ASpellUnlockedWithTokensIsSwappedIntoTheDeck()
         {
-            using (PlayerRun run = PlayerRun.Returning("unlocking-player", account => { account["unlockTokens"] = 100; ActiveHero(account)["level"] = 2; }))
+            using (PlayerRun run = TokenMenu("unlocking-player"))
             {
-                JObject account = run.Backend.Accounts.Find("unlocking-player");
-                run.Backend.Accounts.NextArea(account);
-                run.Backend.Accounts.NextArea(account);
-                Menu(run);
                 string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
                 Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
                     Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/UnlockButton", unlock, unlock, unlock);
@@ -98,15 +94,23 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
         }
 
+        /// <summary>A player in the third area (unlock tokens) with 100 tokens and a level 2 hero, at its menu.</summary>
+        private PlayerRun TokenMenu(string name)
+        {
+            PlayerRun run = PlayerRun.Returning(name, account => { account["unlockTokens"] = 100; ActiveHero(account)["level"] = 2; });
+            JObject account = run.Backend.Accounts.Find(name);
+            run.Backend.Accounts.NextArea(account);
+            run.Backend.Accounts.NextArea(account);
+            Menu(run);
+            return run;
+        }
+
         [Fact]
         public void AnUnlockTheServersAccountCannotPayIsRefusedAsOutOfSync()
         {
-            using (PlayerRun run = PlayerRun.Returning("refused-player", account => { account["unlockTokens"] = 100; ActiveHero(account)["level"] = 2; }))
+            using (PlayerRun run = TokenMenu("refused-player"))
             {
                 JObject account = run.Backend.Accounts.Find("refused-player");
-                run.Backend.Accounts.NextArea(account);
-                run.Backend.Accounts.NextArea(account);
-                Menu(run);
                 Play(() => Open<SpellDetailsDialog>() != null, SpellTree(), Entries + "/entryPrefab(Clone)[2]/button");
                 // The server's account holds no tokens while the game still shows them.
                 account["unlockTokens"] = 0;
