@@ -1,4 +1,5 @@
 using System;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using RSG;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,14 @@ namespace SuperSpellSaga.Tests
             RunUntil(() => (shown = (target = Taps.Find(path)) != null && Taps.TakesTaps(target) ? shown + 1 : 0) > 30, path + " was not there to tap.");
             Taps.Tap(target);
             Engine.Frame();
+        }
+
+        /// <summary>The label's localized text at the player's path, as the player prints it (null: not there).</summary>
+        public static string Shown(string path)
+        {
+            GameObject text = Taps.Find(path);
+            return text == null ? null : Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.NonPublic).GetValue(text.GetComponent<LocalizedTextComponent>()));
         }
 
         public static T Wait<T>(IPromise<T> promise)

@@ -1,9 +1,7 @@
 using System.Linq;
-using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Cheats.CheatImpls;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
@@ -26,7 +24,6 @@ namespace SuperSpellSaga.Tests.Backend
     [Collection("GlobalContext")]
     public class MatchResultTests
     {
-        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
         private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
 
         /// <summary>
@@ -57,7 +54,7 @@ namespace SuperSpellSaga.Tests.Backend
 
                 // Back in the menu, the map's reward transition counts the win on its win-count widget.
                 Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
-                Frames.RunUntil(() => WinCountShown() == "label_progress_winCountReward(1, 5)", "The map's win count did not show the win.");
+                Frames.RunUntil(() => Frames.Shown(MapTab + "winCountWidget/victoryCountText") == "label_progress_winCountReward(1, 5)", "The map's win count did not show the win.");
             }
         }
 
@@ -205,13 +202,6 @@ namespace SuperSpellSaga.Tests.Backend
             SuperSpellPlayer loser = localWins ? players.GetOpponentOfLocalPlayer() : players.GetLocalPlayer();
             loser.SetHitpoints(0);
             GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(loser);
-        }
-
-        /// <summary>The map's win-count text, as the player prints it.</summary>
-        private static string WinCountShown()
-        {
-            UnityEngine.GameObject text = Taps.Find(MapTab + "winCountWidget/victoryCountText");
-            return text == null ? null : Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", Private).GetValue(text.GetComponent<LocalizedTextComponent>()));
         }
 
         private static int Stat(JObject account, string key)

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
@@ -165,8 +163,7 @@ namespace SuperSpellSaga.Tests.Dialogs
             using (Menu("emoting-player"))
             {
                 string header = "DialogController/DefaultMatchmakingDialog(Clone)/introController/DefaultMatchmakingIntro(Clone)/headerTxt";
-                Play(() => Taps.Find(header) is GameObject text && Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .GetValue(text.GetComponent<LocalizedTextComponent>())) == "label_matchmaking_header_boss",
+                Play(() => Frames.Shown(header) == "label_matchmaking_header_boss",
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/bossFightButton");
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("GameUI(Clone)/EmotePanel/entries1/button") != null);
                 Play(() => Taps.Find("GameUI(Clone)/EmoteManager/localPlayerAnchor").GetComponentsInChildren<_SuperSpellSaga.Scripts.Features.Emotes.PlayableComponent>().Any(emote => emote.IsPlaying),

@@ -1,6 +1,4 @@
 using System;
-using System.Reflection;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -37,15 +35,8 @@ namespace SuperSpellSaga.Tests.Events
                 Frames.Tap(Buy);
                 Frames.RunUntil(() => user.SoftCurrency.Amount == soft + 100, "The offer's reward did not come.");
                 // Its grant flies to the top bar, which shows it with the shop in front.
-                Frames.RunUntil(() => SoftShown() == (soft + 100).ToString(), "The top bar did not show the offer's grant.");
+                Frames.RunUntil(() => Frames.Shown("DialogController/TopHud/Soft/amountTxt") == (soft + 100).ToString(), "The top bar did not show the offer's grant.");
             }
-        }
-
-        /// <summary>The top bar's soft currency, as the player prints it.</summary>
-        private static string SoftShown()
-        {
-            return Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(Taps.Find("DialogController/TopHud/Soft/amountTxt").GetComponent<LocalizedTextComponent>()));
         }
     }
 }

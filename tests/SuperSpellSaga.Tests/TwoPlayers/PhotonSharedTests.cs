@@ -98,11 +98,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             {
                 ReachTheMenu(run);
                 string bProfile = MatchServer.PlayerProfile("player-a").Replace(GlobalContext.GetModel<IGameState>().User.PlayerTag, "BTAG0001");
-                b.Send(new JObject
-                {
-                    ["op"] = "create", ["room"] = null, ["max"] = 2, ["open"] = true, ["visible"] = true, ["props"] = null,
-                    ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
-                });
+                b.Send(Line("create", "Lobby_1"));
                 b.WaitFor(line => (string)line["op"] == "joined", "B's room was not created.");
 
                 IGameMode gameMode = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase.GetGameMode(EMatchTypes.PvPMatch);
@@ -137,7 +133,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                     ["op"] = "rpc", ["view"] = 124, ["method"] = "TransmitHandshakeRPC", ["target"] = (int)PhotonTargets.OthersBuffered,
                     ["args"] = new JObject { ["array"] = "System.Object", ["items"] = new JArray(Handshake()) }
                 });
-                b.Send(new JObject { ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null });
+                b.Send(Line("joinRandom", "Lobby_1"));
                 b.WaitFor(line => (string)line["op"] == "randomFailed" || (string)line["op"] == "joined", "B's lines after its RPC were not handled.");
                 Application.logMessageReceived -= onLog;
                 Assert.Empty(exceptions);
@@ -162,14 +158,10 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 }
                 int frames = 0;
                 Frames.RunUntil(() => ++frames > 30);
-                b.Send(new JObject { ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null });
+                b.Send(Line("joinRandom", "Lobby_1"));
                 Assert.Equal("randomFailed", (string)b.WaitFor(line => (string)line["op"] == "randomFailed" || (string)line["op"] == "joined", "B got no answer.")["op"]);
 
-                b.Send(new JObject
-                {
-                    ["op"] = "create", ["room"] = null, ["max"] = 2, ["open"] = true, ["visible"] = true, ["props"] = null,
-                    ["lobby"] = "Lobby_1", ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
-                });
+                b.Send(Line("create", "Lobby_1"));
                 b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
                 Assert.False(PhotonNetwork.isMasterClient);
             }
@@ -200,11 +192,7 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 JObject joined = null;
                 while (joined == null)
                 {
-                    b.Send(new JObject
-                    {
-                        ["op"] = "joinRandom", ["max"] = 2, ["props"] = null, ["lobby"] = "Lobby_" + gameMode.Id,
-                        ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null
-                    });
+                    b.Send(Line("joinRandom", "Lobby_" + gameMode.Id));
                     JObject answer = b.WaitFor(line => (string)line["op"] == "joined" || (string)line["op"] == "randomFailed", "B got no answer.");
                     if ((string)answer["op"] == "joined") joined = answer;
                     else
@@ -291,6 +279,19 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             client.Send("social/addfriend", aId, new JObject { ["targetUserTag"] = bTag, ["targetUserToken"] = "undefined" });
             client.Send("social/addfriend", bId, new JObject { ["targetUserTag"] = aTag, ["targetUserToken"] = "undefined" });
             return aTag;
+        }
+
+        /// <summary>B's relay line that creates a room for two ("create") or joins a random one ("joinRandom") in the lobby.</summary>
+        private static JObject Line(string op, string lobby)
+        {
+            JObject line = new JObject { ["op"] = op, ["max"] = 2, ["props"] = null, ["lobby"] = lobby, ["lobbyType"] = (int)LobbyType.SqlLobby, ["nick"] = null, ["playerProps"] = null };
+            if (op == "create")
+            {
+                line["room"] = null;
+                line["open"] = true;
+                line["visible"] = true;
+            }
+            return line;
         }
 
         /// <summary>
