@@ -167,14 +167,23 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: name, valueTwo: skip validation}; answers {valueOne: user, valueTwo: name}.
-        /// A name checked for validity must not be empty.
+        /// A name checked for validity (a rename) must not be empty and takes a renaming token;
+        /// with none left it is answered NoTokensLeft. A default name takes none.
         /// </summary>
         private Reply SetName(Call call)
         {
             string name = call.Value("valueOne");
-            if (!call.Get<bool>("valueTwo") && string.IsNullOrWhiteSpace(name))
+            if (!call.Get<bool>("valueTwo"))
             {
-                return Reply.Error(400, "InvalidCharacters");
+                if (string.IsNullOrWhiteSpace(name))
+                {
+                    return Reply.Error(400, "InvalidCharacters");
+                }
+                if ((int)call.User["renamingTokens"] <= 0)
+                {
+                    return Reply.Error(400, "NoTokensLeft");
+                }
+                call.User["renamingTokens"] = (int)call.User["renamingTokens"] - 1;
             }
 
             call.User["scoreObject"]["name"] = name;
