@@ -30,7 +30,7 @@ namespace SuperSpellSaga.Tests.Device
         private Taps taps;
 
         [Fact]
-        public void TheGameRefusesAnEmptyNameAndTakesANewOne()
+        public void TheGameRefusesAnEmptyNameAndTakesANewOneForItsRenamingToken()
         {
             using (PlayerRun run = Menu("renaming-player"))
             {
@@ -41,6 +41,10 @@ namespace SuperSpellSaga.Tests.Device
                 string id = GlobalContext.GetModel<IGameState>().User.PlayerId;
                 Play(() => (string)run.Backend.Accounts.Find(id)["scoreObject"]["name"] == "Merlin" && GlobalContext.GetModel<IGameState>().PlayerName == "Merlin",
                     "DialogController/" + PopupOk, "type DialogController/SetPlayerNameDialog(Clone)/playerNameInput = Merlin", "DialogController/SetPlayerNameDialog(Clone)/ApplyButton");
+
+                // The rename took the account's one renaming token: the rename button now tells of none.
+                Play(() => popups.Count > 1, "DialogController/GameOptionsDialog(Clone)/setPlayerNameButton");
+                Assert.Equal("label_noRenamingToken_popUpMessage", popups.Last());
             }
         }
 
