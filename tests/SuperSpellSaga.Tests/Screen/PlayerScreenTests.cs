@@ -41,6 +41,7 @@ namespace SuperSpellSaga.Tests.Screen
                     "type " + Setup + "eloInputField =", Setup + "BotGameButton", "type " + Setup + "eloInputField = 1000", Setup + "BotGameButton" }).ToArray());
 
                 Assert.Contains("[Exception] System.FormatException", printed);
+                Assert.Contains("[BotMatchParticipant]: Bot Level 1, Elo: 1000,", printed);
             }
         }
 
