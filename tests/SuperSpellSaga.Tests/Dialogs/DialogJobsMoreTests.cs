@@ -25,6 +25,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Clans.Widgets.CellRenderers;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroLevelUp;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellUpgrade;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Api;
 using Assets._SuperSpellSaga.Scripts.Features.UnlockTokens;
@@ -140,7 +142,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void AChatMessageShowsInTheClanLogAndASpellRequestOffersNoCollectBeforeItIsFull()
+        public void AChatMessageShowsInTheClanLogASpellRequestOffersNoCollectBeforeItIsFullAndATrainingShowsTheClansIntro()
         {
             using (PlayerRun run = PlayerRun.Returning("chatting-player", account => SpellPoints(account, 0)))
             {
@@ -154,6 +156,13 @@ namespace SuperSpellSaga.Tests.Dialogs
                     "DialogController/SpellDetailsDialog(Clone)/requestWidget/requestButton", "back", "back", Main + "tabBar/TabButton(Clone)[4]");
                 SpellSharingClanLogCellRenderer request = Cells<SpellSharingClanLogCellRenderer>().Single();
                 Assert.False(request.transform.Find("CollectVisuals/collectButton").gameObject.activeInHierarchy);
+
+                // The clan training from the clan tab: its intro shows the clan's name and its other members online (none).
+                string intro = "DialogController/DefaultMatchmakingDialog(Clone)/introController/ClanTrainingMatchmakingIntro(Clone)/";
+                Play(() => Open<SpellTreeDialog>() == null, "back", "back");
+                Play(() => Frames.Shown(intro + "clanNameTxt") == "Wizards", Main + "tabBar/TabButton(Clone)[4]", ClanTab + "clanTrainingButton");
+                Assert.Equal("label_matchmaking_clanMemberOnlineCount(0)", Frames.Shown(intro + "onlineCountTxt"));
+                Play(() => Open<DefaultMatchmakingDialog>() == null, intro + "cancelButton");
             }
         }
 

@@ -16,10 +16,10 @@ using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
-using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
@@ -168,9 +168,9 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         }
 
         /// <summary>
-        /// A challenges B: A's friend matchmaking creates the friendly room and waits; B joins it and sends its player
-        /// data (event 20); the room server answers both with the match id and both profiles, and A's matchmaking ends
-        /// with the two players.
+        /// A challenges B from B's friend cell: the matchmaking shows the friend match's intro (B's name and status), and
+        /// A's friend matchmaking creates the friendly room and waits; B joins it and sends its player data (event 20);
+        /// the room server answers both with the match id and both profiles, and A's match loads with the two players.
         /// </summary>
         [Fact]
         public void BJoinsTheFriendlyRoomOfAsChallengeAndTheServerAnswersBothProfiles()
@@ -178,15 +178,23 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             using (PlayerRun run = PlayerRun.Returning("player-a"))
             using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
             {
+                string aTag = MakeFriends(run, "player-a", "player-b", out string bTag);
                 ReachTheMenu(run);
                 User a = GlobalContext.GetModel<IGameState>().User;
                 string bProfile = JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(NetworkParser.ParseBackendMatchPlayer(
                     NetworkParser.ParseMatchPlayerProfile(a), GlobalContext.GetModel<GameDatabaseModel>().Database)), false);
                 IGameMode gameMode = GlobalContext.GetModel<GameDatabaseModel>().Database.GameModeDatabase.GetGameMode(EMatchTypes.FriendMatch);
-                ((ATargetUserMatchmakingController)gameMode.MatchmakingController).Configure(new List<string> { "BTAG0001" });
                 List<IMatchParticipant> participants = null;
-                bool ended = false;
-                gameMode.MatchmakingController.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+                GlobalContext.GetSignal<LoadMatchSignal>().AddListener(load => participants = load.Participants);
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
+                b.Send(new JObject { ["op"] = "setStatus", ["status"] = (int)EPlayerStatus.MENU, ["message"] = null });
+                b.Send(new JObject { ["op"] = "addFriend", ["friend"] = aTag });
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[3]");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/SocialTab(Clone)/friendsButton");
+                Frames.Tap("DialogController/FriendsDialog(Clone)/friendList/widget/layout[1]/FriendCell(Clone)/challengeButton");
+                string intro = "DialogController/DefaultMatchmakingDialog(Clone)/introController/FriendMatchmakingIntro(Clone)/";
+                Frames.RunUntil(() => Frames.Shown(intro + "headerTxt") == "label_matchmaking_header_friendMatch(" + a.GetFriend(bTag).Name + ")", "No friend match intro.");
+                Assert.Equal("label_matchmaking_friendStatus(|label_friend_status_available|)", Frames.Shown(intro + "friendStatusTxt"));
 
                 // B looks for the friendly room until A has made it.
                 JObject joined = null;
@@ -207,14 +215,13 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                     ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", bProfile })) },
                     ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = null, ["profile"] = null
                 });
-                Frames.RunUntil(() => ended, "A's matchmaking did not end.");
+                Frames.RunUntil(() => participants != null, "A's match did not load.");
 
                 JObject answered = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == FRIEND_MATCH_PLAYER_DATA, "B got no match id.");
                 object[] data = (object[])MatchServer.Decode(Convert.FromBase64String((string)answered["content"]["bytes"]));
                 Assert.Equal(5, data.Length);
                 Assert.Equal((int)joined["you"], data[3]);
                 Assert.Equal(bProfile, data[4]);
-                Assert.NotNull(participants);
                 Assert.Equal(2, participants.Count);
                 Assert.All(participants, participant => Assert.IsType<PlayerMatchParticipant>(participant));
             }
