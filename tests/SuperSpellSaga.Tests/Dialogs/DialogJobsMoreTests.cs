@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
@@ -18,6 +19,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.Replays;
 using Assets._SuperSpellSaga.Scripts.Features.Replays.View;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
@@ -172,7 +175,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         [Fact]
-        public void AnUploadedMatchIsSharedFromTheReplayListAndItsReplayPlaysToItsEndOrQuitsToTheMenu()
+        public void AnUploadedMatchIsSharedFromTheReplayListAndItsReplayOfTwoPlayersPlaysToItsEndOrQuitsToTheMenu()
         {
             using (Menu("replaying-player"))
             {
@@ -208,7 +211,10 @@ namespace SuperSpellSaga.Tests.Dialogs
                 }
                 // The replay loads its UI (the replay console) in place of the match UI and plays
                 // the recorded match to its end: the played match's winner at its last tick; the
-                // result dialog returns to the menu.
+                // result dialog returns to the menu. Its opponent recorded as a two-player match
+                // records it, a human player (whose handshakes the replay does not have).
+                typeof(ReplayPlayerProfile).GetField("type", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(match.Replay.GetPlayers().Single(player => player.PlayerType == EPlayerTypes.Bot), EPlayerTypes.Human);
                 int winner = finished.IsDraw ? -1 : finished.Winner.MatchPlayerId;
                 finished = null;
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
