@@ -218,10 +218,22 @@ namespace SuperSpellSaga.Tests.Dialogs
                 Assert.Equal(winner, finished.IsDraw ? -1 : finished.Winner.MatchPlayerId);
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
 
-                // Its quit button returns to the menu before the end.
-                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null,
+                // Its quit button returns to the menu midway; the menu's next minute and the replay
+                // shown next, played to its end, log no exception (the quit replay's match observers,
+                // whose hit point check runs on a timer, stop with its context).
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchStateModel>().CurrentTick > 10,
                     Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]", cell + "/showButton");
+                var exceptions = new List<string>();
+                Application.LogCallback onException = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+                Application.logMessageReceived += onException;
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && !GlobalContext.IsContextInstalled("MatchContext"), "ReplayUI(Clone)/ReplayConsole/quitButton");
+                float quit = Time.time;
+                Play(() => Time.time > quit + 60, 4000);
+                finished = null;
+                Play(() => finished != null && UnityEngine.Object.FindObjectOfType<MatchResultDialog>() != null, 20000,
+                    Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]", cell + "/showButton");
+                Application.logMessageReceived -= onException;
+                Assert.Empty(exceptions);
             }
         }
 

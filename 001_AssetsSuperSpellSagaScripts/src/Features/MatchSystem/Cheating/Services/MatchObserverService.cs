@@ -21,7 +21,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Cheating.Services
     /// Watches a running match for tampering and keeps every violation reported, in arrival order,
     /// until the service is disposed.
     /// </summary>
-    public class MatchObserverService : IService
+    public class MatchObserverService : IService, IDisposable
     {
         static readonly IGalbezoLogger LOGGER = LogManager.GetLogger(typeof(MatchObserverService));
 
