@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MainMenu;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Configs;
-using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking.INtros;
 using Assets._SuperSpellSaga.Scripts.Features.SoundSystem;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
@@ -30,8 +29,6 @@ using UnityUtilities.Communication;
 
 public static partial class Program
 {
-    // The matchmaking dialog's default intro (Data/Scenes/Dialogs.json).
-    private const string MatchmakingIntroPrefab = "Dialogs/Matchmaking/DefaultMatchmakingIntro";
     // The main dialog (Data/Scenes/Dialogs.json).
     private const string MainDialogPrefab = "Dialogs/MainDialog";
     // The toasts' controller and its toast (Data/Scenes/Toast.json).
@@ -79,7 +76,6 @@ public static partial class Program
         Object.Instantiate((GameObject)GameData.Resource(ToastsPrefab, typeof(GameObject)), canvas.transform, false).name = "Toasts";
         CompleteToastPrefab();
 
-        CompleteMatchmakingIntro();
         cameraRoot.SetActive(true);
         contextRoot.SetActive(true);
         canvas.SetActive(true);
@@ -104,22 +100,6 @@ public static partial class Program
         controller.defaultState = "Hidden";
         controller.AddTransition("Hidden", "Show", -1f, "Show", true);
         controller.AddTransition("Show", "Hidden", 1f);
-        animator.runtimeAnimatorController = controller;
-    }
-
-    private static void CompleteMatchmakingIntro()
-    {
-        MatchmakingIntro intro = GameData.Resource(MatchmakingIntroPrefab, typeof(MatchmakingIntro)) as MatchmakingIntro;
-        Animator animator = intro == null ? null : typeof(MatchmakingIntro).GetField("animator", Instance).GetValue(intro) as Animator;
-        if (animator == null || animator.runtimeAnimatorController != null)
-        {
-            return;
-        }
-        RuntimeAnimatorController controller = new RuntimeAnimatorController();
-        controller.name = "MatchmakingIntro";
-        controller.defaultState = "Searching";
-        controller.AddTransition("Searching", "StartMatch", -1f, "StartMatch", true);
-        controller.AddTransition("StartMatch", "Started", 1f);
         animator.runtimeAnimatorController = controller;
     }
 }

@@ -179,11 +179,10 @@ namespace SuperSpellSaga.Backend
                 {
                     return Reply.Error(400, "InvalidCharacters");
                 }
-                if ((int)call.User["renamingTokens"] <= 0)
+                if (!AccountStore.Charge(call.User, "renamingTokens", 1))
                 {
                     return Reply.Error(400, "NoTokensLeft");
                 }
-                call.User["renamingTokens"] = (int)call.User["renamingTokens"] - 1;
             }
 
             call.User["scoreObject"]["name"] = name;
