@@ -19,6 +19,7 @@ namespace SuperSpellSaga.Backend
         private const string STARTED = "_startedAt";
         private const string DURATION = "_duration";
         private const string HERO_KEYS_SINCE = "_heroKeysSince";
+        public const string FRIEND_BONUS_SINCE = "_friendBonusSince";
         private const string HERO_RUNES = "_heroRunes";
 
         public enum Purchase { Done, NotExisting, CannotPay }
@@ -31,7 +32,8 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// The account as the game reads it, at this moment: a copy with the win-count time passed,
-        /// the idle-reward stacks and time left and each running map reward's time left reckoned
+        /// the idle-reward stacks and time left, the friend bonus's cooldown (its reward's duration
+        /// from its collection) and each running map reward's time left reckoned
         /// from the stored times, which the copy leaves out.
         /// </summary>
         public JObject View(JObject user)
@@ -53,6 +55,11 @@ namespace SuperSpellSaga.Backend
             if (user[HERO_KEYS_SINCE] != null)
             {
                 view["nextHeroKeysTimeLeft"] = (int)Math.Max(0, HeroKeysCooldown(user) - (now - (long)user[HERO_KEYS_SINCE]));
+            }
+            NewPlayerSetup.Reward friendBonus;
+            if (user[FRIEND_BONUS_SINCE] != null && setup.Rewards.TryGetValue(AreaReward(user, "FRIENDBONUS_REWARD"), out friendBonus))
+            {
+                view["friendObject"]["friendBonusTimeLeft"] = (int)Math.Max(0, friendBonus.Duration - (now - (long)user[FRIEND_BONUS_SINCE]));
             }
             foreach (JObject offer in view["adOffers"])
             {
@@ -421,7 +428,7 @@ namespace SuperSpellSaga.Backend
             return rewards.Count > 0 ? rewards[Choose(rewards.ConvertAll(id => setup.Rewards[id].Weight))] : -1;
         }
 
-        private List<int> AreaRewards(JObject user, string conditionType)
+        public List<int> AreaRewards(JObject user, string conditionType)
         {
             List<int> rewards = new List<int>();
             NewPlayerSetup.Area area;

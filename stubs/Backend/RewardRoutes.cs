@@ -85,20 +85,29 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The friend bonus once its score reaches the area's friend bonus reward's minimum and it
-        /// is not collected: the reward granted and marked collected.
+        /// The friend bonus once its score reaches an area's friend bonus reward's minimum and it
+        /// is not collected: the reward of the highest minimum reached (as FriendBonusService
+        /// reckons it) granted and marked collected, its cooldown (the reward's duration) running
+        /// from now.
         /// </summary>
         private Reply CollectFriendBonus(Call call)
         {
             JObject friend = (JObject)call.User["friendObject"];
-            int rewardId = Accounts.AreaReward(call.User, "FRIENDBONUS_REWARD");
-            NewPlayerSetup.Reward reward;
-            if ((bool?)friend["friendBonusCollected"] == true || !setup.Rewards.TryGetValue(rewardId, out reward)
-                || ((int?)friend["friendBonusScore"] ?? 0) < reward.FriendBonusMinScore)
+            int score = (int?)friend["friendBonusScore"] ?? 0;
+            int rewardId = -1;
+            foreach (int id in Accounts.AreaRewards(call.User, "FRIENDBONUS_REWARD"))
+            {
+                if (setup.Rewards[id].FriendBonusMinScore <= score && (rewardId < 0 || setup.Rewards[id].FriendBonusMinScore > setup.Rewards[rewardId].FriendBonusMinScore))
+                {
+                    rewardId = id;
+                }
+            }
+            if ((bool?)friend["friendBonusCollected"] == true || rewardId < 0)
             {
                 return Reply.NotExisting();
             }
             friend["friendBonusCollected"] = true;
+            call.User[AccountStore.FRIEND_BONUS_SINCE] = AccountStore.Now();
             return RewardReply(call.User, Accounts.Grant(call.User, rewardId));
         }
 
