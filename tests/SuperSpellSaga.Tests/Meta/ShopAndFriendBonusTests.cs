@@ -1,0 +1,91 @@
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Shop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Meta
+{
+    /// <summary>
+    /// The social tab's friend bonus and the shop's area pack, by the player's taps from the start.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class ShopAndFriendBonusTests
+    {
+        private const string Main = "DialogController/MainDialog(Clone)/";
+        private const string Bonus = Main + "tabView/content/SocialTab(Clone)/friendBonusWidget/";
+        private const string AreaPack = Main + "tabView/content/ShopTab(Clone)/categories5/";
+        private const string SpellPoints = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
+        private const string Currencies = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea";
+
+        [Fact]
+        public void TheFriendBonusIsCollectedAndItsCooldownRefusesAnother()
+        {
+            using (PlayerRun run = PlayerRun.Returning("friend-bonus"))
+            {
+                JObject account = run.Backend.Accounts.Find("friend-bonus");
+                int soft = (int)account["softCurrency"];
+                ToTheMain(run);
+                Frames.Tap(Main + "tabBar/TabButton(Clone)[3]");
+                // The first tier is reached and its timer is over: progress toward the next tier, collectable.
+                Assert.Equal("0/10", Frames.Shown(Bonus + "levelupProgressTxt"));
+
+                Frames.Tap(Bonus + "collectButton");
+                Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
+                Frames.Tap(Currencies);
+                Frames.RunUntil(() => Frames.Shown("DialogController/TopHud/Soft/amountTxt") == (soft + 10).ToString(), "The top bar did not show the bonus.");
+                Assert.Equal(soft + 10, (int)account["softCurrency"]);
+                Frames.RunUntil(() => (Frames.Shown(Bonus + "timerTxt") ?? "").StartsWith("label_friendBonus_cooldown"), "The cooldown did not show.");
+
+                // During the cooldown the widget shows its info instead.
+                Frames.Tap(Bonus + "infoClickArea");
+                Frames.RunUntil(() => Taps.Find(Bonus + "infoVisualizer").GetComponent<PopupWidgetVisualizer>().IsVisible, "The info did not show.");
+                Assert.Null(Open<RewardsDialog>());
+                Assert.Equal(soft + 10, (int)account["softCurrency"]);
+            }
+        }
+
+        [Fact]
+        public void TheAreaPackIsBoughtAtItsPriceAndAnotherWithoutItIsRefused()
+        {
+            using (PlayerRun run = PlayerRun.Returning("area-pack", account => account["hardCurrency"] = 40))
+            {
+                JObject account = run.Backend.Accounts.Find("area-pack");
+                int soft = (int)account["softCurrency"];
+                ToTheMain(run);
+                Frames.Tap(Main + "tabBar/TabButton(Clone)");
+
+                Frames.Tap(AreaPack + "button");
+                Frames.RunUntil(() => Open<RewardsDialog>() != null && Object.FindObjectOfType<AreaPackRewardIntro>() != null, "The area pack's intro did not show.");
+                // Its price (30) charged, its reward (10 hard, 100 soft) granted.
+                Frames.RunUntil(() => (int)account["softCurrency"] == soft + 100, "The area pack was not bought.");
+                Assert.Equal(40 - 30 + 10, (int)account["hardCurrency"]);
+                Frames.Tap(Currencies);
+                Frames.Tap(SpellPoints);
+                Frames.Tap(SpellPoints);
+                Frames.RunUntil(() => Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "20", "The top bar did not show the purchase.");
+
+                // 20 is too little: the shop points at its hard currency package, and nothing is bought.
+                Frames.Tap(AreaPack + "button");
+                Frames.RunUntil(() => Taps.Find(Main + "tabView/content/ShopTab(Clone)/highlighter").activeInHierarchy, "The shop did not point at a currency package.");
+                Assert.Null(Open<RewardsDialog>());
+                Assert.Equal(20, (int)account["hardCurrency"]);
+            }
+        }
+
+        private static void ToTheMain(PlayerRun run)
+        {
+            run.AcceptAgreement();
+            Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
