@@ -555,11 +555,12 @@ namespace SuperSpellSaga.Backend
                     AccountStore.ResetAdOffers(user);
                     break;
                 case "unlockFriendBonus":
-                    // The score the area's friend bonus reward asks, not collected.
+                    // The score the area's friend bonus reward asks, not collected, its cooldown over.
                     NewPlayerSetup.Reward friendBonus;
                     int minScore = setup.Rewards.TryGetValue(Accounts.AreaReward(user, "FRIENDBONUS_REWARD"), out friendBonus) ? friendBonus.FriendBonusMinScore : 0;
                     user["friendObject"]["friendBonusScore"] = Math.Max((int?)user["friendObject"]["friendBonusScore"] ?? 0, minScore);
                     user["friendObject"]["friendBonusCollected"] = false;
+                    user.Remove(AccountStore.FRIEND_BONUS_SINCE);
                     break;
                 case "addFriendBonusScore":
                     user["friendObject"]["friendBonusScore"] = ((int?)user["friendObject"]["friendBonusScore"] ?? 0) + (number(0) ?? 1);
