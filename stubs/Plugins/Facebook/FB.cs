@@ -1,5 +1,7 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): initialises, but the user is never logged in; login and Graph requests answer
-// with an error. Answers come on the engine player loop, never inside the call.
+// Stand-in for the Facebook SDK (Facebook.Unity): not logged in at the start; a login signs in the device's person
+// (DevicePerson: one id and name on this machine) with the permissions asked for, until LogOut. The Graph answers
+// /me/friends, the one query the game sends, with an empty list: there is no social graph here. Answers come on the
+// engine player loop, never inside the call.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -32,14 +34,11 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        private const string NotAvailable = "Facebook is not available on this platform";
-
         public static bool IsInitialized { get; private set; }
 
-        /// <summary>Nobody is ever logged in here.</summary>
         public static bool IsLoggedIn
         {
-            get { return false; }
+            get { return AccessToken.CurrentAccessToken != null; }
         }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
@@ -55,56 +54,66 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            Answer(callback);
+            List<string> asked = new List<string>(permissions);
+            PlayerLoopQueue.Enqueue(() =>
+            {
+                AccessToken.CurrentAccessToken = new AccessToken(DevicePerson.Id, asked);
+                if (callback != null) callback(new FacebookResult(new Dictionary<string, object>()));
+            });
         }
 
-        public static void LogOut() { }
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
-            Answer(callback);
-        }
-
-        private static void Answer<T>(FacebookDelegate<T> callback) where T : IResult
-        {
-            if (callback == null) return;
-            T result = (T)(IResult)new FacebookResult(NotAvailable);
-            PlayerLoopQueue.Enqueue(() => callback(result));
+            Dictionary<string, object> friends = new Dictionary<string, object> { { "data", new List<object>() } };
+            PlayerLoopQueue.Enqueue(() =>
+            {
+                if (callback != null) callback(new FacebookResult(friends));
+            });
         }
     }
 
     public class AccessToken
     {
-        /// <summary>Null: there is no logged-in user.</summary>
-        public static AccessToken CurrentAccessToken
+        /// <summary>The logged-in user's token; null when nobody is logged in.</summary>
+        public static AccessToken CurrentAccessToken { get; internal set; }
+
+        internal AccessToken(string userId, IEnumerable<string> permissions)
         {
-            get { return null; }
+            UserId = userId;
+            Permissions = permissions;
+            ExpirationTime = System.DateTime.MaxValue;
         }
 
         public string UserId { get; private set; }
 
         public IEnumerable<string> Permissions { get; private set; }
 
+        /// <summary>The device's login does not expire.</summary>
         public System.DateTime ExpirationTime { get; private set; }
     }
 
     internal class FacebookResult : ILoginResult, IGraphResult
     {
-        public FacebookResult(string error)
+        public FacebookResult(IDictionary<string, object> resultDictionary)
         {
-            Error = error;
+            ResultDictionary = resultDictionary;
         }
 
-        public string Error { get; private set; }
+        public string Error
+        {
+            get { return null; }
+        }
 
         public bool Cancelled
         {
             get { return false; }
         }
 
-        public IDictionary<string, object> ResultDictionary
-        {
-            get { return new Dictionary<string, object>(); }
-        }
+        public IDictionary<string, object> ResultDictionary { get; private set; }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the IronSource ads SDK: no ad is ever available; a show request fails through onRewardedVideoAdShowFailedEvent
-// (on the engine player loop, as the SDK's answers never come inside the call).
+// Stand-in for the IronSource ads SDK: a rewarded video for every placement, which plays at once when shown: the SDK's
+// events opened, started, ended, rewarded (with the placement) and closed come on the engine player loop, as the SDK's
+// answers never come inside the call.
 using System;
 using UnityEngine;
 
@@ -27,7 +28,7 @@ public class IronSource
 
     public bool isRewardedVideoAvailable()
     {
-        return false;
+        return true;
     }
 
     public bool isRewardedVideoPlacementCapped(string placementName)
@@ -35,11 +36,11 @@ public class IronSource
         return false;
     }
 
-    /// <summary>There is no ad to show, so the show fails.</summary>
+    /// <summary>The video plays through and rewards its placement; the game reads only the placement's name.</summary>
     public void showRewardedVideo(string placementName)
     {
-        IronSourceError error = new IronSourceError(0, "No ad available for placement " + placementName);
-        PlayerLoopQueue.Enqueue(() => IronSourceEvents.RaiseShowFailed(error));
+        IronSourcePlacement placement = new IronSourcePlacement(placementName, null, 0);
+        PlayerLoopQueue.Enqueue(() => IronSourceEvents.RaiseShown(placement));
     }
 }
 
@@ -59,10 +60,13 @@ public class IronSourceEvents : MonoBehaviour
     public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 
-    internal static void RaiseShowFailed(IronSourceError error)
+    internal static void RaiseShown(IronSourcePlacement placement)
     {
-        Action<IronSourceError> handler = onRewardedVideoAdShowFailedEvent;
-        if (handler != null) handler(error);
+        onRewardedVideoAdOpenedEvent?.Invoke();
+        onRewardedVideoAdStartedEvent?.Invoke();
+        onRewardedVideoAdEndedEvent?.Invoke();
+        onRewardedVideoAdRewardedEvent?.Invoke(placement);
+        onRewardedVideoAdClosedEvent?.Invoke();
     }
 }
 
