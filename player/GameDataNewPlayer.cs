@@ -112,6 +112,9 @@ public static partial class GameData
         setup.WinCountCooldown = WinCountRewardHelper.CooldownDuration;
         setup.IdleRewardMaxStacks = 2;
         setup.ClanCreationCost = user.ClanCreationCost;
+        // The quest ad bonus is an AdService's answer, which reads none of its state (an AdService needs the running contexts).
+        setup.QuestAdBonus = ((Assets._SuperSpellSaga.Scripts.Features.Ads.Services.AdService)System.Runtime.CompilerServices.RuntimeHelpers
+            .GetUninitializedObject(typeof(Assets._SuperSpellSaga.Scripts.Features.Ads.Services.AdService))).GetQuestAdBonus();
         setup.MatchStagePoints = (int)typeof(Assets._SuperSpellSaga.Scripts.Network.Requests.GetMatchRewardRequestResponseCreator)
             .GetField("STAGE_POINTS", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetRawConstantValue();
         foreach (var stat in database.AchievementDatabase.PlayerStats)

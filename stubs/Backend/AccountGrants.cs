@@ -758,6 +758,20 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
+        /// One more ad bonus of the quest; the first takes the game's quest ad bonus share of a
+        /// running quest's duration off its time (the game counts the bonus once, whatever the count).
+        /// </summary>
+        public void AddQuestBonus(JObject reward)
+        {
+            int bonuses = (int?)reward["bonusCounter"] ?? 0;
+            reward["bonusCounter"] = bonuses + 1;
+            if (bonuses == 0 && reward[DURATION] != null)
+            {
+                reward[DURATION] = (int)reward[DURATION] - (int)((int)reward[DURATION] * setup.QuestAdBonus);
+            }
+        }
+
+        /// <summary>
         /// Every started quest is done from now on.
         /// </summary>
         public static void FinishQuests(JObject user)

@@ -145,6 +145,11 @@ namespace SuperSpellSaga.Backend
         /// </summary>
         public int MatchStagePoints;
 
+        /// <summary>
+        /// The share of a quest's duration its ad bonus takes off (the game's AdService.GetQuestAdBonus).
+        /// </summary>
+        public float QuestAdBonus;
+
         public class Hero
         {
             public int DefaultSkinId;

@@ -194,7 +194,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: map slot id}; the quest counts one more bonus.
+        /// Body: {value: map slot id}; the quest counts one more bonus, and a running quest's first
+        /// shortens it.
         /// </summary>
         private Reply AddQuestBonus(Call call)
         {
@@ -204,7 +205,7 @@ namespace SuperSpellSaga.Backend
                 return Reply.NotExisting();
             }
 
-            slot["mapReward"]["bonusCounter"] = ((int?)slot["mapReward"]["bonusCounter"] ?? 0) + 1;
+            Accounts.AddQuestBonus((JObject)slot["mapReward"]);
             return UserReply(call.User);
         }
 
