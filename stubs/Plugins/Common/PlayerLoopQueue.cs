@@ -31,9 +31,11 @@ internal class PlayerLoopQueue : MonoBehaviour
         }
     }
 
-    // The engine's reset destroys the host: answers queued before it are not given after it.
+    // The engine's reset (a new device) destroys the host: answers queued before it are not given after it, and nobody
+    // is logged in to Facebook.
     private void OnDestroy()
     {
         pending.Clear();
+        Facebook.Unity.AccessToken.CurrentAccessToken = null;
     }
 }
