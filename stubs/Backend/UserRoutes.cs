@@ -136,16 +136,15 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: Google id, valueTwo: Game Center id, valueThree: Facebook id}; answers
-        /// the cloud data of the account linked to one of them (a Facebook id as the account or its
-        /// public profile holds it), another account before the asking one, which may have just
-        /// linked the same id.
+        /// the cloud data of the first account made that is linked to one of them (a Facebook id as
+        /// the account or its public profile holds it).
         /// </summary>
         private Reply GetUserByAccount(Call call)
         {
             string googleId = call.Value("valueOne");
             string gameCenterId = call.Value("valueTwo");
             string facebookId = call.Value("valueThree");
-            foreach (JObject user in Accounts.All().OrderBy(user => user == call.User))
+            foreach (JObject user in Accounts.All())
             {
                 if (Linked(user, "googleId", googleId) || Linked(user, "appleId", gameCenterId) || Linked(user, "facebookId", facebookId)
                     || Linked((JObject)user["friendObject"], "facebookId", facebookId))

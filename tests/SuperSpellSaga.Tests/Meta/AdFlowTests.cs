@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Meta
+{
+    /// <summary>
+    /// A rewarded ad from the player's start: the shop's ad offer through the ad's confirmation and
+    /// presentation to its reward, collected from the backend.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class AdFlowTests
+    {
+        private const string Offer = "DialogController/MainDialog(Clone)/tabView/content/ShopTab(Clone)/categories2/availableUIPacks2/Button";
+
+        [Fact]
+        public void TheShopsAdOfferPlaysItsAdAndItsRewardReachesTheTopBarThenItWaitsItsTimer()
+        {
+            using (PlayerRun run = PlayerRun.Returning("ad-viewer"))
+            {
+                JObject account = run.Backend.Accounts.Find("ad-viewer");
+                int soft = (int)account["softCurrency"];
+
+                string printed = Play(shown => shown.Contains("Toast: label_shop_itemOnCooldown") && (int)account["softCurrency"] > soft
+                        && shown.Contains("Top bar: CURRENCY_SOFT " + (int)account["softCurrency"] + ","),
+                    PlayerRun.Confirm, "DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)", Offer,
+                    "DialogController/AdConfirmationDialog(Clone)/confirmButton",
+                    "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea", Offer);
+
+                Assert.Contains("Dialog opened: AdPresentationDialog", printed);
+                Assert.DoesNotContain("label_adsUnavailable_popUpHeader", printed);
+            }
+        }
+
+        /// <summary>
+        /// The player's taps from the lines, handed on after each frame, until what it printed
+        /// satisfies the condition; what it printed.
+        /// </summary>
+        private static string Play(Func<string, bool> done, params string[] lines)
+        {
+            StringWriter printed = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
+                DateTime deadline = DateTime.UtcNow.AddSeconds(40);
+                while (!done(printed.ToString()))
+                {
+                    Assert.True(DateTime.UtcNow < deadline, "The ad offer's flow did not end:\n" + printed);
+                    Engine.Frame();
+                    taps.Deliver();
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
+        }
+    }
+}
