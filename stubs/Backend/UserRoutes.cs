@@ -136,7 +136,8 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: Google id, valueTwo: Game Center id, valueThree: Facebook id}; answers
-        /// the cloud data of the account linked to one of them.
+        /// the cloud data of the first account made that is linked to one of them (a Facebook id as
+        /// the account or its public profile holds it).
         /// </summary>
         private Reply GetUserByAccount(Call call)
         {
@@ -145,7 +146,8 @@ namespace SuperSpellSaga.Backend
             string facebookId = call.Value("valueThree");
             foreach (JObject user in Accounts.All())
             {
-                if (Linked(user, "googleId", googleId) || Linked(user, "appleId", gameCenterId) || Linked(user, "facebookId", facebookId))
+                if (Linked(user, "googleId", googleId) || Linked(user, "appleId", gameCenterId) || Linked(user, "facebookId", facebookId)
+                    || Linked((JObject)user["friendObject"], "facebookId", facebookId))
                 {
                     return Reply.Of(new JObject
                     {
