@@ -32,7 +32,7 @@ public static partial class Program
             }
             return JsonUtility.ToJson(NetworkParser.ParseMatchPlayerProfile(user), false);
         };
-        MatchServer.ResultKept = result => SuperSpellSaga.Backend.BackendServer.Current?.KeepMatchResult(result.MatchId, result.PlayerIds, result.WinnerId, result.Draw, result.AreaBoss);
+        MatchServer.ResultKept = result => SuperSpellSaga.Backend.BackendServer.Current?.KeepMatchResult(result.MatchId, result.PlayerIds, result.WinnerId, result.Draw, result.AreaBoss, result.Match);
         RegisterChatMessage(200, new ClanLogMessageSerializer());
         RegisterChatMessage(201, new ClanUpdateSerializer());
     }

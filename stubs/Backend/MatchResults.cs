@@ -20,19 +20,35 @@ namespace SuperSpellSaga.Backend
             public bool Draw;
             public bool AreaBoss;
             public bool Rewarded;
+            /// <summary>The match as the room server keeps it (id, matchType, matchResult, playerOne, playerTwo), or null.</summary>
+            public JObject Match;
             /// <summary>The players whose accounts have not counted the match yet.</summary>
             public HashSet<string> Uncounted;
         }
 
         /// <summary>
         /// A finished match of the room server: its players' user ids, the winner's (null for a
-        /// draw or the bot's win), whether it was a draw and whether it was against the area boss.
+        /// draw or the bot's win), whether it was a draw and whether it was against the area boss,
+        /// and the match itself (JSON: id, matchType, matchResult, playerOne, playerTwo; null when
+        /// the room server does not hold its players), which its uploaded replay joins.
         /// </summary>
-        public void KeepMatchResult(string matchId, IEnumerable<string> playerIds, string winnerId, bool draw, bool areaBoss)
+        public void KeepMatchResult(string matchId, IEnumerable<string> playerIds, string winnerId, bool draw, bool areaBoss, string match)
         {
             lock (matchResults)
             {
-                matchResults[matchId] = new MatchResult { WinnerId = winnerId, Draw = draw, AreaBoss = areaBoss, Uncounted = new HashSet<string>(playerIds) };
+                matchResults[matchId] = new MatchResult { WinnerId = winnerId, Draw = draw, AreaBoss = areaBoss, Uncounted = new HashSet<string>(playerIds), Match = match == null ? null : JObject.Parse(match) };
+            }
+        }
+
+        /// <summary>
+        /// The match of that id as the room server handed it over, or null.
+        /// </summary>
+        private JObject RoomServerMatch(string matchId)
+        {
+            lock (matchResults)
+            {
+                MatchResult result;
+                return matchResults.TryGetValue(matchId, out result) && result.Match != null ? (JObject)result.Match.DeepClone() : null;
             }
         }
 

@@ -1,6 +1,8 @@
 // Stand-in for the game's backend server: friends, public profiles, score lists and uploaded matches (social/, match/friendReplay, match/replay), kept in memory.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using Newtonsoft.Json.Linq;
 
 namespace SuperSpellSaga.Backend
@@ -260,7 +262,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: BackendFriendReplay {playerOneTag, playerTwoTag, matchResult, match}.
+        /// Body: BackendFriendReplay {playerOneTag, playerTwoTag, matchResult, match}; the match is
+        /// kept with the version that recorded its replay.
         /// </summary>
         private Reply AddFriendReplay(Call call)
         {
@@ -272,6 +275,7 @@ namespace SuperSpellSaga.Backend
             }
 
             match["matchResult"] = call.Value("matchResult") ?? (string)match["matchResult"];
+            match["version"] = ReplayVersion((string)match["replay"]);
             matches[(string)match["id"]] = match;
             foreach (string tag in new[] { call.Value("playerOneTag"), call.Value("playerTwoTag") })
             {
@@ -286,7 +290,8 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: match id, valueTwo: the serialized replay}; it joins the kept match of
-        /// that id, or is kept on its own.
+        /// that id (or the room server's match of that id), or is kept on its own, with the version
+        /// that recorded it.
         /// </summary>
         private Reply AddReplay(Call call)
         {
@@ -299,11 +304,26 @@ namespace SuperSpellSaga.Backend
             JObject match;
             if (!matches.TryGetValue(matchId, out match))
             {
-                match = new JObject { ["id"] = matchId };
+                match = RoomServerMatch(matchId) ?? new JObject { ["id"] = matchId };
                 matches[matchId] = match;
             }
             match["replay"] = call.Value("valueTwo");
+            match["version"] = ReplayVersion(call.Value("valueTwo"));
             return Reply.Empty;
+        }
+
+        /// <summary>
+        /// The game version that recorded a serialized replay (MatchReplay.Serialize: Base64 of the
+        /// GZip of its binary form, MatchReplaySerializer's, which begins with the replay's id and
+        /// version, each a length-prefixed string).
+        /// </summary>
+        private static string ReplayVersion(string replay)
+        {
+            using (BinaryReader reader = new BinaryReader(new GZipStream(new MemoryStream(Convert.FromBase64String(replay)), CompressionMode.Decompress)))
+            {
+                reader.ReadString();
+                return reader.ReadString();
+            }
         }
     }
 }

@@ -44,7 +44,8 @@ public static class MatchServer
     }
 
     /// <summary>A finished match's result as the server keeps it: its players' ids, the winner's (null for a draw or
-    /// a bot's win), the winner's hitpoint fraction, and whether it was an area boss match.</summary>
+    /// a bot's win), the winner's hitpoint fraction, whether it was an area boss match, and the match itself (JSON, as
+    /// the backend keeps a match: id, matchType, matchResult, playerOne, playerTwo; null without its two players).</summary>
     public class MatchResult
     {
         public string MatchId;
@@ -53,6 +54,7 @@ public static class MatchServer
         public bool Draw;
         public float WinnerHitpoints;
         public bool AreaBoss;
+        public string Match;
     }
 
     /// <summary>Each finished match's result by match id, kept at its first match-finished event (3).</summary>
@@ -61,13 +63,18 @@ public static class MatchServer
     /// <summary>Told each result as it is kept; the player hands it to the backend stand-in.</summary>
     public static Action<MatchResult> ResultKept;
 
-    /// <summary>What the server keeps of a room's match: its id and what each actor sent.</summary>
+    /// <summary>What the server keeps of a room's match: its id, what each actor sent, its type (EMatchTypes' name, by
+    /// the request that started it), the players' profiles it sent with the match data by actor number, and the bot a
+    /// player alone asked for (its profile as the request carries it).</summary>
     internal class Match
     {
         public string Id;
         public bool AreaBoss;
+        public string MatchType;
         public readonly Dictionary<int, string> PlayerIds = new Dictionary<int, string>();
         public readonly Dictionary<int, string> FriendProfiles = new Dictionary<int, string>();
+        public readonly Dictionary<int, string> Profiles = new Dictionary<int, string>();
+        public string BotProfile;
     }
 
     /// <summary>
@@ -92,12 +99,15 @@ public static class MatchServer
         {
             case PLAYER_ID:
                 match.PlayerIds[sender.ID] = (string)args[0];
+                match.MatchType = "PvPMatch";
                 StartWhenAllSent(room, match);
                 break;
             case REQUEST_BOT_MATCH:
             case REQUEST_AREA_BOSS_MATCH:
                 match.PlayerIds[sender.ID] = (string)args[0];
                 match.AreaBoss = eventCode == REQUEST_AREA_BOSS_MATCH;
+                match.MatchType = room.PlayerCount > 1 ? "PvPMatch" : match.AreaBoss ? "BossMatch" : "BotMatch";
+                match.BotProfile = room.PlayerCount > 1 ? null : args[2] as string;
                 if (room.PlayerCount == 1) SendMatchData(room, match, new[] { sender });
                 else StartWhenAllSent(room, match);
                 break;
@@ -141,10 +151,32 @@ public static class MatchServer
             WinnerId = winnerId,
             Draw = winner == -1,
             WinnerHitpoints = Convert.ToSingle(args[1]),
-            AreaBoss = match.AreaBoss
+            AreaBoss = match.AreaBoss,
+            Match = MatchOf(match, winner)
         };
         Results[match.Id] = result;
         ResultKept?.Invoke(result);
+    }
+
+    /// <summary>
+    /// The match with its type, its players (those the match data went to, by actor number, then the bot) and its result
+    /// as player one's (a winner who is no player of the match, the bot, is player two). Null without two players.
+    /// </summary>
+    private static string MatchOf(Match match, int winner)
+    {
+        List<int> actors = new List<int>(match.Profiles.Keys);
+        actors.Sort();
+        List<string> profiles = actors.ConvertAll(actor => match.Profiles[actor]);
+        if (match.BotProfile != null) profiles.Add(match.BotProfile);
+        if (profiles.Count < 2) return null;
+        return new JObject
+        {
+            ["id"] = match.Id,
+            ["matchType"] = match.MatchType,
+            ["matchResult"] = winner == -1 ? "Draw" : actors.IndexOf(winner) == 0 ? "PlayerOne" : "PlayerTwo",
+            ["playerOne"] = JObject.Parse(profiles[0]),
+            ["playerTwo"] = JObject.Parse(profiles[1])
+        }.ToString(Formatting.None);
     }
 
     private static bool IsFull(Room room, Dictionary<int, string> sent)
@@ -177,6 +209,7 @@ public static class MatchServer
                 return;
             }
             playerList.Add(new JObject { ["valueOne"] = player.ID, ["valueTwo"] = JObject.Parse(profile) });
+            match.Profiles[player.ID] = profile;
         }
         match.Id = Guid.NewGuid().ToString();
         string matchData = new JObject { ["matchId"] = match.Id, ["matchPlayerList"] = playerList }.ToString(Formatting.None);
