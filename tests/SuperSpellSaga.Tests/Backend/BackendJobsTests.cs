@@ -80,6 +80,7 @@ namespace SuperSpellSaga.Tests.Backend
 
                 Frames.Tap(Main + "tabBar/TabButton(Clone)");
                 Frames.Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Frames.Tap("DialogController/ShopSpellbookDetailsDialog(Clone)/buyButton");
 
                 Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] < hard, "The package was not bought.");
                 Assert.Equal(hard - GameData.NewPlayerSetup().ShopPackages[5].Amount, (int)account["hardCurrency"]);

@@ -26,6 +26,7 @@ namespace SuperSpellSaga.Tests.Rewards
                 Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
                 Frames.Tap(Main + "tabBar/TabButton(Clone)");
                 Frames.Tap(Main + "tabView/content/ShopTab(Clone)/categories3/availableUIPacks0/Button");
+                Frames.Tap("DialogController/ShopSpellbookDetailsDialog(Clone)/buyButton");
                 Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
 
                 Frames.Tap(Widget);

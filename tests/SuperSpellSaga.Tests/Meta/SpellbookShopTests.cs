@@ -1,0 +1,65 @@
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Meta
+{
+    /// <summary>
+    /// The shop's spellbook, by the player's taps: its pack opens its details, whose buy button
+    /// buys it, or shows the game's refusal when the currency does not cover it.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class SpellbookShopTests
+    {
+        private const string Shop = "DialogController/MainDialog(Clone)/tabView/content/ShopTab(Clone)/";
+        private const string Details = "DialogController/ShopSpellbookDetailsDialog(Clone)/";
+
+        [Fact]
+        public void TheSpellbookIsBoughtThroughItsDetailsAndThenRefusedForWantOfCurrency()
+        {
+            using (PlayerRun run = PlayerRun.Returning("spellbook-buyer", account => account["hardCurrency"] = 20))
+            {
+                JObject account = run.Backend.Accounts.Find("spellbook-buyer");
+                run.ToTheMenu();
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)");
+
+                // The pack opens its details with the points it gives.
+                Frames.Tap(Shop + "categories3/availableUIPacks0/Button");
+                Frames.RunUntil(() => Open<ShopSpellbookDetailsDialog>() != null, "The spellbook's details did not open.");
+                Assert.Equal("10", Frames.Shown(Details + "totalSpellPointsTxt"));
+
+                // Its buy button charges the price and grants the reward.
+                int points = Points(account);
+                Frames.Tap(Details + "buyButton");
+                Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] == 5, "The spellbook was not bought.");
+                Assert.Equal(points + 10, Points(account));
+                string widget = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
+                Frames.Tap(widget);
+                Frames.Tap(widget);
+                Frames.RunUntil(() => Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "5", "The top bar did not show the charge.");
+
+                // With 5 left of its 15, the buy button brings the shop's own refusal: the hard
+                // currency's pack highlighted, nothing charged.
+                Frames.Tap(Shop + "categories3/availableUIPacks0/Button");
+                Frames.Tap(Details + "buyButton");
+                Frames.RunUntil(() => Taps.Find(Shop + "highlighter") != null && Taps.Find(Shop + "highlighter").activeInHierarchy, "The shop did not point to the hard currency.");
+                Assert.Equal(5, (int)account["hardCurrency"]);
+                Assert.Null(Open<RewardsDialog>());
+            }
+        }
+
+        private static int Points(JObject account)
+        {
+            return account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Sum(spell => (int)spell["spellPoints"]);
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
