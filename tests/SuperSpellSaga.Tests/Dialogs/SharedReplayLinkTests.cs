@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
@@ -13,8 +14,10 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.PlayerProfile;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Replays.View;
+using Assets._SuperSpellSaga.Scripts.Network.Requests;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
@@ -25,7 +28,7 @@ namespace SuperSpellSaga.Tests.Dialogs
     /// <summary>
     /// A replay shared from the profile's replay list, opened by its link on a second account of the
     /// same backend (the device's next account, as the game switches one: the player id saved, the
-    /// game reloaded).
+    /// game reloaded); a friend match's link too.
     /// </summary>
     [Collection("GlobalContext")]
     public class SharedReplayLinkTests
@@ -34,7 +37,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         private const string Result = "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/";
 
         [Fact]
-        public void ASharedBotMatchsLinkLoadsItsReplayOnASecondAccountAndPlaysItToItsResult()
+        public void ASharedMatchsLinkLoadsItsReplayOnASecondAccountAndPlaysItToItsResult()
         {
             using (PlayerRun run = PlayerRun.Returning("sharing-player"))
             {
@@ -48,6 +51,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
                 int winner = finished.IsDraw ? -1 : finished.Winner.MatchPlayerId;
                 int endTick = finished.ReplayData.Replay.MatchEndTick;
+                MatchData played = finished.ReplayData;
                 Play(() => Open<MainDialog>() != null, ResultClickArea(finished));
 
                 // Its replay shared from the profile's replay list.
@@ -66,6 +70,14 @@ namespace SuperSpellSaga.Tests.Dialogs
                 }
                 Assert.Contains("action=share_replay", link);
 
+                // A friend match's upload (match/friendReplay: the match whole, as the friend and clan
+                // training modes send it), here of the same recorded match under an id of its own.
+                MatchData friendMatch = new MatchData { Id = Guid.NewGuid().ToString(), Version = played.Version, MatchType = EMatchTypes.FriendMatch,
+                    StartTimeUTC = played.StartTimeUTC, Players = played.Players, Replay = played.Replay };
+                bool uploaded = false;
+                AddFriendMatchReplayDataBackendRequest.SendRequest(friendMatch, false).Then(() => uploaded = true);
+                Play(() => uploaded);
+
                 // The second account, which neither played nor holds the match, opens the link: the
                 // replay loads from the backend and plays the recorded match to its result.
                 // (once the menu's scene transition has ended: a scene load is not taken during one)
@@ -73,6 +85,10 @@ namespace SuperSpellSaga.Tests.Dialogs
                 GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("watching-player"));
                 GlobalContext.GetSignal<ReloadGameSignal>().Dispatch();
                 Play(() => Open<MainDialog>() != null && (string)GlobalContext.GetModel<IGameState>().User.PlayerId == "watching-player", 3000, PlayerRun.Confirm);
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
+                    && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null, "url " + link.Replace(played.Id, friendMatch.Id));
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "ReplayUI(Clone)/ReplayConsole/quitButton");
+                Play(() => UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
                 finished = null;
                 Play(() => finished != null && Open<MatchResultDialog>() != null, 20000, "url " + link);
                 Assert.IsType<ReplayGameMode>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
