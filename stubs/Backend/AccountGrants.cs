@@ -299,14 +299,44 @@ namespace SuperSpellSaga.Backend
         /// <summary>
         /// A won match's reward, as the game's own match reward shapes it: one of the area's match
         /// rewards (for the area boss, the area's boss rewards) chosen by their weights, and the
-        /// game's stage points; the account's victory points (its score) rise by as many.
+        /// game's stage points; the account's victory points (its score) rise by as many. Then the
+        /// account moves on along the data's chain: a won area boss fight to the next area's first
+        /// stage (<see cref="NextArea"/>), its stage points and boss damage anew; a win that brings
+        /// the stage points to the stage's Points on a stage before its area's last to the next
+        /// stage (<see cref="NextStage"/>), its stage points anew. Nothing moves at the chain's end.
         /// </summary>
         public JObject GrantWin(JObject user, bool areaBoss)
         {
             JObject result = Grant(user, ChooseAreaReward(user, areaBoss ? "MATCH_REWARD_AREA_BOSS" : "MATCH_REWARD"));
             Add(user, result, "stagePoints", setup.MatchStagePoints);
             user["scoreObject"]["score"] = (int)user["scoreObject"]["score"] + setup.MatchStagePoints;
+            if (areaBoss && NextArea(user))
+            {
+                user["stagePoints"] = 0;
+                user["areaBossDamage"] = 0;
+            }
+            else if (!areaBoss && StageReached(user) && NextStage(user))
+            {
+                user["stagePoints"] = 0;
+            }
             return result;
+        }
+
+        /// <summary>
+        /// The account's stage is one before its area's last, and its stage points reach the
+        /// stage's Points.
+        /// </summary>
+        private bool StageReached(JObject user)
+        {
+            NewPlayerSetup.Area area;
+            NewPlayerSetup.Stage stage;
+            int stageId = (int)user["stageDefinitionId"];
+            if (!setup.Areas.TryGetValue((int)user["areaDefinitionId"], out area) || !setup.Stages.TryGetValue(stageId, out stage))
+            {
+                return false;
+            }
+            int index = area.StageIds.IndexOf(stageId);
+            return index >= 0 && index + 1 < area.StageIds.Count && ((int?)user["stagePoints"] ?? 0) >= stage.Points;
         }
 
         /// <summary>

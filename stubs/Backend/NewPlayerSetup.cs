@@ -243,7 +243,7 @@ namespace SuperSpellSaga.Backend
         public class Stage
         {
             public int AreaDefinitionId;
-            /// <summary>The stage points the stage asks before its area boss can be fought.</summary>
+            /// <summary>The stage points the stage asks: a win then moves on to the next stage, on the area's last the area boss can be fought.</summary>
             public int Points;
             public List<MapSlot> MapSlots = new List<MapSlot>();
         }

@@ -45,7 +45,8 @@ namespace SuperSpellSaga.Tests.Backend
                 Frames.RunUntil(() => (int)account["scoreObject"]["score"] > 0, "The win was not rewarded.");
 
                 Assert.True((int)account[rewardCurrency] > currency);
-                Assert.Equal(GameData.NewPlayerSetup().MatchStagePoints, (int)account["stagePoints"]);
+                // The boss's win moves on to the next area, whose stage points count anew.
+                Assert.Equal(fightButton == "bossFightButton" ? 0 : GameData.NewPlayerSetup().MatchStagePoints, (int)account["stagePoints"]);
                 Assert.Equal(GameData.NewPlayerSetup().MatchStagePoints, (int)account["scoreObject"]["score"]);
                 Assert.Equal(1, (int)account["winCountRewardVictoryCount"]);
                 Assert.Equal(1, Stat(account, "MatchWon"));

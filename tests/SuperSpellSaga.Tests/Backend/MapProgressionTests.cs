@@ -1,0 +1,109 @@
+using System.IO;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.AreaUnlock;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
+using GameUtilities.Communication.Registries.impl;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Backend
+{
+    /// <summary>
+    /// Map progression by play, from a returning player's start: a won match's answer carries the
+    /// account's next stage or area, and the game's menu takes it as the map and its dialogs show it.
+    /// </summary>
+    [Collection("GlobalContext")]
+    public class MapProgressionTests
+    {
+        private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
+        private const string Result = "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea";
+
+        /// <summary>
+        /// On stage 2-1 with half its points, a won random match brings them to the stage's points:
+        /// the account is on stage 2-2 with its points anew, and back in the menu the new stage's
+        /// slot holds its quest, which the map opens (no longer a locked preview).
+        /// </summary>
+        [Fact]
+        public void AWinThatReachesTheStagesPointsMovesToTheNextStage()
+        {
+            using (PlayerRun run = PlayerRun.Returning("climber"))
+            {
+                JObject account = run.Backend.Accounts.Find("climber");
+                run.Backend.Accounts.NextArea(account);
+                account["stagePoints"] = 50;
+                Win(run, "fightButtonAudioComponent");
+                Frames.RunUntil(() => GlobalContext.GetModel<IGameState>().User.StageDefinitionId.Value == 22, "The won match did not move the stage.");
+                Assert.Equal(0, (int)account["stagePoints"]);
+
+                // Back in the menu the map plays the move (the stage's unlock), then its slot is tapped.
+                Frames.Tap(Result);
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
+                Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
+                Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");
+                Taps taps = new Taps(new StringReader("[WorldContainer]/World(Clone)/maps1/MapSlot_2_2"));
+                Frames.RunUntil(() => { taps.Deliver(); return Open<QuestDetailsDialog>() != null; }, "The new stage's quest did not open.");
+            }
+        }
+
+        /// <summary>
+        /// The first area's boss falls: the account is on the second area's first stage, its points
+        /// and the boss damage anew; back in the menu the map's transition opens the area unlock
+        /// dialog for the second area, which a tap closes.
+        /// </summary>
+        [Fact]
+        public void AWonAreaBossFightOpensTheNextArea()
+        {
+            using (PlayerRun run = PlayerRun.Returning("boss-beater", account => account["areaBossDamage"] = 0.5))
+            {
+                JObject account = run.Backend.Accounts.Find("boss-beater");
+                Win(run, "fightButtonAudioComponent", "areaBossWidget/bossFightButton");
+                Frames.RunUntil(() => GlobalContext.GetModel<IGameState>().User.AreaDefinitionId.Value == 2, "The won boss fight did not open the next area.");
+                Assert.Equal(21, (int)account["stageDefinitionId"]);
+                Assert.Equal(0, (int)account["stagePoints"]);
+                Assert.Equal(0f, (float)account["areaBossDamage"]);
+
+                Frames.Tap(Result);
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
+                Frames.RunUntil(() => Open<AreaUnlockDialog>() != null, "The area unlock dialog did not open.");
+                Frames.RunUntil(() => Open<AreaUnlockDialog>().GetComponentInChildren<ContinueOverlay>() != null, "The area unlock dialog did not ask for a tap.");
+                Frames.Tap("DialogController/AreaUnlockDialog(Clone)/clickArea");
+                Frames.RunUntil(() => Open<AreaUnlockDialog>() == null, "The area unlock dialog did not close.");
+            }
+        }
+
+        /// <summary>
+        /// From the menu's map tab to a running match; the opponent falls, as a spell's damage and
+        /// its kill check make it, and the match finishes through the game and the room server.
+        /// </summary>
+        private static void Win(PlayerRun run, params string[] buttons)
+        {
+            run.ToTheMenu();
+            foreach (string button in buttons)
+            {
+                Frames.Tap(MapTab + button);
+            }
+            Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+            SuperSpellPlayer opponent = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+            opponent.SetHitpoints(0);
+            GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(opponent);
+        }
+
+        private static MapSnapshotTransitionController Transition()
+        {
+            return UnityEngine.Object.FindObjectOfType<MapSnapshotTransitionController>();
+        }
+
+        private static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+    }
+}
