@@ -9,6 +9,8 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Meta.Quests.Signals;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
@@ -39,8 +41,15 @@ namespace SuperSpellSaga.Tests.Backend
                 JObject account = run.Backend.Accounts.Find("climber");
                 run.Backend.Accounts.NextArea(account);
                 account["stagePoints"] = 50;
+                MatchReward reward = null;
+                GlobalContext.GetSignal<MatchRewardReceivedSignal>().AddListener(received => reward = received);
                 Win(run, "fightButtonAudioComponent");
-                Frames.RunUntil(() => GlobalContext.GetModel<IGameState>().User.StageDefinitionId.Value == 22, "The won match did not move the stage.");
+                Frames.RunUntil(() => reward != null, "No match reward.");
+
+                // The answer as the game applied it: the result's map progress reads a new stage from it.
+                Assert.Equal(21, reward.Reward.PreviousProfileState.WorldState.StageId);
+                Assert.Equal(22, reward.Reward.NewProfileState.WorldState.StageId);
+                Assert.Equal(22, GlobalContext.GetModel<IGameState>().User.StageDefinitionId.Value);
                 Assert.Equal(0, (int)account["stagePoints"]);
 
                 // Back in the menu the map plays the move (the stage's unlock), then its slot is tapped.
