@@ -11,9 +11,10 @@
 // An object in the world that takes no pointer events (a grid cell's card, a map slot) is touched on
 // the screen where it shows: what the event system's raycast finds there takes the tap (the map's
 // input area), else the finger goes down there (EasyTouch reads it); a line of several paths joined
-// by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. In a
-// match, the player prints the user's grid (each cell's card and its path) once it has settled after
-// a change.
+// by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. A line
+// "double <path>" touches the object twice in quick succession (a double tap: the second touch goes
+// down two frames after the first, within the game's double-tap time). In a match, the player prints
+// the user's grid (each cell's card and its path) once it has settled after a change.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -90,8 +91,11 @@ public sealed class Taps
         GlobalContext.GetSignal<ShowToastSignal>().AddListener(toast => toastSent = true);
     }
 
-    // The finger on the screen during a touch: its place for each coming frame, and whether it is down.
-    private static readonly Queue<KeyValuePair<Vector3, bool>> finger = new Queue<KeyValuePair<Vector3, bool>>();
+    // The finger on the screen during a touch: its place for each coming frame, whether it is down,
+    // and whether it goes down at once (the second touch of a double tap).
+    private static readonly Queue<(Vector3 place, bool down, bool soon)> finger = new Queue<(Vector3 place, bool down, bool soon)>();
+    // The tap line's form for a double tap.
+    private const string DoubleTap = "double ";
     // A hand's pace: frames from one touch going down to the next (half a second), and the frames
     // since the finger last went down; whether it is down now.
     private const int TouchFrames = 30;
@@ -129,8 +133,10 @@ public sealed class Taps
             return;
         }
 
+        // A double tap: the same touch twice in quick succession.
+        bool twice = pending.StartsWith(DoubleTap);
         List<GameObject> targets = new List<GameObject>();
-        foreach (string path in pending.Split(new[] { " > " }, StringSplitOptions.None))
+        foreach (string path in pending.Substring(twice ? DoubleTap.Length : 0).Split(new[] { " > " }, StringSplitOptions.None))
         {
             targets.Add(Find(path.Trim()));
         }
@@ -144,13 +150,16 @@ public sealed class Taps
         if (shown >= ShownFrames)
         {
             Console.WriteLine("Tap: " + pending);
-            if (targets.Count == 1 && (Handler<IPointerClickHandler>(target) != null || Handler<IPointerDownHandler>(target) != null))
+            for (int touch = twice ? 2 : 1; touch > 0; touch--)
             {
-                Tap(target);
-            }
-            else if (targets.Count > 1 || !TapWhereShown(target))
-            {
-                Touch(targets);
+                if (targets.Count == 1 && (Handler<IPointerClickHandler>(target) != null || Handler<IPointerDownHandler>(target) != null))
+                {
+                    Tap(target);
+                }
+                else if (targets.Count > 1 || !TapWhereShown(target))
+                {
+                    Touch(targets, twice && touch == 1);
+                }
             }
         }
         else if (++waited < WaitFrames)
@@ -367,22 +376,24 @@ public sealed class Taps
     /// <summary>
     /// A touch on the screen where the objects show (through the main camera, if any): down on the
     /// first, over each next one a frame each, lifted on the last; the finger moves as frames run.
+    /// Soon: it goes down right after the touch before (a double tap's second touch).
     /// </summary>
-    public static void Touch(IList<GameObject> targets)
+    public static void Touch(IList<GameObject> targets, bool soon = false)
     {
         Camera camera = Camera.main;
         foreach (GameObject target in targets)
         {
             Vector3 position = target.transform.position;
-            finger.Enqueue(new KeyValuePair<Vector3, bool>(camera == null ? position : camera.WorldToScreenPoint(position), true));
+            finger.Enqueue((camera == null ? position : camera.WorldToScreenPoint(position), true, soon));
         }
-        finger.Enqueue(new KeyValuePair<Vector3, bool>(finger.ToArray()[finger.Count - 1].Key, false));
+        finger.Enqueue((finger.ToArray()[finger.Count - 1].place, false, false));
     }
 
     /// <summary>
     /// Lays the finger down for the coming frame; false once no touch goes on. A new touch goes
     /// down at a hand's pace, no sooner than TouchFrames after the last went down (sooner, the game
-    /// takes it for a second tap of the last: a double tap, not a touch of its own).
+    /// takes it for a second tap of the last: a double tap, not a touch of its own), unless it is a
+    /// double tap's second touch.
     /// </summary>
     public static bool MoveFinger()
     {
@@ -391,18 +402,18 @@ public sealed class Taps
         {
             return false;
         }
-        KeyValuePair<Vector3, bool> step = finger.Peek();
-        if (step.Value && !fingerDown)
+        (Vector3 place, bool down, bool soon) step = finger.Peek();
+        if (step.down && !fingerDown)
         {
-            if (framesSinceDown < TouchFrames)
+            if (framesSinceDown < TouchFrames && !step.soon)
             {
                 return true;
             }
             framesSinceDown = 0;
         }
         finger.Dequeue();
-        fingerDown = step.Value;
-        Input.SetPointer(step.Key, step.Value);
+        fingerDown = step.down;
+        Input.SetPointer(step.place, step.down);
         return true;
     }
 

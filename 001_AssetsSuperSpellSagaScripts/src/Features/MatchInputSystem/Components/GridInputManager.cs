@@ -116,6 +116,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Components
                 }
                 else
                 {
+                    tapCount = 1;
                     selectionManager.UserActionDown(currentFocusCoordinate);
                 }
             }
