@@ -28,6 +28,7 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisualizers;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.World;
@@ -70,6 +71,9 @@ public sealed class Taps
     private readonly Dictionary<ToastWidget, object> toastsShown = new Dictionary<ToastWidget, object>();
     // The top bar's amounts as last printed.
     private string topBarShown;
+    // The in-game notifications showing (out of their hidden state), with the frames they have shown
+    // (-1: printed).
+    private readonly Dictionary<IngameNotification, int> notifications = new Dictionary<IngameNotification, int>();
 
     /// <summary>Reads the taps on a thread of its own, so frames never wait for input.</summary>
     public Taps(TextReader input)
@@ -578,6 +582,7 @@ public sealed class Taps
             }
             PrintTopBar();
         }
+        PrintNotifications();
         if (!toastSent)
         {
             return;
@@ -592,6 +597,45 @@ public sealed class Taps
             {
                 toastsShown[toast] = message;
                 Console.WriteLine("Toast: " + Describe(message));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Each in-game notification once it has shown for a moment (its animator out of its hidden
+    /// state): its taps and texts, as a dialog's; and when it is hidden again.
+    /// </summary>
+    private void PrintNotifications()
+    {
+        HashSet<IngameNotification> seen = new HashSet<IngameNotification>(notifications.Keys);
+        seen.UnionWith(UnityEngine.Object.FindObjectsOfType<IngameNotification>());
+        foreach (IngameNotification notification in seen)
+        {
+            Animator animator = notification == null ? null : (Animator)typeof(IngameNotification).GetField("animator", Private).GetValue(notification);
+            bool showing = animator != null && animator.isActiveAndEnabled && animator.GetCurrentAnimatorStateInfo(0).shortNameHash != Animator.StringToHash("hidden");
+            int frames;
+            bool known = notifications.TryGetValue(notification, out frames);
+            if (!showing)
+            {
+                if (known && frames < 0)
+                {
+                    Console.WriteLine("Notification closed");
+                }
+                notifications.Remove(notification);
+                continue;
+            }
+            if (frames >= 0 && (notifications[notification] = frames + 1) >= ShownFrames)
+            {
+                notifications[notification] = -1;
+                Console.WriteLine("Notification shown: " + PathOf(notification.transform));
+                foreach (string path in TapPaths(notification.gameObject))
+                {
+                    Console.WriteLine("  tap: " + path);
+                }
+                foreach (string text in Texts(notification.gameObject, false))
+                {
+                    Console.WriteLine("  text: " + text);
+                }
             }
         }
     }

@@ -8,7 +8,9 @@
 // system that takes the place of the loading screen's. The canvas is drawn by the scene's camera (an
 // orthographic one, a world unit a pixel, the screen's middle at the origin), which draws the map's
 // world too, and takes touches through its raycaster. The toasts' controller (ToastController, the
-// one listener of ShowToastSignal) shows them on the canvas with its toast prefab from the data. The matchmaking intro's animator gets its
+// one listener of ShowToastSignal) shows them on the canvas with its toast prefab from the data, and the
+// in-game notifications' controller (IngameNotificationController, the one listener of
+// ShowIngameNotificationSignal) its notifications, with its configs and prefab from the data. The matchmaking intro's animator gets its
 // controller (art the project does not hold), as its states run: searching until the match starts,
 // then the StartMatch state plays out.
 using System.Collections.Generic;
@@ -34,6 +36,8 @@ public static partial class Program
     // The toasts' controller and its toast (Data/Scenes/Toast.json).
     private const string ToastsPrefab = "Menu/Toasts";
     private const string ToastPrefab = "Menu/Toast";
+    // The in-game notifications' controller (Data/Scenes/Notifications.json).
+    private const string NotificationsPrefab = "Menu/IngameNotifications";
     // How far in front of the canvas and the map's world the camera stands.
     private const float CameraDistance = 100f;
 
@@ -75,6 +79,9 @@ public static partial class Program
         // The toasts, over the dialogs (Data/Scenes/Toast.json).
         Object.Instantiate((GameObject)GameData.Resource(ToastsPrefab, typeof(GameObject)), canvas.transform, false).name = "Toasts";
         CompleteToastPrefab();
+        // The in-game notifications (IngameNotificationController, the one listener of
+        // ShowIngameNotificationSignal), over the dialogs (Data/Scenes/Notifications.json).
+        Object.Instantiate((GameObject)GameData.Resource(NotificationsPrefab, typeof(GameObject)), canvas.transform, false).name = "IngameNotifications";
 
         cameraRoot.SetActive(true);
         contextRoot.SetActive(true);
