@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.Common.api;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
+using GameUtilities.Communication.Registries.impl;
+using Xunit;
+
+namespace SuperSpellSaga.Tests.Screen
+{
+    /// <summary>The player's double tap on the match grid (a "double" tap line), as the game's grid input takes it.</summary>
+    [Collection("GlobalContext")]
+    public class DoubleTapTests
+    {
+        private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
+
+        [Fact]
+        public void ADoubleTapOnASpellCardOpensItsDetailsAndTheMatchPlaysOn()
+        {
+            using (PlayerRun run = PlayerRun.Returning("double-tap"))
+            {
+                run.ToTheMenu();
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                IGridEntry card = null;
+                Frames.RunUntil(() => (card = GlobalContext.GetModel<IGridModel>().GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is SpellEntryAttachment)) != null, "No spell card on the grid.");
+                string path = Taps.PathOf(GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user).GetEntryVisualizer(card).transform);
+                SpellDetailsDialogContext shown = null;
+                GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo => shown = vo.Context as SpellDetailsDialogContext ?? shown);
+
+                // The tap line's double tap: the card's details, then the back key closes them and the match goes on.
+                Taps taps = new Taps(new StringReader("double " + path));
+                TextWriter console = Console.Out;
+                Console.SetOut(TextWriter.Null);
+                try
+                {
+                    Frames.RunUntil(() => { taps.Deliver(); return shown != null; }, "The double tap opened no details.");
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Same(((SpellEntryAttachment)card.Attachment).Spell.SpellDefinition, shown.SpellDefinition);
+                SpellDetailsDialog dialog = UnityEngine.Object.FindObjectOfType<SpellDetailsDialog>();
+                Frames.RunUntil(() => dialog.IsOpen, "The details did not open.");
+                GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
+                Frames.RunUntil(() => !dialog.IsOpen, "The details did not close.");
+                Assert.True(GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed);
+            }
+        }
+    }
+}
