@@ -6,11 +6,18 @@ using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.TokenDetails;
+using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using GameUtilities.Communication.Registries.impl;
+using UnityEngine;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Screen
@@ -55,6 +62,76 @@ namespace SuperSpellSaga.Tests.Screen
                 GlobalContext.GetSignal<BackButtonPressedSignal>().Dispatch();
                 Frames.RunUntil(() => !dialog.IsOpen, "The details did not close.");
                 Assert.True(GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed);
+            }
+        }
+
+        [Fact]
+        public void ADoubleTapOnADropletTokenOpensTheTokensDetails()
+        {
+            using (PlayerRun run = PlayerRun.Returning("double-tap-token"))
+            {
+                run.ToTheMenu();
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                IGridModel grids = GlobalContext.GetModel<IGridModel>();
+
+                // The user's water bolts, swiped until one puts its droplet on the user's grid.
+                IGridEntry token = null;
+                for (int frame = 0; frame < 20000 && (token = grids.GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is TokenEntryAttachment)) == null; frame++)
+                {
+                    Engine.Frame();
+                    if (!Taps.MoveFinger())
+                    {
+                        SwipeAWaterBolt(user);
+                    }
+                }
+                Assert.NotNull(token);
+                TokenDetailsDialogContext shown = null;
+                GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo => shown = vo.Context as TokenDetailsDialogContext ?? shown);
+
+                // The double tap where the droplet shows: its details.
+                Taps taps = new Taps(new StringReader("double " + Taps.PathOf(grids.GridProjector.GetGrid(user).GetEntryVisualizer(token).transform)));
+                TextWriter console = Console.Out;
+                Console.SetOut(TextWriter.Null);
+                try
+                {
+                    Frames.RunUntil(() => { taps.Deliver(); return shown != null; }, "The double tap opened no token details.");
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Same(((TokenEntryAttachment)token.Attachment).Definition, shown.TokenDefinition);
+            }
+        }
+
+        /// <summary>A touch swiping a water bolt's chain on the user's grid, when the user may cast.</summary>
+        private static void SwipeAWaterBolt(SuperSpellPlayer user)
+        {
+            IMatchPlayerInputModel input = GlobalContext.GetModel<IMatchPlayerInputModel>();
+            IMatchCastModel casts = GlobalContext.GetModel<IMatchCastModel>();
+            if (!input.InputAllowed || input.IsInputRunning || casts.IsCastingSpell(user) || casts.GetQueuedSpellCount(user) > 0)
+            {
+                return;
+            }
+            IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
+            MatchInputService service = GlobalContext.GetService<MatchInputService>();
+            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_WaterBolt").ToList())
+            {
+                SpellChain chain = new SpellChain(user);
+                for (IGridEntry next = card; next != null && service.CanEntryBeAddedToSpellChain(chain, next); )
+                {
+                    chain.Entries.Add(next);
+                    next = grid.GetEntries().FirstOrDefault(entry => !chain.ContainsEntry(entry) && service.CanEntryBeAddedToSpellChain(chain, entry));
+                }
+                if (chain.ChainLength >= 2)
+                {
+                    GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
+                    Taps.Touch(chain.Entries.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
+                    return;
+                }
             }
         }
     }
