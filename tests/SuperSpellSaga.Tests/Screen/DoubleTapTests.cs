@@ -77,32 +77,38 @@ namespace SuperSpellSaga.Tests.Screen
                 SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
                 IGridModel grids = GlobalContext.GetModel<IGridModel>();
 
-                // The user's water bolts, swiped until one puts its droplet on the user's grid.
-                IGridEntry token = null;
-                for (int frame = 0; frame < 20000 && (token = grids.GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is TokenEntryAttachment)) == null; frame++)
-                {
-                    Engine.Frame();
-                    if (!Taps.MoveFinger())
-                    {
-                        SwipeAWaterBolt(user);
-                    }
-                }
-                Assert.NotNull(token);
                 TokenDetailsDialogContext shown = null;
                 GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo => shown = vo.Context as TokenDetailsDialogContext ?? shown);
+                IGridEntry token = null;
+                // A droplet that goes (cleared, cast over) before the tap is followed by the next one.
+                for (int droplets = 0; droplets < 3 && shown == null; droplets++)
+                {
+                    // The user's water bolts, swiped until one puts its droplet on the user's grid.
+                    token = null;
+                    for (int frame = 0; frame < 20000 && (token = grids.GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is TokenEntryAttachment)) == null; frame++)
+                    {
+                        Engine.Frame();
+                        if (!Taps.MoveFinger())
+                        {
+                            SwipeAWaterBolt(user);
+                        }
+                    }
+                    Assert.NotNull(token);
 
-                // The double tap where the droplet shows: its details.
-                Taps taps = new Taps(new StringReader("double " + Taps.PathOf(grids.GridProjector.GetGrid(user).GetEntryVisualizer(token).transform)));
-                TextWriter console = Console.Out;
-                Console.SetOut(TextWriter.Null);
-                try
-                {
-                    Frames.RunUntil(() => { taps.Deliver(); return shown != null; }, "The double tap opened no token details.");
+                    // The double tap where the droplet shows: its details.
+                    Taps taps = new Taps(new StringReader("double " + Taps.PathOf(grids.GridProjector.GetGrid(user).GetEntryVisualizer(token).transform)));
+                    TextWriter console = Console.Out;
+                    Console.SetOut(TextWriter.Null);
+                    try
+                    {
+                        Frames.RunUntil(() => { taps.Deliver(); return shown != null || !grids.GetGrid(user).GetEntries().Contains(token); }, "The double tap opened no token details.");
+                    }
+                    finally
+                    {
+                        Console.SetOut(console);
+                    }
                 }
-                finally
-                {
-                    Console.SetOut(console);
-                }
+                Assert.NotNull(shown);
                 Assert.Same(((TokenEntryAttachment)token.Attachment).Definition, shown.TokenDefinition);
             }
         }
