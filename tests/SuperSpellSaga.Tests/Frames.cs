@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using RSG;
 using UnityEngine;
 using Xunit;
@@ -41,6 +44,31 @@ namespace SuperSpellSaga.Tests
             GameObject text = Taps.Find(path);
             return text == null ? null : Taps.Describe(typeof(LocalizedTextComponent).GetField("localizedText", System.Reflection.BindingFlags.Instance
                 | System.Reflection.BindingFlags.NonPublic).GetValue(text.GetComponent<LocalizedTextComponent>()));
+        }
+
+        /// <summary>The dialog of the type that is open, if any.</summary>
+        public static T Open<T>() where T : ADialog
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+        }
+
+        /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>
+        public static void Play(Func<bool> until, int frames, params string[] lines)
+        {
+            Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
+            for (int frame = 0; frame < frames && !until(); frame++)
+            {
+                Engine.Frame();
+                taps.Deliver();
+                // The backend stand-in answers on its own thread.
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
+        }
+
+        public static void Play(Func<bool> until, params string[] lines)
+        {
+            Play(until, 3000, lines);
         }
 
         public static T Wait<T>(IPromise<T> promise)

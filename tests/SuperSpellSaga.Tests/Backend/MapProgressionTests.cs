@@ -58,7 +58,7 @@ namespace SuperSpellSaga.Tests.Backend
                 Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
                 Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");
                 Taps taps = new Taps(new StringReader("[WorldContainer]/World(Clone)/maps1/MapSlot_2_2"));
-                Frames.RunUntil(() => { taps.Deliver(); return Open<QuestDetailsDialog>() != null; }, "The new stage's quest did not open.");
+                Frames.RunUntil(() => { taps.Deliver(); return Frames.Open<QuestDetailsDialog>() != null; }, "The new stage's quest did not open.");
             }
         }
 
@@ -81,10 +81,10 @@ namespace SuperSpellSaga.Tests.Backend
 
                 Frames.Tap(Result);
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
-                Frames.RunUntil(() => Open<AreaUnlockDialog>() != null, "The area unlock dialog did not open.");
-                Frames.RunUntil(() => Open<AreaUnlockDialog>().GetComponentInChildren<ContinueOverlay>() != null, "The area unlock dialog did not ask for a tap.");
+                Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>() != null, "The area unlock dialog did not open.");
+                Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>().GetComponentInChildren<ContinueOverlay>() != null, "The area unlock dialog did not ask for a tap.");
                 Frames.Tap("DialogController/AreaUnlockDialog(Clone)/clickArea");
-                Frames.RunUntil(() => Open<AreaUnlockDialog>() == null, "The area unlock dialog did not close.");
+                Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>() == null, "The area unlock dialog did not close.");
             }
         }
 
@@ -108,11 +108,6 @@ namespace SuperSpellSaga.Tests.Backend
         private static MapSnapshotTransitionController Transition()
         {
             return UnityEngine.Object.FindObjectOfType<MapSnapshotTransitionController>();
-        }
-
-        private static T Open<T>() where T : ADialog
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
         }
     }
 }

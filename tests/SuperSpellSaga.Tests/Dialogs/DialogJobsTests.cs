@@ -250,7 +250,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         }
 
         /// <summary>A chain of the user's water bolts swiped, once nothing of the user's runs.</summary>
-        private static void CastWaterBolts(SuperSpellPlayer user)
+        internal static void CastWaterBolts(SuperSpellPlayer user)
         {
             IMatchPlayerInputModel input = GlobalContext.GetModel<IMatchPlayerInputModel>();
             IMatchCastModel casts = GlobalContext.GetModel<IMatchCastModel>();

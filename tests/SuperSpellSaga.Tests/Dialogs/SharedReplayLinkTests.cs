@@ -47,12 +47,12 @@ namespace SuperSpellSaga.Tests.Dialogs
                 // A random matchmaking match (the room server's bot) played to its end.
                 MatchResultVO finished = null;
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
-                Play(() => finished != null && Open<MatchResultDialog>() != null, 20000,
+                Frames.Play(() => finished != null && Frames.Open<MatchResultDialog>() != null, 20000,
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
                 int winner = finished.IsDraw ? -1 : finished.Winner.MatchPlayerId;
                 int endTick = finished.ReplayData.Replay.MatchEndTick;
                 MatchData played = finished.ReplayData;
-                Play(() => Open<MainDialog>() != null, ResultClickArea(finished));
+                Frames.Play(() => Frames.Open<MainDialog>() != null, ResultClickArea(finished));
 
                 // Its replay shared from the profile's replay list.
                 string link = null;
@@ -60,9 +60,9 @@ namespace SuperSpellSaga.Tests.Dialogs
                 Application.logMessageReceived += onLog;
                 try
                 {
-                    Play(() => Cells<ReplayListCellRenderer>().Any(), Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]");
-                    Play(() => link != null, Taps.PathOf(Cells<ReplayListCellRenderer>().Single().transform) + "/shareButton",
-                        Taps.PathOf(Open<PlayerProfileDialog>().GetComponentsInChildren<ShareWidget>(true).Single().transform) + "/linkShareButton");
+                    Frames.Play(() => Cells<ReplayListCellRenderer>().Any(), Main + "tabView/content/MapTab(Clone)/achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]");
+                    Frames.Play(() => link != null, Taps.PathOf(Cells<ReplayListCellRenderer>().Single().transform) + "/shareButton",
+                        Taps.PathOf(Frames.Open<PlayerProfileDialog>().GetComponentsInChildren<ShareWidget>(true).Single().transform) + "/linkShareButton");
                 }
                 finally
                 {
@@ -76,25 +76,25 @@ namespace SuperSpellSaga.Tests.Dialogs
                     StartTimeUTC = played.StartTimeUTC, Players = played.Players, Replay = played.Replay };
                 bool uploaded = false;
                 AddFriendMatchReplayDataBackendRequest.SendRequest(friendMatch, false).Then(() => uploaded = true);
-                Play(() => uploaded);
+                Frames.Play(() => uploaded);
 
                 // The second account, which neither played nor holds the match, opens the link: the
                 // replay loads from the backend and plays the recorded match to its result.
                 // (once the menu's scene transition has ended: a scene load is not taken during one)
-                Play(() => UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
+                Frames.Play(() => UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
                 GlobalContext.GetSignal<SavePlayerIdSignal>().Dispatch(new PlayerId("watching-player"));
                 GlobalContext.GetSignal<ReloadGameSignal>().Dispatch();
-                Play(() => Open<MainDialog>() != null && (string)GlobalContext.GetModel<IGameState>().User.PlayerId == "watching-player", 3000, PlayerRun.Confirm);
-                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
+                Frames.Play(() => Frames.Open<MainDialog>() != null && (string)GlobalContext.GetModel<IGameState>().User.PlayerId == "watching-player", 3000, PlayerRun.Confirm);
+                Frames.Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchConfigurationModel>().GameMode is ReplayGameMode
                     && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null, "url " + link.Replace(played.Id, friendMatch.Id));
-                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "ReplayUI(Clone)/ReplayConsole/quitButton");
-                Play(() => UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
+                Frames.Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Frames.Open<MainDialog>() != null, "ReplayUI(Clone)/ReplayConsole/quitButton");
+                Frames.Play(() => UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
                 finished = null;
-                Play(() => finished != null && Open<MatchResultDialog>() != null, 20000, "url " + link);
+                Frames.Play(() => finished != null && Frames.Open<MatchResultDialog>() != null, 20000, "url " + link);
                 Assert.IsType<ReplayGameMode>(GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
                 Assert.Equal(endTick, (int)GlobalContext.GetModel<IMatchStateModel>().CurrentTick);
                 Assert.Equal(winner, finished.IsDraw ? -1 : finished.Winner.MatchPlayerId);
-                Play(() => Open<MainDialog>() != null && GlobalContext.IsContextInstalled("MainMenuContext"), ResultClickArea(finished));
+                Frames.Play(() => Frames.Open<MainDialog>() != null && GlobalContext.IsContextInstalled("MainMenuContext"), ResultClickArea(finished));
             }
         }
 
@@ -103,33 +103,9 @@ namespace SuperSpellSaga.Tests.Dialogs
             return Result + (result.IsDraw ? "Draw" : result.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea";
         }
 
-        /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>
-        private static void Play(Func<bool> until, int frames, params string[] lines)
-        {
-            Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
-            for (int frame = 0; frame < frames && !until(); frame++)
-            {
-                Engine.Frame();
-                taps.Deliver();
-                // The backend stand-in answers on its own thread.
-                System.Threading.Thread.Sleep(2);
-            }
-            Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
-        }
-
-        private static void Play(Func<bool> until, params string[] lines)
-        {
-            Play(until, 3000, lines);
-        }
-
         private static System.Collections.Generic.IEnumerable<T> Cells<T>() where T : Component
         {
             return UnityEngine.Object.FindObjectsOfType<T>().Where(cell => cell.gameObject.activeInHierarchy);
-        }
-
-        private static T Open<T>() where T : ADialog
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
         }
     }
 }

@@ -31,17 +31,17 @@ namespace SuperSpellSaga.Tests.Dialogs
             {
                 run.ToTheMenu();
                 int[] shared = { 104, 102, 105, 106, 107, 108, 103, 109, 110 };
-                Play(() => Open<SpellDeckDialog>() != null && Widgets().All(widget => widget.Spell != null),
+                Frames.Play(() => Frames.Open<SpellDeckDialog>() != null && Widgets().All(widget => widget.Spell != null),
                     "url https://share.example/?action=share_deck&player=Ash&hero=1&spells=" + string.Join("-", shared.Select(id => id + "-1")));
                 Assert.Equal(shared.OrderBy(id => id), Widgets().Select(widget => (int)widget.Spell.Id).OrderBy(id => id));
 
-                Play(() => Open<SpellTreeDialog>() != null, Deck + "shareButton", Deck + "shareWidget/equipButton");
+                Frames.Play(() => Frames.Open<SpellTreeDialog>() != null, Deck + "shareButton", Deck + "shareWidget/equipButton");
                 List<ISpellCard> cards = new List<ISpellCard>();
                 GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.GetCardDeck().GetCards(cards);
                 Assert.Equal(shared.OrderBy(id => id), cards.Select(card => (int)card.SpellDefinition.Id).OrderBy(id => id));
                 // The backend holds the equipped deck: the water heal in a slot, the fire bolt out.
                 JObject account = run.Backend.Accounts.Find("deck-player");
-                Play(() => (int)Spell(account, 104)["slotIndex"] >= 0 && (int)Spell(account, 101)["slotIndex"] == -1);
+                Frames.Play(() => (int)Spell(account, 104)["slotIndex"] >= 0 && (int)Spell(account, 101)["slotIndex"] == -1);
             }
         }
 
@@ -53,26 +53,7 @@ namespace SuperSpellSaga.Tests.Dialogs
 
         private static List<SpellDeckSpellWidget> Widgets()
         {
-            return Open<SpellDeckDialog>().GetComponentsInChildren<SpellDeckSpellWidget>(true).ToList();
-        }
-
-        /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>
-        private static void Play(Func<bool> until, params string[] lines)
-        {
-            Taps taps = new Taps(new StringReader(string.Join("\n", lines)));
-            for (int frame = 0; frame < 3000 && !until(); frame++)
-            {
-                Engine.Frame();
-                taps.Deliver();
-                // The backend stand-in answers on its own thread.
-                System.Threading.Thread.Sleep(2);
-            }
-            Assert.True(until(), "Not reached by: " + string.Join(" | ", lines));
-        }
-
-        private static T Open<T>() where T : ADialog
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+            return Frames.Open<SpellDeckDialog>().GetComponentsInChildren<SpellDeckSpellWidget>(true).ToList();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace SuperSpellSaga.Tests.Meta
                 Assert.Equal("0/10", Frames.Shown(Bonus + "levelupProgressTxt"));
 
                 Frames.Tap(Bonus + "collectButton");
-                Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() != null, "The rewards dialog did not open.");
                 Frames.Tap(Currencies);
                 Frames.RunUntil(() => Frames.Shown("DialogController/TopHud/Soft/amountTxt") == (soft + 10).ToString(), "The top bar did not show the bonus.");
                 Assert.Equal(soft + 10, (int)account["softCurrency"]);
@@ -44,7 +44,7 @@ namespace SuperSpellSaga.Tests.Meta
                 // During the cooldown the widget shows its info instead.
                 Frames.Tap(Bonus + "infoClickArea");
                 Frames.RunUntil(() => Taps.Find(Bonus + "infoVisualizer").GetComponent<PopupWidgetVisualizer>().IsVisible, "The info did not show.");
-                Assert.Null(Open<RewardsDialog>());
+                Assert.Null(Frames.Open<RewardsDialog>());
                 Assert.Equal(soft + 10, (int)account["softCurrency"]);
             }
         }
@@ -60,19 +60,19 @@ namespace SuperSpellSaga.Tests.Meta
                 Frames.Tap(Main + "tabBar/TabButton(Clone)");
 
                 Frames.Tap(AreaPack + "button");
-                Frames.RunUntil(() => Open<RewardsDialog>() != null && Object.FindObjectOfType<AreaPackRewardIntro>() != null, "The area pack's intro did not show.");
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() != null && Object.FindObjectOfType<AreaPackRewardIntro>() != null, "The area pack's intro did not show.");
                 // Its price (30) charged, its reward (10 hard, 100 soft) granted.
                 Frames.RunUntil(() => (int)account["softCurrency"] == soft + 100, "The area pack was not bought.");
                 Assert.Equal(40 - 30 + 10, (int)account["hardCurrency"]);
                 Frames.Tap(Currencies);
                 Frames.Tap(SpellPoints);
                 Frames.Tap(SpellPoints);
-                Frames.RunUntil(() => Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "20", "The top bar did not show the purchase.");
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "20", "The top bar did not show the purchase.");
 
                 // 20 is too little: the shop points at its hard currency package, and nothing is bought.
                 Frames.Tap(AreaPack + "button");
                 Frames.RunUntil(() => Taps.Find(Main + "tabView/content/ShopTab(Clone)/highlighter").activeInHierarchy, "The shop did not point at a currency package.");
-                Assert.Null(Open<RewardsDialog>());
+                Assert.Null(Frames.Open<RewardsDialog>());
                 Assert.Equal(20, (int)account["hardCurrency"]);
             }
         }
@@ -80,12 +80,7 @@ namespace SuperSpellSaga.Tests.Meta
         private static void ToTheMain(PlayerRun run)
         {
             run.AcceptAgreement();
-            Frames.RunUntil(() => Open<MainDialog>() != null && Open<MainDialog>().IsForeground, "The main dialog did not open.");
-        }
-
-        private static T Open<T>() where T : ADialog
-        {
-            return Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
+            Frames.RunUntil(() => Frames.Open<MainDialog>() != null && Frames.Open<MainDialog>().IsForeground, "The main dialog did not open.");
         }
     }
 }

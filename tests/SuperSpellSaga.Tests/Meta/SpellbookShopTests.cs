@@ -29,18 +29,18 @@ namespace SuperSpellSaga.Tests.Meta
 
                 // The pack opens its details with the points it gives.
                 Frames.Tap(Shop + "categories3/availableUIPacks0/Button");
-                Frames.RunUntil(() => Open<ShopSpellbookDetailsDialog>() != null, "The spellbook's details did not open.");
+                Frames.RunUntil(() => Frames.Open<ShopSpellbookDetailsDialog>() != null, "The spellbook's details did not open.");
                 Assert.Equal("10", Frames.Shown(Details + "totalSpellPointsTxt"));
 
                 // Its buy button charges the price and grants the reward.
                 int points = Points(account);
                 Frames.Tap(Details + "buyButton");
-                Frames.RunUntil(() => Open<RewardsDialog>() != null && (int)account["hardCurrency"] == 5, "The spellbook was not bought.");
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() != null && (int)account["hardCurrency"] == 5, "The spellbook was not bought.");
                 Assert.Equal(points + 10, Points(account));
                 string widget = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
                 Frames.Tap(widget);
                 Frames.Tap(widget);
-                Frames.RunUntil(() => Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "5", "The top bar did not show the charge.");
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() == null && Frames.Shown("DialogController/TopHud/Hard/amountTxt") == "5", "The top bar did not show the charge.");
 
                 // With 5 left of its 15, the buy button brings the shop's own refusal: the hard
                 // currency's pack highlighted, nothing charged.
@@ -48,18 +48,13 @@ namespace SuperSpellSaga.Tests.Meta
                 Frames.Tap(Details + "buyButton");
                 Frames.RunUntil(() => Taps.Find(Shop + "highlighter") != null && Taps.Find(Shop + "highlighter").activeInHierarchy, "The shop did not point to the hard currency.");
                 Assert.Equal(5, (int)account["hardCurrency"]);
-                Assert.Null(Open<RewardsDialog>());
+                Assert.Null(Frames.Open<RewardsDialog>());
             }
         }
 
         private static int Points(JObject account)
         {
             return account["heroList"].SelectMany(hero => hero["spellTree"]["spellSlotList"]).Sum(spell => (int)spell["spellPoints"]);
-        }
-
-        private static T Open<T>() where T : ADialog
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>(true).FirstOrDefault(dialog => dialog.IsOpen);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace SuperSpellSaga.Tests.Screen
                         Engine.Frame();
                         if (!Taps.MoveFinger())
                         {
-                            SwipeAWaterBolt(user);
+                            Dialogs.DialogJobsTests.CastWaterBolts(user);
                         }
                     }
                     Assert.NotNull(token);
@@ -110,34 +110,6 @@ namespace SuperSpellSaga.Tests.Screen
                 }
                 Assert.NotNull(shown);
                 Assert.Same(((TokenEntryAttachment)token.Attachment).Definition, shown.TokenDefinition);
-            }
-        }
-
-        /// <summary>A touch swiping a water bolt's chain on the user's grid, when the user may cast.</summary>
-        private static void SwipeAWaterBolt(SuperSpellPlayer user)
-        {
-            IMatchPlayerInputModel input = GlobalContext.GetModel<IMatchPlayerInputModel>();
-            IMatchCastModel casts = GlobalContext.GetModel<IMatchCastModel>();
-            if (!input.InputAllowed || input.IsInputRunning || casts.IsCastingSpell(user) || casts.GetQueuedSpellCount(user) > 0)
-            {
-                return;
-            }
-            IGameGrid grid = GlobalContext.GetModel<IGridModel>().GetGrid(user);
-            MatchInputService service = GlobalContext.GetService<MatchInputService>();
-            foreach (IGridEntry card in grid.GetEntries().Where(entry => (entry.Attachment as SpellEntryAttachment)?.Spell.SpellDefinition.name == "Spell_WaterBolt").ToList())
-            {
-                SpellChain chain = new SpellChain(user);
-                for (IGridEntry next = card; next != null && service.CanEntryBeAddedToSpellChain(chain, next); )
-                {
-                    chain.Entries.Add(next);
-                    next = grid.GetEntries().FirstOrDefault(entry => !chain.ContainsEntry(entry) && service.CanEntryBeAddedToSpellChain(chain, entry));
-                }
-                if (chain.ChainLength >= 2)
-                {
-                    GridVisualizer visuals = GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user);
-                    Taps.Touch(chain.Entries.Select(entry => visuals.GetEntryVisualizer(entry).gameObject).ToList());
-                    return;
-                }
             }
         }
     }

@@ -100,7 +100,12 @@ namespace SuperSpellSaga.Tests.Screen
                 // Two chains, the second where the first's cast moves no card of it, once the
                 // grid has settled; one touch queued right after the other.
                 List<IGridEntry>[] chains = null;
-                Frames.RunUntil(() => (chains = TwoChains()) != null, "No two chains on the grid.");
+                // (counted in frames, the match's time: a machine under load runs them slower)
+                for (int frame = 0; frame < 3000 && (chains = TwoChains()) == null; frame++)
+                {
+                    Engine.Frame();
+                }
+                Assert.True(chains != null, "No two chains on the grid.");
                 for (int i = 0; i < 30; i++)
                 {
                     Engine.Frame();
