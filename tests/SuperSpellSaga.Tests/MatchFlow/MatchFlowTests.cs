@@ -140,9 +140,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
             using (PlayerRun run = PlayerRun.Returning("area-boss-player"))
             {
                 MatchResultVO finished = null;
-                bool cast = false;
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
-                GlobalContext.GetSignal<SpellChainLockedInSignal>().AddListener(chain => cast |= chain.Owner.IsLocalPlayer);
                 run.ToTheMenu();
 
                 // The map's fight button offers the area boss; the boss fight goes through the
@@ -152,8 +150,9 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No area boss match.");
                 Assert.Same(GameData.Asset<AreaBossGameModeDefinition>("GameMode_AreaBoss"), GlobalContext.GetModel<IMatchConfigurationModel>().GameMode);
 
-                // The user casts one chain at the boss; the boss fights on and wins.
-                RunFrames(() => { if (!Taps.MoveFinger() && !cast) CastChain(); return finished != null; }, 20000, "The area boss match did not finish.");
+                // The user casts chains until the boss is hit (a heal of the deck's hits nobody); the
+                // boss fights on and wins.
+                RunFrames(() => { if (!Taps.MoveFinger() && !BossHit()) CastChain(); return finished != null; }, 20000, "The area boss match did not finish.");
                 Assert.False(finished.Winner.IsLocalPlayer);
                 float damage = 1f - (float)finished.Winner.Hitpoints / (float)finished.Winner.MaxHitpoints;
                 Assert.True(damage > 0f);
@@ -223,6 +222,12 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     return;
                 }
             }
+        }
+
+        /// <summary>The user's opponent has lost hit points.</summary>
+        private static bool BossHit()
+        {
+            return GlobalContext.GetModel<IPlayerModel>().GetPlayers().Any(player => !player.IsLocalPlayer && player.Hitpoints < player.MaxHitpoints);
         }
 
         /// <summary>A tutorial dialogue's or hint's click area, tapped every half second while it shows.</summary>
