@@ -11,6 +11,9 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.TokenDetails;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
@@ -34,10 +37,7 @@ namespace SuperSpellSaga.Tests.Screen
             using (PlayerRun run = PlayerRun.Returning("double-tap"))
             {
                 run.ToTheMenu();
-                Frames.Tap(MapTab + "fightButtonAudioComponent");
-                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
-                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
-                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                SuperSpellPlayer user = BossFight();
                 IGridEntry card = null;
                 Frames.RunUntil(() => (card = GlobalContext.GetModel<IGridModel>().GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is SpellEntryAttachment)) != null, "No spell card on the grid.");
                 string path = Taps.PathOf(GlobalContext.GetModel<IGridModel>().GridProjector.GetGrid(user).GetEntryVisualizer(card).transform);
@@ -71,11 +71,10 @@ namespace SuperSpellSaga.Tests.Screen
             using (PlayerRun run = PlayerRun.Returning("double-tap-token"))
             {
                 run.ToTheMenu();
-                Frames.Tap(MapTab + "fightButtonAudioComponent");
-                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
-                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
-                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                SuperSpellPlayer user = BossFight();
                 IGridModel grids = GlobalContext.GetModel<IGridModel>();
+                MatchResultVO finished = null;
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
 
                 TokenDetailsDialogContext shown = null;
                 GlobalContext.GetSignal<OpenDialogSignal>().AddListener(vo => shown = vo.Context as TokenDetailsDialogContext ?? shown);
@@ -88,7 +87,17 @@ namespace SuperSpellSaga.Tests.Screen
                     for (int frame = 0; frame < 20000 && (token = grids.GetGrid(user).GetEntries().FirstOrDefault(entry => entry.Attachment is TokenEntryAttachment)) == null; frame++)
                     {
                         Engine.Frame();
-                        if (!Taps.MoveFinger())
+                        if (finished != null)
+                        {
+                            // The fight ended before a water bolt could be swiped (one card of the
+                            // deck's nine): back to the menu, and the next fight.
+                            Frames.Play(() => Frames.Open<MainDialog>() != null && GlobalContext.IsContextInstalled("MainMenuContext"),
+                                "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.IsDraw ? "Draw" : finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
+                            finished = null;
+                            user = BossFight();
+                            grids = GlobalContext.GetModel<IGridModel>();
+                        }
+                        else if (!Taps.MoveFinger())
                         {
                             Dialogs.DialogJobsTests.CastWaterBolts(user);
                         }
@@ -111,6 +120,15 @@ namespace SuperSpellSaga.Tests.Screen
                 Assert.NotNull(shown);
                 Assert.Same(((TokenEntryAttachment)token.Attachment).Definition, shown.TokenDefinition);
             }
+        }
+
+        /// <summary>The map's area boss fight, once the user may swipe: the user's player.</summary>
+        private static SuperSpellPlayer BossFight()
+        {
+            Frames.Tap(MapTab + "fightButtonAudioComponent");
+            Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
+            Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+            return GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
         }
     }
 }
