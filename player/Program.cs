@@ -117,6 +117,7 @@ public static partial class Program
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
             TutorialScreen.Watch();
+            ResultScreen.Watch();
 
             // Frames run at the device's pace (60 per second), so answers from the backend arrive
             // within the frames as they would on a device. Taps are handed on after each frame.

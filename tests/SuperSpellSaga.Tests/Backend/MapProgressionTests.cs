@@ -26,7 +26,6 @@ namespace SuperSpellSaga.Tests.Backend
     public class MapProgressionTests
     {
         private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
-        private const string Result = "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea";
 
         /// <summary>
         /// On stage 2-1 with half its points, a won random match brings them to the stage's points:
@@ -53,7 +52,7 @@ namespace SuperSpellSaga.Tests.Backend
                 Assert.Equal(0, (int)account["stagePoints"]);
 
                 // Back in the menu the map plays the move (the stage's unlock), then its slot is tapped.
-                Frames.Tap(Result);
+                Results.ResultTaps.EndVictory();
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
                 Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
                 Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");
@@ -79,7 +78,7 @@ namespace SuperSpellSaga.Tests.Backend
                 Assert.Equal(0, (int)account["stagePoints"]);
                 Assert.Equal(0f, (float)account["areaBossDamage"]);
 
-                Frames.Tap(Result);
+                Results.ResultTaps.EndVictory();
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
                 Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>() != null, "The area unlock dialog did not open.");
                 Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>().GetComponentInChildren<ContinueOverlay>() != null, "The area unlock dialog did not ask for a tap.");
@@ -92,7 +91,7 @@ namespace SuperSpellSaga.Tests.Backend
         /// From the menu's map tab to a running match; the opponent falls, as a spell's damage and
         /// its kill check make it, and the match finishes through the game and the room server.
         /// </summary>
-        private static void Win(PlayerRun run, params string[] buttons)
+        internal static void Win(PlayerRun run, params string[] buttons)
         {
             run.ToTheMenu();
             foreach (string button in buttons)

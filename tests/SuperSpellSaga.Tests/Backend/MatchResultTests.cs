@@ -54,7 +54,7 @@ namespace SuperSpellSaga.Tests.Backend
                 Assert.Contains(Frames.Wait(GetTopPlayerListBackendRequest.SendRequest("global", "", 10, false)), score => score.Tag == (string)account["tag"]);
 
                 // Back in the menu, the map's reward transition counts the win on its win-count widget.
-                Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
+                Results.ResultTaps.EndVictory();
                 Frames.RunUntil(() => Frames.Shown(MapTab + "winCountWidget/victoryCountText") == "label_progress_winCountReward(1, 5)", "The map's win count did not show the win.");
             }
         }
@@ -193,7 +193,7 @@ namespace SuperSpellSaga.Tests.Backend
         /// as a spell's damage and its kill check make them, and the match finishes through the
         /// game and the room server.
         /// </summary>
-        private static void Play(PlayerRun run, string fightButton, bool localWins)
+        internal static void Play(PlayerRun run, string fightButton, bool localWins)
         {
             run.ToTheMenu();
             Frames.Tap(MapTab + "fightButtonAudioComponent");

@@ -196,7 +196,8 @@ namespace SuperSpellSaga.Tests.Dialogs
                     Main + "tabView/content/MapTab(Clone)/fightButtonAudioComponent", Main + "tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
                 MatchData match = finished.ReplayData;
                 Assert.All(match.Replay.GetPlayers(), player => Assert.Equal(finished.IsDraw ? EMatchResults.Draw : player.MatchPlayerId == finished.Winner.MatchPlayerId ? EMatchResults.Victory : EMatchResults.Defeat, player.Result));
-                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
+                Results.ResultTaps.End(finished);
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null);
 
                 // The profile's replays: the cell's share, then its play.
                 string shared = null;

@@ -94,7 +94,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
 
                 Frames.RunUntil(() => completed, "No reward answer.");
                 Assert.Equal((bool)finished.Winner.IsLocalPlayer, reward != null);
-                BackToTheMenu();
+                BackToTheMenu(finished);
             }
         }
 
@@ -160,7 +160,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 // The damage the boss took is the user's best: sent to the backend and held.
                 string playerId = GlobalContext.GetModel<IGameState>().User.PlayerId;
                 Frames.RunUntil(() => run.Backend.Accounts.Find(playerId)["areaBossDamage"] != null && Math.Abs((float)run.Backend.Accounts.Find(playerId)["areaBossDamage"] - damage) < 1e-4f, "No boss damage sent.");
-                BackToTheMenu();
+                BackToTheMenu(finished);
                 Assert.Equal(damage, (float)GlobalContext.GetModel<IGameState>().User.AreaBossDamage.Value, 4);
             }
         }
@@ -169,13 +169,21 @@ namespace SuperSpellSaga.Tests.MatchFlow
         /// The result dialog is shown; a tap on it goes back to the menu, which shows its main
         /// dialog again (the dialogs it recovers start no match).
         /// </summary>
-        private static void BackToTheMenu()
+        private static void BackToTheMenu(MatchResultVO finished = null)
         {
             MatchResultDialog dialog = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
             Assert.True(dialog != null && dialog.IsOpen);
-            ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().First(panel => panel.gameObject.activeInHierarchy);
-            RunFrames(() => clickArea.isActiveAndEnabled, 600, "The result was not shown.");
-            Taps.Tap(clickArea.gameObject);
+            // The simple widget's click area, or a rewarded match's result's own taps.
+            ClickablePanel clickArea = dialog.GetComponentsInChildren<ClickablePanel>().FirstOrDefault(panel => panel.gameObject.activeInHierarchy);
+            if (clickArea == null)
+            {
+                Results.ResultTaps.End(finished);
+            }
+            else
+            {
+                RunFrames(() => clickArea.isActiveAndEnabled, 600, "The result was not shown.");
+                Taps.Tap(clickArea.gameObject);
+            }
             Frames.RunUntil(() => SceneManager.GetActiveScene().name == Scenes.Menu.SceneName && GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
             Assert.False(GlobalContext.IsContextInstalled("MatchContext"));
             MainDialogInFront();

@@ -91,8 +91,8 @@ namespace SuperSpellSaga.Tests.Screen
                         {
                             // The fight ended before a water bolt could be swiped (one card of the
                             // deck's nine): back to the menu, and the next fight.
-                            Frames.Play(() => Frames.Open<MainDialog>() != null && GlobalContext.IsContextInstalled("MainMenuContext"),
-                                "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/" + (finished.IsDraw ? "Draw" : finished.Winner.IsLocalPlayer ? "Victory" : "Defeat") + "(Clone)/clickArea");
+                            Results.ResultTaps.End(finished);
+                            Frames.Play(() => Frames.Open<MainDialog>() != null && GlobalContext.IsContextInstalled("MainMenuContext"));
                             finished = null;
                             user = BossFight();
                             grids = GlobalContext.GetModel<IGridModel>();

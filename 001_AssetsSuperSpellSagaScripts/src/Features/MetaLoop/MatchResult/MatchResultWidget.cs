@@ -324,6 +324,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
             {
                 if (widgetQueue.Count > 0)
                 {
+                    continueOverlay.Hide(false);
                     if (currentWidget == null) //ShowIntro
                     {
                         state = EStates.HideIntro;
@@ -332,10 +333,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
                     }
                     else
                     {
-                        currentWidget.Hide(OnWidgetHidden);
                         state = EStates.HideReward;
+                        currentWidget.Hide(OnWidgetHidden);
                     }
-                    continueOverlay.Hide(false);
                 }
                 else
                 {
