@@ -52,7 +52,8 @@ namespace SuperSpellSaga.Tests.Dialogs
                 int winner = finished.IsDraw ? -1 : finished.Winner.MatchPlayerId;
                 int endTick = finished.ReplayData.Replay.MatchEndTick;
                 MatchData played = finished.ReplayData;
-                Frames.Play(() => Frames.Open<MainDialog>() != null, ResultClickArea(finished));
+                Results.ResultTaps.End(finished);
+                Frames.Play(() => Frames.Open<MainDialog>() != null);
 
                 // Its replay shared from the profile's replay list.
                 string link = null;
