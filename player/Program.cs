@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
+using Assets._SuperSpellSaga.Scripts.Features.GameLoading;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
@@ -117,6 +118,7 @@ public static partial class Program
             Console.WriteLine("Installed contexts: " + string.Join(", ", GlobalContext.InstalledContexts));
             Taps taps = new Taps(Console.In);
             TutorialScreen.Watch();
+            MenuScreen.Watch();
 
             // Frames run at the device's pace (60 per second), so answers from the backend arrive
             // within the frames as they would on a device. Taps are handed on after each frame.
@@ -168,7 +170,8 @@ public static partial class Program
     {
         GameObject root = AddSceneRoot(scene, "SuperSpellSagaGameContext");
 
-        SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
+        // The loading screen's context: its install sets the game state to Loading (a reload too).
+        LoadingScreenContextComponent context = root.AddComponent<LoadingScreenContextComponent>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
         SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
 

@@ -1,5 +1,5 @@
 // The start: the engine's part for the Game scene (the match). Its roots, as the scene file holds them:
-// the match context with its configs, cameras and the back key's sender, the arena projector, the match loading controller with
+// the match context with its configs, cameras (the UI camera the main one) and the back key's sender, the arena projector, the match loading controller with
 // its loader, the match UI service with its dialog canvas, and for online matches the PvP match context.
 // Assets come from the game's data (001_AssetsSuperSpellSagaScripts/Data/Match).
 using System;
@@ -59,6 +59,9 @@ public static partial class Program
         {
             SetField(cameraConfig, typeof(MatchCameraConfig), camera, AddChild(cameraConfig.transform, camera, typeof(Camera)));
         }
+        // The UI camera, which draws the match's canvases, is the main camera (CameraService) that
+        // the tutorial's canvas takes.
+        cameraConfig.transform.Find("uiCamera").gameObject.AddComponent<CameraRegister>();
         SetField(matchContext, typeof(MatchContextComponent), "cameraConfig", cameraConfig);
 
         // Online matches run with the PvP match context beside the match context.

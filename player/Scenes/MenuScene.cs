@@ -6,8 +6,8 @@
 // the menu's dialog canvas (the root Canvas with the DialogController and the dialog provider from
 // the data, and the top HUD's currency bar from the data) and the event
 // system that takes the place of the loading screen's. The canvas is drawn by the scene's camera (an
-// orthographic one, a world unit a pixel, the screen's middle at the origin), which draws the map's
-// world too, and takes touches through its raycaster. The toasts' controller (ToastController, the
+// orthographic one, a world unit a pixel, the screen's middle at the origin; the main camera, by its
+// CameraRegister), which draws the map's world too, and takes touches through its raycaster. The toasts' controller (ToastController, the
 // one listener of ShowToastSignal) shows them on the canvas with its toast prefab from the data, and the
 // in-game notifications' controller (IngameNotificationController, the one listener of
 // ShowIngameNotificationSignal) its notifications, with its configs and prefab from the data. The matchmaking intro's animator gets its
@@ -49,6 +49,8 @@ public static partial class Program
         GameObject cameraRoot = AddSceneRoot(scene, "Camera");
         eventSystem.AddComponent<EventSystem>();
         Camera camera = cameraRoot.AddComponent<Camera>();
+        // The main camera (CameraService), which the shop tab's scroll and the tutorials read.
+        cameraRoot.AddComponent<CameraRegister>();
         SetField(camera, typeof(Camera), "m_Orthographic", true);
         SetField(camera, typeof(Camera), "m_OrthographicSize", Screen.height / 2f);
         cameraRoot.transform.position = new Vector3(0f, 0f, -CameraDistance);
