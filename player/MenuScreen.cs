@@ -1,13 +1,16 @@
 // The start: stands in for the device's screen where the menu draws outside its dialogs. The map's
 // world: each slot's reward widget (its kind and its animator's state) and each ranked hero's player
 // (rank, name, score); the top bar's banner (the area's or a title, shown or hidden). Each is printed
-// when it comes up or changes.
+// when it comes up or changes; so is the game's state (Loading, MainMenu, Match).
 using System.Collections.Generic;
 using System.Reflection;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets;
+using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 
 public sealed class MenuScreen : MonoBehaviour
@@ -26,6 +29,7 @@ public sealed class MenuScreen : MonoBehaviour
         GameObject screen = new GameObject("MenuScreen");
         DontDestroyOnLoad(screen);
         screen.AddComponent<MenuScreen>();
+        GlobalContext.GetSignal<GameStateUpdatedSignal>().AddListener(() => System.Console.WriteLine("Game state: " + GlobalContext.GetModel<IGameState>().State));
     }
 
     private void Update()
