@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Constants;
+using Assets._SuperSpellSaga.Scripts.Features.GameLoading;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.GameContexts;
@@ -118,6 +119,7 @@ public static partial class Program
             Taps taps = new Taps(Console.In);
             TutorialScreen.Watch();
             ResultScreen.Watch();
+            MenuScreen.Watch();
 
             // Frames run at the device's pace (60 per second), so answers from the backend arrive
             // within the frames as they would on a device. Taps are handed on after each frame.
@@ -169,7 +171,8 @@ public static partial class Program
     {
         GameObject root = AddSceneRoot(scene, "SuperSpellSagaGameContext");
 
-        SuperSpellSagaGameContext context = root.AddComponent<SuperSpellSagaGameContext>();
+        // The loading screen's context: its install sets the game state to Loading (a reload too).
+        LoadingScreenContextComponent context = root.AddComponent<LoadingScreenContextComponent>();
         SetField(context, typeof(GameContextComponent), "contextName", "SuperSpellSagaContext");
         SetField(context, typeof(SuperSpellSagaGameContext), "coreContext", CoreContextAsset);
 
