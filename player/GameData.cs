@@ -602,6 +602,12 @@ public static partial class GameData
                 // A part of the prefab being filled, by its path from its root, held in a serializable
                 // value (a transition step's world widget).
                 found = As(filling.transform.Find(name.Substring(1)).gameObject, type);
+                // The blank child made for it on the prefab's root goes (the spell details' footer).
+                GameObject blank = current is Component ? ((Component)current).gameObject : current as GameObject;
+                if (blank != null && blank.transform.parent == filling.transform && blank != filling.transform.Find(name.Substring(1)).gameObject)
+                {
+                    UnityEngine.Object.DestroyImmediate(blank);
+                }
             }
             if (found == null && !string.IsNullOrEmpty(name))
             {
