@@ -39,7 +39,7 @@ namespace SuperSpellSaga.Tests.Backend
                 int soft = (int)account["softCurrency"];
 
                 ToTheFirstSpell();
-                Frames.Tap(SpellDetails + "UpgradeButton");
+                Frames.Tap(SpellDetails + "footer/UpgradeButton");
                 Frames.RunUntil(() => Spells(account).Select(spell => (int)spell["level"]).Sum() > levels.Sum(), "The spell was not upgraded.");
 
                 List<JObject> spells = Spells(account);
@@ -61,7 +61,7 @@ namespace SuperSpellSaga.Tests.Backend
                 JObject account = run.Backend.Accounts.Find("developer");
                 string before = account.ToString();
                 ToTheFirstSpell();
-                Frames.Tap(SpellDetails + "UpgradeButton");
+                Frames.Tap(SpellDetails + "footer/UpgradeButton");
 
                 Frames.RunUntil(() => Open<BuyCurrencyDialog>() != null, "The buy-currency dialog did not open.");
                 Assert.Equal(before, account.ToString());

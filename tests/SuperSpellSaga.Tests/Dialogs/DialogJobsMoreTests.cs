@@ -65,9 +65,9 @@ namespace SuperSpellSaga.Tests.Dialogs
             using (Menu("upgrading-player", account => SpellPoints(account, 5)))
             {
                 Play(() => opened.Count(name => name == "HeroLevelUpDialog") == 1 && Open<SpellUpgradeDialog>() == null, SpellTree(),
-                    Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton", Upgrade, Upgrade, Upgrade);
+                    Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/footer/UpgradeButton", Upgrade, Upgrade, Upgrade);
                 Play(() => opened.Count(name => name == "SpellDetailsDialog") == 2 && Open<SpellUpgradeDialog>() != null, "DialogController/HeroLevelUpDialog(Clone)/clickArea",
-                    "DialogController/HeroLevelUpDialog(Clone)/clickArea", Entries + "/entryPrefab(Clone)[1]/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton");
+                    "DialogController/HeroLevelUpDialog(Clone)/clickArea", Entries + "/entryPrefab(Clone)[1]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UpgradeButton");
             }
         }
 
@@ -76,7 +76,7 @@ namespace SuperSpellSaga.Tests.Dialogs
         {
             using (Menu("poor-player", account => { SpellPoints(account, 5); account["softCurrency"] = 10; }))
             {
-                Play(() => Open<BuyCurrencyDialog>() != null, SpellTree(), Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/UpgradeButton");
+                Play(() => Open<BuyCurrencyDialog>() != null, SpellTree(), Entries + "/entryPrefab(Clone)/button", "DialogController/SpellDetailsDialog(Clone)/footer/UpgradeButton");
                 Assert.Null(Open<SpellUpgradeDialog>());
             }
         }
@@ -88,12 +88,12 @@ namespace SuperSpellSaga.Tests.Dialogs
             {
                 string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
                 Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
-                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/UnlockButton", unlock, unlock, unlock);
+                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton", unlock, unlock, unlock);
                 // The first unlock of the category took its 50 tokens; the next one asks its second cost.
                 UnlockTokenService tokens = GlobalContext.GetService<UnlockTokenService>();
                 Assert.Equal(50, tokens.GetUnlockTokens());
                 Assert.Equal(100, tokens.GetRequiredTokens(GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => spell.SpellDefinition.name == "Spell_WaterHeal")));
-                Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
+                Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/footer/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
             }
         }
 
@@ -119,7 +119,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                 account["unlockTokens"] = 0;
                 PopUpDialogContext popup = null;
                 GlobalContext.GetSignal<OpenDialogSignal>().AddListener(open => popup = open.Context as PopUpDialogContext ?? popup);
-                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/UnlockButton");
+                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton");
                 Assert.Same(ErrorCodes.OutOfSync.Code, popup.CodeText);
             }
         }

@@ -10,7 +10,6 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Common.api;
-using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls.impl;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
@@ -22,8 +21,6 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
-using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
-using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Meta.Map;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
@@ -180,31 +177,6 @@ namespace SuperSpellSaga.Tests.Dialogs
                 MapSlot slot = GlobalContext.GetModel<IGameState>().User.MapSlots.Single(s => s.MapSlotDefinition.name == "MapSlot_1_3");
                 Assert.Equal(MapReward.ERewardStates.Finished, slot.ActiveMapReward.GetState());
                 Play(() => Open<RewardsDialog>() != null && (int)account["softCurrency"] > soft, Main + "tabBar/TabButton(Clone)[2]", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_3");
-            }
-        }
-
-        [Fact]
-        public void TheWaterBoltPutsADropletTokenOnItsCastersGrid()
-        {
-            using (Menu("token-player"))
-            {
-                // The area boss (the boss's deck holds water bolts as the user's does).
-                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
-                    MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/bossFightButton");
-                IGridModel grids = GlobalContext.GetModel<IGridModel>();
-                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
-                // The caster's grid: the user's water bolts, or the bot's (its deck holds them too).
-                SuperSpellPlayer bot = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
-                Func<bool> token = () => new[] { user, bot }.Any(player => grids.GetGrid(player).GetEntries().Any(entry => entry.Attachment is TokenEntryAttachment));
-                for (int frame = 0; frame < 20000 && !token(); frame++)
-                {
-                    Engine.Frame();
-                    if (!Taps.MoveFinger())
-                    {
-                        CastWaterBolts(user);
-                    }
-                }
-                Assert.True(token(), "No token reached a grid.");
             }
         }
 

@@ -122,7 +122,7 @@ namespace SuperSpellSaga.Tests.Meta
                 clanStatus = (int)EClanStatus.Private,
                 clanRegion = "DE",
                 requiredScore = 100,
-                icon = new BackendClanIcon { emblemId = 1, gemId = 7, iconId = 3, gradientId = 2 },
+                icon = new BackendClanIcon { emblemId = 1, gemId = 7, iconId = 3, gradientId = 1 },
                 score = 1200,
                 memberList = new List<BackendClanMember>(members),
                 memberCount = members.Length,

@@ -61,7 +61,7 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Play(() => Shows("tutorial_upgradespell_hint2_title"), Hint);
                 Play(() => Shows("tutorial_upgradespell_hint3_title"), SpellTreeButton);
                 Play(() => Shows("tutorial_upgradespell_hint5_title"), FirstSpell);
-                Play(() => Progress(run) == 3, D + "SpellDetailsDialog(Clone)/UpgradeButton");
+                Play(() => Progress(run) == 3, D + "SpellDetailsDialog(Clone)/footer/UpgradeButton");
                 // The upgrade's presentation (its click area skips it to the level-up, to its result,
                 // then closes it), then the hero's level-up (the first level-up costs no XP: skip, hide).
                 Play(() => Shows("tutorial_upgradespell_closing_1"), Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
@@ -119,7 +119,7 @@ namespace SuperSpellSaga.Tests.Tutorial
                 // shows in the spell tree where it came.
                 Assert.Equal(5, Progress(run));
                 Play(() => Open<SpellTreeDialog>(), D + "MainDialog(Clone)/tabBar/TabButton(Clone)[1]", SpellTreeButton);
-                Play(() => Shows("tutorial_herolevelup_opening_1"), FirstSpell, D + "SpellDetailsDialog(Clone)/UpgradeButton", Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
+                Play(() => Shows("tutorial_herolevelup_opening_1"), FirstSpell, D + "SpellDetailsDialog(Clone)/footer/UpgradeButton", Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
                 Play(() => Progress(run) == 7, Dialogue);
             }
         }
@@ -141,7 +141,7 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Play(() => Shows("-"), Dialogue);
                 Play(() => Shows("tutorial_deckbuild_hint2_title"), Hint);
                 Play(() => Shows("tutorial_deckbuild_hint3_title"), SpellTreeButton);
-                Play(() => Shows("tutorial_deckbuild_hint4_title"), NewSpell(), D + "SpellDetailsDialog(Clone)/SelectButton");
+                Play(() => Shows("tutorial_deckbuild_hint4_title"), NewSpell(), D + "SpellDetailsDialog(Clone)/footer/SelectButton");
                 Play(() => Progress(run) == 8, DeckSlot());
                 Play(() => Shows("tutorial_deckbuild_closing_1"));
             }
