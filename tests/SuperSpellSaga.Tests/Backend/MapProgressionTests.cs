@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.Common.api;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.AreaUnlock;
@@ -85,6 +86,40 @@ namespace SuperSpellSaga.Tests.Backend
                 Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>().GetComponentInChildren<ContinueOverlay>() != null, "The area unlock dialog did not ask for a tap.");
                 Frames.Tap("DialogController/AreaUnlockDialog(Clone)/clickArea");
                 Frames.RunUntil(() => Frames.Open<AreaUnlockDialog>() == null, "The area unlock dialog did not close.");
+            }
+        }
+
+        /// <summary>
+        /// The third area's boss (the same boss as the first two areas') wins: back in the menu the
+        /// map shows the boss's damage on the third area's boss spot, and its fight button takes taps.
+        /// </summary>
+        [Fact]
+        public void ALostAreaBossFightOnTheThirdAreasMapLeavesTheMapUsable()
+        {
+            using (PlayerRun run = PlayerRun.Returning("third-boss-loser"))
+            {
+                JObject account = run.Backend.Accounts.Find("third-boss-loser");
+                run.Backend.Accounts.NextArea(account);
+                run.Backend.Accounts.NextArea(account);
+                run.Backend.Accounts.UnlockBossStage(account);
+                run.ToTheMenu();
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+                // The boss at half its hit points, then the user falls.
+                SuperSpellPlayer boss = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                boss.SetHitpoints(boss.MaxHitpoints / 2);
+                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                user.SetHitpoints(0);
+                GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(user);
+
+                Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Defeat(Clone)/clickArea");
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
+                Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
+                Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");
+                Frames.Tap(MapTab + "fightButtonAudioComponent");
+                Frames.RunUntil(() => Taps.Find(MapTab + "areaBossWidget/bossFightButton") != null && Taps.TakesTaps(Taps.Find(MapTab + "areaBossWidget/bossFightButton")),
+                    "The fight button offered no boss fight.");
             }
         }
 

@@ -2,10 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
@@ -115,6 +122,31 @@ namespace SuperSpellSaga.Tests.Device
                 Assert.Equal("label_ex_no_matchserver_connection", popups.Single());
                 // Back online, the popup's OK tells the backend the match was left (match/left), then the menu loads.
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext"), "online", "MatchUI/DialogController/" + PopupOk);
+            }
+        }
+
+        [Fact]
+        public void TheBackKeyInAReplayReturnsToTheMenuOnce()
+        {
+            using (Menu("replay-leaving-player"))
+            {
+                // A random match (the room server's bot), won at once, then its replay from the profile.
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
+                    MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/normalFightButton");
+                SuperSpellPlayer opponent = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                opponent.SetHitpoints(0);
+                GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(opponent);
+                // (once the menu's scene transition has ended: a scene load is not taken during one)
+                Play(() => Open<MainDialog>() != null && UnityEngine.SceneManagement.SceneManager.sceneCount == 1,
+                    "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null,
+                    MapTab + "achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]",
+                    "DialogController/PlayerProfileDialog(Clone)/tabView/content/ReplaysTab(Clone)/replayList/layout[1]/ReplayCell(Clone)/showButton");
+
+                int menuLoads = 0;
+                GlobalContext.GetSignal<LoadSceneSignal>().AddListener(load => menuLoads += load.Scene == Scenes.Menu ? 1 : 0);
+                Play(() => GlobalContext.IsContextInstalled("MainMenuContext") && Open<MainDialog>() != null, "back");
+                Assert.Equal(1, menuLoads);
             }
         }
 

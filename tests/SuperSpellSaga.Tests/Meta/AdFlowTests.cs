@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,27 @@ namespace SuperSpellSaga.Tests.Meta
 
                 Assert.Contains("Dialog opened: AdPresentationDialog", printed);
                 Assert.DoesNotContain("label_adsUnavailable_popUpHeader", printed);
+            }
+        }
+
+        /// <summary>
+        /// The ad's presentation dialog is made once and reused: after the shop's ad offer, a
+        /// quest's ad boost plays its ad too, and its bonus reaches the backend.
+        /// </summary>
+        [Fact]
+        public void AQuestsAdBoostAfterTheShopsAdOfferPlaysItsAd()
+        {
+            using (PlayerRun run = PlayerRun.Returning("second-ad-viewer"))
+            {
+                JObject account = run.Backend.Accounts.Find("second-ad-viewer");
+                Play(shown => shown.Contains("Dialog closed: AdPresentationDialog"), PlayerRun.Confirm, "DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)", Offer,
+                    "DialogController/AdConfirmationDialog(Clone)/confirmButton", "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea");
+
+                string quest = "DialogController/QuestDetailsDialog(Clone)/";
+                Play(shown => shown.Contains("Dialog closed: AdPresentationDialog") && account["mapSlotList"].Any(slot => (int?)slot["mapReward"]["bonusCounter"] == 1),
+                    "DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[2]", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_1",
+                    quest + "heroSelectionWidget/selectionListContainer[1]/heroListCellPrefab(Clone)/button", quest + "startButton", quest + "adBonusWidget/button",
+                    "DialogController/AdConfirmationDialog(Clone)/confirmButton");
             }
         }
 
