@@ -112,7 +112,7 @@ namespace SuperSpellSaga.Tests.Backend
                 user.SetHitpoints(0);
                 GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(user);
 
-                Frames.Tap("MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Defeat(Clone)/clickArea");
+                Results.ResultTaps.EndDefeat();
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
                 Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
                 Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");

@@ -137,8 +137,8 @@ namespace SuperSpellSaga.Tests.Device
                 opponent.SetHitpoints(0);
                 GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(opponent);
                 // (once the menu's scene transition has ended: a scene load is not taken during one)
-                Play(() => Open<MainDialog>() != null && UnityEngine.SceneManagement.SceneManager.sceneCount == 1,
-                    "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/Victory(Clone)/clickArea");
+                Results.ResultTaps.EndVictory();
+                Play(() => Open<MainDialog>() != null && UnityEngine.SceneManagement.SceneManager.sceneCount == 1);
                 Play(() => GlobalContext.IsContextInstalled("MatchContext") && Taps.Find("ReplayUI(Clone)/ReplayConsole/quitButton") != null,
                     MapTab + "achievementButton", "DialogController/PlayerProfileDialog(Clone)/tabBar/TabButton(Clone)[1]",
                     "DialogController/PlayerProfileDialog(Clone)/tabView/content/ReplaysTab(Clone)/replayList/layout[1]/ReplayCell(Clone)/showButton");
