@@ -3,7 +3,8 @@
 // Transform.Find takes it from a root, the root's name first). The player sends the object the
 // pointer events the engine's input module sends on a touch (enter, down, up, click, exit), with the
 // touch's place on the screen (where the object shows through its canvas's camera) and the raycast
-// that found it, and prints the dialogs that open and close; once a dialog has shown for a moment,
+// that found it, as its finger lifts from the screen there (Input reports the touch: down where the
+// object shows, up a frame later), and prints the dialogs that open and close; once a dialog has shown for a moment,
 // the paths of the objects in it that take taps and its texts (the localization key and its
 // arguments, as no text tables ship), each toast that shows, and the top bar's currency amounts
 // when they change. What a device does not show (a pooled list cell with no data) is not offered,
@@ -96,8 +97,9 @@ public sealed class Taps
     }
 
     // The finger on the screen during a touch: its place for each coming frame, whether it is down,
-    // and whether it goes down at once (the second touch of a double tap).
-    private static readonly Queue<(Vector3 place, bool down, bool soon)> finger = new Queue<(Vector3 place, bool down, bool soon)>();
+    // whether it goes down at once (the second touch of a double tap), and the UI object it lies on
+    // with the raycast that found it (none for a touch the UI does not take).
+    private static readonly Queue<(Vector3 place, bool down, bool soon, RaycastResult hit)> finger = new Queue<(Vector3 place, bool down, bool soon, RaycastResult hit)>();
     // The tap line's form for a double tap.
     private const string DoubleTap = "double ";
     // A hand's pace: frames from one touch going down to the next (half a second), and the frames
@@ -158,9 +160,9 @@ public sealed class Taps
             {
                 if (targets.Count == 1 && (Handler<IPointerClickHandler>(target) != null || Handler<IPointerDownHandler>(target) != null))
                 {
-                    Tap(target);
+                    Press(Hit(target), twice && touch == 1);
                 }
-                else if (targets.Count > 1 || !TapWhereShown(target))
+                else if (targets.Count > 1 || !TapWhereShown(target, twice && touch == 1))
                 {
                     Touch(targets, twice && touch == 1);
                 }
@@ -289,11 +291,27 @@ public sealed class Taps
     /// </summary>
     public static void Tap(GameObject target)
     {
+        Tap(target, Hit(target));
+    }
+
+    /// <summary>The raycast that finds the object on the screen where it shows, through its canvas's camera.</summary>
+    private static RaycastResult Hit(GameObject target)
+    {
         BaseRaycaster raycaster = target.GetComponentInParent<BaseRaycaster>();
         Camera camera = raycaster == null ? null : raycaster.eventCamera;
         Vector3 place = target.transform.position;
         Vector2 position = camera == null ? (Vector2)place : (Vector2)camera.WorldToScreenPoint(place);
-        Tap(target, new RaycastResult { gameObject = target, module = raycaster, screenPosition = position });
+        return new RaycastResult { gameObject = target, module = raycaster, screenPosition = position };
+    }
+
+    /// <summary>
+    /// A touch of a UI object: the finger down where the raycast found it, lifted a frame later,
+    /// when the object gets the tap's events (soon: a double tap's second touch).
+    /// </summary>
+    private static void Press(RaycastResult hit, bool soon)
+    {
+        finger.Enqueue((hit.screenPosition, true, soon, hit));
+        finger.Enqueue((hit.screenPosition, false, false, hit));
     }
 
     private static void Tap(GameObject target, RaycastResult hit)
@@ -332,7 +350,7 @@ public sealed class Taps
     /// the event system's raycast there, and the first object hit that handles the touch takes it
     /// (the map's input area for a map slot). False where nothing there takes it.
     /// </summary>
-    private static bool TapWhereShown(GameObject target)
+    private static bool TapWhereShown(GameObject target, bool soon)
     {
         if (EventSystem.current == null)
         {
@@ -353,7 +371,7 @@ public sealed class Taps
                 {
                     if (Handler<IPointerClickHandler>(hit.gameObject) != null || Handler<IPointerDownHandler>(hit.gameObject) != null)
                     {
-                        Tap(hit.gameObject, hit);
+                        Press(hit, soon);
                         return true;
                     }
                 }
@@ -388,9 +406,9 @@ public sealed class Taps
         foreach (GameObject target in targets)
         {
             Vector3 position = target.transform.position;
-            finger.Enqueue((camera == null ? position : camera.WorldToScreenPoint(position), true, soon));
+            finger.Enqueue((camera == null ? position : camera.WorldToScreenPoint(position), true, soon, default(RaycastResult)));
         }
-        finger.Enqueue((finger.ToArray()[finger.Count - 1].place, false, false));
+        finger.Enqueue((finger.ToArray()[finger.Count - 1].place, false, false, default(RaycastResult)));
     }
 
     /// <summary>
@@ -406,7 +424,7 @@ public sealed class Taps
         {
             return false;
         }
-        (Vector3 place, bool down, bool soon) step = finger.Peek();
+        (Vector3 place, bool down, bool soon, RaycastResult hit) step = finger.Peek();
         if (step.down && !fingerDown)
         {
             if (framesSinceDown < TouchFrames && !step.soon)
@@ -416,8 +434,13 @@ public sealed class Taps
             framesSinceDown = 0;
         }
         finger.Dequeue();
+        if (!step.down && step.hit.gameObject != null)
+        {
+            Tap(step.hit.gameObject, step.hit);
+        }
         fingerDown = step.down;
         Input.SetPointer(step.place, step.down);
+        EventSystem.Touched(step.hit);
         return true;
     }
 

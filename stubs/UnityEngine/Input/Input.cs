@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: Input (no device: nothing is pressed or touched, save the pointer
-// that the player's stand-in for the touch screen lays down, frame by frame, through SetPointer, and
-// the device's keys that the player presses through PressKey: down for one frame, up the next).
+// Stand-in for the Unity engine: Input on a phone (a touch screen, no mouse: nothing is pressed or
+// touched, save the finger that the player's stand-in for the touch screen lays down, frame by frame,
+// through SetPointer, reported as touch 0 (began the frame it goes down, ended the frame it lifts) and,
+// as the engine simulates the mouse with touches, as mouse button 0; and the device's keys that the
+// player presses through PressKey: down for one frame, up the next).
 using System;
 using System.Collections.Generic;
 
@@ -24,8 +26,10 @@ namespace UnityEngine
     {
         private static readonly Touch[] s_NoTouches = new Touch[0];
         private static Vector3 s_Pointer;
+        private static Vector3 s_LastPointer;
         private static bool s_Pressed;
         private static bool s_WasPressed;
+        private static bool s_PointerSet;
         private static readonly HashSet<KeyCode> s_Pressing = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
@@ -44,6 +48,13 @@ namespace UnityEngine
             s_Down.Clear();
             s_Down.UnionWith(s_Pressing);
             s_Pressing.Clear();
+            // A finger not laid anew stays as it was: down, or gone once lifted.
+            if (!s_PointerSet)
+            {
+                s_WasPressed = s_Pressed;
+                s_LastPointer = s_Pointer;
+            }
+            s_PointerSet = false;
         }
 
         internal static void ResetKeys()
@@ -51,6 +62,9 @@ namespace UnityEngine
             s_Pressing.Clear();
             s_Down.Clear();
             s_Up.Clear();
+            s_Pressed = false;
+            s_WasPressed = false;
+            s_PointerSet = false;
         }
 
         /// <summary>
@@ -61,19 +75,28 @@ namespace UnityEngine
         {
             s_WasPressed = s_Pressed;
             s_Pressed = pressed;
+            s_LastPointer = s_Pointer;
             s_Pointer = position;
+            s_PointerSet = true;
         }
 
-        public static bool touchSupported { get { return false; } }
+        public static bool touchSupported { get { return true; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool mousePresent { get { return false; } }
-        public static int touchCount { get { return 0; } }
+        /// <summary>One while the finger is down, and in the frame it lifts.</summary>
+        public static int touchCount { get { return s_Pressed || s_WasPressed ? 1 : 0; } }
         public static Vector3 mousePosition { get { return s_Pointer; } }
         public static bool anyKey { get { return s_Down.Count > 0; } }
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index != 0 || touchCount == 0)
+            {
+                throw new ArgumentException("Index out of bounds.");
+            }
+            Vector2 delta = s_Pointer - s_LastPointer;
+            TouchPhase phase = !s_WasPressed ? TouchPhase.Began : !s_Pressed ? TouchPhase.Ended : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
+            return new Touch { position = s_Pointer, deltaPosition = phase == TouchPhase.Began ? Vector2.zero : delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase, type = TouchType.Direct };
         }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(string name) { return false; }

@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Shop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Newtonsoft.Json.Linq;
+using SuperSpellSaga.Backend;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,29 @@ namespace SuperSpellSaga.Tests.Meta
                 Assert.Null(Frames.Open<RewardsDialog>());
                 Assert.Equal(soft + 10, (int)account["softCurrency"]);
             }
+        }
+
+        [Fact]
+        public void TheFriendBonusInfoHidesOnATapElsewhereAndShowsAgainOnItsArea()
+        {
+            // The bonus collected a moment ago: its cooldown runs.
+            using (PlayerRun.Returning("friend-info", account => { account["friendObject"]["friendBonusCollected"] = true; account[AccountStore.FRIEND_BONUS_SINCE] = AccountStore.Now(); }))
+            {
+                Frames.Play(InfoShown, PlayerRun.Confirm, Main + "tabBar/TabButton(Clone)[3]", Bonus + "collectButton");
+                Frames.Play(() => !InfoShown() && Info().CurrentAnimationState == AnimatedWidgetVisualizer.AnimationStates.Hidden, Main + "tabView/content/SocialTab(Clone)/inviteFriendsButton");
+                Frames.Play(InfoShown, Bonus + "infoClickArea");
+            }
+        }
+
+        private static PopupWidgetVisualizer Info()
+        {
+            GameObject info = Taps.Find(Bonus + "infoVisualizer");
+            return info == null ? null : info.GetComponent<PopupWidgetVisualizer>();
+        }
+
+        private static bool InfoShown()
+        {
+            return Info() != null && Info().IsVisible;
         }
 
         [Fact]

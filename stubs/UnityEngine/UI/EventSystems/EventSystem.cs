@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: EventSystem (current system, selection, drag threshold, raycasts over all raycasters).
+// Stand-in for the Unity engine: EventSystem (current system, selection, drag threshold, raycasts over all raycasters;
+// placeholders have no layout, so what shows on top where the touch screen's finger lies is the object the finger
+// touched, as the touch screen's stand-in tells it).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -6,6 +8,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+        private static RaycastResult s_Touched;
 
         [SerializeField] private int m_DragThreshold = 10;
 
@@ -61,7 +64,19 @@ namespace UnityEngine.EventSystems
             SetSelectedGameObject(selected, new BaseEventData(this));
         }
 
-        /// <summary>Asks every enabled raycaster and sorts the hits, the nearest on top first.</summary>
+        /// <summary>
+        /// The UI object the finger lies on, with the raycast that finds it where it shows (none: the finger
+        /// touches no UI object), for as long as the finger touches the screen.
+        /// </summary>
+        public static void Touched(RaycastResult hit)
+        {
+            s_Touched = hit;
+        }
+
+        /// <summary>
+        /// Asks every enabled raycaster and sorts the hits, the nearest on top first; where the finger
+        /// touches a UI object, that object is on top there.
+        /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -71,6 +86,11 @@ namespace UnityEngine.EventSystems
                 raycaster.Raycast(eventData, raycastResults);
             }
             raycastResults.Sort(CompareResults);
+            if (Input.touchCount > 0 && s_Touched.gameObject != null && s_Touched.gameObject.activeInHierarchy && s_Touched.screenPosition == eventData.position)
+            {
+                raycastResults.RemoveAll(hit => hit.gameObject == s_Touched.gameObject);
+                raycastResults.Insert(0, s_Touched);
+            }
         }
 
         private static int CompareResults(RaycastResult lhs, RaycastResult rhs)
