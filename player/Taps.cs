@@ -3,8 +3,7 @@
 // Transform.Find takes it from a root, the root's name first). The player sends the object the
 // pointer events the engine's input module sends on a touch (enter, down, up, click, exit), with the
 // touch's place on the screen (where the object shows through its canvas's camera) and the raycast
-// that found it, as its finger lifts from the screen there (Input reports the touch: down where the
-// object shows, up a frame later), and prints the dialogs that open and close; once a dialog has shown for a moment,
+// that found it, and prints the dialogs that open and close; once a dialog has shown for a moment,
 // the paths of the objects in it that take taps and its texts (the localization key and its
 // arguments, as no text tables ship), each toast that shows, and the top bar's currency amounts
 // when they change. What a device does not show (a pooled list cell with no data) is not offered,
@@ -15,7 +14,9 @@
 // by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. A line
 // "double <path>" touches the object twice in quick succession (a double tap: the second touch goes
 // down two frames after the first, within the game's double-tap time). In a match, the player prints
-// the user's grid (each cell's card and its path) once it has settled after a change.
+// the user's grid (each cell's card and its path) once it has settled after a change. Every touch
+// reaches the engine's Input as a touch screen reports it (down where the object shows, up a frame
+// later); a UI object gets its pointer events once the frame has read the lift.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -107,6 +108,8 @@ public sealed class Taps
     private const int TouchFrames = 30;
     private static int framesSinceDown = TouchFrames;
     private static bool fingerDown;
+    // The UI object the finger lifted from: it gets the tap's events once the frame has read the lift.
+    private static RaycastResult lifted;
 
     /// <summary>Hands on the next tap once its object takes taps; called after each frame.</summary>
     public void Deliver()
@@ -305,8 +308,9 @@ public sealed class Taps
     }
 
     /// <summary>
-    /// A touch of a UI object: the finger down where the raycast found it, lifted a frame later,
-    /// when the object gets the tap's events (soon: a double tap's second touch).
+    /// A touch of a UI object: the finger down where the raycast found it, lifted a frame later;
+    /// the object gets the tap's events once the frame has read the lift (soon: a double tap's
+    /// second touch).
     /// </summary>
     private static void Press(RaycastResult hit, bool soon)
     {
@@ -420,6 +424,12 @@ public sealed class Taps
     public static bool MoveFinger()
     {
         framesSinceDown = Math.Min(framesSinceDown + 1, TouchFrames);
+        if (lifted.gameObject != null)
+        {
+            RaycastResult hit = lifted;
+            lifted = default(RaycastResult);
+            Tap(hit.gameObject, hit);
+        }
         if (finger.Count == 0)
         {
             return false;
@@ -434,10 +444,7 @@ public sealed class Taps
             framesSinceDown = 0;
         }
         finger.Dequeue();
-        if (!step.down && step.hit.gameObject != null)
-        {
-            Tap(step.hit.gameObject, step.hit);
-        }
+        lifted = step.down ? default(RaycastResult) : step.hit;
         fingerDown = step.down;
         Input.SetPointer(step.place, step.down);
         EventSystem.Touched(step.hit);
