@@ -14,7 +14,9 @@
 // by " > " is one touch that swipes over each in turn (a frame each) and lifts on the last. A line
 // "double <path>" touches the object twice in quick succession (a double tap: the second touch goes
 // down two frames after the first, within the game's double-tap time). In a match, the player prints
-// the user's grid (each cell's card and its path) once it has settled after a change.
+// the user's grid (each cell's card and its path) once it has settled after a change. Every touch
+// reaches the engine's Input as a touch screen reports it (down where the object shows, up a frame
+// later); a UI object gets its pointer events once the frame has read the lift.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -96,8 +98,9 @@ public sealed class Taps
     }
 
     // The finger on the screen during a touch: its place for each coming frame, whether it is down,
-    // and whether it goes down at once (the second touch of a double tap).
-    private static readonly Queue<(Vector3 place, bool down, bool soon)> finger = new Queue<(Vector3 place, bool down, bool soon)>();
+    // whether it goes down at once (the second touch of a double tap), and the UI object it lies on
+    // with the raycast that found it (none for a touch the UI does not take).
+    private static readonly Queue<(Vector3 place, bool down, bool soon, RaycastResult hit)> finger = new Queue<(Vector3 place, bool down, bool soon, RaycastResult hit)>();
     // The tap line's form for a double tap.
     private const string DoubleTap = "double ";
     // A hand's pace: frames from one touch going down to the next (half a second), and the frames
@@ -105,6 +108,8 @@ public sealed class Taps
     private const int TouchFrames = 30;
     private static int framesSinceDown = TouchFrames;
     private static bool fingerDown;
+    // The UI object the finger lifted from: it gets the tap's events once the frame has read the lift.
+    private static RaycastResult lifted;
 
     /// <summary>Hands on the next tap once its object takes taps; called after each frame.</summary>
     public void Deliver()
@@ -158,9 +163,9 @@ public sealed class Taps
             {
                 if (targets.Count == 1 && (Handler<IPointerClickHandler>(target) != null || Handler<IPointerDownHandler>(target) != null))
                 {
-                    Tap(target);
+                    Press(Hit(target), twice && touch == 1);
                 }
-                else if (targets.Count > 1 || !TapWhereShown(target))
+                else if (targets.Count > 1 || !TapWhereShown(target, twice && touch == 1))
                 {
                     Touch(targets, twice && touch == 1);
                 }
@@ -289,11 +294,28 @@ public sealed class Taps
     /// </summary>
     public static void Tap(GameObject target)
     {
+        Tap(target, Hit(target));
+    }
+
+    /// <summary>The raycast that finds the object on the screen where it shows, through its canvas's camera.</summary>
+    private static RaycastResult Hit(GameObject target)
+    {
         BaseRaycaster raycaster = target.GetComponentInParent<BaseRaycaster>();
         Camera camera = raycaster == null ? null : raycaster.eventCamera;
         Vector3 place = target.transform.position;
         Vector2 position = camera == null ? (Vector2)place : (Vector2)camera.WorldToScreenPoint(place);
-        Tap(target, new RaycastResult { gameObject = target, module = raycaster, screenPosition = position });
+        return new RaycastResult { gameObject = target, module = raycaster, screenPosition = position };
+    }
+
+    /// <summary>
+    /// A touch of a UI object: the finger down where the raycast found it, lifted a frame later;
+    /// the object gets the tap's events once the frame has read the lift (soon: a double tap's
+    /// second touch).
+    /// </summary>
+    private static void Press(RaycastResult hit, bool soon)
+    {
+        finger.Enqueue((hit.screenPosition, true, soon, hit));
+        finger.Enqueue((hit.screenPosition, false, false, hit));
     }
 
     private static void Tap(GameObject target, RaycastResult hit)
@@ -332,7 +354,7 @@ public sealed class Taps
     /// the event system's raycast there, and the first object hit that handles the touch takes it
     /// (the map's input area for a map slot). False where nothing there takes it.
     /// </summary>
-    private static bool TapWhereShown(GameObject target)
+    private static bool TapWhereShown(GameObject target, bool soon)
     {
         if (EventSystem.current == null)
         {
@@ -353,7 +375,7 @@ public sealed class Taps
                 {
                     if (Handler<IPointerClickHandler>(hit.gameObject) != null || Handler<IPointerDownHandler>(hit.gameObject) != null)
                     {
-                        Tap(hit.gameObject, hit);
+                        Press(hit, soon);
                         return true;
                     }
                 }
@@ -388,9 +410,9 @@ public sealed class Taps
         foreach (GameObject target in targets)
         {
             Vector3 position = target.transform.position;
-            finger.Enqueue((camera == null ? position : camera.WorldToScreenPoint(position), true, soon));
+            finger.Enqueue((camera == null ? position : camera.WorldToScreenPoint(position), true, soon, default(RaycastResult)));
         }
-        finger.Enqueue((finger.ToArray()[finger.Count - 1].place, false, false));
+        finger.Enqueue((finger.ToArray()[finger.Count - 1].place, false, false, default(RaycastResult)));
     }
 
     /// <summary>
@@ -402,11 +424,17 @@ public sealed class Taps
     public static bool MoveFinger()
     {
         framesSinceDown = Math.Min(framesSinceDown + 1, TouchFrames);
+        if (lifted.gameObject != null)
+        {
+            RaycastResult hit = lifted;
+            lifted = default(RaycastResult);
+            Tap(hit.gameObject, hit);
+        }
         if (finger.Count == 0)
         {
             return false;
         }
-        (Vector3 place, bool down, bool soon) step = finger.Peek();
+        (Vector3 place, bool down, bool soon, RaycastResult hit) step = finger.Peek();
         if (step.down && !fingerDown)
         {
             if (framesSinceDown < TouchFrames && !step.soon)
@@ -416,8 +444,10 @@ public sealed class Taps
             framesSinceDown = 0;
         }
         finger.Dequeue();
+        lifted = step.down ? default(RaycastResult) : step.hit;
         fingerDown = step.down;
         Input.SetPointer(step.place, step.down);
+        EventSystem.Touched(step.hit);
         return true;
     }
 
