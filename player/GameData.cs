@@ -343,6 +343,8 @@ public static partial class GameData
             Fill(component, fields, name);
         }
         AddNamedChildren(child, entry);
+        // A part the prefab holds hidden until the code shows it (a hint widget).
+        child.SetActive((bool?)entry["active"] ?? true);
         return component;
     }
 

@@ -115,6 +115,7 @@ public sealed class Taps
             PrintGrid();
         }
         PrintShown();
+        MatchScreen.Print();
         if (MoveFinger())
         {
             return;
