@@ -90,7 +90,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         /// The shown dialogue line, once it has been on screen for half a second: its key is taken
         /// and its click area tapped.
         /// </summary>
-        private static bool TapDialogue(List<string> lines)
+        internal static bool TapDialogue(List<string> lines)
         {
             DialogueTutorialPanelScript panel = UnityEngine.Object.FindObjectOfType<DialogueTutorialPanelScript>();
             if (panel == null)
@@ -115,7 +115,7 @@ namespace SuperSpellSaga.Tests.Tutorial
         private static Vector3 lastPlace;
 
         /// <summary>The shown path swiped over the user's cards, once they are all there and still.</summary>
-        private static bool Swipe(List<GridCoordinates> path)
+        internal static bool Swipe(List<GridCoordinates> path)
         {
             SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
             IGridModel model = GlobalContext.GetModel<IGridModel>();
