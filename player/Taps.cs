@@ -120,6 +120,7 @@ public sealed class Taps
             PrintGrid();
         }
         PrintShown();
+        MatchScreen.Print();
         if (MoveFinger())
         {
             return;
