@@ -171,7 +171,8 @@ public static class MatchScreen
         return Mathf.RoundToInt(Mathf.Clamp01(fill) * 4f) * 25 + "%";
     }
 
-    private static T Field<T>(object owner, string name) where T : class
+    /// <summary>The object's field of that name, its own or a base type's (null where it has none).</summary>
+    internal static T Field<T>(object owner, string name) where T : class
     {
         for (Type t = owner.GetType(); t != null; t = t.BaseType)
         {

@@ -50,20 +50,20 @@ public sealed class MenuScreen : MonoBehaviour
         {
             SlotRewardWidget reward = slot.GetComponentInChildren<SlotRewardWidget>();
             Print(slot, slot.SlotDefinition == null ? null : "Map slot " + slot.SlotDefinition.name + ": "
-                + (reward == null ? "no reward" : reward.GetType().Name + " (" + State(Field<Animator>(reward, "animator")) + ")"));
+                + (reward == null ? "no reward" : reward.GetType().Name + " (" + State(MatchScreen.Field<Animator>(reward, "animator")) + ")"));
         }
         foreach (MapRankedHeroWidget hero in FindObjectsOfType<MapRankedHeroWidget>())
         {
-            string name = Text(Field<TMPro.TMP_Text>(hero, "nameText").GetComponent<LocalizedTextComponent>());
-            Print(hero, string.IsNullOrEmpty(name) ? null : "Ranked hero " + Text(Field<LocalizedTextComponent>(hero, "rankingText")) + ": " + name
-                + ", " + Text(Field<LocalizedTextComponent>(hero, "scoreText")));
+            string name = Text(MatchScreen.Field<TMPro.TMP_Text>(hero, "nameText").GetComponent<LocalizedTextComponent>());
+            Print(hero, string.IsNullOrEmpty(name) ? null : "Ranked hero " + Text(MatchScreen.Field<LocalizedTextComponent>(hero, "rankingText")) + ": " + name
+                + ", " + Text(MatchScreen.Field<LocalizedTextComponent>(hero, "scoreText")));
         }
         foreach (BanderoleController banner in FindObjectsOfType<BanderoleController>())
         {
-            AreaTabBanderole area = Field<AreaTabBanderole>(banner, "areaBanderole");
-            SimpleTabBanderole simple = Field<SimpleTabBanderole>(banner, "simpleBanderole");
-            string text = Visible(area) ? Text(Field<LocalizedTextComponent>(area, "areaNameTxt")) + " (" + Text(Field<LocalizedTextComponent>(area, "areaNumberTxt")) + ")"
-                : Visible(simple) ? Text(Field<LocalizedTextComponent>(simple, "txt")) : null;
+            AreaTabBanderole area = MatchScreen.Field<AreaTabBanderole>(banner, "areaBanderole");
+            SimpleTabBanderole simple = MatchScreen.Field<SimpleTabBanderole>(banner, "simpleBanderole");
+            string text = Visible(area) ? Text(MatchScreen.Field<LocalizedTextComponent>(area, "areaNameTxt")) + " (" + Text(MatchScreen.Field<LocalizedTextComponent>(area, "areaNumberTxt")) + ")"
+                : Visible(simple) ? Text(MatchScreen.Field<LocalizedTextComponent>(simple, "txt")) : null;
             Print(banner, text == null ? (shown.ContainsKey(banner) ? "Banner hidden" : null) : "Banner: " + text);
         }
     }
@@ -94,18 +94,5 @@ public sealed class MenuScreen : MonoBehaviour
     {
         object text = label == null ? null : typeof(LocalizedTextComponent).GetField("localizedText", Private).GetValue(label);
         return text == null ? "" : Taps.Describe(text);
-    }
-
-    private static T Field<T>(object owner, string name) where T : class
-    {
-        for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, Private | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return field.GetValue(owner) as T;
-            }
-        }
-        return null;
     }
 }
