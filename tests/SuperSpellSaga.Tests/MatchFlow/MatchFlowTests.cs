@@ -86,7 +86,9 @@ namespace SuperSpellSaga.Tests.MatchFlow
                     new Dictionary<int, MatchPlayerData> { { 1, NetworkParser.PlayerProfileToMatchPlayerProfile(user, database) } }, EMatchTypes.BotMatch);
                 GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(new MatchLoadParameters(botMode, participants));
 
-                RunFrames(() => finished != null, 20000, "The match did not finish.");
+                // The user plays chains too: an idle user's match waited on the bot's attacks alone, and
+                // once in the full suite nobody fell before the draw tick.
+                RunFrames(() => { if (GlobalContext.IsContextInstalled("MatchContext") && !Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The match did not finish.");
                 // A winner by the match's rules: both players' health as the match holds it.
                 Assert.False(finished.IsDraw);
                 Assert.True((int)finished.Winner.Hitpoints > 0);
