@@ -102,13 +102,10 @@ namespace SuperSpellSaga.Tests.Backend
                 run.Backend.Accounts.NextArea(account);
                 run.Backend.Accounts.UnlockBossStage(account);
                 run.ToTheMenu();
-                Frames.Tap(MapTab + "fightButtonAudioComponent");
-                Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
-                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+                SuperSpellPlayer user = Screen.DoubleTapTests.BossFight();
                 // The boss at half its hit points, then the user falls.
                 SuperSpellPlayer boss = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
                 boss.SetHitpoints(boss.MaxHitpoints / 2);
-                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
                 user.SetHitpoints(0);
                 GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(user);
 

@@ -123,7 +123,7 @@ namespace SuperSpellSaga.Tests.Screen
         }
 
         /// <summary>The map's area boss fight, once the user may swipe: the user's player.</summary>
-        private static SuperSpellPlayer BossFight()
+        internal static SuperSpellPlayer BossFight()
         {
             Frames.Tap(MapTab + "fightButtonAudioComponent");
             Frames.Tap(MapTab + "areaBossWidget/bossFightButton");
