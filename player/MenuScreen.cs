@@ -1,7 +1,8 @@
 // The start: stands in for the device's screen where the menu draws outside its dialogs. The map's
 // world: each slot's reward widget (its kind and its animator's state) and each ranked hero's player
-// (rank, name, score); the top bar's banner (the area's or a title, shown or hidden). Each is printed
-// when it comes up or changes; so is the game's state (Loading, MainMenu, Match).
+// (rank, name, score); the top bar's banner (the area's or a title, shown or hidden); a reward intro's
+// spellbook (its animator's state while it shows). Each is printed when it comes up or changes; so is
+// the game's state (Loading, MainMenu, Match).
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
@@ -10,6 +11,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Helpers;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 
@@ -17,7 +19,7 @@ public sealed class MenuScreen : MonoBehaviour
 {
     private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
     // The states the data's animators hold for these parts.
-    private static readonly string[] States = { "Locked", "Collectable", "Collect", "Hidden", "Idle", "Shown", "Show", "Hide" };
+    private static readonly string[] States = { "Locked", "Collectable", "Collect", "Hidden", "Idle", "Shown", "Show", "Hide", "Spawn", "Closed Idle", "Open", "Open Idle" };
 
     // What each part last printed.
     private readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
@@ -34,6 +36,11 @@ public sealed class MenuScreen : MonoBehaviour
 
     private void Update()
     {
+        // The spellbook each frame: its states pass quickly.
+        foreach (SpellbookAnimator book in FindObjectsOfType<SpellbookAnimator>())
+        {
+            Print(book, MatchScreen.Field<Behaviour>(book, "renderer").enabled ? "Spellbook: " + State(MatchScreen.Field<Animator>(book, "animator")) : null);
+        }
         // Looked at as the player's texts are, a few times a second.
         if (++frames % 30 != 0)
         {
