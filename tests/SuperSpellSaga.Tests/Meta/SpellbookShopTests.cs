@@ -1,16 +1,19 @@
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace SuperSpellSaga.Tests.Meta
 {
     /// <summary>
     /// The shop's spellbook, by the player's taps: its pack opens its details, whose buy button
-    /// buys it, or shows the game's refusal when the currency does not cover it.
+    /// buys it (its intro's book spawns, a tap opens it, then the rewards show), or shows the
+    /// game's refusal when the currency does not cover it.
     /// </summary>
     [Collection("GlobalContext")]
     public class SpellbookShopTests
@@ -19,7 +22,7 @@ namespace SuperSpellSaga.Tests.Meta
         private const string Details = "DialogController/ShopSpellbookDetailsDialog(Clone)/";
 
         [Fact]
-        public void TheSpellbookIsBoughtThroughItsDetailsAndThenRefusedForWantOfCurrency()
+        public void TheSpellbookIsBoughtThroughItsDetailsOpenedByATapAndThenRefusedForWantOfCurrency()
         {
             using (PlayerRun run = PlayerRun.Returning("spellbook-buyer", account => account["hardCurrency"] = 20))
             {
@@ -37,6 +40,13 @@ namespace SuperSpellSaga.Tests.Meta
                 Frames.Tap(Details + "buyButton");
                 Frames.RunUntil(() => Frames.Open<RewardsDialog>() != null && (int)account["hardCurrency"] == 5, "The spellbook was not bought.");
                 Assert.Equal(points + 10, Points(account));
+
+                // The intro's book spawns and waits for a tap, which opens it.
+                string intro = "DialogController/RewardsDialog(Clone)/introContainer/SpellbookRewardIntro(Clone)/";
+                Frames.RunUntil(() => Book() == "Closed Idle" && Frames.Shown(intro + "continueOverlay/txt") == "label_tapToOpen_spellbook"
+                    && Taps.Find(intro + "continueOverlay").activeInHierarchy, "The spellbook did not spawn.");
+                Frames.Tap(intro + "continueOverlay");
+                Frames.RunUntil(() => Book() == "Open Idle", "The tap did not open the spellbook.");
                 string widget = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
                 Frames.Tap(widget);
                 Frames.Tap(widget);
@@ -50,6 +60,13 @@ namespace SuperSpellSaga.Tests.Meta
                 Assert.Equal(5, (int)account["hardCurrency"]);
                 Assert.Null(Frames.Open<RewardsDialog>());
             }
+        }
+
+        /// <summary>The state the intro's spellbook plays.</summary>
+        private static string Book()
+        {
+            int state = Object.FindObjectsOfType<SpellbookAnimator>().Single().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).shortNameHash;
+            return new[] { "Spawn", "Closed Idle", "Open", "Open Idle" }.FirstOrDefault(name => Animator.StringToHash(name) == state);
         }
 
         private static int Points(JObject account)
