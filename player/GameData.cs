@@ -146,6 +146,10 @@ public static partial class GameData
         {
             return Controller(entry);
         }
+        if (type == typeof(AnimationClip))
+        {
+            return Clip(entry);
+        }
         if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
         {
             Debug.LogWarning("Game data " + Path.GetFileName(file) + ": " + type.Name + " is no concrete asset type, for " + (string)entry["asset"]);
@@ -691,7 +695,7 @@ public static partial class GameData
         {
             return As(asset, type);
         }
-        RuntimeAnimatorController controller;
+        UnityEngine.Object controller;
         if (controllers.TryGetValue(name, out controller))
         {
             return As(controller, type);

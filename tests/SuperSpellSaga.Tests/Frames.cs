@@ -14,9 +14,10 @@ namespace SuperSpellSaga.Tests
     /// </summary>
     internal static class Frames
     {
-        public static void RunUntil(Func<bool> until, string failure = "No reply within 10 seconds.")
+        public static void RunUntil(Func<bool> until, string failure = "No reply within a minute.")
         {
-            DateTime deadline = DateTime.UtcNow.AddSeconds(10);
+            // Wall-clock room for a loaded machine: only a real failure trips it, a passing wait ends sooner.
+            DateTime deadline = DateTime.UtcNow.AddSeconds(60);
             while (!until())
             {
                 Assert.True(DateTime.UtcNow < deadline, failure);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: AnimationClip, AnimationEvent and the legacy Animation component.
+// Stand-in for the Unity engine: AnimationClip, AnimationEvent and the legacy Animation component (the clip it
+// plays fires its events as its time passes them, each frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +10,10 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; } = string.Empty;
+        public string stringParameter { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
         public AnimationState animationState { get { return null; } }
     }
 
@@ -25,6 +30,27 @@ namespace UnityEngine
         {
             get { return m_Events.ToArray(); }
             set { m_Events.Clear(); if (value != null) m_Events.AddRange(value); }
+        }
+
+        public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
+
+        // The events whose time lies in [from, until) seconds of playing the clip (a looping clip's each loop),
+        // called by name on the object's components as the engine calls them, with the parameter a method takes.
+        internal void Fire(GameObject target, float from, float until)
+        {
+            if (m_Events.Count == 0 || until <= from) return;
+            float loop = isLooping && length > 0f ? length : float.PositiveInfinity;
+            for (float start = isLooping && length > 0f ? (float)Math.Floor(from / length) * length : 0f; start < until; start += loop)
+            {
+                foreach (AnimationEvent e in m_Events.ToArray())
+                {
+                    float at = start + e.time;
+                    if (at < from || at >= until || target == null || !target.activeInHierarchy) continue;
+                    object parameter = e.stringParameter ?? (e.objectReferenceParameter != null ? e.objectReferenceParameter
+                        : e.intParameter != 0 ? e.intParameter : e.floatParameter != 0f ? (object)e.floatParameter : null);
+                    target.SendMessage(e.functionName, parameter, SendMessageOptions.RequireReceiver);
+                }
+            }
         }
     }
 
@@ -56,6 +82,32 @@ namespace UnityEngine
         private readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         private AnimationState m_Playing;
         private double m_PlayStart;
+        // The time in the playing clip (seconds) up to which its events have fired.
+        private float m_EventTime;
+        private static readonly List<Animation> s_Animations = new List<Animation>();
+
+        public Animation() { lock (s_Animations) s_Animations.Add(this); }
+
+        // The legacy animations' update of a frame: the playing clip's events as its time passes them.
+        internal static void UpdateAll()
+        {
+            Animation[] animations;
+            lock (s_Animations)
+            {
+                s_Animations.RemoveAll(a => a.m_Destroyed);
+                animations = s_Animations.ToArray();
+            }
+            foreach (Animation a in animations)
+            {
+                AnimationState s = a.m_Playing;
+                if (a.m_Destroyed || !a.isActiveAndEnabled || s == null || s.m_Clip == null) continue;
+                float until = (float)(Time.timeAsDouble - a.m_PlayStart) * (s.speed == 0f ? 1f : Math.Abs(s.speed));
+                if (!s.m_Clip.isLooping && s.wrapMode != WrapMode.Loop && a.m_WrapMode != WrapMode.Loop) until = Math.Min(until, s.length + 1e-4f);
+                float from = a.m_EventTime;
+                a.m_EventTime = Math.Max(from, until);
+                s.m_Clip.Fire(a.gameObject, from, until);
+            }
+        }
 
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
@@ -100,6 +152,7 @@ namespace UnityEngine
             if (s == null) return false;
             m_Playing = s;
             m_PlayStart = Time.timeAsDouble;
+            m_EventTime = 0f;
             s.enabled = true;
             s.time = 0f;
             return true;
@@ -116,7 +169,7 @@ namespace UnityEngine
         }
 
         public void Stop(string name) { if (m_Playing != null && m_Playing.name == name) Stop(); }
-        public void Rewind() { if (m_Playing != null) m_PlayStart = Time.timeAsDouble; }
+        public void Rewind() { if (m_Playing != null) { m_PlayStart = Time.timeAsDouble; m_EventTime = 0f; } }
         public void Rewind(string name) { if (m_Playing != null && m_Playing.name == name) Rewind(); }
         public void Sample() { }
 

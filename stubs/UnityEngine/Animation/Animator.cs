@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animator (parameters and current state kept; the controller's transitions
-// are taken on exit time or bool conditions, a state Play starts shown once before them; nothing is animated).
+// are taken on exit time or bool conditions, a state Play starts shown once before them; enabled on an active
+// object, it follows its controller each frame and fires the events of its states' clips; nothing is animated).
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +46,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<AnimationClip> m_Clips = new List<AnimationClip>();
         [NonSerialized] internal readonly List<Transition> m_Transitions = new List<Transition>();
+        [NonSerialized] internal readonly Dictionary<int, AnimationClip> m_StateClips = new Dictionary<int, AnimationClip>();
 
         internal sealed class Transition
         {
@@ -74,6 +76,13 @@ namespace UnityEngine
                 Value = value
             });
         }
+
+        /// <summary>The clip a state of the base layer plays, as the controller asset holds it: its length and events.</summary>
+        public void AddState(string name, AnimationClip clip)
+        {
+            m_StateClips[Animator.StringToHash(name)] = clip;
+            m_Clips.Add(clip);
+        }
     }
 
     public sealed class Animator : Behaviour
@@ -85,7 +94,11 @@ namespace UnityEngine
             public float Weight = 1f;
             // A state Play starts: the engine shows it for an update before its transitions run.
             public bool Played;
+            // The time in the state (seconds) up to which its clip's events have fired.
+            public float EventTime;
         }
+
+        private static readonly List<Animator> s_Animators = new List<Animator>();
 
         private static readonly Dictionary<string, int> s_Hashes = new Dictionary<string, int>();
         private static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
@@ -102,8 +115,52 @@ namespace UnityEngine
         [SerializeField] private AnimatorCullingMode m_CullingMode;
         [SerializeField] private bool m_ApplyRootMotion;
 
-        // Length (seconds) a state is taken to last, as no clip is played.
+        // Length (seconds) a state is taken to last where the controller gives it no clip.
         private const float StateLength = 1f;
+
+        public Animator() { lock (s_Animators) s_Animators.Add(this); }
+
+        // The animators' update of a frame, after the scripts' Update and coroutines, before LateUpdate.
+        internal static void UpdateAll()
+        {
+            Animator[] animators;
+            lock (s_Animators)
+            {
+                s_Animators.RemoveAll(a => a.m_Destroyed);
+                animators = s_Animators.ToArray();
+            }
+            foreach (Animator a in animators)
+            {
+                if (a.m_Destroyed || !a.isActiveAndEnabled || a.m_Controller == null) continue;
+                LayerState s = a.Layer(0);
+                if (s.Played) a.FireEvents(s, a.Elapsed(s));
+                else a.TakeTransitions(s);
+                s.Played = false;
+            }
+        }
+
+        private float LengthOf(int stateHash)
+        {
+            AnimationClip clip;
+            return m_Controller != null && m_Controller.m_StateClips.TryGetValue(stateHash, out clip) && clip.length > 0f ? clip.length : StateLength;
+        }
+
+        private float Elapsed(LayerState s) { return (float)(Time.timeAsDouble - s.StartTime) * m_Speed; }
+
+        // The events of the current state's clip from the last fired time up to the given time in the state
+        // (a looping clip's each loop), sent to the components of the object as the engine sends them.
+        private void FireEvents(LayerState s, float until)
+        {
+            AnimationClip clip;
+            if (m_Controller == null || !m_Controller.m_StateClips.TryGetValue(s.StateHash, out clip))
+            {
+                s.EventTime = until;
+                return;
+            }
+            float from = s.EventTime;
+            s.EventTime = Math.Max(from, until);
+            clip.Fire(gameObject, from, until);
+        }
 
         public static int StringToHash(string name)
         {
@@ -203,7 +260,8 @@ namespace UnityEngine
             }
             s.StateHash = stateNameHash;
             s.Played = true;
-            s.StartTime = Time.timeAsDouble - normalizedTime * StateLength / (m_Speed == 0f ? 1f : m_Speed);
+            s.EventTime = normalizedTime * LengthOf(stateNameHash);
+            s.StartTime = Time.timeAsDouble - s.EventTime / (m_Speed == 0f ? 1f : m_Speed);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -214,24 +272,26 @@ namespace UnityEngine
                 TakeTransitions(s);
             }
             s.Played = false;
-            float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed;
+            float length = LengthOf(s.StateHash);
             return new AnimatorStateInfo
             {
                 m_FullPath = s.StateHash,
                 m_Name = s.StateHash,
-                m_NormalizedTime = elapsed / StateLength,
-                m_Length = StateLength,
+                m_NormalizedTime = Elapsed(s) / length,
+                m_Length = length,
                 m_Speed = m_Speed
             };
         }
 
-        // The controller's transitions out of the current state, in order, while their conditions hold.
+        // The controller's transitions out of the current state, in order, while their conditions hold; the
+        // events of each state left fire up to its exit, those of the state reached from its start.
         private void TakeTransitions(LayerState s)
         {
             for (int step = 0; step < 16; step++)
             {
                 RuntimeAnimatorController.Transition taken = null;
-                float elapsed = (float)(Time.timeAsDouble - s.StartTime) * m_Speed / StateLength;
+                float length = LengthOf(s.StateHash);
+                float elapsed = Elapsed(s) / length;
                 foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
                 {
                     if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || GetBool(t.Parameter) == t.Value || t.Value && m_Triggers.Remove(t.Parameter)))
@@ -240,12 +300,14 @@ namespace UnityEngine
                         break;
                     }
                 }
+                FireEvents(s, taken == null || taken.ExitTime < 0f ? elapsed * length : Math.Min(elapsed, taken.ExitTime) * length);
                 if (taken == null)
                 {
                     return;
                 }
                 s.StateHash = taken.To;
                 s.StartTime = Time.timeAsDouble;
+                s.EventTime = 0f;
             }
         }
 

@@ -55,6 +55,8 @@ namespace UnityEngine
             RunMessage(behaviours, m => m.Update);
             Invoker.Run();
             Coroutines.Run(false);
+            Animator.UpdateAll();
+            Animation.UpdateAll();
             RunMessage(LiveBehaviours(), m => m.LateUpdate);
             Coroutines.Run(true);
             ProcessPendingDestroys();

@@ -13,7 +13,7 @@ namespace SuperSpellSaga.Tests.Match
     public class PhotonSerializerTests
     {
         private const byte TEST_EVENT = 42;
-        private const string PhotonAnswerMissing = "Photon stand-in did not answer within 10 seconds.";
+        private const string PhotonAnswerMissing = "Photon stand-in did not answer within a minute.";
 
         [Fact]
         public void ARegisteredTypeArrivesAsADeserializedCopy()

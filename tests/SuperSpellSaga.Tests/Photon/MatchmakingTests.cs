@@ -48,7 +48,7 @@ namespace SuperSpellSaga.Tests.Photon
                 bool ended = false;
                 controller.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
 
-                Frames.RunUntil(() => ended, "Matchmaking did not end within 10 seconds.");
+                Frames.RunUntil(() => ended, "Matchmaking did not end within a minute.");
 
                 Assert.NotNull(participants);
                 Assert.Equal(2, participants.Count);
