@@ -65,7 +65,8 @@ namespace SuperSpellSaga.Tests.Meta
         /// <summary>The state the intro's spellbook plays.</summary>
         private static string Book()
         {
-            int state = Object.FindObjectsOfType<SpellbookAnimator>().Single().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).shortNameHash;
+            SpellbookAnimator book = Object.FindObjectsOfType<SpellbookAnimator>().FirstOrDefault();
+            int state = book == null ? 0 : book.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).shortNameHash;
             return new[] { "Spawn", "Closed Idle", "Open", "Open Idle" }.FirstOrDefault(name => Animator.StringToHash(name) == state);
         }
 
