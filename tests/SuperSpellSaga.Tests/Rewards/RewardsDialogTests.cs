@@ -8,8 +8,8 @@ using Xunit;
 namespace SuperSpellSaga.Tests.Rewards
 {
     /// <summary>
-    /// The rewards dialog of a bought package, from the player's start: its intro plays out, the
-    /// reward shows, taps step through it and the dialog closes, the main dialog in front again.
+    /// The rewards dialog of a bought package, from the player's start: its intro's book opens on a
+    /// tap, the reward shows, taps step through it and the dialog closes, the main dialog in front again.
     /// </summary>
     [Collection("GlobalContext")]
     public class RewardsDialogTests
@@ -29,6 +29,7 @@ namespace SuperSpellSaga.Tests.Rewards
                 Frames.Tap("DialogController/ShopSpellbookDetailsDialog(Clone)/buyButton");
                 Frames.RunUntil(() => Open<RewardsDialog>() != null, "The rewards dialog did not open.");
 
+                Frames.Tap("DialogController/RewardsDialog(Clone)/introContainer/SpellbookRewardIntro(Clone)/continueOverlay");
                 Frames.Tap(Widget);
                 Frames.Tap(Widget);
 
