@@ -753,6 +753,11 @@ public sealed class Taps
             string key = (string)typeof(LocalizedRewardAmount).GetField("locaKey", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
             return key + "(" + Describe(typeof(LocalizedRewardAmount).GetField("amount", Private).GetValue(text)) + ")";
         }
+        if (text is LocalizedPercentageBonus || text is LocalizedPercentage)
+        {
+            // A percentage: its key and the number it shows.
+            return ((ILocalizedText)text).Localize().Trim('|') + "(" + text.GetType().GetFields(Private)[0].GetValue(text) + ")";
+        }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)
         {
