@@ -115,6 +115,7 @@ public static partial class GameData
         // The quest ad bonus is an AdService's answer, which reads none of its state (an AdService needs the running contexts).
         setup.QuestAdBonus = ((Assets._SuperSpellSaga.Scripts.Features.Ads.Services.AdService)System.Runtime.CompilerServices.RuntimeHelpers
             .GetUninitializedObject(typeof(Assets._SuperSpellSaga.Scripts.Features.Ads.Services.AdService))).GetQuestAdBonus();
+        setup.QuestSupportBonusPerLevel = Assets._SuperSpellSaga.Scripts.SuperSpellTypes.GetSupportSlotBonus(1);
         setup.MatchStagePoints = (int)typeof(Assets._SuperSpellSaga.Scripts.Network.Requests.GetMatchRewardRequestResponseCreator)
             .GetField("STAGE_POINTS", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetRawConstantValue();
         foreach (var stat in database.AchievementDatabase.PlayerStats)

@@ -512,10 +512,11 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Grants the reward definition's reward list to the account; answers the reward result
+        /// Grants the reward definition's reward list to the account, each amount raised by the
+        /// bonus share (a quest's, QuestBonus) and rounded; answers the reward result
         /// (BackendRewardResult without the user): the definition id and what was granted.
         /// </summary>
-        public JObject Grant(JObject user, int rewardDefinitionId)
+        public JObject Grant(JObject user, int rewardDefinitionId, float bonus = 0f)
         {
             JObject result = new JObject
             {
@@ -539,7 +540,7 @@ namespace SuperSpellSaga.Backend
                     continue;
                 }
                 int amount = (int)Math.Floor(item.Min + random.NextDouble() * (Math.Max(item.Min, item.Max) + 1 - item.Min));
-                GrantItem(user, item, amount, result);
+                GrantItem(user, item, (int)Math.Round(amount * (1f + bonus)), result);
             }
             return result;
         }
@@ -806,6 +807,23 @@ namespace SuperSpellSaga.Backend
             {
                 reward[DURATION] = (int)reward[DURATION] - (int)((int)reward[DURATION] * setup.QuestAdBonus);
             }
+        }
+
+        /// <summary>
+        /// The quest's bonus share as the game reckons it (MapRewardService.GetQuestSupportBonus):
+        /// each support hero's (after the first) level times the game's support slot bonus a level,
+        /// and the quest ad bonus once a bonus is counted.
+        /// </summary>
+        public float QuestBonus(JObject user, JObject reward)
+        {
+            float bonus = ((int?)reward["bonusCounter"] ?? 0) > 0 ? setup.QuestAdBonus : 0f;
+            JArray heroes = reward["assignedHeroes"] as JArray;
+            for (int i = 1; heroes != null && i < heroes.Count; i++)
+            {
+                JObject hero = FindHeroByDefinition(user, (int)heroes[i]);
+                bonus += hero != null ? (int)hero["level"] * setup.QuestSupportBonusPerLevel : 0f;
+            }
+            return bonus;
         }
 
         /// <summary>

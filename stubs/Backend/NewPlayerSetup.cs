@@ -146,9 +146,15 @@ namespace SuperSpellSaga.Backend
         public int MatchStagePoints;
 
         /// <summary>
-        /// The share of a quest's duration its ad bonus takes off (the game's AdService.GetQuestAdBonus).
+        /// The share of a quest's duration its ad bonus takes off, and its part of the quest's bonus
+        /// (the game's AdService.GetQuestAdBonus).
         /// </summary>
         public float QuestAdBonus;
+
+        /// <summary>
+        /// A quest's bonus share for each level of a support hero (the game's SuperSpellTypes.GetSupportSlotBonus).
+        /// </summary>
+        public float QuestSupportBonusPerLevel;
 
         public class Hero
         {

@@ -146,7 +146,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: map slot id}; the slot's reward, once ready, is granted and leaves the slot.
+        /// Body: {value: map slot id}; the slot's reward, once ready, is granted (a quest's with its
+        /// bonus) and leaves the slot.
         /// </summary>
         private Reply CollectMapReward(Call call)
         {
@@ -156,9 +157,9 @@ namespace SuperSpellSaga.Backend
                 return Reply.NotExisting();
             }
 
-            int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
+            JObject reward = (JObject)slot["mapReward"];
             slot["mapReward"] = AccountStore.EmptyMapReward();
-            return RewardReply(call.User, Accounts.Grant(call.User, definitionId));
+            return RewardReply(call.User, Accounts.Grant(call.User, (int)reward["rewardDefinitionId"], Accounts.QuestBonus(call.User, reward)));
         }
 
         /// <summary>
@@ -182,7 +183,7 @@ namespace SuperSpellSaga.Backend
 
         /// <summary>
         /// Body: {valueOne: map slot id, valueTwo: the hard currency cost the game showed}; the cost
-        /// is taken and the quest's reward is granted, leaving the slot.
+        /// is taken and the quest's reward is granted with its bonus, leaving the slot.
         /// </summary>
         private Reply SpeedUpQuest(Call call)
         {
@@ -197,9 +198,9 @@ namespace SuperSpellSaga.Backend
                 return Reply.Error(409, null);
             }
 
-            int definitionId = (int)slot["mapReward"]["rewardDefinitionId"];
+            JObject reward = (JObject)slot["mapReward"];
             slot["mapReward"] = AccountStore.EmptyMapReward();
-            return RewardReply(call.User, Accounts.Grant(call.User, definitionId));
+            return RewardReply(call.User, Accounts.Grant(call.User, (int)reward["rewardDefinitionId"], Accounts.QuestBonus(call.User, reward)));
         }
 
         /// <summary>

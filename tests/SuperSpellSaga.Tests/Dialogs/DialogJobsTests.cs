@@ -23,12 +23,14 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Meta.Map;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards.Services;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.TabViews;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
+using SuperSpellSaga.Backend;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +46,8 @@ namespace SuperSpellSaga.Tests.Dialogs
         private const string Main = "DialogController/MainDialog(Clone)/";
         private const string MapTab = Main + "tabView/content/MapTab(Clone)/";
         private const string PopupOk = "DialogController/PopupDialog(Clone)/buttonContainer/buttonPrefab(Clone)/button";
+        private const string Dialog = "DialogController/QuestDetailsDialog(Clone)/";
+        private const string Heroes = Dialog + "heroSelectionWidget/selectionListContainer[1]/";
 
         // The message keys of the popups that open, in order.
         private readonly List<string> popups = new List<string>();
@@ -161,9 +165,40 @@ namespace SuperSpellSaga.Tests.Dialogs
                 run.Backend.Accounts.NextStage(account);
                 run.Backend.Accounts.UnlockHero(account, 2);
                 run.ToTheMenu();
-                Quest("MapSlot_2_1", "startButton");
-                Quest("MapSlot_2_2", "currencyButton");
+                // The first hero alone on the first quest (the auto-fill would take both, the second as its support).
+                Quest("MapSlot_2_1", "startButton", Heroes + "heroListCellPrefab(Clone)/button");
+                Quest("MapSlot_2_2", "currencyButton", Dialog + "autoFillWidget/autoFillButton");
                 Assert.Equal(2, GlobalContext.GetModel<IGameState>().User.MapSlots.Count(slot => slot.HasActiveMapReward() && slot.ActiveMapReward.GetState() == MapReward.ERewardStates.Running));
+            }
+        }
+
+        /// <summary>
+        /// A quest's support slot: quest/start keeps the support hero beside the main one, the
+        /// dialog shows its bonus (its level times the game's 7 %), and the quest's reward, sped up,
+        /// is raised by the quest's bonus as the game reckons it (MapRewardService.GetQuestSupportBonus).
+        /// </summary>
+        [Fact]
+        public void AQuestsSupportHeroShowsItsBonusAndRaisesTheQuestsReward()
+        {
+            using (PlayerRun run = PlayerRun.Returning("supported-player"))
+            {
+                // A support hero of level 15 (+105 %), so the raised reward lies above the quest's own 20 to 40 soft currency.
+                JObject account = run.Backend.Accounts.Find("supported-player");
+                run.Backend.Accounts.UnlockHero(account, 2);
+                AccountStore.FindHeroByDefinition(account, 2)["level"] = 15;
+                int soft = (int)account["softCurrency"];
+                run.ToTheMenu();
+                Quest("MapSlot_1_1", "startButton", Heroes + "heroListCellPrefab(Clone)/button", Dialog + "slotListWidget/slots1/button", Heroes + "heroListCellPrefab(Clone)[1]/button");
+                JObject quest = (JObject)account["mapSlotList"].Single(slot => (int)slot["mapSlotDefinitionId"] == 101)["mapReward"];
+                Assert.Equal(new[] { 1, 2 }, quest["assignedHeroes"].Select(id => (int)id));
+
+                MapReward started = GlobalContext.GetModel<IGameState>().User.MapSlots.Single(slot => slot.MapSlotDefinition.name == "MapSlot_1_1").ActiveMapReward;
+                float bonus = GlobalContext.GetService<MapRewardService>().GetQuestSupportBonus(started);
+                Play(() => Open<QuestDetailsDialog>() != null && Frames.Shown(Dialog + "supportBonusWidget/bonusTxt") == "label_bonusPercentage(105)", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_1");
+                Frames.Tap(Dialog + "currencyButton");
+                Frames.RunUntil(() => (int)account["softCurrency"] > soft && Frames.Shown("DialogController/RewardsDialog(Clone)/introContainer/QuestRewardIntro(Clone)/supportBonusTxt") == "label_percentage(105)",
+                    "The sped-up quest's reward did not show its bonus.");
+                Assert.InRange((int)account["softCurrency"] - soft, (int)Math.Round(20 * (1 + bonus)), (int)Math.Round(40 * (1 + bonus)));
             }
         }
 
@@ -197,14 +232,13 @@ namespace SuperSpellSaga.Tests.Dialogs
             return run;
         }
 
-        /// <summary>The quest in the map slot: the slot tapped, its heroes filled, started by the button.</summary>
-        private void Quest(string slot, string button)
+        /// <summary>The quest in the map slot: the slot tapped, its heroes filled by the taps, started by the button.</summary>
+        private void Quest(string slot, string button, params string[] fill)
         {
             GameObject target = null;
             Frames.RunUntil(() => (target = UnityEngine.Object.FindObjectsOfType<MapSlotComponent>().FirstOrDefault(c => c.name == slot)?.gameObject) != null, slot + " is not on the map.");
-            string dialog = "DialogController/QuestDetailsDialog(Clone)/";
             Play(() => Open<QuestDetailsDialog>() == null && GlobalContext.GetModel<IGameState>().User.MapSlots.Any(s => s.MapSlotDefinition.name == slot && s.ActiveMapReward.GetState() == MapReward.ERewardStates.Running),
-                Taps.PathOf(target.transform), dialog + "autoFillWidget/autoFillButton", dialog + button, "back");
+                new[] { Taps.PathOf(target.transform) }.Concat(fill).Concat(new[] { Dialog + button, "back" }).ToArray());
         }
 
         /// <summary>The lines, as standard input gives them to the player, run until the condition holds.</summary>

@@ -45,7 +45,8 @@ namespace SuperSpellSaga.Tests.Screen
 
                 Assert.Contains("  text: questNameTxt: REWARD_CHEST", printed);
                 JObject slot = run.Backend.Accounts.Login("quest")["mapSlotList"].Cast<JObject>().Single(s => (int)s["mapSlotDefinitionId"] == 101);
-                Assert.Single((JArray)slot["mapReward"]["assignedHeroes"]);
+                // The hero in the main slot, the support slot left empty.
+                Assert.Equal(new[] { 1, -1 }, slot["mapReward"]["assignedHeroes"].Select(id => (int)id));
             }
         }
 
