@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Social.Friends;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Shop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
@@ -12,13 +13,14 @@ using Xunit;
 namespace SuperSpellSaga.Tests.Meta
 {
     /// <summary>
-    /// The social tab's friend bonus and the shop's area pack, by the player's taps from the start.
+    /// The social tab's friend bonus and Facebook button and the shop's area pack, by the player's taps from the start.
     /// </summary>
     [Collection("GlobalContext")]
     public class ShopAndFriendBonusTests
     {
         private const string Main = "DialogController/MainDialog(Clone)/";
         private const string Bonus = Main + "tabView/content/SocialTab(Clone)/friendBonusWidget/";
+        private const string Facebook = Main + "tabView/content/SocialTab(Clone)/facebookConnectWidget";
         private const string AreaPack = Main + "tabView/content/ShopTab(Clone)/categories5/";
         private const string SpellPoints = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/SpellPointsRewardWidget(Clone)";
         private const string Currencies = "DialogController/RewardsDialog(Clone)/rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea";
@@ -59,6 +61,27 @@ namespace SuperSpellSaga.Tests.Meta
                 Frames.Play(InfoShown, PlayerRun.Confirm, Main + "tabBar/TabButton(Clone)[3]", Bonus + "collectButton");
                 Frames.Play(() => !InfoShown() && Info().CurrentAnimationState == AnimatedWidgetVisualizer.AnimationStates.Hidden, Main + "tabView/content/SocialTab(Clone)/inviteFriendsButton");
                 Frames.Play(InfoShown, Bonus + "infoClickArea");
+            }
+        }
+
+        /// <summary>
+        /// The social tab's Facebook button logs in through the game's command (the device's person,
+        /// whose id the account's public profile then holds) and takes no taps once connected.
+        /// </summary>
+        [Fact]
+        public void TheSocialTabsFacebookButtonLogsInAndIsThenNoLongerInteractable()
+        {
+            using (PlayerRun run = PlayerRun.Returning("facebook-friend"))
+            {
+                JObject account = run.Backend.Accounts.Find("facebook-friend");
+                ToTheMain(run);
+                Frames.Tap(Main + "tabBar/TabButton(Clone)[3]");
+                FacebookConnectWidget widget = Taps.Find(Facebook)?.GetComponent<FacebookConnectWidget>();
+                Assert.True(widget != null && widget.IsInteractable, "The tab has no interactable Facebook button.");
+
+                Frames.Tap(Facebook + "/button");
+                Frames.RunUntil(() => !widget.IsInteractable, "The button stayed interactable.");
+                Frames.RunUntil(() => (string)account["friendObject"]["facebookId"] == DevicePerson.Id, "The account did not store its Facebook id.");
             }
         }
 
