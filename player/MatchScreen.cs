@@ -4,13 +4,14 @@
 // a pop-up, hint, mana drop or grid path while it plays ("shows"); a bar's fill in quarters once it has
 // come to rest (the mana level's as the slices it fills, one a point of the level). "Match view gone:"
 // follows once it shows no more. A view whose animator was told it is not visible (IsVisible false)
-// shows nothing. Taps hands it each frame.
+// shows nothing. The match input shows until its canvas group hides it. Taps hands it each frame.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.UI.Views;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial;
 using UnityEngine;
@@ -126,6 +127,11 @@ public static class MatchScreen
             {
                 Add(now, shown, "shows");
             }
+        }
+        foreach (MatchInputUIController input in UnityEngine.Object.FindObjectsOfType<MatchInputUIController>())
+        {
+            rootNames.Add(input.transform.root.name);
+            Add(now, input, Field<CanvasGroup>(input, "canvasGroup").alpha > 0f ? "shows" : null);
         }
         // The tutorial's grid path (its dialogues and hints print as the tutorial's own).
         foreach (TutorialGridPathVisualizer path in UnityEngine.Object.FindObjectsOfType<TutorialGridPathVisualizer>())

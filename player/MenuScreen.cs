@@ -1,6 +1,7 @@
 // The start: stands in for the device's screen where the menu draws outside its dialogs. The map's
 // world: each slot's reward widget (its kind and its animator's state) and each ranked hero's player
-// (rank, name, score); the top bar's banner (the area's or a title, shown or hidden). Each is printed
+// (rank, name, score); the top bar's banner (the area's or a title, shown or hidden); each popup (an
+// info, a tooltip) and the request overlay's activity indicator as they show and hide. Each is printed
 // when it comes up or changes; so is the game's state (Loading, MainMenu, Match).
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,6 +11,8 @@ using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.TopHud.Widgets;
+using Assets._SuperSpellSaga.Scripts.UISystem.Controllers;
+using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using UnityEngine;
 
@@ -65,6 +68,15 @@ public sealed class MenuScreen : MonoBehaviour
             string text = Visible(area) ? Text(MatchScreen.Field<LocalizedTextComponent>(area, "areaNameTxt")) + " (" + Text(MatchScreen.Field<LocalizedTextComponent>(area, "areaNumberTxt")) + ")"
                 : Visible(simple) ? Text(MatchScreen.Field<LocalizedTextComponent>(simple, "txt")) : null;
             Print(banner, text == null ? (shown.ContainsKey(banner) ? "Banner hidden" : null) : "Banner: " + text);
+        }
+        foreach (PopupWidgetVisualizer popup in FindObjectsOfType<PopupWidgetVisualizer>())
+        {
+            Print(popup, popup.IsVisible ? "Popup shown: " + Taps.PathOf(popup.transform) : shown.ContainsKey(popup) ? "Popup hidden: " + Taps.PathOf(popup.transform) : null);
+        }
+        foreach (OverlayController overlay in FindObjectsOfType<OverlayController>())
+        {
+            bool showing = overlay.GetComponent<ADialog>().IsOpen && MatchScreen.Field<GameObject>(overlay, "activityIndicator").activeSelf;
+            Print(overlay, showing ? "Activity indicator shown" : shown.ContainsKey(overlay) ? "Activity indicator hidden" : null);
         }
     }
 

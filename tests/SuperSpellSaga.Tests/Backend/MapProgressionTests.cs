@@ -89,8 +89,9 @@ namespace SuperSpellSaga.Tests.Backend
         }
 
         /// <summary>
-        /// The third area's boss (the same boss as the first two areas') wins: back in the menu the
-        /// map shows the boss's damage on the third area's boss spot, and its fight button takes taps.
+        /// The third area's boss (the same boss as the first two areas') wins: its defeat (the simple
+        /// one: the game asks for no user after a lost boss fight) ends on one tap; back in the menu
+        /// the map shows the boss's damage on the third area's boss spot, and its fight button takes taps.
         /// </summary>
         [Fact]
         public void ALostAreaBossFightOnTheThirdAreasMapLeavesTheMapUsable()
@@ -109,7 +110,7 @@ namespace SuperSpellSaga.Tests.Backend
                 user.SetHitpoints(0);
                 GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(user);
 
-                Results.ResultTaps.EndDefeat();
+                Frames.Tap(Results.ResultTaps.SimpleDefeat);
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext"), "No menu after the match.");
                 Frames.RunUntil(() => Transition() != null && Transition().IsInTransition, "The map played no transition.");
                 Frames.RunUntil(() => !Transition().IsInTransition, "The map's transition did not end.");

@@ -88,7 +88,7 @@ namespace SuperSpellSaga.Tests.Dialogs
             {
                 string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
                 Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
-                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton", unlock, unlock, unlock);
+                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton", unlock, unlock, unlock);
                 // The first unlock of the category took its 50 tokens; the next one asks its second cost.
                 UnlockTokenService tokens = GlobalContext.GetService<UnlockTokenService>();
                 Assert.Equal(50, tokens.GetUnlockTokens());
@@ -119,7 +119,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                 account["unlockTokens"] = 0;
                 PopUpDialogContext popup = null;
                 GlobalContext.GetSignal<OpenDialogSignal>().AddListener(open => popup = open.Context as PopUpDialogContext ?? popup);
-                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton");
+                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton");
                 Assert.Same(ErrorCodes.OutOfSync.Code, popup.CodeText);
             }
         }

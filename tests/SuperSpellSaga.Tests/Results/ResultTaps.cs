@@ -8,14 +8,15 @@ namespace SuperSpellSaga.Tests.Results
     /// <summary>
     /// The taps that end a rewarded match's result, by the player's paths: the victory steps from
     /// its banner to its map progress, its chest, then ends, a tap each once it asks for one (its
-    /// continue overlay shows); the defeat ends on a tap once its sequence waits for it; a draw ends
-    /// on the simple widget's click area.
+    /// continue overlay shows); the defeat ends on a tap once its sequence waits for it (the area
+    /// boss's simple defeat on its click area); a draw ends on the simple widget's click area.
     /// </summary>
     internal static class ResultTaps
     {
         public const string Container = "MatchUI/DialogController/MatchResultDialog(Clone)/widgetContainer/";
         public const string Victory = Container + "PvPVictory(Clone)";
         public const string Defeat = Container + "PvPDefeat(Clone)";
+        public const string SimpleDefeat = Container + "Defeat(Clone)/clickArea";
 
         public static void End(MatchResultVO result)
         {
@@ -48,10 +49,18 @@ namespace SuperSpellSaga.Tests.Results
             Frames.Tap(Victory);
         }
 
-        /// <summary>The defeat's tap, once its sequence has run to its continue state.</summary>
+        /// <summary>
+        /// The defeat's tap: the simple defeat's (the area boss's) on its click area, the PvP defeat's
+        /// once its sequence has run to its continue state.
+        /// </summary>
         public static void EndDefeat()
         {
-            Frames.RunUntil(() => Object.FindObjectOfType<PvPDefeatSequencer>() != null, "No defeat.");
+            Frames.RunUntil(() => Taps.Find(SimpleDefeat) != null || Object.FindObjectOfType<PvPDefeatSequencer>() != null, "No defeat.");
+            if (Taps.Find(SimpleDefeat) != null)
+            {
+                Frames.Tap(SimpleDefeat);
+                return;
+            }
             PvPDefeatSequencer sequencer = Object.FindObjectOfType<PvPDefeatSequencer>();
             Animator animator = Object.FindObjectOfType<PvPDefeatAnimator>().Animator;
             Frames.RunUntil(() => !sequencer.IsRunning && animator.GetCurrentAnimatorStateInfo(0).shortNameHash == PvPDefeatAnimator.States.ShowContinue, "The defeat did not wait for a tap.");
