@@ -93,6 +93,8 @@ namespace SuperSpellSaga.Tests.Dialogs
                 UnlockTokenService tokens = GlobalContext.GetService<UnlockTokenService>();
                 Assert.Equal(50, tokens.GetUnlockTokens());
                 Assert.Equal(100, tokens.GetRequiredTokens(GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => spell.SpellDefinition.name == "Spell_WaterHeal")));
+                // The unlocked spell's details offer no unlock button (it shows with the unlock's visuals).
+                Assert.False(Taps.TakesTaps(Taps.Find("DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton")));
                 Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/footer/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
             }
         }
