@@ -88,11 +88,13 @@ namespace SuperSpellSaga.Tests.Dialogs
             {
                 string unlock = "DialogController/SpellUnlockDialog(Clone)/clickArea";
                 Play(() => Open<SpellDetailsDialog>() != null && Open<SpellUnlockDialog>() == null && opened.Contains("SpellUnlockDialog"), SpellTree(),
-                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton", unlock, unlock, unlock);
+                    Entries + "/entryPrefab(Clone)[2]/button", "DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton", unlock, unlock, unlock);
                 // The first unlock of the category took its 50 tokens; the next one asks its second cost.
                 UnlockTokenService tokens = GlobalContext.GetService<UnlockTokenService>();
                 Assert.Equal(50, tokens.GetUnlockTokens());
                 Assert.Equal(100, tokens.GetRequiredTokens(GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.SpellTree.SpellList.First(spell => spell.SpellDefinition.name == "Spell_WaterHeal")));
+                // The unlocked spell's details offer no unlock button (it shows with the unlock's visuals).
+                Assert.False(Taps.TakesTaps(Taps.Find("DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton")));
                 Play(() => Deck().Contains("Spell_WaterHeal"), "DialogController/SpellDetailsDialog(Clone)/footer/SelectButton", Tree + "spellDeckWidget/spellSlots0/clickArea");
             }
         }
@@ -119,7 +121,7 @@ namespace SuperSpellSaga.Tests.Dialogs
                 account["unlockTokens"] = 0;
                 PopUpDialogContext popup = null;
                 GlobalContext.GetSignal<OpenDialogSignal>().AddListener(open => popup = open.Context as PopUpDialogContext ?? popup);
-                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/footer/UnlockButton");
+                Play(() => popup != null, "DialogController/SpellDetailsDialog(Clone)/footer/UnlockAvailableVisuals/UnlockButton");
                 Assert.Same(ErrorCodes.OutOfSync.Code, popup.CodeText);
             }
         }
