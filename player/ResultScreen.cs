@@ -5,7 +5,9 @@
 //   guild) and the heroes its anchors hold;
 // - "Result:" and the result widget's path, with each step that shows (a part driven by an animator:
 //   its state, or the bools its code set, while its IsVisible is not off), the texts shown outside
-//   the hidden steps, and the heroes its anchors hold.
+//   the hidden steps, and the heroes its anchors hold;
+// - the same of the rewards dialog's intro ("Reward intro:") and reward widget ("Reward:"), and the
+//   quest dialog's support bonus ("Quest bonus:", its text).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -13,6 +15,8 @@ using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using UnityEngine;
 
 public sealed class ResultScreen : MonoBehaviour
@@ -51,6 +55,18 @@ public sealed class ResultScreen : MonoBehaviour
         {
             Settle(result, "Result: ", Steps(result));
         }
+        foreach (RewardIntro intro in FindObjectsOfType<RewardIntro>())
+        {
+            Settle(intro, "Reward intro: ", Steps(intro));
+        }
+        foreach (RewardWidget reward in FindObjectsOfType<RewardWidget>())
+        {
+            Settle(reward, "Reward: ", Steps(reward));
+        }
+        foreach (QuestSupportBonusWidget bonus in FindObjectsOfType<QuestSupportBonusWidget>())
+        {
+            Settle(bonus, "Quest bonus: ", Lines(bonus.transform, new HashSet<Transform>()));
+        }
     }
 
     private void Settle(Component screen, string header, List<string> lines)
@@ -69,7 +85,7 @@ public sealed class ResultScreen : MonoBehaviour
     }
 
     /// <summary>Each animated part that shows (its state or the bools set on it), then the texts and heroes outside the hidden ones.</summary>
-    private static List<string> Steps(MatchResultWidget result)
+    private static List<string> Steps(Component result)
     {
         List<string> steps = new List<string>();
         HashSet<Transform> hidden = new HashSet<Transform>();
@@ -87,7 +103,8 @@ public sealed class ResultScreen : MonoBehaviour
             }
             else
             {
-                steps.Add("shows: " + Relative(result.transform, part.transform) + " (" + shows + ")");
+                string name = Relative(result.transform, part.transform);
+                steps.Add("shows: " + (name.Length > 0 ? name + " " : "") + "(" + shows + ")");
             }
         }
         steps.AddRange(Lines(result.transform, hidden));
