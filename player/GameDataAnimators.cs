@@ -2,7 +2,7 @@
 // loads them): an entry {"asset", "type": "UnityEngine.RuntimeAnimatorController", "fields":
 // {"defaultState"}, "transitions": [{"from", "to", "exitTime", "parameter", "value"}]} is a
 // controller whose base layer takes those transitions (exitTime normalized, below 0 at any time; a
-// bool or trigger parameter with the value it needs), and "states": [{"name", "length", "loop", "events"}]
+// bool or trigger parameter with the value it needs, an int one with the number it equals), and "states": [{"name", "length", "loop", "events"}]
 // the clips its states play (length in seconds, 1 where a state has none). An Animator's m_Controller names it.
 // An entry {"asset", "type": "UnityEngine.AnimationClip", "length", "loop", "events"} is a clip a legacy
 // Animation's m_Clip names. Each event: {"function", "time" (seconds in the clip), "string", "float", "int"}.
@@ -20,6 +20,13 @@ public static partial class GameData
         controller.name = (string)entry["asset"];
         foreach (JObject transition in entry["transitions"] as JArray ?? new JArray())
         {
+            if (transition["value"]?.Type == JTokenType.Integer)
+            {
+                // An int parameter's condition: it equals the value.
+                controller.AddTransition((string)transition["from"], (string)transition["to"], (float?)transition["exitTime"] ?? -1f,
+                    (string)transition["parameter"], (int)transition["value"]);
+                continue;
+            }
             controller.AddTransition((string)transition["from"], (string)transition["to"], (float?)transition["exitTime"] ?? -1f,
                 (string)transition["parameter"], (bool?)transition["value"] ?? false);
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animator (parameters and current state kept; the controller's transitions
-// are taken on exit time or bool conditions, a state Play starts shown once before them; enabled on an active
+// are taken on exit time, bool or int conditions, a state Play starts shown once before them; enabled on an active
 // object, it follows its controller each frame and fires the events of its states' clips; nothing is animated).
 using System;
 using System.Collections.Generic;
@@ -55,6 +55,8 @@ namespace UnityEngine
             public float ExitTime;
             public int Parameter;
             public bool Value;
+            // An int parameter's condition: the value it equals (null: a bool or trigger).
+            public int? IntValue;
         }
 
         /// <summary>The state the base layer starts in, as the controller asset names it (none: no state).</summary>
@@ -75,6 +77,13 @@ namespace UnityEngine
                 Parameter = boolParameter == null ? 0 : Animator.StringToHash(boolParameter),
                 Value = value
             });
+        }
+
+        /// <summary>A transition on an int parameter of the base layer, taken once it equals the value (QuestAdBonusWidget's State).</summary>
+        public void AddTransition(string from, string to, float exitTime, string intParameter, int value)
+        {
+            AddTransition(from, to, exitTime, intParameter, false);
+            m_Transitions[m_Transitions.Count - 1].IntValue = value;
         }
 
         /// <summary>The clip a state of the base layer plays, as the controller asset holds it: its length and events.</summary>
@@ -294,7 +303,7 @@ namespace UnityEngine
                 float elapsed = Elapsed(s) / length;
                 foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
                 {
-                    if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || GetBool(t.Parameter) == t.Value || t.Value && m_Triggers.Remove(t.Parameter)))
+                    if (t.From == s.StateHash && elapsed >= t.ExitTime && (t.Parameter == 0 || (t.IntValue.HasValue ? GetInteger(t.Parameter) == t.IntValue : GetBool(t.Parameter) == t.Value || t.Value && m_Triggers.Remove(t.Parameter))))
                     {
                         taken = t;
                         break;
