@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Endgame.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWidgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using GameUtilities.Communication.Registries.impl;
@@ -45,10 +46,11 @@ namespace SuperSpellSaga.Tests.Events
                 taps = new Taps(new StringReader(slot));
                 RunUntil(() => user.HardCurrency.Amount == hard + 30, "The season's reward was not collected.");
 
-                // The rewards dialog opens with the season's intro: tapped once it asks for a tap, then
-                // the reward's tap closes the dialog, and the menu takes taps again.
+                // The rewards dialog opens with the season's intro (its chest shown): tapped once it asks
+                // for a tap, then the reward's tap closes the dialog, and the menu takes taps again.
                 const string Rewards = "DialogController/RewardsDialog(Clone)/";
                 RunUntil(() => Taps.Find(Rewards + "introContainer/SeasonRewardIntro(Clone)/continueOverlay")?.activeInHierarchy == true, "The season's intro did not show.");
+                Assert.True(Taps.Find(Rewards + "introContainer/SeasonRewardIntro(Clone)/chestContainer/SeasonChest(Clone)").GetComponent<ChestResultAnimator>().Animator.GetBool("IsVisible"));
                 taps = new Taps(new StringReader(Rewards + "introContainer/SeasonRewardIntro(Clone)\n" + Rewards + "rewardWidgetContainer/CurrenciesRewardWidget(Clone)/clickArea"));
                 RunUntil(() => !UnityEngine.Object.FindObjectsOfType<RewardsDialog>(true).Any(dialog => dialog.IsOpen), "The rewards dialog did not close.");
                 Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[1]");

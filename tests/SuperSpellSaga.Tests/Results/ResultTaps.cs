@@ -8,8 +8,8 @@ namespace SuperSpellSaga.Tests.Results
     /// <summary>
     /// The taps that end a rewarded match's result, by the player's paths: the victory steps from
     /// its banner to its map progress, its chest, then ends, a tap each once it asks for one (its
-    /// continue overlay shows); the defeat ends on a tap once its sequence waits for it; a draw ends
-    /// on the simple widget's click area.
+    /// continue overlay shows); the defeat ends on a tap once its sequence waits for it (its continue
+    /// overlay shows); a draw ends on the simple widget's click area.
     /// </summary>
     internal static class ResultTaps
     {
@@ -48,13 +48,14 @@ namespace SuperSpellSaga.Tests.Results
             Frames.Tap(Victory);
         }
 
-        /// <summary>The defeat's tap, once its sequence has run to its continue state.</summary>
+        /// <summary>The defeat's tap, once its sequence has run to its continue state and its continue overlay shows.</summary>
         public static void EndDefeat()
         {
             Frames.RunUntil(() => Object.FindObjectOfType<PvPDefeatSequencer>() != null, "No defeat.");
             PvPDefeatSequencer sequencer = Object.FindObjectOfType<PvPDefeatSequencer>();
             Animator animator = Object.FindObjectOfType<PvPDefeatAnimator>().Animator;
-            Frames.RunUntil(() => !sequencer.IsRunning && animator.GetCurrentAnimatorStateInfo(0).shortNameHash == PvPDefeatAnimator.States.ShowContinue, "The defeat did not wait for a tap.");
+            Frames.RunUntil(() => !sequencer.IsRunning && animator.GetCurrentAnimatorStateInfo(0).shortNameHash == PvPDefeatAnimator.States.ShowContinue
+                && Taps.Find(Defeat).GetComponentInChildren<ContinueOverlay>() != null, "The defeat did not wait for a tap.");
             Frames.Tap(Defeat);
         }
     }

@@ -10,6 +10,7 @@ using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using Assets._SuperSpellSaga.Scripts.UISystem.VOs;
+using UnityUtilities.UI.impl;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
 using SuperSpellSaga.Tests.Backend;
@@ -40,6 +41,10 @@ namespace SuperSpellSaga.Tests.Rewards
                 CollectWinCount();
 
                 Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
+                // The runes' progress fills from the hero's share before them to the new one as they show.
+                const string Runes = Widgets + "HeroRunesRewardWidget(Clone)/";
+                Frames.RunUntil(() => Taps.Find(Runes + "newProgressBar") != null && Taps.Find(Runes + "newProgressBar").GetComponent<ProgressBar>().Progress > 0
+                    && Taps.Find(Runes + "oldProgressBar").GetComponent<ProgressBar>().Progress == Taps.Find(Runes + "newProgressBar").GetComponent<ProgressBar>().Progress, "The runes' progress did not fill.");
                 Frames.Tap(Widgets + "HeroRunesRewardWidget(Clone)");
                 Frames.Tap(Widgets + "HeroRunesRewardWidget(Clone)");
                 Frames.Tap(Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea");
@@ -150,7 +155,8 @@ namespace SuperSpellSaga.Tests.Rewards
                 Cheat(new[] { "Economy", "Rewards", "Finish win count" });
                 CollectWinCount();
                 Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
-                // The hero shows for a second before a tap hides it.
+                // The hero shows for a second, its mana too, before a tap hides it.
+                Frames.RunUntil(() => Taps.Find(Widgets + "UnlockedHeroesRewardWidget(Clone)/unlockWidget/manaWidgets0/animator")?.GetComponent<UnityEngine.Animator>().GetBool("IsVisible") == true, "The hero's mana did not show.");
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
                 for (int i = 0; i < 60; i++)
                 {
