@@ -753,6 +753,11 @@ public sealed class Taps
             string key = (string)typeof(LocalizedRewardAmount).GetField("locaKey", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
             return key + "(" + Describe(typeof(LocalizedRewardAmount).GetField("amount", Private).GetValue(text)) + ")";
         }
+        if (text is LocalizedPercentageBonus)
+        {
+            // A bonus: its key and the percentage it shows.
+            return "label_bonusPercentage(" + typeof(LocalizedPercentageBonus).GetField("bonusText", Private).GetValue(text) + ")";
+        }
         ILocalizedText localized = text as ILocalizedText;
         if (localized == null)
         {

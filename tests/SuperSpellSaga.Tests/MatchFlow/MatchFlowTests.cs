@@ -14,6 +14,7 @@ using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult;
 using Assets._SuperSpellSaga.Scripts.Features.Common.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
@@ -123,7 +124,9 @@ namespace SuperSpellSaga.Tests.MatchFlow
                         break;
                     }
                     MatchResultDialog result = UnityEngine.Object.FindObjectOfType<MatchResultDialog>();
-                    RunFrames(() => result.GetComponentsInChildren<ClickablePanel>().Any(panel => panel.isActiveAndEnabled), 600, "The result was not shown.");
+                    // Its tap once it asks for one: its click area takes taps, its continue overlay shows.
+                    RunFrames(() => result.GetComponentsInChildren<ClickablePanel>().Any(panel => panel.isActiveAndEnabled)
+                        && result.GetComponentInChildren<ContinueOverlay>() != null, 600, "The result was not shown.");
                     Taps.Tap(result.GetComponentsInChildren<ClickablePanel>().First(panel => panel.isActiveAndEnabled).gameObject);
                     finished = null;
                     RunFrames(() => UnityEngine.Object.FindObjectOfType<MatchResultDialog>() == null && GlobalContext.IsContextInstalled("MatchContext"), 2000, "No next tutorial level.");

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,7 +39,7 @@ namespace SuperSpellSaga.Tests.Meta
 
         /// <summary>
         /// The ad's presentation dialog is made once and reused: after the shop's ad offer, a
-        /// quest's ad boost plays its ad too, and its bonus reaches the backend.
+        /// quest's ad boost plays its ad too, its bonus reaches the backend and the quest's dialog shows it.
         /// </summary>
         [Fact]
         public void AQuestsAdBoostAfterTheShopsAdOfferPlaysItsAd()
@@ -53,6 +55,9 @@ namespace SuperSpellSaga.Tests.Meta
                     "DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)[2]", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_1",
                     quest + "heroSelectionWidget/selectionListContainer[1]/heroListCellPrefab(Clone)/button", quest + "startButton", quest + "adBonusWidget/button",
                     "DialogController/AdConfirmationDialog(Clone)/confirmButton");
+                // The quest's dialog applies it: its support bonus counts up to the total with the ad's share.
+                QuestSupportBonusWidget bonus = Taps.Find(quest + "supportBonusWidget").GetComponent<QuestSupportBonusWidget>();
+                Frames.RunUntil(() => Frames.Shown(quest + "supportBonusWidget/bonusTxt") == Taps.Describe(new LocalizedPercentageBonus(bonus.GetTotalBonus(true))), "The quest's ad bonus was not applied.");
             }
         }
 

@@ -156,12 +156,12 @@ namespace SuperSpellSaga.Tests.Rewards
                 CollectWinCount();
                 Frames.Tap(Widgets + "CurrenciesRewardWidget(Clone)/clickArea");
                 // The hero shows for a second, its mana too, before a tap hides it.
-                Frames.RunUntil(() => Taps.Find(Widgets + "UnlockedHeroesRewardWidget(Clone)/unlockWidget/manaWidgets0/animator")?.GetComponent<UnityEngine.Animator>().GetBool("IsVisible") == true, "The hero's mana did not show.");
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
                 for (int i = 0; i < 60; i++)
                 {
                     UnityEngine.Engine.Frame();
                 }
+                Assert.True(Taps.Find(Widgets + "UnlockedHeroesRewardWidget(Clone)/unlockWidget/manaWidgets0/animator").GetComponent<UnityEngine.Animator>().GetBool("IsVisible"));
                 Frames.Tap(Widgets + "UnlockedHeroesRewardWidget(Clone)");
                 Frames.Tap(Widgets + "SkinFragmentRewardWidget(Clone)/clickArea");
                 StepThroughSpellPoints();
