@@ -89,10 +89,12 @@ public sealed class ResultScreen : MonoBehaviour
     {
         List<string> steps = new List<string>();
         HashSet<Transform> hidden = new HashSet<Transform>();
+        // An animator two parts drive (a widget and the dispatcher of its state events) is one step.
+        HashSet<Animator> seen = new HashSet<Animator>();
         foreach (Component part in result.GetComponentsInChildren<Component>(false))
         {
             Animator animator = AnimatorOf(part);
-            if (animator == null)
+            if (animator == null || !seen.Add(animator))
             {
                 continue;
             }
