@@ -165,7 +165,7 @@ public static partial class GameData
                 areaEntry.StageIds.Add(stage.Id);
                 foreach (MapSlotDefinition slot in stage.MapSlots)
                 {
-                    NewPlayerSetup.MapSlot mapSlot = new NewPlayerSetup.MapSlot { MapSlotDefinitionId = slot.Id };
+                    NewPlayerSetup.MapSlot mapSlot = new NewPlayerSetup.MapSlot { MapSlotDefinitionId = slot.Id, AcceptsAdChests = slot.AcceptAdChests };
                     RewardDefinition reward = slot.UnlockReward;
                     if (reward != null)
                     {
@@ -200,7 +200,8 @@ public static partial class GameData
             Duration = reward.DurationInSeconds,
             Weight = reward.Weight,
             ParallelQuestPrice = reward.QuestDetails != null ? (int)reward.QuestDetails.StartParalellPrice : 0,
-            FriendBonusMinScore = reward.FriendBonusDetails != null ? (int)reward.FriendBonusDetails.MinScore : 0
+            FriendBonusMinScore = reward.FriendBonusDetails != null ? (int)reward.FriendBonusDetails.MinScore : 0,
+            OpponentLevelDeltas = reward.OpponentRewardDetails != null ? new[] { reward.OpponentRewardDetails.MinimalLevelDelta, reward.OpponentRewardDetails.MaximalLevelDelta } : null
         };
         setup.Rewards[reward.Id] = entry;
         if (reward.QuestDetails != null)

@@ -306,8 +306,9 @@ namespace SuperSpellSaga.Backend
         /// <summary>
         /// A won match's reward, as the game's own match reward shapes it: one of the area's match
         /// rewards (for the area boss, the area's boss rewards) chosen by their weights, and the
-        /// game's stage points; the account's victory points (its score) rise by as many. Then the
-        /// account moves on along the data's chain: a won area boss fight to the next area's first
+        /// game's stage points; the account's victory points (its score) rise by as many; one of the
+        /// area's ad chests, chosen by their weights, goes into a free map slot that accepts ad
+        /// chests. Then the account moves on along the data's chain: a won area boss fight to the next area's first
         /// stage (<see cref="NextArea"/>), its stage points and boss damage anew; a win that brings
         /// the stage points to the stage's Points on a stage before its area's last to the next
         /// stage (<see cref="NextStage"/>), its stage points anew. Nothing moves at the chain's end.
@@ -315,6 +316,11 @@ namespace SuperSpellSaga.Backend
         public JObject GrantWin(JObject user, bool areaBoss)
         {
             JObject result = Grant(user, ChooseAreaReward(user, areaBoss ? "MATCH_REWARD_AREA_BOSS" : "MATCH_REWARD"));
+            int adChest = ChooseAreaReward(user, "AD_REWARD_CHEST");
+            if (adChest >= 0)
+            {
+                PlaceMapReward(user, adChest, false);
+            }
             Add(user, result, "stagePoints", setup.MatchStagePoints);
             user["scoreObject"]["score"] = (int)user["scoreObject"]["score"] + setup.MatchStagePoints;
             if (areaBoss && NextArea(user))
@@ -707,7 +713,8 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The reward goes into the first map slot of the account's area that holds none: a quest
+        /// The reward goes into the first map slot of the account's area that holds none (an ad chest:
+        /// of those that accept ad chests): a quest
         /// not started, any other reward ready (<paramref name="ready"/>) or running its duration.
         /// Null when every slot is taken.
         /// </summary>
@@ -721,7 +728,8 @@ namespace SuperSpellSaga.Backend
             }
             foreach (JObject slot in user["mapSlotList"])
             {
-                if (!string.IsNullOrEmpty((string)slot["mapReward"]["id"]) || !InArea(area, (int)slot["mapSlotDefinitionId"]))
+                if (!string.IsNullOrEmpty((string)slot["mapReward"]["id"]) || !InArea(area, (int)slot["mapSlotDefinitionId"])
+                    || reward.ConditionType == "AD_REWARD_CHEST" && !AcceptsAdChests((int)slot["mapSlotDefinitionId"]))
                 {
                     continue;
                 }
@@ -743,6 +751,18 @@ namespace SuperSpellSaga.Backend
                 return slot;
             }
             return null;
+        }
+
+        private bool AcceptsAdChests(int mapSlotDefinitionId)
+        {
+            foreach (NewPlayerSetup.Stage stage in setup.Stages.Values)
+            {
+                if (stage.MapSlots.Exists(slot => slot.MapSlotDefinitionId == mapSlotDefinitionId && slot.AcceptsAdChests))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private bool InArea(NewPlayerSetup.Area area, int mapSlotDefinitionId)

@@ -191,6 +191,8 @@ namespace SuperSpellSaga.Backend
             public int ParallelQuestPrice;
             /// <summary>The friend bonus score a friend bonus reward asks (FriendBonusDetails.MinScore).</summary>
             public int FriendBonusMinScore;
+            /// <summary>An opponent reward's level delta bounds, both held (OpponentRewardDetails: minimal, maximal); null for other rewards.</summary>
+            public int[] OpponentLevelDeltas;
             /// <summary>A quest's hero slots: the mana definition ids of its first hero slot list.</summary>
             public List<int> HeroSlots = new List<int>();
             public List<RewardItem> Items = new List<RewardItem>();
@@ -262,6 +264,8 @@ namespace SuperSpellSaga.Backend
             public int MapSlotDefinitionId;
             public int RewardDefinitionId = -1;
             public bool Quest;
+            /// <summary>An ad chest can be placed in it (MapSlotDefinition.AcceptAdChests).</summary>
+            public bool AcceptsAdChests;
             public List<int> HeroSlots = new List<int>();
         }
 

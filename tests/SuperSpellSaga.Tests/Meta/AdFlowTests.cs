@@ -57,6 +57,30 @@ namespace SuperSpellSaga.Tests.Meta
         }
 
         /// <summary>
+        /// On the second area's first stage a won match places the area's ad chest in the stage's
+        /// free slot that takes ad chests; back in the menu a tap on it plays its ad, then its
+        /// reward is granted and leaves the slot.
+        /// </summary>
+        [Fact]
+        public void TheSecondAreasAdChestAWinPlacesPlaysItsAdThenGrantsItsReward()
+        {
+            using (PlayerRun run = PlayerRun.Returning("ad-chest-winner"))
+            {
+                JObject account = run.Backend.Accounts.Find("ad-chest-winner");
+                run.Backend.Accounts.NextArea(account);
+                Backend.MapProgressionTests.Win(run, "fightButtonAudioComponent");
+                Func<JToken> chest = () => account["mapSlotList"].First(slot => (int)slot["mapSlotDefinitionId"] == 203)["mapReward"];
+                Frames.RunUntil(() => (int?)chest()["rewardDefinitionId"] == 24, "The win placed no ad chest.");
+                Results.ResultTaps.EndVictory();
+                int soft = (int)account["softCurrency"];
+
+                string printed = Play(shown => (int)account["softCurrency"] == soft + 20 && string.IsNullOrEmpty((string)chest()["id"]),
+                    "[WorldContainer]/World(Clone)/maps1/MapSlot_2_3", "DialogController/AdConfirmationDialog(Clone)/confirmButton");
+                Assert.Contains("Dialog opened: AdPresentationDialog", printed);
+            }
+        }
+
+        /// <summary>
         /// The player's taps from the lines, handed on after each frame, until what it printed
         /// satisfies the condition; what it printed.
         /// </summary>
