@@ -8,7 +8,8 @@ namespace SuperSpellSaga.Backend
     /// The room server hands each finished match over (<see cref="KeepMatchResult"/>, from its own
     /// thread); each player's account counts it at that player's next request: played, won (the
     /// win count and MatchWon) or lost, a draw played only. The winner's reward/match for that
-    /// match grants the win's reward once (<see cref="AccountStore.GrantWin"/>).
+    /// match grants the win's reward once (<see cref="AccountStore.GrantWin"/>), and the opponent
+    /// reward its opponent's level earns.
     /// </summary>
     public partial class BackendServer
     {
@@ -71,8 +72,9 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// Body: {value: match id}. The match's winner gets the win's reward, once; anyone else, or
-        /// a match the room server did not hand over, nothing.
+        /// Body: {value: match id}. The match's winner gets the win's reward, once, and the opponent
+        /// reward its match earns (<see cref="OpponentReward"/>); anyone else, or a match the room
+        /// server did not hand over, nothing.
         /// </summary>
         private Reply MatchReward(Call call)
         {
@@ -85,7 +87,33 @@ namespace SuperSpellSaga.Backend
                 }
                 result.Rewarded = true;
             }
-            return MatchRewardReply(call.User, Accounts.GrantWin(call.User, result.AreaBoss));
+            int opponentReward = OpponentReward(call.User, result.Match);
+            JObject granted = Accounts.GrantWin(call.User, result.AreaBoss);
+            return MatchRewardReply(call.User, granted, opponentReward, opponentReward < 0 ? null : Accounts.Grant(call.User, opponentReward));
+        }
+
+        /// <summary>
+        /// The game's rule (RewardHelper.GetOpponentReward): the first opponent reward of the
+        /// winner's area whose level delta bounds hold the opponent's hero level minus the winner's,
+        /// as the match's profiles give them; -1 for none, or a match without its players.
+        /// </summary>
+        private int OpponentReward(JObject user, JObject match)
+        {
+            if (match == null)
+            {
+                return -1;
+            }
+            bool playerOneWon = (string)match["matchResult"] == "PlayerOne";
+            int delta = (int)match[playerOneWon ? "playerTwo" : "playerOne"]["heroLevel"] - (int)match[playerOneWon ? "playerOne" : "playerTwo"]["heroLevel"];
+            foreach (int id in Accounts.AreaRewards(user, "OPPONENT_REWARD"))
+            {
+                int[] bounds = setup.Rewards[id].OpponentLevelDeltas;
+                if (bounds != null && delta >= bounds[0] && delta <= bounds[1])
+                {
+                    return id;
+                }
+            }
+            return -1;
         }
     }
 }

@@ -36,14 +36,20 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// BackendMatchReward: the player's reward result (what was granted, or nothing), no
-        /// opponent reward (-1).
+        /// BackendMatchReward: the player's reward result (what was granted, or nothing), and the
+        /// opponent reward's definition id and result (-1: none).
         /// </summary>
-        private Reply MatchRewardReply(JObject user, JObject granted = null)
+        private Reply MatchRewardReply(JObject user, JObject granted = null, int opponentRewardId = -1, JObject opponentReward = null)
         {
             granted = granted ?? new JObject { ["definitionId"] = 0 };
             granted["user"] = UserView(user);
-            return Reply.Of(new JObject { ["rewards"] = granted, ["opponentRewardDefinitionId"] = -1 });
+            JObject reply = new JObject { ["rewards"] = granted, ["opponentRewardDefinitionId"] = opponentRewardId };
+            if (opponentReward != null)
+            {
+                opponentReward["user"] = granted["user"];
+                reply["opponentReward"] = opponentReward;
+            }
+            return Reply.Of(reply);
         }
 
         /// <summary>

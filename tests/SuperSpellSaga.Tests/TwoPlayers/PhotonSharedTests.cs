@@ -20,10 +20,18 @@ using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes.api;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
+using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
+using Assets._SuperSpellSaga.Scripts.Meta.Quests.Signals;
+using Assets._SuperSpellSaga.Scripts.Meta.Rewards;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json;
@@ -137,6 +145,54 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 b.WaitFor(line => (string)line["op"] == "randomFailed" || (string)line["op"] == "joined", "B's lines after its RPC were not handled.");
                 Application.logMessageReceived -= onLog;
                 Assert.Empty(exceptions);
+            }
+        }
+
+        /// <summary>
+        /// A's random match meets B waiting, whose hero is a level above A's, which the first area's opponent reward
+        /// asks: A's intro holds its book, and A's win earns it by the backend's level-delta rule, granted to A's
+        /// account; the victory shows it after its chest, its rewards once the book's step has shown.
+        /// </summary>
+        [Fact]
+        public void AWinOverAnOpponentWhoseLevelFitsTheAreasOpponentRewardEarnsIt()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a"))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                ReachTheMenu(run);
+                JObject account = run.Backend.Accounts.Find("player-a");
+                Func<int> spellPoints = () => account["heroList"].Sum(hero => hero["spellTree"]["spellSlotList"].Sum(spell => (int)spell["spellPoints"]));
+                int before = spellPoints();
+                JObject bProfile = JObject.Parse(MatchServer.PlayerProfile("player-a").Replace(GlobalContext.GetModel<IGameState>().User.PlayerTag, "BTAG0001"));
+                bProfile["heroLevel"] = (int)bProfile["heroLevel"] + 1;
+                MatchReward reward = null;
+                GlobalContext.GetSignal<MatchRewardReceivedSignal>().AddListener(received => reward = received);
+                b.Send(Line("create", "Lobby_1"));
+                b.WaitFor(line => (string)line["op"] == "joined", "B's room was not created.");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/fightButtonAudioComponent");
+                Frames.Tap("DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/areaBossWidget/normalFightButton");
+                b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
+                b.Send(new JObject
+                {
+                    ["op"] = "event", ["code"] = PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
+                    ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = "player-b", ["profile"] = bProfile.ToString(Formatting.None)
+                });
+                b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == START_MATCH, "B got no match data.");
+                // B leaves before the start: a bot plays B's part.
+                b.Send(new JObject { ["op"] = "leave" });
+                Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<PvPMatchIntroView>() != null, "No PvP intro.");
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<PvPMatchIntroView>().GetComponentInChildren<SpellbookAnimator>(true));
+
+                Frames.RunUntil(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed, "No match.");
+                SuperSpellPlayer opponent = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                opponent.SetHitpoints(0);
+                GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(opponent);
+                Frames.RunUntil(() => reward != null, "No match reward.");
+                Assert.Equal(23, reward.OpponentRewardDefinitionId);
+                Assert.InRange(spellPoints() - before, 12, 14);
+
+                Results.ResultTaps.EndVictory();
+                Frames.RunUntil(() => Frames.Open<RewardsDialog>() != null, "The opponent reward's rewards did not open.");
             }
         }
 

@@ -30,7 +30,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro
             var player = GlobalContext.GetService<PlayerService>().GetLocalPlayer().PlayerProfile;
             var opponent = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer().PlayerProfile;
 
-            GetOpponentRewardVisuals(player, opponent);
+            var visuals = GetOpponentRewardVisuals(player, opponent);
+            opponentRewardVisuals = visuals != null ? Instantiate(visuals, opponentRewardContainer).gameObject : null;
             opponentRewardGroup.SetVisible(false);
         }
 
