@@ -308,10 +308,11 @@ namespace SuperSpellSaga.Backend
         /// rewards (for the area boss, the area's boss rewards) chosen by their weights, and the
         /// game's stage points; the account's victory points (its score) rise by as many; one of the
         /// area's ad chests, chosen by their weights, goes into a free map slot that accepts ad
-        /// chests. Then the account moves on along the data's chain: a won area boss fight to the next area's first
-        /// stage (<see cref="NextArea"/>), its stage points and boss damage anew; a win that brings
-        /// the stage points to the stage's Points on a stage before its area's last to the next
-        /// stage (<see cref="NextStage"/>), its stage points anew. Nothing moves at the chain's end.
+        /// chests. Then the account moves on along the data's chain: a won area boss fight to the
+        /// next area's first stage (<see cref="NextArea"/>), its stage points and boss damage anew;
+        /// a win that brings the stage points to the stage's Points on a stage before its area's
+        /// last to the next stage (<see cref="NextStage"/>), its stage points anew. Nothing moves at
+        /// the chain's end.
         /// </summary>
         public JObject GrantWin(JObject user, bool areaBoss)
         {
@@ -713,10 +714,9 @@ namespace SuperSpellSaga.Backend
         }
 
         /// <summary>
-        /// The reward goes into the first map slot of the account's area that holds none (an ad chest:
-        /// of those that accept ad chests): a quest
-        /// not started, any other reward ready (<paramref name="ready"/>) or running its duration.
-        /// Null when every slot is taken.
+        /// The reward goes into the first map slot of the account's area that holds none (an ad
+        /// chest: of those that accept ad chests): a quest not started, any other reward ready
+        /// (<paramref name="ready"/>) or running its duration. Null when every slot is taken.
         /// </summary>
         public JObject PlaceMapReward(JObject user, int rewardDefinitionId, bool ready)
         {
