@@ -24,6 +24,8 @@ public static partial class GameData
     private static GameObject holder;
     // The prefab whose fields are being filled: a serializable value in it may name a part of it ("/path").
     private static GameObject filling;
+    // The component whose fields are being filled: the blank children of its serializable values are its own.
+    private static Component part;
 
     /// <summary>The data folder: copied beside the player's assembly.</summary>
     private static string Folder
@@ -341,12 +343,13 @@ public static partial class GameData
                 Fill(beside[i], besideFields, name + ".with[" + i + "]");
             }
         }
+        // Named first, so a field can name one by its path in the prefab (a result step's widgets).
+        AddNamedChildren(child, entry);
         JObject fields = entry["fields"] as JObject;
         if (fields != null)
         {
             Fill(component, fields, name);
         }
-        AddNamedChildren(child, entry);
         // A part the prefab holds hidden until the code shows it (a hint widget).
         child.SetActive((bool?)entry["active"] ?? true);
         return component;
@@ -545,6 +548,8 @@ public static partial class GameData
 
     private static void Fill(object target, JObject fields, string owner)
     {
+        Component outer = part;
+        part = target as Component ?? part;
         foreach (JProperty property in fields.Properties())
         {
             FieldInfo field = FindField(target.GetType(), property.Name);
@@ -584,6 +589,7 @@ public static partial class GameData
                 Debug.LogWarning("Game data " + owner + "." + property.Name + ": " + property.Value.ToString(Newtonsoft.Json.Formatting.None) + " is no " + field.FieldType.Name);
             }
         }
+        part = outer;
     }
 
     private static object Convert(JToken value, Type type, string owner, object current)
@@ -608,9 +614,11 @@ public static partial class GameData
                 // A part of the prefab being filled, by its path from its root, held in a serializable
                 // value (a transition step's world widget).
                 found = As(filling.transform.Find(name.Substring(1)).gameObject, type);
-                // The blank child made for it on the prefab's root goes (the spell details' footer).
+                // The blank child made for it on the prefab's root goes (the spell details' footer), as
+                // does one made for it on the component being filled (a result step's widgets).
                 GameObject blank = current is Component ? ((Component)current).gameObject : current as GameObject;
-                if (blank != null && blank.transform.parent == filling.transform && blank != filling.transform.Find(name.Substring(1)).gameObject)
+                if (blank != null && (blank.transform.parent == filling.transform || part != null && blank.transform.parent == part.transform)
+                    && blank != filling.transform.Find(name.Substring(1)).gameObject)
                 {
                     UnityEngine.Object.DestroyImmediate(blank);
                 }

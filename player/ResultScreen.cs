@@ -138,8 +138,8 @@ public sealed class ResultScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// What the animator shows: its controller's state, else the bools its code set on; null when
-    /// it is hidden (IsVisible set off, or nothing set at all).
+    /// What the animator shows: its controller's state with the bools its code set on (a new stage),
+    /// else those bools; null when it is hidden (IsVisible set off, its Hidden state, or nothing set).
     /// </summary>
     private static string Shows(Animator animator)
     {
@@ -162,7 +162,9 @@ public sealed class ResultScreen : MonoBehaviour
         }
         if (animator.runtimeAnimatorController != null && animator.isActiveAndEnabled)
         {
-            return StateName(animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            string state = StateName(animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            on.Remove("IsVisible");
+            return state == "Hidden" ? null : on.Count > 0 ? state + ": " + string.Join(", ", on) : state;
         }
         return on.Count > 0 ? string.Join(", ", on) : null;
     }

@@ -23,9 +23,10 @@ namespace SuperSpellSaga.Tests.Results
         private const string MapTab = "DialogController/MainDialog(Clone)/tabView/content/MapTab(Clone)/";
 
         /// <summary>
-        /// On stage 2-1 with 50 of its 100 points, a won random match: a tap past the banner shows
-        /// the map progress with the stage points the answer held before the win and the stage's
-        /// unlock, the next the chest with the answer's soft currency, the last returns to the menu.
+        /// On stage 2-1 with 50 of its 100 points, a won random match: a tap past the banner runs
+        /// the map progress, whose stage points count from the answer's points before the win by the
+        /// points won, and the stage's unlock; the next runs the chest, whose soft currency arrives
+        /// as the answer's; the last returns to the menu.
         /// </summary>
         [Fact]
         public void AWonMatchsResultShowsItsMapProgressThenItsChest()
@@ -41,12 +42,13 @@ namespace SuperSpellSaga.Tests.Results
                 Frames.RunUntil(() => reward != null, "No match reward.");
 
                 ResultTaps.Step();
-                Assert.Equal(reward.Reward.PreviousProfileState.WorldState.StagePoints.ToString(), Frames.Shown(ResultTaps.Victory + "/mapProgressWidget/stagePointsTxt"));
-                Assert.True(Taps.Find(ResultTaps.Victory + "/mapProgressWidget/animator").GetComponent<Animator>().GetBool("IsNewStageUnlock"));
+                int reached = reward.Reward.PreviousProfileState.WorldState.StagePoints + reward.Reward.GetRewardAmount(ERewardType.STAGE_POINTS);
+                Frames.RunUntil(() => Frames.Shown(ResultTaps.Victory + "/mapProgressWidget/stagePointsWidget/amountTxt") == reached.ToString(), "The stage points did not count to " + reached + ".");
+                Assert.True(Taps.Find(ResultTaps.Victory + "/mapProgressWidget").GetComponent<Animator>().GetBool("IsNewStageUnlock"));
                 ResultTaps.Step();
                 int soft = reward.Reward.GetRewardAmount(ERewardType.SOFT_CURRENCY);
                 Assert.True(soft > 0);
-                Assert.Equal(soft.ToString(), Frames.Shown(ResultTaps.Victory + "/chestWidget/softCurrencyTxt"));
+                Frames.RunUntil(() => Frames.Shown(ResultTaps.Victory + "/chestWidget/softCurrencyWidget/amountTxt") == soft.ToString(), "The chest's soft currency did not arrive.");
                 ResultTaps.Step();
                 Frames.RunUntil(() => GlobalContext.IsContextInstalled("MainMenuContext") && Frames.Open<MainDialog>() != null, "No menu after the result.");
             }

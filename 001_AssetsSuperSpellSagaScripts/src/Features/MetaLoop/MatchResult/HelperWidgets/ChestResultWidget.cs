@@ -1,13 +1,13 @@
 using System;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Components;
-using Assets._SuperSpellSaga.Scripts.Features.Localization.Entities;
 using UnityEngine;
 
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWidgets
 {
     /// <summary>
-    /// Result step showing the chest keys the match brought (previous and new count) and the
-    /// currencies found in the chest.
+    /// Result step showing the chest of the match as a sequence of result steps: the chest shows,
+    /// the keys count from the previous to the new count, then each currency found in the chest
+    /// drops from it and counts up on its widget. It reports shown once the sequence has run; a
+    /// click skips the sequence.
     /// </summary>
     public class ChestResultWidget : ResultFlowWidget
     {
@@ -20,21 +20,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
             public int HardCurrency;
         }
 
-        private static readonly int IsVisibleParameter = Animator.StringToHash("IsVisible");
-
-        [SerializeField]
-        private Animator animator;
-
-        [SerializeField]
-        private LocalizedTextComponent keysTxt;
-
-        [SerializeField]
-        private LocalizedTextComponent softCurrencyTxt;
-
-        [SerializeField]
-        private LocalizedTextComponent hardCurrencyTxt;
+        [SerializeField] private ChestResultAnimator chest;
+        [SerializeField] private ShowCurrencyRewardStep.Config keys;
+        [SerializeField] private ShowChestCurrencyRewardStep.Config softCurrency;
+        [SerializeField] private ShowChestCurrencyRewardStep.Config hardCurrency;
 
         private ChestData chestData;
+        private Sequencer sequencer;
+        private bool chestShown;
 
         public void SetData(ChestData data)
         {
@@ -43,22 +36,63 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 
         protected override void Show()
         {
-            // The keys start at the previous count; a click shows the new count.
-            keysTxt.SetText(new LocalizedNumber(chestData.PreviousKeys));
-            softCurrencyTxt.SetText(new LocalizedNumber(chestData.SoftCurrency));
-            hardCurrencyTxt.SetText(new LocalizedNumber(chestData.HardCurrency));
-            animator.SetBool(IsVisibleParameter, true);
-            OnShown();
+            chestShown = false;
+            chest.OnShown -= OnChestShown;
+            chest.OnShown += OnChestShown;
+            keys.CurrencyWidget.SetAmount(chestData.PreviousKeys);
+            keys.CurrencyWidget.SetVisible(true);
+
+            sequencer = new Sequencer();
+            sequencer.OnSequenceFinished += OnShown;
+            // The currencies drop once the chest's show has reported it has shown.
+            sequencer.AddStep(new DelegatedSequenceStep(chest.Show, deltaTime => chestShown ? EStepStates.Finished : EStepStates.Running, true));
+            sequencer.AddStep(new ShowCurrencyRewardStep(keys, new ShowCurrencyRewardStep.Data
+            {
+                StartAmount = chestData.PreviousKeys, EndAmount = chestData.NewKeys, Skipable = true
+            }));
+            AddCurrencyStep(softCurrency, chestData.SoftCurrency);
+            AddCurrencyStep(hardCurrency, chestData.HardCurrency);
+            sequencer.Start();
         }
 
+        private void AddCurrencyStep(ShowChestCurrencyRewardStep.Config config, int amount)
+        {
+            if (amount > 0)
+            {
+                sequencer.AddStep(new ShowChestCurrencyRewardStep(config, new ShowChestCurrencyRewardStep.Data
+                {
+                    StartAmount = 0, EndAmount = amount, IsSkipable = true, DropDelegate = drop => drop()
+                }));
+            }
+        }
+
+        private void OnChestShown()
+        {
+            chestShown = true;
+        }
+
+        private void Update()
+        {
+            if (sequencer != null && sequencer.IsRunning)
+            {
+                sequencer.Update(Time.deltaTime);
+            }
+        }
+
+        /// <summary>
+        /// A click while the sequence runs skips its steps to their final values.
+        /// </summary>
         public override void OnClicked()
         {
-            keysTxt.SetText(new LocalizedNumber(chestData.NewKeys));
+            if (sequencer != null && sequencer.IsRunning)
+            {
+                sequencer.SkipSteps();
+            }
         }
 
         protected override void Hide()
         {
-            animator.SetBool(IsVisibleParameter, false);
+            chest.Hide();
             OnHidden();
         }
     }
