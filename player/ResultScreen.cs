@@ -68,7 +68,7 @@ public sealed class ResultScreen : MonoBehaviour
         }
     }
 
-    /// <summary>Each animated part that shows (its state or the bools set on it), then the texts and heroes outside the hidden ones.</summary>
+    /// <summary>Each animated part that shows outside the hidden ones (its state or the bools set on it), then the texts and heroes outside them.</summary>
     private static List<string> Steps(MatchResultWidget result)
     {
         List<string> steps = new List<string>();
@@ -81,7 +81,7 @@ public sealed class ResultScreen : MonoBehaviour
                 continue;
             }
             string shows = Shows(animator);
-            if (shows == null)
+            if (shows == null || Under(part.transform, hidden))
             {
                 hidden.Add(part.transform);
             }
