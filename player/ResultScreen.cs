@@ -4,8 +4,9 @@
 // - "Match intro:" and the intro view's path, with its texts (each player's panel: name, level,
 //   guild) and the heroes its anchors hold;
 // - "Result:" and the result widget's path, with each step that shows (a part driven by an animator:
-//   its state, or the bools its code set, while its IsVisible is not off), the texts shown outside
-//   the hidden steps, and the heroes its anchors hold.
+//   its state with the bools its code set, or those bools, while its IsVisible is not off and it is
+//   out of its Hidden state), the texts shown outside the hidden steps (a count once it has settled),
+//   and the heroes its anchors hold.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
