@@ -4,8 +4,9 @@
 // - "Match intro:" and the intro view's path, with its texts (each player's panel: name, level,
 //   guild) and the heroes its anchors hold;
 // - "Result:" and the result widget's path, with each step that shows (a part driven by an animator:
-//   its state, or the bools its code set, while its IsVisible is not off), the texts shown outside
-//   the hidden steps, and the heroes its anchors hold;
+//   its state with the bools its code set, or those bools, while its IsVisible is not off and it is
+//   out of its Hidden state), the texts shown outside the hidden steps (a count once it has settled),
+//   and the heroes its anchors hold;
 // - the same of the rewards dialog's intro ("Reward intro:") and reward widget ("Reward:"), and the
 //   quest dialog's support bonus ("Quest bonus:", its text).
 using System;
@@ -84,7 +85,7 @@ public sealed class ResultScreen : MonoBehaviour
         }
     }
 
-    /// <summary>Each animated part that shows (its state or the bools set on it), then the texts and heroes outside the hidden ones.</summary>
+    /// <summary>Each animated part that shows outside the hidden ones (its state or the bools set on it), then the texts and heroes outside them.</summary>
     private static List<string> Steps(Component result)
     {
         List<string> steps = new List<string>();
@@ -99,7 +100,7 @@ public sealed class ResultScreen : MonoBehaviour
                 continue;
             }
             string shows = Shows(animator);
-            if (shows == null)
+            if (shows == null || Under(part.transform, hidden))
             {
                 hidden.Add(part.transform);
             }
@@ -157,8 +158,8 @@ public sealed class ResultScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// What the animator shows: its controller's state, else the bools its code set on; null when
-    /// it is hidden (IsVisible set off, or nothing set at all).
+    /// What the animator shows: its controller's state with the bools its code set on (a new stage),
+    /// else those bools; null when it is hidden (IsVisible set off, its Hidden state, or nothing set).
     /// </summary>
     private static string Shows(Animator animator)
     {
@@ -181,7 +182,9 @@ public sealed class ResultScreen : MonoBehaviour
         }
         if (animator.runtimeAnimatorController != null && animator.isActiveAndEnabled)
         {
-            return StateName(animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            string state = StateName(animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+            on.Remove("IsVisible");
+            return state == "Hidden" ? null : on.Count > 0 ? state + ": " + string.Join(", ", on) : state;
         }
         return on.Count > 0 ? string.Join(", ", on) : null;
     }
