@@ -196,8 +196,10 @@ namespace SuperSpellSaga.Tests.Dialogs
                 float bonus = GlobalContext.GetService<MapRewardService>().GetQuestSupportBonus(started);
                 Play(() => Open<QuestDetailsDialog>() != null && Frames.Shown(Dialog + "supportBonusWidget/bonusTxt") == "label_bonusPercentage(105)", "[WorldContainer]/World(Clone)/maps0/MapSlot_1_1");
                 Frames.Tap(Dialog + "currencyButton");
-                Frames.RunUntil(() => (int)account["softCurrency"] > soft && Frames.Shown("DialogController/RewardsDialog(Clone)/introContainer/QuestRewardIntro(Clone)/supportBonusTxt") == "label_percentage(105)",
+                string intro = "DialogController/RewardsDialog(Clone)/introContainer/QuestRewardIntro(Clone)/";
+                Frames.RunUntil(() => (int)account["softCurrency"] > soft && Frames.Shown(intro + "supportBonusTxt") == "label_percentage(105)",
                     "The sped-up quest's reward did not show its bonus.");
+                Frames.RunUntil(() => Taps.Find(intro + "supportSlots0")?.activeInHierarchy == true, "The quest's supporter did not show.");
                 Assert.InRange((int)account["softCurrency"] - soft, (int)Math.Round(20 * (1 + bonus)), (int)Math.Round(40 * (1 + bonus)));
             }
         }
