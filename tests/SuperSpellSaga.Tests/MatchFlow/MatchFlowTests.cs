@@ -77,19 +77,30 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = result);
                 GlobalContext.GetSignal<MatchCompletedSignal>().AddListener((result, r) => { completed = true; reward = r; });
 
-                // The menu's bot match: the bot game mode, the local player and a bot picked for
-                // them, loaded as the menu loads a match.
-                User user = GlobalContext.GetModel<IGameState>().User;
-                GameDatabase database = GlobalContext.GetModel<GameDatabaseModel>().Database;
-                BotGameModeDefinition botMode = GameData.Asset<BotGameModeDefinition>("GameMode_Bot");
-                botMode.MatchParticipantCreator.SetMatchBotConfig(GlobalContext.GetService<BotDefintionService>().CreateBotConfig(new UserProfile(user)));
-                List<IMatchParticipant> participants = botMode.MatchParticipantCreator.CreateMatchParticipants(
-                    new Dictionary<int, MatchPlayerData> { { 1, NetworkParser.PlayerProfileToMatchPlayerProfile(user, database) } }, EMatchTypes.BotMatch);
-                GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(new MatchLoadParameters(botMode, participants));
-
-                // The user plays chains too: an idle user's match waited on the bot's attacks alone, and
-                // once in the full suite nobody fell before the draw tick.
-                RunFrames(() => { if (GlobalContext.IsContextInstalled("MatchContext") && !Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The match did not finish.");
+                // The user plays chains too: an idle user's match waited on the bot's attacks alone. Both
+                // players may fall on one tick, a draw by the match's rules: another match is played then.
+                for (int match = 0; match < 3 && (finished == null || finished.IsDraw); match++)
+                {
+                    if (finished != null)
+                    {
+                        Frames.RunUntil(() => completed, "No reward answer.");
+                        BackToTheMenu(finished);
+                        // The menu's scene load ends behind its curtain: until then a scene load is refused.
+                        Frames.RunUntil(() => !GlobalContext.GetModel<Assets._SuperSpellSaga.Scripts.Features.SceneManagement.ISceneModel>().IsLoadingScene, "The menu's scene load did not end.");
+                        finished = null;
+                        completed = false;
+                    }
+                    // The menu's bot match: the bot game mode, the local player and a bot picked for
+                    // them, loaded as the menu loads a match.
+                    User user = GlobalContext.GetModel<IGameState>().User;
+                    GameDatabase database = GlobalContext.GetModel<GameDatabaseModel>().Database;
+                    BotGameModeDefinition botMode = GameData.Asset<BotGameModeDefinition>("GameMode_Bot");
+                    botMode.MatchParticipantCreator.SetMatchBotConfig(GlobalContext.GetService<BotDefintionService>().CreateBotConfig(new UserProfile(user)));
+                    List<IMatchParticipant> participants = botMode.MatchParticipantCreator.CreateMatchParticipants(
+                        new Dictionary<int, MatchPlayerData> { { 1, NetworkParser.PlayerProfileToMatchPlayerProfile(user, database) } }, EMatchTypes.BotMatch);
+                    GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(new MatchLoadParameters(botMode, participants));
+                    RunFrames(() => { if (GlobalContext.IsContextInstalled("MatchContext") && !Taps.MoveFinger()) CastChain(); return finished != null; }, 20000, "The match did not finish.");
+                }
                 // A winner by the match's rules: both players' health as the match holds it.
                 Assert.False(finished.IsDraw);
                 Assert.True((int)finished.Winner.Hitpoints > 0);
