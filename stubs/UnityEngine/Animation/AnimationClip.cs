@@ -91,13 +91,7 @@ namespace UnityEngine
         // The legacy animations' update of a frame: the playing clip's events as its time passes them.
         internal static void UpdateAll()
         {
-            Animation[] animations;
-            lock (s_Animations)
-            {
-                s_Animations.RemoveAll(a => a.m_Destroyed);
-                animations = s_Animations.ToArray();
-            }
-            foreach (Animation a in animations)
+            foreach (Animation a in Engine.Alive(s_Animations))
             {
                 AnimationState s = a.m_Playing;
                 if (a.m_Destroyed || !a.isActiveAndEnabled || s == null || s.m_Clip == null) continue;

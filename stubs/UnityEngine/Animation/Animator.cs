@@ -132,13 +132,7 @@ namespace UnityEngine
         // The animators' update of a frame, after the scripts' Update and coroutines, before LateUpdate.
         internal static void UpdateAll()
         {
-            Animator[] animators;
-            lock (s_Animators)
-            {
-                s_Animators.RemoveAll(a => a.m_Destroyed);
-                animators = s_Animators.ToArray();
-            }
-            foreach (Animator a in animators)
+            foreach (Animator a in Engine.Alive(s_Animators))
             {
                 if (a.m_Destroyed || !a.isActiveAndEnabled || a.m_Controller == null) continue;
                 LayerState s = a.Layer(0);

@@ -165,7 +165,17 @@ namespace UnityEngine
             }
         }
 
-        internal static void RegisterObject(Object o)
+        // The objects of a registry that are not destroyed (the destroyed ones leave it), as a copy to walk.
+        internal static T[] Alive<T>(List<T> registry) where T : Object
+        {
+            lock (registry)
+            {
+                registry.RemoveAll(o => o.m_Destroyed);
+                return registry.ToArray();
+            }
+        }
+
+                internal static void RegisterObject(Object o)
         {
             if (s_ObjectSet.Add(o)) s_Objects.Add(o);
         }
