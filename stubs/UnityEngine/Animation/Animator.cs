@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Animator (parameters and current state kept; the controller's transitions
-// are taken on exit time, bool or int conditions, a state Play starts shown once before them; enabled on an active
-// object, it follows its controller each frame and fires the events of its states' clips; nothing is animated).
+// are taken on exit time, bool or int conditions; a state Play starts is what every read sees until the animator's
+// frame update, before its transitions; enabled on an active object, it follows its controller each frame and fires
+// the events of its states' clips; nothing is animated).
 using System;
 using System.Collections.Generic;
 
@@ -101,7 +102,7 @@ namespace UnityEngine
             public int StateHash;
             public double StartTime;
             public float Weight = 1f;
-            // A state Play starts: the engine shows it for an update before its transitions run.
+            // A state Play starts: every read sees it until the animator's frame update, as in the engine.
             public bool Played;
             // The time in the state (seconds) up to which its clip's events have fired.
             public float EventTime;
@@ -274,7 +275,6 @@ namespace UnityEngine
             {
                 TakeTransitions(s);
             }
-            s.Played = false;
             float length = LengthOf(s.StateHash);
             return new AnimatorStateInfo
             {

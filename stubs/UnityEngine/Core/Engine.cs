@@ -175,7 +175,7 @@ namespace UnityEngine
             }
         }
 
-                internal static void RegisterObject(Object o)
+        internal static void RegisterObject(Object o)
         {
             if (s_ObjectSet.Add(o)) s_Objects.Add(o);
         }
