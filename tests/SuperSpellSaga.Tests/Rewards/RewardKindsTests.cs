@@ -21,7 +21,9 @@ namespace SuperSpellSaga.Tests.Rewards
     /// <summary>
     /// Each kind of reward the rewards dialog shows, from a developer's start: the win-count
     /// reward (runes, skins, two spell-point entries the player may convert) and the skin dialog's
-    /// fragments; each screen is tapped through until the dialog closes.
+    /// fragments; each screen is tapped through until the dialog closes. The first runs the player's
+    /// screen printing too, which reads each shown animator before the game's dispatchers: the taps
+    /// that jump a widget to a state's end must still move the dialog on.
     /// </summary>
     [Collection("GlobalContext")]
     public class RewardKindsTests
@@ -37,6 +39,11 @@ namespace SuperSpellSaga.Tests.Rewards
         {
             using (PlayerRun run = Developer())
             {
+                // The player's screens, as Program.Main joins them: each frame they read the shown animators
+                // before the game's dispatchers do.
+                TutorialScreen.Watch();
+                ResultScreen.Watch();
+                MenuScreen.Watch();
                 Cheat(new[] { "Heroes", "Unlock all heroes" }, new[] { "Economy", "Rewards", "Finish win count" });
                 CollectWinCount();
 
@@ -45,10 +52,21 @@ namespace SuperSpellSaga.Tests.Rewards
                 const string Runes = Widgets + "HeroRunesRewardWidget(Clone)/";
                 Frames.RunUntil(() => Taps.Find(Runes + "newProgressBar") != null && Taps.Find(Runes + "newProgressBar").GetComponent<ProgressBar>().Progress > 0
                     && Taps.Find(Runes + "oldProgressBar").GetComponent<ProgressBar>().Progress == Taps.Find(Runes + "newProgressBar").GetComponent<ProgressBar>().Progress, "The runes' progress did not fill.");
-                Frames.Tap(Widgets + "HeroRunesRewardWidget(Clone)");
+                // Their show lasts a second: a tap at once skips its end, a tap in Idle hides them.
+                Taps.Tap(Taps.Find(Widgets + "HeroRunesRewardWidget(Clone)"));
                 Frames.Tap(Widgets + "HeroRunesRewardWidget(Clone)");
                 Frames.Tap(Widgets + "SkinDiscoveredRewardWidget(Clone)/clickArea");
-                StepThroughSpellPoints();
+                // The first spell's show skipped, then hidden; the second one's intro lasts a second, then its
+                // points fill for half a second (62 to 92 frames after that hide): a tap 76 frames after it
+                // shows them at once, the next hides the spell.
+                Frames.Tap(Widgets + "SpellPointsRewardWidget(Clone)");
+                Frames.Tap(Widgets + "SpellPointsRewardWidget(Clone)");
+                for (int i = 0; i < 45; i++)
+                {
+                    UnityEngine.Engine.Frame();
+                }
+                Frames.Tap(Widgets + "SpellPointsRewardWidget(Clone)");
+                Frames.Tap(Widgets + "SpellPointsRewardWidget(Clone)");
                 Frames.Tap(Summary + "/continueButton");
 
                 WaitForMain();
