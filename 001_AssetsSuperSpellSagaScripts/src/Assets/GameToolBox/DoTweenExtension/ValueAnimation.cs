@@ -51,8 +51,11 @@ namespace Assets.GameToolBox.DoTweenExtension
 			if (this.IsPlaying)
 			{
 				this.tweener.Kill(complete);
-				// Kill does not reliably fire OnComplete, so completion is raised here by hand.
-				OnTweenerCompleted();
+				// Kill without completion does not fire OnComplete, so completion is raised here by hand.
+				if (!complete)
+				{
+					OnTweenerCompleted();
+				}
 			}
 		}
 
