@@ -31,8 +31,8 @@ namespace Assets.GameToolBox.UnityUtilities.Coroutines
 		{
 			var durationFunction = new Action<float, float>( (currentDuration, totalDuration) =>
 			{
-				// A zero duration reaches this only through the final call, where 0/0 gives NaN.
-				float progress = currentDuration / totalDuration;
+				// A zero duration reaches this only through the final call, which counts as complete.
+				float progress = totalDuration == 0f ? 1f : currentDuration / totalDuration;
 				progressFunction(progress);
 			});
 
