@@ -98,8 +98,9 @@ namespace Assets.GameToolBox.UnityUtilities.UI.Layout
 				case TextAnchor.UpperLeft:
 				case TextAnchor.UpperCenter:
 				case TextAnchor.UpperRight:
-					// With an upper alignment, rows step downward along negative y. With any other
-					// alignment, rows step upward.
+				default:
+					// Rows step downward along negative y with every alignment, because the first
+					// cell is placed at the top.
 					cellOffset.y *= -1;
 					break;
 			}
