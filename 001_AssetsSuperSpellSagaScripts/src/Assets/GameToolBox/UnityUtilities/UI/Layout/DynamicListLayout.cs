@@ -106,6 +106,7 @@ namespace Assets.GameToolBox.UnityUtilities.UI.Layout
 				// The next cell starts half this cell plus the spacing past this cell's center.
 				childPos = childCenter + sizeOffset * alignmentOnAxis;
 				childPos[axis] += halfSize * alignmentOnAxis;
+				childPos[invertedAxis] = 0;
 			}
 
 			if (CellModel.CellCount > 0)
