@@ -81,7 +81,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Ads.Services
             // update 0.4s ago, this is (int)0.6 = 0, so the timer fires at once.
             StartAddUpdateTimer((int) (profileUpdateDelay - (Time.time - lastProfileUpdateTime)));
            
-            // Doubling spaces out repeated update-driven refreshes. OnUpdateAdTimer resets it to 0
+            // Doubling spaces out repeated update-driven refreshes. OnUpdateAdTimer resets it to 1
             // once offers look complete.
             profileUpdateDelay *= 2f;
             lastProfileUpdateTime = Time.time;
@@ -155,7 +155,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Ads.Services
                     return;
                 }
 
-                profileUpdateDelay = 0;
+                profileUpdateDelay = 1f;
             }
             StartAddUpdateTimer(nextUpdateTime);
         }
