@@ -14,6 +14,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.AssetLoading
 		{
 			public string AssetPath;
 			public UnityEngine.Object Asset;
+			public bool IsLoaded;
 			public int ReferenceCount;
 			public readonly List<ICallbackWrapper> Requests;
 
@@ -67,7 +68,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.AssetLoading
 			}
 			if(this.loadedAssets.TryGetValue(assetPath, out var entry))
 			{
-				if(entry.Asset != null)
+				if(entry.IsLoaded)
 				{
 					// If the asset is already loaded, we call what was asked and there is nothing else needed
 					var asset = entry.Asset as T;
@@ -108,18 +109,23 @@ namespace Assets._SuperSpellSaga.Scripts.Features.AssetLoading
 				return;
 			}
 			entry.Asset = request.asset;
-			foreach(var invokeRequest in entry.Requests)
+			entry.IsLoaded = true;
+			var pendingRequests = entry.Requests.ToArray();
+			entry.Requests.Clear();
+			foreach(var invokeRequest in pendingRequests)
 			{
 				invokeRequest.Invoke(entry.Asset);
 			}
-			entry.Requests.Clear();
 
 			// Everyone released before the load finished, so the fresh asset is unloaded
 			// immediately.
 			if(entry.ReferenceCount == 0)
 			{
-				UnloadAsset(request.asset);
-				this.loadedAssets.Remove(entry.AssetPath);
+				if(!this.loadedAssets.TryGetValue(entry.AssetPath, out var current) || current == entry)
+				{
+					UnloadAsset(request.asset);
+					this.loadedAssets.Remove(entry.AssetPath);
+				}
 			}
 		}
 
