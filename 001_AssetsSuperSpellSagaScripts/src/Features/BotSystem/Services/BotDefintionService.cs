@@ -216,7 +216,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services
     public BotMatchParticipant.BotConfig CreateBossBotConfig(IPlayerProfile profile)
     {
       User user = GlobalContext.GetModel< IGameState >().User;
-      BotDefinition areaBoss = GlobalContext.GetModel< GameDatabaseModel >().Database.GetAreaDefinition( user.AreaDefinitionId.Value ).AreaBoss;
+      AreaDefinition bossArea = GlobalContext.GetModel< GameDatabaseModel >().Database.GetAreaDefinition( user.AreaDefinitionId.Value );
+      if (bossArea == null)
+      {
+        bossArea = GlobalContext.GetModel< GameDatabaseModel >().Database.FirstArea;
+      }
+      BotDefinition areaBoss = bossArea.AreaBoss;
       string characterName  = GlobalContext.GetService<LocalizationService>().GetText( areaBoss.BotCharacter.Details.CharacterName );
       ObscuredFloat damageReduction = user.AreaBossDamage.Value;
       // Negative immunity ticks per recorded boss attack, about 33 ticks per second.
