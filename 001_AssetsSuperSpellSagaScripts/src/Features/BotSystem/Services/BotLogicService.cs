@@ -127,7 +127,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services
           bool isWithinActiveEffectTickRange = calculatedTicksLeft <= (maxActiveTicksLeft > -1? maxActiveTicksLeft : 99999);
           if (calculatedTicksLeft >= reactionTimeTicks && isWithinActiveEffectTickRange)
           {
-            if (spellsDefinition == null || spellsDefinition.Matches(spellEffectModelEntry.SpellData.Spell, spellEffectModelEntry.SpellData.CastPower))
+            if (spellsDefinition == null || spellsDefinition.Matches(spellEffectModelEntry.SpellData.Spell, spellEffectModelEntry.SpellData.SpellLength))
             {
               value = UpdateCastPower(value, spellEffectModelEntry.SpellData.CastPower, spellEffectModelEntry.SpellData.Spell, spellEffectModelEntry.SpellData.SpellLevel, doCalculateSpellValue);
             }
