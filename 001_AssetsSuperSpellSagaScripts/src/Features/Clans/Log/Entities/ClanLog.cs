@@ -65,8 +65,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities
 
                     if (combinedMessage.AddMessage(message))
                     {
-                        // The event passes the raw line, not the combined entry that was changed.
-                        MessageUpdatedEvent?.Invoke(Messages.IndexOf(textMessage), message);
+                        // The event passes the combined entry that was changed.
+                        MessageUpdatedEvent?.Invoke(Messages.IndexOf(textMessage), textMessage);
                     }
 
                     // Merged lines add no new log entry, so the cap and sort are skipped.
