@@ -111,7 +111,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 					// category, and mana type unless the option ignores it, or none remain.
 					do
 					{
-						int index = Random.Range(0, currentSpomptions.Count - 1);
+						int index = Random.Range(0, currentSpomptions.Count);
 						SpellDefinition selectedSpellOption = currentSpomptions[index];
 						currentSpomptions.RemoveAt(index);
 
@@ -168,10 +168,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 
 		private static void Shuffle<T>(List<T> list)
 		{
-			list.Sort(delegate (T a, T b)
+			for (int i = list.Count - 1; i > 0; i--)
 			{
-				return UnityEngine.Random.Range(-1000, 1000);
-			});
+				int j = UnityEngine.Random.Range(0, i + 1);
+				T tmp = list[i];
+				list[i] = list[j];
+				list[j] = tmp;
+			}
 		}
 
 		public SpellCategoryDefinition GetSpellCategory(ObscuredInt level)
