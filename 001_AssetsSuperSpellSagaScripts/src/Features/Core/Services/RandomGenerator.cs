@@ -15,7 +15,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Core.Services {
 		private static readonly IGalbezoLogger LOGGER = LogManager.GetLogger(typeof(RandomGenerator));
 		
 		private System.Random random;
-		private ObscuredInt offset;
+		private static ObscuredInt offset;
 		private readonly string name;
 		public ObscuredInt Seed { get; private set; }
 		public int UsageCount { get; private set; }
