@@ -32,8 +32,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Events
         private Dictionary<string, GalbezoEvent> activeEvents;
 
         /// <summary>
-        /// Only SpecialOffer has a handler, so starting or ending any other event type throws a
-        /// KeyNotFoundException.
+        /// Only SpecialOffer has a handler; other event types are tracked but start and end
+        /// without one.
         /// </summary>
         private Dictionary<EEventTypes, IEventHandler> eventHandler;
 
@@ -104,7 +104,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Events
             // list.
             newEvent.Timer.OnFinished += () => this.OnEventTimerFinished(newEvent);
 
-            this.eventHandler[newEvent.EventType].ExecuteStart(newEvent);
+            IEventHandler handler;
+            if (this.eventHandler.TryGetValue(newEvent.EventType, out handler))
+            {
+                handler.ExecuteStart(newEvent);
+            }
         }
 
         public void EndEvent(GalbezoEvent finishedEvent)
@@ -113,7 +117,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Events
             // Disposed so an ended event's timer does not fire again.
             finishedEvent.Timer.Dispose();
 
-            this.eventHandler[finishedEvent.EventType].ExecuteEnd(finishedEvent);
+            IEventHandler handler;
+            if (this.eventHandler.TryGetValue(finishedEvent.EventType, out handler))
+            {
+                handler.ExecuteEnd(finishedEvent);
+            }
         }
 
         public void RequestEvents()
