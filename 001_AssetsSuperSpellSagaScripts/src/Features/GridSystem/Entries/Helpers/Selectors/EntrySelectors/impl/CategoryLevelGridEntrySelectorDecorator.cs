@@ -22,12 +22,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Entries.Helpers.Sel
         {
             selector.SelectEntries(grid, sourceCoordinate, result);
             // Any entry without a spell attachment is reported as smaller, so mana pieces gather
-            // at the front, though their order among themselves is not consistent.
+            // at the front, though their order among themselves is not preserved.
             result.Sort(delegate(IGridEntry a, IGridEntry b)
             {
                 SpellEntryAttachment spellA = a.Attachment as SpellEntryAttachment;
-                if (spellA == null) return -1;
                 SpellEntryAttachment spellB = b.Attachment as SpellEntryAttachment;
+                if (spellA == null) return spellB == null ? 0 : -1;
                 if (spellB == null) return 1;
                 return (int)spellB.Spell.SpellDefinition.Category.Level - (int)spellA.Spell.SpellDefinition.Category.Level;
             });
