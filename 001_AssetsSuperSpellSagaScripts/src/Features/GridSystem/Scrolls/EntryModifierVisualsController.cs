@@ -23,6 +23,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls
         {
             // Unsubscribes from the previous entry first so its signals can't drive this view.
             Detach();
+            foreach (var visualizer in visualizers.Values)
+            {
+                visualizer?.Detach();
+            }
+            visualizers.Clear();
             entry = data;
             entry.Attachment.ModifierMap.ModifierAddedSignal.AddListener(OnModifierAdded);
             entry.Attachment.ModifierMap.ModifierRemovedSignal.AddListener(OnModifierRemoved);
