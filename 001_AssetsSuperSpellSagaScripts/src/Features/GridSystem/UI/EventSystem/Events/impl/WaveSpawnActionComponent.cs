@@ -80,7 +80,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.EventSystem.Even
                                                localTargetPosition.y + yLocalOffset,
                                                localTargetPosition.z);
 
-      this.visualizer.transform.transform.position = localStartPosition;
+      this.visualizer.transform.transform.localPosition = localStartPosition;
 
       // Reserves this entry's turn among pending wave spawns.
       Single wakeupTimestamp = this.visualizer.GridVisualizer.OccupyNextSpawnTime(this.eventVo.Source);
