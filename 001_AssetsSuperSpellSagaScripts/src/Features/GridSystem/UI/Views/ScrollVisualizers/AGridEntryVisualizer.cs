@@ -50,10 +50,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisu
 
         public override void SetData(IGridEntry data)
         {
+            if (GridEntry != null)
+            {
+                GridEntry.EventSignal.RemoveListener(OnEntryEventOccured);
+            }
+
             GridEntry = data;
 
-            // A listener is added on every SetData call and never removed here, so a reused
-            // visualizer can add it again.
+            // The listener on the previous entry is removed above before one is added to the new entry.
             GridEntry.EventSignal.AddListener(OnEntryEventOccured);
 
             // Auto assign data to children, to have them auto set their visualizationModel attribute
@@ -146,6 +150,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisu
         /// </summary>
         public sealed override void SetData(IGridEntry data)
         {
+            if (Attachment != null)
+            {
+                Attachment.InteractionEventDispatcher.AddedToSpellChainSignal.RemoveListener(OnAddedToSpellChain);
+                Attachment.InteractionEventDispatcher.RemovedFromSpellChainSignal.RemoveListener(OnRemovedFromSpellChain);
+                Attachment.InteractionEventDispatcher.CastSignal.RemoveListener(OnCast);
+            }
+
             base.SetData(data);
             // The "as" cast yields null for an attachment of another type, and SetAttachment would
             // then throw.
@@ -155,7 +166,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views.ScrollVisu
 
         protected virtual void SetAttachment(T attachment)
         {
-            // Listeners are added on every call and never removed here.
+            // Listeners are added on every call; SetData removes those on the previous attachment.
             Attachment.InteractionEventDispatcher.AddedToSpellChainSignal.AddListener(OnAddedToSpellChain);
             Attachment.InteractionEventDispatcher.RemovedFromSpellChainSignal.AddListener(OnRemovedFromSpellChain);
             Attachment.InteractionEventDispatcher.CastSignal.AddListener(OnCast);
