@@ -92,6 +92,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Commands
         private void OnGameServicesTimeout()
         {
             LOGGER.LogWarning("Timeout while connecting to the game services, Creating Profile now");
+            gamerServicesHandle = null;
             GlobalContext.GetService<IGameServices>().ResetLoginPromise();
             LoginUser();
         }
@@ -109,6 +110,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Commands
             GlobalContext.GetService<IGameServices>().LoginToGameServices()
                 .Then(OnLoggedIntoGameService).Catch(exception =>
                 {
+                    if (gamerServicesHandle == null)
+                    {
+                        return;
+                    }
                     GlobalContext.GetService<TimerService>().RemoveTimer(gamerServicesHandle);
                     gamerServicesHandle = null;
                     LOGGER.LogInfo("Unable to login to native services: {0}\n{1}", exception.Message,
@@ -119,6 +124,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Commands
 
         private void OnLoggedIntoGameService()
         {
+            if (gamerServicesHandle == null)
+            {
+                return;
+            }
             GlobalContext.GetService<TimerService>().RemoveTimer(gamerServicesHandle);
             gamerServicesHandle = null;
 
