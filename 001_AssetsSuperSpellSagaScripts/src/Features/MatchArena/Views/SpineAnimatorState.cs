@@ -13,7 +13,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchArena.Views
         {
             base.OnStateEnter(animator, stateInfo, layerIndex);
 
-            var animationClipInfo = animator.GetCurrentAnimatorClipInfo(layerIndex);
+            var animationClipInfo = animator.IsInTransition(layerIndex)
+                ? animator.GetNextAnimatorClipInfo(layerIndex)
+                : animator.GetCurrentAnimatorClipInfo(layerIndex);
             // Each state must have a clip, or indexing the first clip info fails.
             var clip = animationClipInfo[0].clip;
             
