@@ -85,10 +85,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes
             }
             else
             {
-                // Damage is the fraction of the winner's hitpoints lost, e.g. 30 of 100 left gives
-                // 0.7. A draw counts as MAX_AREA_BOSS_DMG (0.9), so a draw never records a full
+                // When the boss wins, damage is the fraction of its hitpoints lost, e.g. 30 of 100
+                // left gives 0.7; a local win counts as a full kill. A draw counts as
+                // MAX_AREA_BOSS_DMG (0.9), so a draw never records a full
                 // kill. MaxHitpoints of zero would divide by zero.
-                ObscuredFloat bossDmg = matchResult.IsDraw ? MAX_AREA_BOSS_DMG : (1.0f - (float)matchResult.Winner.Hitpoints / (float)matchResult.Winner.MaxHitpoints);
+                ObscuredFloat bossDmg = matchResult.IsDraw ? MAX_AREA_BOSS_DMG : ((bool)matchResult.Winner.IsLocalPlayer ? 1.0f : (1.0f - (float)matchResult.Winner.Hitpoints / (float)matchResult.Winner.MaxHitpoints));
 
                 User user = GlobalContext.GetModel<IGameState>().User;
                 // Every attempt counts as an attack, whether or not the damage improves.
