@@ -220,8 +220,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Controllers
             // Randomness grows with the number of used indices but is capped by the category
             // setting; on first use maxRandom is 1, so the first eligible index is taken.
             ObscuredInt maxRandom = Mathf.Min(1 + wave.indicies.Count, category.CardWavePickRandomness);
-            // Allows the scan to pass every used index plus the random skips before giving up.
-            ObscuredInt iterationLimit = maxRandom + wave.indicies.Count;
+            // Allows the scan to pass every used index, the random skips and any oversized wave
+            // sizes in each cycle of the configured sizes before giving up.
+            ObscuredInt iterationLimit = (maxRandom + wave.indicies.Count) * category.CardWaves.Length;
             ObscuredInt random = randomizer.Range(0, maxRandom);
 
             while (index < iterationLimit && (wave.indicies.Contains(index) || category.CardWaves[index % category.CardWaves.Length] > maxSpellCount || (random > 0)))
