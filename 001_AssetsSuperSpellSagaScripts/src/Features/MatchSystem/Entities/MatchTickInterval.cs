@@ -22,12 +22,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Entities
         private readonly Signal tickSignal;
 
         /// <summary>
-        /// With a start tick the interval runs at once and first fires at startTick; NextTick stays
-        /// unset until that first fire.
+        /// With a start tick the interval runs at once and first fires at startTick; NextTick is
+        /// set to startTick until that first fire.
         /// </summary>
         public MatchTickInterval(ObscuredInt startTick, ObscuredInt tickInterval) : this(tickInterval)
         {
             this.IsRunning = true;
+            this.NextTick = startTick;
             GlobalContext.GetService<MatchTickService>().ExecuteInTick(startTick, this.Tick);
         }
 
@@ -66,7 +67,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Entities
         private void Tick()
         {
             tickSignal.Dispatch();
-            this.PrepareNextTick();
+            if (this.IsRunning)
+            {
+                this.PrepareNextTick();
+            }
         }
 
         /// <summary>
