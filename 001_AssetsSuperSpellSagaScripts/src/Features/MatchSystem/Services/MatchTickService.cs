@@ -39,8 +39,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Services
 
         public ObscuredInt GetFirstTickOfTurn(int turn)
         {
-            // Example: with 4 ticks per turn, turn 3 maps to tick 12.
-            return turn * this.GetTicksPerTurn();
+            // Example: with 4 ticks per turn, turn 3 maps to tick 9.
+            return (turn - 1) * this.GetTicksPerTurn() + 1;
         }
 
         public ObscuredFloat GetTimeTilTick(int tick)
