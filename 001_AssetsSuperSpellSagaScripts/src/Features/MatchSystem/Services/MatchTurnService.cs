@@ -51,9 +51,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Services
 
             if (turnsUntilTurn > 0)
             {
-                // Example: with 4 ticks per turn, 2 turns ahead and 3 ticks left in the current
-                // turn gives 2 × 4 − 3 = 5.
-                return turnsUntilTurn * TicksPerTurn - this.GetTicksTilNextTurn();
+                // Example: with 4 ticks per turn, 2 turns ahead and 1 tick elapsed in the current
+                // turn gives 2 × 4 − 1 = 7.
+                return turnsUntilTurn * TicksPerTurn - this.model.TicksOfTurn;
             }
 
             return 0;
