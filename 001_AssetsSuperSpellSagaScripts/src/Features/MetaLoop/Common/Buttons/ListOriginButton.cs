@@ -41,6 +41,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons
     private int minEntries = 1;
 
     private Transform contentContainer;
+    private Vector2 lastScrollPosition;
     
     private ScrollRect ScrollRect => scroller.ScrollRect;
     private int EntryCount => contentContainer.childCount;
@@ -86,7 +87,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons
     private void OnScroll(Vector2 delta)
     {
       // Scroll changes of 0.01 or less in normalized position are ignored.
-      if (delta.magnitude > 0.01f)
+      if ((delta - lastScrollPosition).magnitude > 0.01f)
         UpdateVisibility();
     }
 
@@ -101,6 +102,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Buttons
     {
       // A horizontal ScrollRect is measured on x, any other on y.
       int axis = ScrollRect.horizontal ? 0 : 1;
+      lastScrollPosition = ScrollRect.normalizedPosition;
       float offset = Mathf.Max(0, GetOffset(axis));
       int entryCount = EntryCount;
 
