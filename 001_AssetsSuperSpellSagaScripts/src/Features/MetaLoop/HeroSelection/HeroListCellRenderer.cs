@@ -107,8 +107,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroSelection
         private EStates state = EStates.Locked;
 
         /// <summary>
-        /// Starts at 0, so the first UpdateCharacter always spawns a widget unless the active
-        /// skin's Id is also 0. In that case characterWidget would stay null.
+        /// Starts at 0. The first UpdateCharacter spawns a widget whenever none exists yet,
+        /// whatever the active skin's Id is.
         /// </summary>
         private int skinId;
 
@@ -178,7 +178,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroSelection
         //--------------------------------------------------------------------------
         private void UpdateCharacter()
         {
-            if (CellData.ActiveSkin.Id != skinId)
+            if (characterWidget == null || CellData.ActiveSkin.Id != skinId)
             {
                 skinId = CellData.ActiveSkin.Id;
                 characterWidget = Instantiate(CellData.ActiveSkin.LoadUiPrefab());
