@@ -97,6 +97,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.HeroSelection
         private void BuildList(List<Hero> heroes)
         {
             var size = heroes.Count;
+            if (cells != null)
+            {
+                foreach (var oldCell in cells)
+                {
+                    oldCell.transform.SetParent(null, false);
+                    Destroy(oldCell.gameObject);
+                }
+            }
             cells = new List<HeroListCellRenderer>(size);
 
             // Sorts a copy, so the caller's list order is unchanged. Cells follow the definitions'
