@@ -103,7 +103,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications
             var config = new NotificationConfig();
 
             if (context.NotificationType != ENotificationType.None)
-                config = this.notificationConfigs.Find(x => x.Type == context.NotificationType);
+                config = this.notificationConfigs.Find(x => x.Type == context.NotificationType) ?? config;
 
             LOGGER.LogDebug($"Showing notification of type {context.NotificationType}, Message: {context.Message.Localize()}");
             notification.Widget.Setup(config, context);
@@ -175,6 +175,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications
                 this.activeNotifications.RemoveAt(activeIndex);
                 // Replaces without a hide animation. The widget goes back to the pool at once.
                 StopCoroutine(notification.Coroutine);
+                if (notification.Animation != null)
+                    StopCoroutine(notification.Animation);
                 this.pool.Pool(notification.Widget);
                 return;
             }
@@ -219,8 +221,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications
 
             widget.UpdatePendingStack(this.scheduledNotifications.Count);
             yield return null;
-            yield return StartCoroutine(widget.Show());
-            yield return StartCoroutine(widget.Hide());
+            notification.Animation = StartCoroutine(widget.Show());
+            yield return notification.Animation;
+            notification.Animation = StartCoroutine(widget.Hide());
+            yield return notification.Animation;
+            notification.Animation = null;
 
             yield return null;
             // Stops any coroutine still running on the widget before it is reused.
@@ -288,6 +293,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.IngameNotifications
             public readonly IngameNotificationContext Context;
             public IngameNotification Widget;
             public Coroutine Coroutine;
+            public Coroutine Animation;
 
             public ActiveNotification(int id, IngameNotificationContext context)
             {
