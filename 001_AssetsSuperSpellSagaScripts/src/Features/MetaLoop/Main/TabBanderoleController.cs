@@ -54,6 +54,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main
             banderole.transform.SetParent(banderoleContainer, false);
             banderoles.Add(tabIndex, banderole);
             banderole.Hide();
+            if (tabIndex == activeTabIndex)
+            {
+                activeTabIndex = -1;
+            }
             UpdateBanderole();
         }
 
