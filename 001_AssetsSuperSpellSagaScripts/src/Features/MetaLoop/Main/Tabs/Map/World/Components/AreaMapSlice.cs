@@ -43,8 +43,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
       {
         if (this.IsVisible)
         {
-          // A visible slice counts as ready only after its decoration instance exists.
-          return this.decoInstance != null;
+          // A visible slice counts as ready only after its decoration instance exists, if it has one.
+          return this.decoInstance != null || string.IsNullOrEmpty(this.decoPrefab);
         }
 
         return true;
@@ -101,7 +101,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
     {
       this.background.sprite = this.unloadedSprite;
       this.assetLoader.Release<Sprite>(this.backgroundSprite, this.OnBackgroundLoaded);
-      if (this.assetLoader != null)
+      if (this.assetLoader != null && !string.IsNullOrEmpty(this.decoPrefab))
       {
         this.assetLoader.Release<GameObject>(this.decoPrefab, this.OnDecoLoaded);
       }
@@ -126,7 +126,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
     private void Load()
     {
       this.assetLoader.Provide<Sprite>(this.backgroundSprite, this.OnBackgroundLoaded);
-      if (this.assetLoader != null)
+      if (this.assetLoader != null && !string.IsNullOrEmpty(this.decoPrefab))
       {
         this.assetLoader.Provide<GameObject>(this.decoPrefab, this.OnDecoLoaded);
       }
