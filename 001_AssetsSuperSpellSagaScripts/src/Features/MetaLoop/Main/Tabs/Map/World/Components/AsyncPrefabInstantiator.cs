@@ -31,13 +31,17 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
 
     public void Load()
     {
-      // Load is ignored in any state other than Unloaded, so repeated calls start only one
-      // request.
+      // Load is ignored while Loading or Loaded, so repeated calls start only one request;
+      // during Unloading the pending request is kept and its result is instantiated.
       if (this.state == States.Unloaded)
       {
         this.state = States.Loading;
         ResourceRequest request = Resources.LoadAsync<GameObject>(this.prefabPath);
         request.completed += this.OnPrefabLoaded;
+      }
+      else if (this.state == States.Unloading)
+      {
+        this.state = States.Loading;
       }
     }
 
