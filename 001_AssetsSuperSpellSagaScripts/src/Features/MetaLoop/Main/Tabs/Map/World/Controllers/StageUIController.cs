@@ -22,6 +22,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
     private AreaWorldState state;
     private MapStageWidget widget;
     private bool isVisible;
+    private bool isConfigured;
 
     public StageUIController(MapStageComponent stage, AreaWorldWidgetFactory factory, AreaWorldLookUp lookUp)
     {
@@ -35,11 +36,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
 
     private MapStageWidget Show()
     {
-      if (this.widget == null)
+      if (this.widget == null || !this.isConfigured)
       {
-        this.widget = this.factory.GetStageWidget(this.stage.transform.position);
-        // Without state the widget stays unconfigured; SetState later re-runs Show, but Show skips
-        // setup because the widget already exists.
+        if (this.widget == null)
+        {
+          this.widget = this.factory.GetStageWidget(this.stage.transform.position);
+        }
+        // Without state the widget stays unconfigured; SetState later re-runs Show, which then
+        // completes the setup.
         if (this.state != null)
         {
           var lastStage = false;
@@ -52,6 +56,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
           lastStage = areaDefinition.Stages.IndexOf(this.stage.Definition) == areaDefinition.Stages.Count - 1;
           isBossStage = areaDefinition.AreaBoss != null;
           this.widget.SetStage(this.stage.Definition, this.stage.StageNumber, lastStage, isBossStage);
+          this.isConfigured = true;
           this.UpdateState();
         }
         else
@@ -66,8 +71,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
     public void SetState(AreaWorldState state)
     {
       this.state = state;
-      // A visible controller gets its widget here if Show had not produced one yet.
-      if (this.isVisible)
+      // A visible controller gets its widget here if Show had not produced one yet, and an existing
+      // widget gets its setup.
+      if (this.isVisible || this.widget != null)
       {
         this.Show();
       }
@@ -112,6 +118,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
       {
         factory.Release(this.widget);
         this.widget = null;
+        this.isConfigured = false;
       }
     }
 
