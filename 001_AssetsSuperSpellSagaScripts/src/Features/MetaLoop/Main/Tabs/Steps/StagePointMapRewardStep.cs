@@ -138,9 +138,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Steps
             }
 
             stageWidget.SetState(EMapStageStates.Active);
-            // Skip always shows NewStagePoints, even where IsStageLoss would have led the
-            // animation to 0.
-            stageWidget.SetCurrentStagePoints(data.NewStagePoints);
+            // Skip shows the same final points the animation would have reached, 0 where
+            // IsStageLoss holds.
+            stageWidget.SetCurrentStagePoints(IsStageLoss ? 0 : data.NewStagePoints);
             mapStageComponent.WidgetAccessor.ReleaseAccess(this);
             config.ParticleAnimator.Stop();
             return true;
