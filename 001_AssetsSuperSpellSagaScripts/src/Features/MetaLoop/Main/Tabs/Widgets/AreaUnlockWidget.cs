@@ -61,10 +61,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets {
         }
 
         /// <summary>
-        /// Cells are added to the list and never removed here, so a second Show on the same
-        /// instance keeps the earlier cells.
+        /// Cells from an earlier Show are removed before the new cells are added to the list.
         /// </summary>
         private void SetupUnlockedHeroes(AreaDefinition area) {
+            foreach (Transform child in list)
+                if (child.GetComponent<UnlockedHeroCell>() != null) Destroy(child.gameObject);
             int unlockedHeroCount = 0;
             User user = GlobalContext.GetModel<Features.LocalPlayer.Models.IGameState>().User;
             foreach (var currentHero in area.UnlockableCharacters) {
