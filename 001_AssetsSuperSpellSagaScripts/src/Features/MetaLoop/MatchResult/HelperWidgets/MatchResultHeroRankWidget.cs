@@ -91,8 +91,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 		{
 			StopAllCoroutines();
 			// Jumps near the end of the clip instead of 1.0 so the final pose is held rather than
-			// the state finishing. The rank-update event may not fire, so the text can stay at the
-			// previous rank.
+			// the state finishing. The rank-update event may not fire, so the new rank is set
+			// directly.
+			SetRank(newRank);
 			animator.Play(targetState, 0, 0.999f);
 		}
 
