@@ -71,6 +71,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 
 		private void OnShowFinished ()
 		{
+			if (state == EStates.Hidden)
+			{
+				return;
+			}
+
 			state = EStates.WaitingForClick;
 
 			var rewardContext = new RewardsDialogContext
@@ -106,6 +111,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult.HelperWid
 		{
 			base.HideInstantly();
 
+			state = EStates.Hidden;
 			animator.Play(AnimatorParameters.HiddenState);
 		}
 
