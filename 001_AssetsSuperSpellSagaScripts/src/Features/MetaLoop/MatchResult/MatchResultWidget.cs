@@ -137,6 +137,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
             this.hero = hero;
             this.previousHeroState = new HeroSnapshot(hero);
             state = EStates.Intro;
+            currentWidget = null;
             introFinished = false;
             rewardsReceived = false;
 
