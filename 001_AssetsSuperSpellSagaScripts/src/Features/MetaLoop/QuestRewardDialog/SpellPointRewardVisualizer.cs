@@ -126,8 +126,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.QuestRewardDialog
         public void ShowProgressInstantly()
         {
             StopAllCoroutines();
-            // Divides by requiredPointAmount, which is 0 at max level, giving an infinite or NaN
-            // progress.
+            // requiredPointAmount is 0 at max level; the display set in SetReward stays then.
+            if (requiredPointAmount <= 0)
+                return;
             SetProgress(
                 newPointAmount / (float) requiredPointAmount,
                 newPointAmount
