@@ -88,6 +88,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.RewardWidgets
                                     // While the cell has not presented yet, the amount is set on
                                     // it directly.
                                     this.cell.SetAmount(unlockTokenReward.Value);    
+                                    this.tokenReward.Value = unlockTokenReward.Value;
                                 }
                                 else
                                 {
