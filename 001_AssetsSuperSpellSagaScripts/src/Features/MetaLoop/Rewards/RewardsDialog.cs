@@ -209,11 +209,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards
             DestroyRewardWidgets();
             BuildSequence(rewards);
 
-            // With an intro present, presentation is not started here. It starts from
-            // OnIntroFinished, which calls CheckPresentationStart, once the intro ends.
+            // With an intro present, presentation starts here only if the intro has already ended.
+            // Otherwise it starts from OnIntroFinished, which calls CheckPresentationStart.
             if (intro != null)
             {
                 intro.Hide();
+                CheckPresentationStart();
             }
             else
             {
