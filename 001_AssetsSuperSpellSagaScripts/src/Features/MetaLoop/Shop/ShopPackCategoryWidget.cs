@@ -76,7 +76,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
         {
             foreach (ShopPackElement packElement in availableUIPacks)
             {
-                if (packElement.ShopPackage.Description.Category == packageCategory)
+                if (packElement.ShopPackage != null && packElement.ShopPackage.Description.Category == packageCategory)
                 {
                     return packElement.rectTransform();
                 }
