@@ -150,10 +150,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop
 				{
 					slot.ResetPosition();
 					packBuilder.Build(shopPackages[index], slot.Element);
+					slot.SetPackage(shopPackages[index]);
 				}
 				else
 				{
 					slot.Element.ClearShopPackage();
+					slot.SetPackage(null);
 				}
 
 				index++;
