@@ -187,6 +187,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop.Widgets
             }
 
             offerTimerParent?.SetActive(false);
+            isTimerVisible = false;
             Relayout();
         }
     }
