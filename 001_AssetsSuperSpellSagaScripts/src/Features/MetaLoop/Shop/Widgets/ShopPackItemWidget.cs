@@ -59,7 +59,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop.Widgets
         {
             if (context.IsComplex)
             {
-                SetItem(context.ComplexItem, context.Cover, false);
+                SetItem(context.ComplexItem, context.Cover, context.Reparent);
             } else { 
                 SetItem(context.SimpleItem, context.Cover);
             }
