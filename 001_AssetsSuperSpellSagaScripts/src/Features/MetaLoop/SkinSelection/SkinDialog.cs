@@ -292,9 +292,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SkinSelection
                         // not jump to the new balance before the fragment animation runs.
                         GlobalContext.GetSignal<ToggleCurrencyAutoUpdateSignal>().Dispatch(this, false);
 
-                        // The request uses the skin selected when the callback runs, which may not
-                        // be the skin whose price was confirmed.
-                        BuySkinFragmentRequest.SendRequest(this.skinDetailsWidget.Skin, amount, true)
+                        // The request uses the skin whose price was confirmed, even if another
+                        // skin is selected by the time the callback runs.
+                        BuySkinFragmentRequest.SendRequest(skin, amount, true)
                             .Then(this.OnFragmentsBought).Catch(this.OnBuyFragmentFailed);
                     }
                 });
