@@ -504,7 +504,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree
                     SaveChanges();
                 }
             }
-            else
+            else if (!isAssigning)
             {
                 SelectSpell(spell, widget.transform);
             }
