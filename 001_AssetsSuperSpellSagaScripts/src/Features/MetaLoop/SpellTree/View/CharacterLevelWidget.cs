@@ -90,7 +90,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree.View
         {
             SetUpgradeable(true);
             yield return new WaitForEndOfFrame();
-            float animationTime = animator.GetCurrentAnimatorClipInfo(0).Length;
+            float animationTime = animator.GetCurrentAnimatorStateInfo(0).length;
             yield return new WaitForSeconds(animationTime);
         }
 
