@@ -290,7 +290,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WinCountReward
 
 		public void SetAttractionAnchor()
 		{
-			this.victoryParent.position = victoryAppearPosition.rect.center;
+			this.victoryParent.position = victoryAppearPosition.TransformPoint(victoryAppearPosition.rect.center);
 		}
 	}
 }
