@@ -222,6 +222,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.WorldMap
 			}
 			// The last sibling index draws last among the frames.
 			frameWidget.transform.SetSiblingIndex(frameWidgets.Count - 1);
+			activeQuestWidget = frameWidget;
 			int index = frameWidgets.IndexOf(frameWidget);
 			SortWidgets(index);
 			FocusFrame(frameWidget);
