@@ -117,7 +117,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer
                     possibleFriendTags += $"'{EscapeSqlValue(friendTag)}'";
                 }
             }
-            else
+            if (possibleFriendTags == null)
             {
                 possibleFriendTags = "''";
             }
