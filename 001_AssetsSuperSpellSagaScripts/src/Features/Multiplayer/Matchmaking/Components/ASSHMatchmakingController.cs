@@ -197,8 +197,19 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
                         break;
                     }
                     // Mathf.Max keeps the delay from going negative when the time left is already
-                    // used up; when it runs out, the bot fallback starts.
-                    this.DelayedCall(Mathf.Max(0f, roomInfo.GetMatchmakingTimeLeft()), EnableBotMatch);
+                    // used up; when it runs out, the bot fallback starts. An abort asked for while
+                    // waiting reaches only the finished connect task, so it is reported here.
+                    this.DelayedCall(Mathf.Max(0f, roomInfo.GetMatchmakingTimeLeft()), () =>
+                    {
+                        if (state == States.Aborting)
+                        {
+                            Abort_Internal(EMatchmakingAbortedReason.UserCancelRequested);
+                        }
+                        else if (state != States.Aborted)
+                        {
+                            EnableBotMatch();
+                        }
+                    });
                     break;
                 case Role.MASTER:
                     state = States.Joining;
