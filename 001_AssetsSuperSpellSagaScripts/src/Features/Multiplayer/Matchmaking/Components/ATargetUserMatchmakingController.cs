@@ -86,7 +86,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
         private void OnFriendMatchReady()
         {
             var friendlyMatchTask = currentTask as Matchmaking_RequestFriendMatchTask;
-            FinishMatchmaking_Internal(matchParticipantCreator.CreateMatchParticipants(friendlyMatchTask.MatchPlayerProfiles, EMatchTypes.FriendMatch));
+            FinishMatchmaking_Internal(matchParticipantCreator.CreateMatchParticipants(friendlyMatchTask.MatchPlayerProfiles, GetMatchType()));
         }
 
         /// <summary>
