@@ -19,8 +19,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
     public class TutorialMatchmakingController : IMatchmakingController
     {
         /// <summary>
-        /// HasSlowConnection is never assigned in the constructor, so it stays null unless set
-        /// elsewhere.
+        /// HasSlowConnection is assigned in the constructor and stays false, as no networking is
+        /// used.
         /// </summary>
         public Observable<bool> IsMatchAbortable { get; private set; }
         public Observable<bool> HasSlowConnection { get; private set; }
@@ -35,6 +35,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Compon
         {
             IsMatchAbortable = new Observable<bool>();
             IsMatchAbortable.Value = false;
+
+            HasSlowConnection = new Observable<bool>();
+            HasSlowConnection.Value = false;
 
             IsStrongBotMatchAvailable = new Observable<bool>();
             IsStrongBotMatchAvailable.Value = false;
