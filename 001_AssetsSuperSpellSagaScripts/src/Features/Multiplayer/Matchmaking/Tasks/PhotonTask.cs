@@ -27,7 +27,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Tasks
       IsAbortable.Value = true;
 
       SlowConnection = new Observable<bool>();
-      SlowConnection.Value = true;
+      SlowConnection.Value = false;
 
       SlowConnectionTimeout = 1.5f;
     }
