@@ -41,7 +41,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.UI.Views
             // after the loop.
             while (currentDuration <= duration)
             {
-                var t = this.moveCurve.Evaluate(currentDuration / duration);
+                var t = this.moveCurve.Evaluate(currentDuration);
                 this.transform.position = Vector3.Lerp(startPosition, targetPosition, t);
                 currentDuration += Time.deltaTime;
                 yield return null;
