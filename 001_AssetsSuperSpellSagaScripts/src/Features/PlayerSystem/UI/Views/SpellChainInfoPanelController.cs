@@ -152,7 +152,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.UI.Views
                 return;
             }
 
-            SpellEntryAttachment spellAttachment = (SpellEntryAttachment)spellChain.First.Attachment;
+            SpellEntryAttachment spellAttachment = spellChain.First.Attachment as SpellEntryAttachment;
             if (spellAttachment == null)
             {
                 return;
