@@ -19,7 +19,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking
 			Path = uri.AbsolutePath.Remove(0, 1);
 
 			// Drops the leading "?" before splitting on "&".
-			var splittedQuery = uri.Query.Remove(0, 1).Split('&');
+			var splittedQuery = (uri.Query.Length > 0 ? uri.Query.Remove(0, 1) : uri.Query).Split('&');
 			parameters = new Dictionary<string, string>(splittedQuery.Length);
 
 			// A URI with only "?" yields one empty item, which is skipped here.
