@@ -133,7 +133,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Social.DeepLinking.QueryHandle
 			{
 				int id;
 				int level;
-				if (int.TryParse(parts[i++], out id) && int.TryParse(parts[i], out level))
+				if (i + 1 < parts.Length && int.TryParse(parts[i++], out id) && int.TryParse(parts[i], out level))
 				{
 					var spellDefinition = spellDatabase.GetSpell(id);
 					level = Mathf.Min(level, spellDefinition.Category.GetMaxSpellLevel());
