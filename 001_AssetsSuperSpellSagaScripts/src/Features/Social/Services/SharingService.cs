@@ -20,7 +20,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Social.Services
 
     /// <summary>
     /// Builds key=value pairs joined by '&amp;' with no trailing separator, for example
-    /// "tag=A&amp;token=B". Only the joined query is escaped; the action key is put in as it is.
+    /// "tag=A&amp;token=B". Each key and value is escaped; the action key is put in as it is.
     /// </summary>
     public void Share(ShareRequest request)
     {
@@ -28,12 +28,12 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Social.Services
       for (var i = 0; i < request.Parameters.Count; i++)
       {
         var parameter = request.Parameters[i];
-        queryParameters.Append(parameter.Key).Append('=').Append(parameter.Value);
+        queryParameters.Append(System.Uri.EscapeDataString($"{parameter.Key}")).Append('=').Append(System.Uri.EscapeDataString($"{parameter.Value}"));
         if(i < request.Parameters.Count - 1)
           queryParameters.Append('&');
       }
       
-      var linkUrl = $"{request.Message.Localize()}\nhttps://share.example/?action={request.RequestKey}&{System.Uri.EscapeUriString(queryParameters.ToString())}";
+      var linkUrl = $"{request.Message.Localize()}\nhttps://share.example/?action={request.RequestKey}&{queryParameters}";
 
       LOGGER.LogInfo("Share: {0} - {1}", request.RequestKey, linkUrl);
       
