@@ -177,7 +177,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem
             source.pitch = audioDefinition.Pitch;
             // Example: definition volume 0.8 with category 0.5 and master 0.5 gives 0.8 * 0.25 =
             // 0.2.
-            source.volume = audioDefinition.Volume * audioVolumeModifier;
+            source.volume = IsAudioEnabled ? audioDefinition.Volume * audioVolumeModifier : 0f;
             source.Play();
             source.loop = loop;
 
@@ -189,7 +189,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem
             {
                 // Only non-looping sounds get a timer; it stops the sound after one clip length,
                 // so looping sounds must be stopped by the caller.
-                GlobalContext.GetService<TimerService>().AddTimer(audioPlayerHandleDel, audioClip.length, false, -1f, false, handle);
+                GlobalContext.GetService<TimerService>().AddTimer(audioPlayerHandleDel, audioClip.length / Mathf.Abs(source.pitch), false, -1f, false, handle);
             }
 
             return handle;
@@ -288,9 +288,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem
                 sweepAudioHandleSet.Add(handle);
             }
 
-            // The sweep starts from the source's current scaled volume but writes back through
-            // SetAudioVolume, which applies the category factor again.
-            var sweep = new LinearFloatSweep<AudioPlayerHandle>(SweepAudioVolume, handle, source.volume, targetVolume, duration);
+            // The sweep starts from the handle's unscaled volume and writes back through
+            // SetAudioVolume, which applies the category factor.
+            var sweep = new LinearFloatSweep<AudioPlayerHandle>(SweepAudioVolume, handle, handle.Volume, targetVolume, duration);
             sweep.StartFadeOut();
         }
 
@@ -333,7 +333,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem
             // The unscaled value is stored on the handle so later volume updates keep it.
             handle.Volume = newVolume;
 
-            source.volume = newVolume * GetAudioVolumeModifier(handle.Category);
+            source.volume = IsAudioEnabled ? newVolume * GetAudioVolumeModifier(handle.Category) : 0f;
         }
 
         /// <summary>
