@@ -36,10 +36,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SoundSystem {
 
             AAudioDefinition result = null;
             // Draws again until the pick differs from the last one. With duplicate entries that
-            // are all the same definition, this would loop forever.
+            // are all the same definition, that definition is returned.
             do {
                 result = AudioClips[Random.Range( 0, this.AudioClips.Length )];
-            } while( result == this.lastPlayed );
+            } while( result == this.lastPlayed && System.Array.Exists( this.AudioClips, clip => clip != this.lastPlayed ) );
 
             this.lastPlayed = result;
             return result;
