@@ -118,12 +118,15 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.ActiveSpells.Spell
                 tickEffectClone = tickEffect.Clone();
             }
             
-            // The tick effect, block effect and destroy effect are cloned, but DamageFilter is
-            // shared, and BlockPowerMode, BlockVisualizer and TimeOutEffect are not copied.
+            // The tick effect, block effect, destroy effect and timeout effect are cloned, but
+            // DamageFilter and BlockVisualizer are shared, and BlockPowerMode is copied.
             ActiveShieldSpellEffect shieldEffect = new ActiveShieldSpellEffect(tickEffectClone, activeDuration, tickInterval) {
                 ActiveAudioHandleFunc = ActiveAudioHandleFunc,
                 ExecuteLastTick = ExecuteLastTick,
-                DamageFilter = DamageFilter
+                DamageFilter = DamageFilter,
+                BlockPowerMode = BlockPowerMode,
+                BlockVisualizer = BlockVisualizer,
+                TimeOutEffect = TimeOutEffect?.Clone()
             };
 
             if( BlockEffect!=null ) {
