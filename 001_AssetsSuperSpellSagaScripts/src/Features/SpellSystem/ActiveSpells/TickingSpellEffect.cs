@@ -40,8 +40,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.ActiveSpells {
         }
 
         public override ISpellEffect Clone() {
-            // The clone shares the same tick effect instance; only the settings are copied.
-            return new TickingSpellEffect(tickEffect, activeDuration, tickInterval, waitForTickFinish) {
+            // The clone gets its own copy of the tick effect, and the settings are copied.
+            return new TickingSpellEffect(tickEffect != null ? tickEffect.Clone() : null, activeDuration, tickInterval, waitForTickFinish) {
                 ActiveAudioHandleFunc = ActiveAudioHandleFunc,
                 ExecuteLastTick = ExecuteLastTick
             };
