@@ -66,8 +66,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions
             }
 
             int targetValue = 0;
-            // Power is computed only when scaleByLevel is set. Without it, targetValue stays 0 and
-            // powerPerEntry multiplies 0.
+            // Power is scaled by level only when scaleByLevel is set. Without it, the configured
+            // power is used as is.
             if (count >= minCount)
             {
                 if (scaleByLevel)
@@ -75,6 +75,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Definitions
                     // With powerPerEntry off, the shown value is the level-scaled power, no matter
                     // how many entries there are.
                     targetValue = (int)SpellDefinition.GetCalculatedPower(spellLevel, power);
+                }
+                else
+                {
+                    targetValue = power;
                 }
                 if (powerPerEntry)
                 {
