@@ -69,7 +69,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effec
             GlobalContext.GetModel<IProjectileModel>().Remove(this.castVo);
 
             // With no targets no effect runs, so OnProjectileEffectFinished is never called and
-            // this effect never finishes.
+            // this effect finishes directly once the projectiles are removed.
             foreach( SpellCastTargetVO target in this.castVo.Targets )
             {
                 ISpellEffect targetEffect = this.TargetReachedEffect.Clone();
@@ -85,6 +85,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effec
             }
 
             this.visualizer.DestroyProjectile();
+
+            if ( this.castVo.Targets.Count == 0 )
+            {
+                FinishExecution( DefaultSpellEffectResult.Success );
+            }
         }
 
         public override ISpellEffect Clone()
