@@ -49,7 +49,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effec
 
         /// <summary>
         /// Every child is cloned, so the copy shares no running state with this sequence.
-        /// AbortOnFailure is not carried over, so the copy starts with it false.
+        /// AbortOnFailure is carried over to the copy.
         /// </summary>
         public override ISpellEffect Clone()
         {
@@ -59,7 +59,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.Effec
             {
                 effectList.Add( effect.Clone() );
             }
-            return new SpellEffectSequence( effectList );
+            return new SpellEffectSequence( effectList ) { AbortOnFailure = this.AbortOnFailure };
         }
 
         private void ExecuteNextEffect()
