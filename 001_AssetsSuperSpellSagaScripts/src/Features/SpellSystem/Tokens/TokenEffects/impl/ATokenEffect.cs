@@ -22,9 +22,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.TokenEffect
 		{
 			if (token != null)
 			{
-				// Calls the protected hook only, so the old token's listeners are not removed
-				// here.
+				// Removes the old token's listeners, then calls the protected hook.
+				token.OnTimerResetSignal.RemoveListener(OnTimerReset);
+				token.InteractionEventDispatcher.OnConsumedSignal.RemoveListener(OnTokenConsumed);
+				token.InteractionEventDispatcher.UsedByEffectSignal.RemoveListener(OnUsedByEffect);
+				token.InteractionEventDispatcher.AddedToSpellChainSignal.RemoveListener(OnAddedToChain);
+				token.InteractionEventDispatcher.RemovedFromSpellChainSignal.RemoveListener(OnRemovedFromChain);
 				Detach(false);
+				token = null;
 			}
 			// Spawned is fired before token is set, so listeners get it even when newToken is
 			// null.
