@@ -53,10 +53,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.TokenEffect
                 {
                     return;
                 }
-                // Range(0, 101) yields 0..100, so a chance of 100 always succeeds and a chance of
+                // Range(0, 100) yields 0..99, so a chance of 100 always succeeds and a chance of
                 // 0 never does. The roll uses the target's match randomizer, not a shared one.
                 if (GlobalContext.GetModel<MatchArena.Models.IMatchRandomizeModel>()
-                        .GetRandomizer(player.Target).Range(0, 101) < chance)
+                        .GetRandomizer(player.Target).Range(0, 100) < chance)
                 {
                     // Damage is computed at roll time from the current token level, so a later
                     // level change does not affect an already scheduled hit.
