@@ -70,7 +70,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.TokenEffect
                 // attachment that is not a SpellEntryAttachment yields null here.
                 var spellEntry = spellChain.First.Attachment as Features.GridSystem.Scrolls.SpellEntryAttachment;
 
-                if (IsTokenEffectApplied(spellEntry.Spell.SpellDefinition))
+                if (spellEntry != null && IsTokenEffectApplied(spellEntry.Spell.SpellDefinition))
                 {
                     FireEvent(ETokenEvents.EffectApplied);
                 }
