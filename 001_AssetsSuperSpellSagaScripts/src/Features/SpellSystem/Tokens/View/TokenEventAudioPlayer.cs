@@ -36,6 +36,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.View
 		{
 			if (token != null)
 			{
+				KillDelayTimer();
 				// Only looping sounds are stopped on detach; one-shot sounds are left to finish.
 				if (config.Loop)
 				{
