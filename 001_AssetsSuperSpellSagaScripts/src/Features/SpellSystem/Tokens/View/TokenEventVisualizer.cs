@@ -40,6 +40,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.View
 		{
 			if (token != null)
 			{
+				KillDelayTimer();
 				DestroyEffect();
 				token.TokenEffect.OnEventOccured.RemoveListener(OnTokenEventOccured);
 				token = null;
