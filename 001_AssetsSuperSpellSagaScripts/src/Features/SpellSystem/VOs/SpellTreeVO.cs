@@ -76,9 +76,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs
                     if (IsValidSlotIndex(spell.DefaultSlotIndex))
                     {
                         spellVo.UnlockSpell();
-                        // SlotIndex is not set here. A spell placed by default still reads as not
-                        // activated until UpdateSpell or AssignSpellToSlot sets its index.
+                        // SlotIndex is set to the default slot, so the spell and the slot point at
+                        // each other from the start.
                         DeckSlots[spell.DefaultSlotIndex].Spell = spellVo;
+                        spellVo.SlotIndex = spell.DefaultSlotIndex;
                     }
 
                     SpellList.Add(spellVo);
