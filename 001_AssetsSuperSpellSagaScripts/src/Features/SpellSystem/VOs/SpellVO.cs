@@ -219,7 +219,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs
             int spellPointCount = SpellPoints;
 
             //additional spells can be collected until last possible level
-            for (int i = Level; i < GetMaxLevel() - 1; ++i)
+            for (int i = Math.Max(0, Level - 1); i < GetMaxLevel() - 1; ++i)
             {
                 spellPointCount -= SpellDefinition.Category.UpgradeCosts[i].SpellPoints;
                 if (spellPointCount < 0)
@@ -248,9 +248,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs
 
             int maxSpellLevel = GetMaxLevel();
 
-            // The loop stops at the cost that uses up the points, so that level is counted even
-            // when it is only exactly paid or partly paid. For example, 25 points with costs 10
-            // and 20 gives Level+2.
+            // The loop stops at the cost the points cannot pay, so a level is counted once its
+            // cost is paid in full, exactly or with points left. For example, 30 points with costs
+            // 10 and 20 give Level+2, and 25 points give Level+1.
             for (; theoreticalLevel < maxSpellLevel; theoreticalLevel++)
             {
                 // GetUpgradeCost(level) returns null when the level is 0 or beyond the cost table.
@@ -259,7 +259,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.VOs
 
                 theoreticalSpellPoints -= cost;
 
-                if (theoreticalSpellPoints <= 0)
+                if (theoreticalSpellPoints < 0)
                 {
                     break;
                 }
