@@ -57,7 +57,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tracking.TrackingEvents
 
             // An empty prefix marks an offer as still claimable. "claimed_" is added when the idle
             // storage holds zero stacks.
-            freeOfferEventIds.Add(string.Format("{0}{1}", user.IdleRewardStorage.CurrentStackCount.Value == 0 ? "" : "claimed_", users.Database.GetAreaDefinition(user.AreaDefinitionId.Value).IdleRewardPackage.Id.ToString()));
+            freeOfferEventIds.Add(string.Format("{0}{1}", user.IdleRewardStorage.CurrentStackCount.Value == 0 ? "claimed_" : "", users.Database.GetAreaDefinition(user.AreaDefinitionId.Value).IdleRewardPackage.Id.ToString()));
             // A running cooldown counts as claimable here, so "claimed_" is added only when the
             // cooldown is not running.
             freeOfferEventIds.Add(string.Format("{0}{1}", user.HeroKeyPackageCooldown.IsRunning ? "" : "claimed_", users.Database.GetAreaDefinition(user.AreaDefinitionId.Value).FreeHeroKeysPackage.Id.ToString()));
