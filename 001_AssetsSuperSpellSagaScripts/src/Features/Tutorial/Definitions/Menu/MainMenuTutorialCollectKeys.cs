@@ -82,7 +82,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
 
             // Checked again because conditions such as free key space may have changed during the
             // walk-through.
-            yield return new GroupedTutorialStep(this.WaitForKeysReadyToCollect());
+            yield return new GroupedTutorialStep(this.WaitForKeysReadyOrCollected());
             yield return new GroupedTutorialStep(this.ShowCollectKeyDialog(controller));
             yield return new GroupedTutorialStep(this.WaitForKeysCollected());
 
@@ -126,6 +126,14 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
                     // While another dialog is in front, polls each frame without showing the hint.
                     yield return null;
                 }
+            }
+        }
+
+        private IEnumerator WaitForKeysReadyOrCollected()
+        {
+            while (!HasCollectedKeys() && !IsReadyToStart())
+            {
+                yield return null;
             }
         }
 
