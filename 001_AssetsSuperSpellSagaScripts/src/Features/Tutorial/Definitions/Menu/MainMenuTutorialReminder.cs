@@ -44,6 +44,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
         [SerializeField, AssetPath(typeof(TutorialUiContextPanelScript))]
         private string fullscreenContextPrefab;
 
+        private int readyQuestRewardSlots;
+
         public override IEnumerable<ITutorialStep> GetTutorialSteps(ITutorialController controller)
         {
             foreach (var t in GlobalContext.GetService<TutorialService>().WaitForMainDialogTransition())
@@ -97,11 +99,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
         {
            var user = GlobalContext.GetModel<IGameState>().User;
 
-           // CanPlayerPickupQuestRewards saves the new count as it checks, so calling it here a
-           // second time after IsReadyToStart compares against the raised stored value and can
-           // return false.
+           // CanPlayerPickupQuestRewards does not save the count as it checks; the count is
+           // saved here once the reminder is chosen.
            if (CanPlayerPickupQuestRewards(user))
            {
+               ObscuredPrefs.SetInt("tutorial_can_pickup_rewards", readyQuestRewardSlots);
                yield return pickupQuestRewardReminder.Execute(controller);
                yield return new GuidedUiTutorialStep(uiPanelPrefab, "tutorial_reminder_hint1_title", "tutorial_reminder_hint1_text", fullscreenContextPrefab, questCompleteImagePrefab).Execute(controller);
            }
@@ -139,9 +141,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
 
         /// <summary>
         /// Returns true only when the number of quest slots with a ready reward (TimeLeft 0) is
-        /// higher than the stored count, and then stores that number. For example, a stored 1 and 2
-        /// ready slots gives true and stores 2, and the next call with 2 gives false. The stored
-        /// value is never lowered here.
+        /// higher than the stored count. For example, a stored 1 and 2 ready slots gives true; the
+        /// number is stored when the reminder is shown, and a later call with 2 then gives false.
+        /// The stored value is never lowered here.
         /// </summary>
         private bool CanPlayerPickupQuestRewards(User profile)
         {
@@ -158,7 +160,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             // triggers the reminder.
             if (slots > ObscuredPrefs.GetInt("tutorial_can_pickup_rewards", 0))
             {
-                ObscuredPrefs.SetInt("tutorial_can_pickup_rewards", slots);
+                readyQuestRewardSlots = slots;
                 return true;
             }
            return false;
