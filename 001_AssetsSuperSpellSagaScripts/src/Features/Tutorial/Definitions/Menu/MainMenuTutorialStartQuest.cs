@@ -102,16 +102,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
                     () => !IsQuestPanelOpen());
             }
 
-            // At this point TimeLeft 0 means the reward is ready, and the collect step is skipped.
-            // Any other value shows it.
-            if (openQuestMapSlot.ActiveMapReward.TimeLeft != 0)
-            {
-                yield return new GuidedUiTutorialStep(uiPanelPrefab,
-                    "tutorial_startquest_hint3_title", "tutorial_startquest_hint3_text",
-                    collectRewardContextPrefab, null, IsQuestCollected, null, null,
-                    () => !IsQuestPanelOpen())
-                    .SetInputDelay(shortInputDelay);
-            }
+            // The collect step is shown whatever the time left: a reward that is ready (TimeLeft 0)
+            // is collected from the quest panel too.
+            yield return new GuidedUiTutorialStep(uiPanelPrefab,
+                "tutorial_startquest_hint3_title", "tutorial_startquest_hint3_text",
+                collectRewardContextPrefab, null, IsQuestCollected, null, null,
+                () => !IsQuestPanelOpen())
+                .SetInputDelay(shortInputDelay);
 
             yield return CustomTutorialStep.Create(() =>
             {
