@@ -66,10 +66,10 @@ namespace SuperSpellSaga.Tests.Tutorial
                 // then closes it), then the hero's level-up (the first level-up costs no XP: skip, hide).
                 Play(() => Shows("tutorial_upgradespell_closing_1"), Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
                 Play(() => Shows("tutorial_upgradespell_hint6_title"), Dialogue);
-                // Its last hints: to the map (the spell tree closed by its button), then to the fight
+                // Its last hints: the spell tree closed by its button, to the map, then to the fight
                 // (the options count as its start).
-                Play(() => GetMainDialog().IsTabOpened(EMainDialogTabs.Map) && Shows("-"), Hint, Hint);
-                Play(() => !Running(), D + "SpellTreeDialog(Clone)/closeButton", Tabs + "MapTab(Clone)/settingsButton");
+                Play(() => GetMainDialog().IsTabOpened(EMainDialogTabs.Map) && Shows("-"), Hint, D + "SpellTreeDialog(Clone)/closeButton", Hint);
+                Play(() => !Running(), Tabs + "MapTab(Clone)/settingsButton");
             }
         }
 

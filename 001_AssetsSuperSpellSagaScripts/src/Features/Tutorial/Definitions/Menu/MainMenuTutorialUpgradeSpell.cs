@@ -165,7 +165,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
             yield return new GuidedUiTutorialStep(
                 uiPanelPrefab: uiPanelPrefab,
                 contextPrefab: closeSpellTreeContextPrefab,
-                startChecker: () => !IsSpellDetailsDialogueOpen()).SetInputDelay(shortInputDelay);
+                startChecker: () => !GetSpellTreeDialog().IsOpen).SetInputDelay(shortInputDelay);
 
             // 08.
             yield return new GuidedUiTutorialStep(
