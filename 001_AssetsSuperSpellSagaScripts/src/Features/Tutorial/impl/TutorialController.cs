@@ -76,7 +76,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.impl
 
         /// <summary>
         /// Registering while running clears the queue and reports the running tutorial as finished,
-        /// then queues the new steps. The old coroutine is not stopped here and the new steps are
+        /// then queues the new steps. The old coroutine is stopped here and the new steps are
         /// not started.
         /// </summary>
         public void RegisterSteps(IEnumerable<ITutorialStep> tutorialSteps)
@@ -84,6 +84,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.impl
             if (IsRunning)
             {
                 openTutorialSteps.Clear();
+                StopCoroutine(tutorialCoroutine);
                 FinishTutorial();
             }
 
