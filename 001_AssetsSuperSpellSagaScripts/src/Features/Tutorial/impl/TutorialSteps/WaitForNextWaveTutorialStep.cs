@@ -16,14 +16,15 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.impl.TutorialSteps
         public IEnumerator Execute(ITutorialController controller)
         {
             waitingForWaveSpawn = true;
-            // AddListenerOnce: if the first wave to spawn belongs to the opponent, the listener is
-            // used up and this loop never ends.
-            GlobalContext.GetSignal<CardWaveSpawnedSignal>().AddListenerOnce(OnWaveSpawned);
+            // Listen to every wave until one spawns for the local player, then stop listening.
+            GlobalContext.GetSignal<CardWaveSpawnedSignal>().AddListener(OnWaveSpawned);
             
             while (waitingForWaveSpawn)
             {
                 yield return null;
             }
+
+            GlobalContext.GetSignal<CardWaveSpawnedSignal>().RemoveListener(OnWaveSpawned);
         }
 
         private void OnWaveSpawned(SuperSpellPlayer player)
