@@ -7,15 +7,15 @@ namespace GameUtilities.Common.impl {
     /// Picks items at random from a list that may hold duplicates; each entry is equally likely.
     /// </summary>
     public class Randomizer<T> : IRandomizer<T> {
-        private int seed;
+        private int? seed;
         public int Seed {
-            get { return seed; }
+            get { return seed.GetValueOrDefault(); }
             set {
                 // Random is recreated only when the seed changes, so setting the same seed again
                 // keeps the current sequence running.
                 if (value != seed) {
                     seed = value; 
-                    random = new Random(seed);
+                    random = new Random(value);
                 }
             }
         }
