@@ -137,7 +137,7 @@ namespace GameUtilities.ModifierAPI.impl
 
 		public static IModifier<float> Divide(float modifier)
 		{
-			return new DelegatedModifier<float>(value => value != 0 ? value / modifier : 0);
+			return new DelegatedModifier<float>(value => modifier != 0 ? value / modifier : 0);
 		}
 
 		public static IModifier<float> Add(this IModifier<float> modifier, float value)
@@ -181,7 +181,7 @@ namespace GameUtilities.ModifierAPI.impl
 
 		public static IModifier<double> Divide(double modifier)
 		{
-			return new DelegatedModifier<double>(value => value != 0 ? value / modifier : 0);
+			return new DelegatedModifier<double>(value => modifier != 0 ? value / modifier : 0);
 		}
 
 		/// <summary>
