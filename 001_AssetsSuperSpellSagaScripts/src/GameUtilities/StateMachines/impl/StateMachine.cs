@@ -85,15 +85,19 @@ namespace GameUtilities.StateMachines.impl
                 
                 // Only interrupting transitions are checked each frame; the rest wait for the
                 // state to finish.
-                foreach (var transition in activeState.Transitions)
+                var currentState = activeState;
+                foreach (var transition in currentState.Transitions)
                 {
                     if (transition.Transition.InterruptPreviousState && transition.Transition.AreRequirementsFullfilled())
                     {
                         stateSwitch.SourceState = activeState.State;
                         stateSwitch.TargetState = transition.TargetState;
-                        // Several matching transitions can all switch in one pass, and the list is
-                        // that of the state active when the loop began.
+                        // The first matching transition that switches the state ends the pass.
                         transition.Transition.TransitToState(stateSwitch);
+                        if (activeState != currentState)
+                        {
+                            break;
+                        }
                     }
                 }
             }
@@ -134,8 +138,12 @@ namespace GameUtilities.StateMachines.impl
                 // Unhooks the finish handler and the machine reference before the entry is
                 // dropped.
                 stateVo.Dispose();
-                // Transitions from other states pointing at this state are kept, and DefaultState
-                // may still name it.
+                // Transitions from other states pointing at this state are kept; DefaultState is
+                // cleared if it names it.
+                if (DefaultState == state)
+                {
+                    DefaultState = null;
+                }
                 return states.Remove(state);
             }
             return false;
