@@ -40,8 +40,13 @@ namespace Lanralio.Adapters
 
                 // An existing component is reused. One is added only when the named object has
                 // none.
-                return adapterGameObject.GetComponent<TFlareSDKAdapter>() ??
-                    adapterGameObject.AddComponent<TFlareSDKAdapter>();
+                TFlareSDKAdapter adapter = adapterGameObject.GetComponent<TFlareSDKAdapter>();
+                if (adapter == null)
+                {
+                    adapter = adapterGameObject.AddComponent<TFlareSDKAdapter>();
+                }
+
+                return adapter;
             }
         }
 
