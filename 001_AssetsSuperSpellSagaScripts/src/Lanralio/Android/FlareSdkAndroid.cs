@@ -81,7 +81,7 @@ namespace Lanralio.Android
             // The C# value changes at once, so adapter Log calls see it before the native side is
             // updated on the UI thread.
             logLevel = newLogLevel;
-            FlareSdk.CallOnUiThread("setLogLevel", logLevel);
+            FlareSdk.CallOnUiThread("setLogLevel", (int)logLevel);
         }
 
         public IFlareSDKPluginContainer Plugins
