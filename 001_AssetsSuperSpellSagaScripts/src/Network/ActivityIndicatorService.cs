@@ -170,14 +170,17 @@ namespace Assets._SuperSpellSaga.Scripts.Network
 
             // Resolvers are copied first because resolving can run callbacks that call
             // StopIndicator and add to promises during iteration.
-            resolveList.AddRange(promises);
-            foreach (IPromiseResolver resolver in resolveList)
+            while (state == EStates.Inactive && promises.Count > 0)
             {
-                resolver.Resolve(null);
-            }
+                resolveList.AddRange(promises);
+                promises.Clear();
+                foreach (IPromiseResolver resolver in resolveList)
+                {
+                    resolver.Resolve(null);
+                }
 
-            promises.Clear();
-            resolveList.Clear();
+                resolveList.Clear();
+            }
         }
     }
 }
