@@ -111,8 +111,8 @@ namespace Assets._SuperSpellSaga.Scripts.Network
             }
 
             matchReward.OpponentRewardDefinitionId = backendReward.opponentRewardDefinitionId;
-            // A negative id means no opponent reward; 0 and above count as valid ids.
-            if (backendReward.opponentRewardDefinitionId >= 0)
+            // A negative id or a missing reward object means no opponent reward; 0 and above count as valid ids.
+            if (backendReward.opponentRewardDefinitionId >= 0 && backendReward.opponentReward != null)
             {
                 // Both rewards use the same handle, so the second update is not treated as stale.
                 matchReward.OpponentReward = HandleBackendReward(handle, EConditionType.OPPONENT_REWARD, backendReward.opponentReward,
@@ -129,9 +129,9 @@ namespace Assets._SuperSpellSaga.Scripts.Network
         {
             long preHeap = MemoryProfiler.GetHeapSize();
             
-            // An empty or missing list leaves the current friends as they are and sends no update
+            // A missing list leaves the current friends as they are and sends no update
             // signal.
-            if (backendFriends.friendList == null || backendFriends.friendList.Count == 0)
+            if (backendFriends.friendList == null)
             {
                 return;
             }
