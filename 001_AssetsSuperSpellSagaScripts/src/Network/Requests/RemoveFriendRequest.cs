@@ -26,7 +26,8 @@ namespace Assets._SuperSpellSaga.Scripts.Network.Requests {
                 NetworkParser.UpdateFriendList(user.Friends, backendUser.friendList);
                 BackendResponseHandler.HandleBackendUser(userUpdateHandle, backendUser);
                 returnPromise.Resolve();
-            });
+            })
+            .Catch(ex => returnPromise.Reject(ex));
             return returnPromise;
         }
 
