@@ -81,12 +81,25 @@ namespace Assets._SuperSpellSaga.Scripts.Tools
 
         private void NotifyClick()
         {
-            // The filter also runs while the pointer is only hovering, so OnDown fires only when a
-            // touch or a key or mouse button is down.
-            if (Input.touchCount > 0 || Input.anyKey)
+            // The filter also runs while the pointer is only hovering, so OnDown fires only in the
+            // frame a touch or a key or mouse button goes down.
+            if (AnyTouchBegan() || Input.anyKeyDown)
             {
                 OnDown.Invoke();
             }
+        }
+
+        private static bool AnyTouchBegan()
+        {
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
     }
 }

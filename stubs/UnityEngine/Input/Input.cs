@@ -87,6 +87,7 @@ namespace UnityEngine
         public static int touchCount { get { return s_Pressed || s_WasPressed ? 1 : 0; } }
         public static Vector3 mousePosition { get { return s_Pointer; } }
         public static bool anyKey { get { return s_Down.Count > 0; } }
+        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         public static Touch GetTouch(int index)
         {
