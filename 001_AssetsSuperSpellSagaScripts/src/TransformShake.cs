@@ -73,8 +73,8 @@ namespace Assets._SuperSpellSaga.Scripts
 
             WaitForSeconds waitYield = new WaitForSeconds(frequency);
 
-            // Only one frame's deltaTime is subtracted per wait. For example, with a 0.1 s wait at
-            // 60 fps, a 1 s duration lasts about 60 waits, roughly 6 s of real time.
+            // The time actually spent in each wait is subtracted, so the shake lasts about the
+            // requested duration.
             float remainingDuration = (float) duration.TotalSeconds;
 
             while (remainingDuration > 0)
@@ -88,9 +88,11 @@ namespace Assets._SuperSpellSaga.Scripts
 
                 this.transform.localPosition = this.origin + directionalOffset;
 
-                remainingDuration -= Time.deltaTime;
+                float waitStart = Time.time;
 
                 yield return waitYield;
+
+                remainingDuration -= Time.time - waitStart;
             }
 
             this.IsShaking = false;
