@@ -83,11 +83,15 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Controllers
 
         private IEnumerator PerformToast(RunningToast toast)
         {
-            yield return StartCoroutine(toast.Widget.Show());
+            IEnumerator show = toast.Widget.Show();
+            while (show.MoveNext())
+            {
+                yield return show.Current;
+            }
 
-            // The widget is not pooled here; it is returned to the pool only on replacement or
-            // disable.
+            // The widget is returned to the pool once its show animation has finished.
             runningToasts.Remove(toast);
+            widgetPool.Pool(toast.Widget);
         }
 
         private class RunningToast
