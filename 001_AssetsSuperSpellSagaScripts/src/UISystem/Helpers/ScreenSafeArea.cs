@@ -120,10 +120,10 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Helpers
 
             result.x = Mathf.Max(safeArea.x, normalizeMinimumOffset.left);
             result.y = Mathf.Max(safeArea.y, normalizeMinimumOffset.bottom);
-            // The width and height limits subtract both offsets, but x and y are clamped
-            // independently, so the result can reach past the right or top edge.
-            result.width = Mathf.Min(safeArea.width, screenSize.x - normalizeMinimumOffset.left - normalizeMinimumOffset.right);
-            result.height = Mathf.Min(safeArea.height, screenSize.y - normalizeMinimumOffset.top - normalizeMinimumOffset.bottom);
+            // The right and top edges are clamped to both the safe area and the minimum offsets,
+            // so the result stays within the safe area.
+            result.width = Mathf.Min(safeArea.xMax, screenSize.x - normalizeMinimumOffset.right) - result.x;
+            result.height = Mathf.Min(safeArea.yMax, screenSize.y - normalizeMinimumOffset.top) - result.y;
 
             return result;
         }
