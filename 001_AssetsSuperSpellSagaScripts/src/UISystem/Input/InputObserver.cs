@@ -90,15 +90,15 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.Input
                 var touch = UnityEngine.Input.GetTouch(i);
                 if (touch.phase == TouchPhase.Began)
                 {
-                    // The touch index is used as the key, so a touch that shifts index while held
-                    // may finish under another touch's id.
-                    var inputId = this.StartInput(i, true);
+                    // The finger id is used as the key, so a touch keeps its id even if its index
+                    // shifts while held.
+                    var inputId = this.StartInput(touch.fingerId, true);
                     this.PropagateEvent(inputId, EInputPhases.Started, touch.position);
                 }
                 if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     // A finish with no matching start gives id -1.
-                    var inputId = this.FinishInput(i, true);
+                    var inputId = this.FinishInput(touch.fingerId, true);
                     this.PropagateEvent(inputId, EInputPhases.Finished, touch.position);
                 }
             }
