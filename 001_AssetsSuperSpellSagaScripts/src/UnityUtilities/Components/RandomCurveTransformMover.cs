@@ -69,8 +69,7 @@ namespace UnityUtilities.Components
 
                     if (direction != Vector3.zero)
                     {
-                        // Rotates the mover here, while TowardsVelocity rotates this component's
-                        // own transform; they are the same only when the mover is this object.
+                        // Rotates the mover here, as TowardsVelocity does.
                         mover.rotation = Quaternion.LookRotation(direction, transform.up);
                     }
                     break;
@@ -80,7 +79,7 @@ namespace UnityUtilities.Components
 
                     if (velocity != Vector3.zero)
                     {
-                        transform.rotation = Quaternion.LookRotation(velocity, transform.up);
+                        mover.rotation = Quaternion.LookRotation(velocity, transform.up);
                     }
                     break;
 
