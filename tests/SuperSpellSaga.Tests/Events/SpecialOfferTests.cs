@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Shop;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -36,6 +37,23 @@ namespace SuperSpellSaga.Tests.Events
                 Frames.RunUntil(() => user.SoftCurrency.Amount == soft + 100, "The offer's reward did not come.");
                 // Its grant flies to the top bar, which shows it with the shop in front.
                 Frames.RunUntil(() => Frames.Shown("DialogController/TopHud/Soft/amountTxt") == (soft + 100).ToString(), "The top bar did not show the offer's grant.");
+            }
+        }
+
+        [Fact]
+        public void AReplaceOfferEventListedBeforeTheOfferLeavesTheOfferInTheShop()
+        {
+            using (PlayerRun run = PlayerRun.Returning("events-replace-offer"))
+            {
+                // The live service lists an event of a type with no handler ahead of the offer.
+                ((JArray)run.Backend.Events["flareEvents"]).Insert(0, new JObject
+                {
+                    ["id"] = "replace-1", ["eventId"] = "replaceoffer_1", ["eventType"] = "ReplaceOfferEvent",
+                    ["placement"] = "ReplaceOffer", ["start"] = 0, ["end"] = 3600, ["customParams"] = new JArray()
+                });
+                run.ToTheMenu();
+                Frames.Tap("DialogController/MainDialog(Clone)/tabBar/TabButton(Clone)");
+                Frames.RunUntil(() => Taps.Find(Offer) != null, "The shop shows no special offer.");
             }
         }
     }
