@@ -21,6 +21,7 @@ using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.MatchInputSystem.Signals;
@@ -109,6 +110,36 @@ namespace SuperSpellSaga.Tests.MatchFlow
                 Frames.RunUntil(() => completed, "No reward answer.");
                 Assert.Equal((bool)finished.Winner.IsLocalPlayer, reward != null);
                 BackToTheMenu(finished);
+            }
+        }
+
+        [Fact]
+        public void AWaveAtTheSecondLevelBringsASpellOfEachLevelsCategory()
+        {
+            using (PlayerRun run = PlayerRun.Returning("wave-player"))
+            {
+                run.ToTheMenu();
+                MainDialogInFront();
+                User user = GlobalContext.GetModel<IGameState>().User;
+                GameDatabase database = GlobalContext.GetModel<GameDatabaseModel>().Database;
+                BotGameModeDefinition botMode = GameData.Asset<BotGameModeDefinition>("GameMode_Bot");
+                botMode.MatchParticipantCreator.SetMatchBotConfig(GlobalContext.GetService<BotDefintionService>().CreateBotConfig(new UserProfile(user)));
+                List<IMatchParticipant> participants = botMode.MatchParticipantCreator.CreateMatchParticipants(
+                    new Dictionary<int, MatchPlayerData> { { 1, NetworkParser.PlayerProfileToMatchPlayerProfile(user, database) } }, EMatchTypes.BotMatch);
+                bool started = false;
+                GlobalContext.GetSignal<MatchStartedSignal>().AddListener(() => started = true);
+                GlobalContext.GetSignal<LoadMatchSignal>().Dispatch(new MatchLoadParameters(botMode, participants));
+                RunFrames(() => started, 2000, "No bot match.");
+
+                // The user at the second level, the game mode's waves from their start: of a wave's
+                // two spells the second level's category takes one (its size 1), the first level's
+                // the other, by its next wave size that fits (1, past its first, 2).
+                SuperSpellPlayer player = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                player.SetLevel(2);
+                List<int> levels = botMode.CreateWaveProvider(player).GetWaveCards(GridWaveVO.Create(player, 0, botMode.GridConfiguration.WaveCardCount))
+                    .Select(spawn => spawn.Attachment as SpellEntryAttachment).Where(spell => spell != null)
+                    .Select(spell => (int)spell.Spell.SpellDefinition.Category.Level).OrderBy(level => level).ToList();
+                Assert.Equal(new List<int> { 1, 2 }, levels);
             }
         }
 
