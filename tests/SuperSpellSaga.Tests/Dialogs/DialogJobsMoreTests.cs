@@ -99,6 +99,27 @@ namespace SuperSpellSaga.Tests.Dialogs
             }
         }
 
+        [Fact]
+        public void ASecondTapOnTheDeckSlotWhileTheSpellFliesInOpensNoSpellDetails()
+        {
+            // The fire mage's water heal unlocked, out of the deck.
+            using (Menu("double-tapping-player", account => ActiveHero(account)["spellTree"]["spellSlotList"].First(spell => (int)spell["spellDefinitionId"] == 104)["level"] = 1))
+            {
+                Play(() => Open<SpellTreeDialog>() != null, SpellTree());
+                SpellTreeDialog tree = Open<SpellTreeDialog>();
+                var heal = tree.Hero.SpellTree.SpellList.First(spell => spell.SpellDefinition.name == "Spell_WaterHeal");
+                Play(() => tree.AssigningSpell != null, Taps.PathOf(tree.CollectionWidget.GetSpellWidget(heal).transform) + "/button",
+                    "DialogController/SpellDetailsDialog(Clone)/footer/SelectButton");
+                string slot = Tree + "spellDeckWidget/spellSlots0/clickArea";
+                Frames.Tap(slot);
+                // The spell's fly-in to the slot takes a second; the slot is tapped again meanwhile.
+                Taps.Tap(Taps.Find(slot));
+                Play(() => tree.AssigningSpell == null && Deck().Contains("Spell_WaterHeal"));
+                Assert.Null(Open<SpellDetailsDialog>());
+                Assert.Equal(1, opened.Count(name => name == "SpellDetailsDialog"));
+            }
+        }
+
         /// <summary>A player in the third area (unlock tokens) with 100 tokens and a level 2 hero, at its menu.</summary>
         private PlayerRun TokenMenu(string name)
         {
