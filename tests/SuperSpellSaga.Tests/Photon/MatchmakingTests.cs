@@ -4,6 +4,7 @@ using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -72,6 +73,34 @@ namespace SuperSpellSaga.Tests.Photon
                 ReachTheMenu(run);
                 ATargetUserMatchmakingController controller = (ATargetUserMatchmakingController)GameMode(EMatchTypes.FriendMatch).MatchmakingController;
                 controller.Configure(new List<string> { "FRIEND01" });
+                EMatchmakingAbortedReason? aborted = null;
+                bool finishedOrFailed = false;
+                controller.StartMatchmaking(found => finishedOrFailed = true, reason => aborted = reason, () => finishedOrFailed = true);
+                Frames.RunUntil(() => PhotonNetwork.connectedAndReady, "Matchmaking did not connect.");
+
+                Assert.True(controller.AbortMatchmaking(EMatchmakingAbortedReason.UserCancelRequested));
+                Frames.RunUntil(() => aborted != null || finishedOrFailed, "Matchmaking did not end after the cancel.");
+
+                Assert.Equal(EMatchmakingAbortedReason.UserCancelRequested, aborted);
+                Assert.False(finishedOrFailed);
+                Assert.False(PhotonNetwork.connected);
+            }
+        }
+
+        /// <summary>
+        /// With a hero of rank 1 (the data's match category from Elo 100) random matchmaking is the bot match:
+        /// connected, it waits out its time before asking the room server for the bot. The player's cancel in that
+        /// wait ends the run aborted, and no bot match starts.
+        /// </summary>
+        [Fact]
+        public void BotMatchmakingCancelledWhileWaitingForTheBotEndsAborted()
+        {
+            using (PlayerRun run = PlayerRun.Start())
+            {
+                ReachTheMenu(run);
+                GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero.Elo = 100;
+                ASSHMatchmakingController controller = (ASSHMatchmakingController)GameMode(EMatchTypes.PvPMatch).MatchmakingController;
+                Assert.Equal(EMatchTypes.BotMatch, controller.MatchType);
                 EMatchmakingAbortedReason? aborted = null;
                 bool finishedOrFailed = false;
                 controller.StartMatchmaking(found => finishedOrFailed = true, reason => aborted = reason, () => finishedOrFailed = true);
