@@ -5,6 +5,7 @@ using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellDeck;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
+using Assets._SuperSpellSaga.Scripts.Features.Social.Services;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Common.Api;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
@@ -42,6 +43,23 @@ namespace SuperSpellSaga.Tests.Dialogs
                 // The backend holds the equipped deck: the water heal in a slot, the fire bolt out.
                 JObject account = run.Backend.Accounts.Find("deck-player");
                 Frames.Play(() => (int)Spell(account, 104)["slotIndex"] >= 0 && (int)Spell(account, 101)["slotIndex"] == -1);
+            }
+        }
+
+        [Fact]
+        public void ADeckSharedByAPlayerWithAnAmpersandInItsNameOpensWithThatName()
+        {
+            using (PlayerRun run = PlayerRun.Returning("deck-sharer", account => account["scoreObject"]["name"] = "Rock & Roll"))
+            {
+                run.ToTheMenu();
+                string link = null;
+                Application.LogCallback onLog = (message, stack, type) => link = message.StartsWith("[NativeShare]") ? message.Split('\n').Last() : link;
+                Application.logMessageReceived += onLog;
+                GlobalContext.GetService<SharingService>().ShareSpellDeck(GlobalContext.GetModel<IGameState>().User.HeroStorage.ActiveHero);
+                Application.logMessageReceived -= onLog;
+
+                Frames.Play(() => Frames.Open<SpellDeckDialog>() != null && Widgets().All(widget => widget.Spell != null), "url " + link);
+                Assert.Equal("Rock & Roll", Frames.Shown(Deck + "playerNameTxt"));
             }
         }
 
