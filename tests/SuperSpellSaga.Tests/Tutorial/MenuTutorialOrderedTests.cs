@@ -9,6 +9,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.SpellTree;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial;
 using Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.General;
+using Assets._SuperSpellSaga.Scripts.Meta.Shop;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
@@ -125,6 +126,15 @@ namespace SuperSpellSaga.Tests.Tutorial
         }
 
         [Fact]
+        public void ReminderPointsAtTheQuestRewardReadyToPickUp()
+        {
+            using (PlayerRun run = Menu("pickup-reminder-player", 5, account => StartFirstQuest(account, 0)))
+            {
+                Play(() => Shows("tutorial_reminder_pickup_1"));
+            }
+        }
+
+        [Fact]
         public void DeckbuildPutsTheUnlockedSpellIntoTheDeckAfterTheSkippedHeroLevelUp()
         {
             using (PlayerRun run = Menu("deckbuild-player", 6, account =>
@@ -164,6 +174,23 @@ namespace SuperSpellSaga.Tests.Tutorial
             }
         }
 
+        [Fact]
+        public void CollectKeysFinishesWhenTheKeysAreCollectedWhileItShowsTheShop()
+        {
+            using (PlayerRun run = Menu("early-keys-player", 2, account => account["nextHeroKeysTimeLeft"] = -1))
+            {
+                Play(() => Shows("tutorial_nokeys_opening_1"));
+                Play(() => Shows("tutorial_collectkeys_opening_1"), Dialogue);
+                Play(() => Finished(run).Contains(9) && Shows("-"), Dialogue);
+                Play(() => GetMainDialog().IsTabOpened(EMainDialogTabs.Shop), Hint);
+                // The free keys taken as the shop shows (as their button does), before the tutorial
+                // points at them.
+                GlobalContext.GetSignal<BuyShopPackageSignal>().Dispatch(GlobalContext.GetService<ShopPackageService>().GetKeyPackage());
+                Play(() => Shows("tutorial_collectkeys_closing_1"), D + "RewardsDialog(Clone)/rewardWidgetContainer/HeroKeysRewardWidget(Clone)/clickArea");
+                Assert.Contains(10, Finished(run));
+            }
+        }
+
         /// <summary>
         /// The menu of an account at the tutorial progress, its free keys collected (no keys
         /// tutorial) unless the preparation says otherwise.
@@ -193,8 +220,13 @@ namespace SuperSpellSaga.Tests.Tutorial
 
         private static void StartFirstQuest(JObject account)
         {
+            StartFirstQuest(account, 1800);
+        }
+
+        private static void StartFirstQuest(JObject account, int duration)
+        {
             JObject reward = (JObject)Slot(account, 101)["mapReward"];
-            SuperSpellSaga.Backend.AccountStore.StartTimer(reward, 1800);
+            SuperSpellSaga.Backend.AccountStore.StartTimer(reward, duration);
             reward["assignedHeroes"] = new JArray(account["heroList"][0]["heroDefinitionId"]);
         }
 
