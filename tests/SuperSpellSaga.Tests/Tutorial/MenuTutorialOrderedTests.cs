@@ -67,9 +67,10 @@ namespace SuperSpellSaga.Tests.Tutorial
                 // then closes it), then the hero's level-up (the first level-up costs no XP: skip, hide).
                 Play(() => Shows("tutorial_upgradespell_closing_1"), Upgrade, Upgrade, Upgrade, HeroLevelUp, HeroLevelUp);
                 Play(() => Shows("tutorial_upgradespell_hint6_title"), Dialogue);
-                // Its last hints: the spell tree closed by its button, to the map, then to the fight
-                // (the options count as its start).
-                Play(() => GetMainDialog().IsTabOpened(EMainDialogTabs.Map) && Shows("-"), Hint, D + "SpellTreeDialog(Clone)/closeButton", Hint);
+                // Its last hints: to close the spell tree (by its button), to the map, then to the
+                // fight (the options count as its start).
+                Play(() => Context("CloseSpellTree(Clone)"), Hint);
+                Play(() => GetMainDialog().IsTabOpened(EMainDialogTabs.Map) && Shows("-"), D + "SpellTreeDialog(Clone)/closeButton", Hint);
                 Play(() => !Running(), Tabs + "MapTab(Clone)/settingsButton");
             }
         }
@@ -289,6 +290,12 @@ namespace SuperSpellSaga.Tests.Tutorial
         private static bool Shows(string key)
         {
             return Shown() == key;
+        }
+
+        /// <summary>Whether the shown hint holds the context panel of that name.</summary>
+        private static bool Context(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<TutorialUiContextPanelScript>().Any(panel => panel.name == name);
         }
 
         private static string Shown()
