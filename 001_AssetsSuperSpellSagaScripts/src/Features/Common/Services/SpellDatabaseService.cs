@@ -104,16 +104,16 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 
 				foreach (BotDeckOptionsDefinition.DeckOption option in options)
 				{
-					List<SpellDefinition> currentSpomptions = new List<SpellDefinition>(option.spells);
+					List<SpellDefinition> currentSpellOptions = new List<SpellDefinition>(option.spells);
 					
 					bool spellChanged = false;
 					// Tries candidates in random order until one replaces a deck spell of the same
 					// category, and mana type unless the option ignores it, or none remain.
 					do
 					{
-						int index = Random.Range(0, currentSpomptions.Count);
-						SpellDefinition selectedSpellOption = currentSpomptions[index];
-						currentSpomptions.RemoveAt(index);
+						int index = Random.Range(0, currentSpellOptions.Count);
+						SpellDefinition selectedSpellOption = currentSpellOptions[index];
+						currentSpellOptions.RemoveAt(index);
 
 						// Skips spells already in the deck, spells not unlocked in this arena and
 						// spells above the bot's skill elo.
@@ -136,7 +136,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 							}
 						}
 
-					} while (spellChanged == false && currentSpomptions.Count > 0);
+					} while (spellChanged == false && currentSpellOptions.Count > 0);
 				}
 
 			}

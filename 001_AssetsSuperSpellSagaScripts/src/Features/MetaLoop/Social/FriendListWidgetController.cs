@@ -56,9 +56,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social
         {
             base.RegisterAtWidget(widget);
             
-            var friendos = GlobalContext.GetModel<IGameState>().User.Friends;
-            friendos.SubscribeOnAdd(OnFriendAdded);
-            friendos.SubscribeOnRemove(OnFriendRemoved);
+            var friends = GlobalContext.GetModel<IGameState>().User.Friends;
+            friends.SubscribeOnAdd(OnFriendAdded);
+            friends.SubscribeOnRemove(OnFriendRemoved);
 
             widget.SetChallengeCallback(OnChallengeFriend);
             widget.SetShowProfileCallback(OnShowProfile);
@@ -161,9 +161,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Social
             GlobalContext.GetSignal<UserUpdatedSignal>().RemoveListener(OnUserUpdated);
             GlobalContext.GetSignal<FriendOnlineStatusChangedSignal>().RemoveListener(UpdateFriendStatus);
             
-            var friendos = GlobalContext.GetModel<IGameState>().User.Friends;
-            friendos.UnsubscribeOnAdd(OnFriendAdded);
-            friendos.UnsubscribeOnRemove(OnFriendRemoved);
+            var friends = GlobalContext.GetModel<IGameState>().User.Friends;
+            friends.UnsubscribeOnAdd(OnFriendAdded);
+            friends.UnsubscribeOnRemove(OnFriendRemoved);
         }
 
         private void UpdateFriendStatus(FriendOnlineStatusVo friendStatus)

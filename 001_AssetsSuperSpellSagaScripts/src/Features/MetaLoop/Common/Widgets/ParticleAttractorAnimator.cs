@@ -170,13 +170,13 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets
             {
                 yield return null;
                 time += Time.deltaTime;
-                float streboValue = attractionDistanceCurve.Evaluate(time / attractionIncreaseDuration);
+                float distanceProgress = attractionDistanceCurve.Evaluate(time / attractionIncreaseDuration);
                 
                 count = particleSystem.GetParticles(particleList);
                 maximalDistance = GetMaxParticleDistance(particleList, count, targetPosition);
                 // Reach grows from the nearest distance toward the farthest along the curve over
                 // attractionIncreaseDuration.
-                attractorModule.AttractionDistance = Mathf.Lerp(minimalDistance, maximalDistance, streboValue);
+                attractorModule.AttractionDistance = Mathf.Lerp(minimalDistance, maximalDistance, distanceProgress);
             }
             
             maximalDistance = GetMaxParticleDistance(particleList, count, targetPosition);
