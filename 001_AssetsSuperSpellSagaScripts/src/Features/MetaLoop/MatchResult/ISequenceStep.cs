@@ -1,3 +1,6 @@
+using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets;
+using Assets._SuperSpellSaga.Scripts.Meta.Quests;
+
 namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchResult
 {
     /// <summary>
