@@ -1,2 +1,0 @@
-// Stand-ins for outside SDKs: namespace root.
-namespace Plugins { }
