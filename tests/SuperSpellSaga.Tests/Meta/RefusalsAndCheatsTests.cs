@@ -26,13 +26,14 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-namespace SuperSpellSaga.Tests.Gaps
+namespace SuperSpellSaga.Tests.Meta
 {
     /// <summary>
-    /// Parts on the jobs' paths, run in the player's own first scene against the stand-ins.
+    /// A purchase the store refuses, a spell point request refused, and the developer's cheats, run in
+    /// the player's own first scene against the stand-ins.
     /// </summary>
     [Collection("GlobalContext")]
-    public class GapsTests
+    public class RefusalsAndCheatsTests
     {
         [Fact]
         public void APurchaseTheStoreRefusesEndsInTheFailureSignal()
