@@ -218,12 +218,12 @@ namespace SuperSpellSaga.Tests.Rewards
 
         private static PlayerRun Developer(Action<JObject> prepare = null)
         {
-            return BackendJobsTests.Developer(prepare);
+            return AccountChangesTests.Developer(prepare);
         }
 
         private static void WaitForMain()
         {
-            BackendJobsTests.WaitForMain();
+            AccountChangesTests.WaitForMain();
         }
 
         /// <summary>

@@ -18,11 +18,11 @@ using Xunit;
 namespace SuperSpellSaga.Tests.Backend
 {
     /// <summary>
-    /// Jobs that rest on the backend stand-in changing the account from the game's data, run by a
+    /// Account changes the backend stand-in makes from the game's data, run by a
     /// developer's taps from the player's start: cheats from the options, then "Reload game".
     /// </summary>
     [Collection("GlobalContext")]
-    public class BackendJobsTests
+    public class AccountChangesTests
     {
         private const string Main = "DialogController/MainDialog(Clone)/";
         private const string Cheats = "DialogController/CheatDialog(Clone)/";
