@@ -99,7 +99,7 @@ namespace SuperSpellSaga.Tests.Screen
                         }
                         else if (!Taps.MoveFinger())
                         {
-                            Dialogs.DialogJobsTests.CastWaterBolts(user);
+                            Dialogs.MenuDialogsTests.CastWaterBolts(user);
                         }
                     }
                     Assert.NotNull(token);

@@ -37,11 +37,11 @@ using Xunit;
 namespace SuperSpellSaga.Tests.Dialogs
 {
     /// <summary>
-    /// The menu's dialogs, the shop, the map, the emotes and a match, each job played by the lines
+    /// The menu's dialogs, the shop, the map, the emotes and a match, each played by the lines
     /// the README gives (taps, typing, the back key) from a returning player's start.
     /// </summary>
     [Collection("GlobalContext")]
-    public class DialogJobsTests
+    public class MenuDialogsTests
     {
         private const string Main = "DialogController/MainDialog(Clone)/";
         private const string MapTab = Main + "tabView/content/MapTab(Clone)/";
