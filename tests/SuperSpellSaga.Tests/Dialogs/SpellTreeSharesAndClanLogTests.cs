@@ -48,7 +48,7 @@ namespace SuperSpellSaga.Tests.Dialogs
     /// cells and the match's emotes, each played by the player's lines from a returning player's start.
     /// </summary>
     [Collection("GlobalContext")]
-    public class DialogJobsMoreTests
+    public class SpellTreeSharesAndClanLogTests
     {
         private const string Main = "DialogController/MainDialog(Clone)/";
         private const string Tree = "DialogController/SpellTreeDialog(Clone)/";
