@@ -30,7 +30,7 @@ namespace SuperSpellSaga.Tests.Menu
         private const string Tabs = Main + "tabView/content/";
 
         [Fact]
-        public void AReturningPlayerInTheThirdAreaWalksTheTabsAndEachTabsJobRuns()
+        public void AReturningPlayerInTheThirdAreaWalksTheTabsWithNoException()
         {
             string apiKey = Guid.NewGuid().ToString("N");
             string aesKey = Guid.NewGuid().ToString("N").Substring(0, 16);
@@ -113,7 +113,7 @@ namespace SuperSpellSaga.Tests.Menu
             Frames.RunUntil(() => Open<T>() != null && ++frames > 30, typeof(T).Name + " did not open.");
         }
 
-        /// <summary>The contexts the start installed go again (see the gaps tests).</summary>
+        /// <summary>The contexts the start installed go again (as PlayerRun's UninstallContexts does).</summary>
         private static void TearDown()
         {
             foreach (string context in GlobalContext.InstalledContexts.Reverse().ToArray())
