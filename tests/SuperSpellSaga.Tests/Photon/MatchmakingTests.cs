@@ -5,6 +5,7 @@ using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -24,15 +25,13 @@ namespace SuperSpellSaga.Tests.Photon
     [Collection("GlobalContext")]
     public class MatchmakingTests
     {
-        private const byte START_MATCH = 2;
-
         [Fact]
         public void WithNobodyOnlineRandomMatchmakingEndsInTheServersBotMatch()
         {
             string sentMatchId = null;
             PhotonNetwork.EventCallback onEvent = (code, content, senderId) =>
             {
-                if (code == START_MATCH)
+                if (code == PhotonEventCodes.START_MATCH)
                 {
                     sentMatchId = (string)JObject.Parse((string)MatchServer.Decode((byte[])content))["matchId"];
                 }

@@ -24,6 +24,7 @@ using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.MatchIntro;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros.Helpers;
+using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
@@ -50,9 +51,6 @@ namespace SuperSpellSaga.Tests.TwoPlayers
     [Collection("GlobalContext")]
     public class PhotonSharedTests
     {
-        private const byte PLAYER_ID = 1;
-        private const byte START_MATCH = 2;
-        private const byte FRIEND_MATCH_PLAYER_DATA = 20;
         /// <summary>The code the player registers the clan log's chat messages under (player/RoomServer.cs).</summary>
         private const byte CLAN_LOG_MESSAGE = 200;
         private const string ClanTab = "DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/";
@@ -116,12 +114,12 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
                 b.Send(new JObject
                 {
-                    ["op"] = "event", ["code"] = PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
+                    ["op"] = "event", ["code"] = PhotonEventCodes.PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
                     ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = "player-b", ["profile"] = bProfile
                 });
                 Frames.RunUntil(() => ended, "A's matchmaking did not end.");
 
-                JObject started = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == START_MATCH, "B got no match data.");
+                JObject started = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == PhotonEventCodes.START_MATCH, "B got no match data.");
                 JObject matchData = JObject.Parse((string)MatchServer.Decode(Convert.FromBase64String((string)started["content"]["bytes"])));
                 Assert.Equal(2, ((JArray)matchData["matchPlayerList"]).Count);
                 Assert.NotNull(participants);
@@ -174,10 +172,10 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 b.WaitFor(line => (string)line["op"] == "otherJoined", "A did not join B's room.");
                 b.Send(new JObject
                 {
-                    ["op"] = "event", ["code"] = PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
+                    ["op"] = "event", ["code"] = PhotonEventCodes.PLAYER_ID, ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", 0 })) },
                     ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = "player-b", ["profile"] = bProfile.ToString(Formatting.None)
                 });
-                b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == START_MATCH, "B got no match data.");
+                b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == PhotonEventCodes.START_MATCH, "B got no match data.");
                 // B leaves before the start: a bot plays B's part.
                 b.Send(new JObject { ["op"] = "leave" });
                 Frames.RunUntil(() => UnityEngine.Object.FindObjectOfType<PvPMatchIntroView>() != null, "No PvP intro.");
@@ -267,13 +265,13 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 }
                 b.Send(new JObject
                 {
-                    ["op"] = "event", ["code"] = FRIEND_MATCH_PLAYER_DATA,
+                    ["op"] = "event", ["code"] = PhotonEventCodes.FRIEND_MATCH_PLAYER_DATA,
                     ["content"] = new JObject { ["bytes"] = Convert.ToBase64String(MatchServer.Encode(new object[] { "player-b", bProfile })) },
                     ["receivers"] = (int)ReceiverGroup.All, ["targets"] = null, ["playerId"] = null, ["profile"] = null
                 });
                 Frames.RunUntil(() => participants != null, "A's match did not load.");
 
-                JObject answered = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == FRIEND_MATCH_PLAYER_DATA, "B got no match id.");
+                JObject answered = b.WaitFor(line => (string)line["op"] == "event" && (int)line["code"] == PhotonEventCodes.FRIEND_MATCH_PLAYER_DATA, "B got no match id.");
                 object[] data = (object[])MatchServer.Decode(Convert.FromBase64String((string)answered["content"]["bytes"]));
                 Assert.Equal(5, data.Length);
                 Assert.Equal((int)joined["you"], data[3]);
