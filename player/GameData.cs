@@ -243,7 +243,7 @@ public static partial class GameData
             root = root.parent;
         }
         Transform found = root.Find(path);
-        UnityEngine.Object part = found == null ? null : field.FieldType == typeof(GameObject) ? (UnityEngine.Object)found.gameObject : found.GetComponent(field.FieldType);
+        UnityEngine.Object part = found == null ? null : field.FieldType == typeof(GameObject) ? found.gameObject : found.GetComponent(field.FieldType);
         if (part == null)
         {
             Debug.LogWarning("Game data " + name + ": no " + field.FieldType.Name + " at " + path + " in the prefab");

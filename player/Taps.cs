@@ -854,7 +854,7 @@ public sealed class Taps
         {
             string step = t.name;
             int same = 0;
-            IEnumerable<Transform> siblings = t.parent != null ? (IEnumerable<Transform>)Children(t.parent) : Roots();
+            IEnumerable<Transform> siblings = t.parent != null ? Children(t.parent) : Roots();
             foreach (Transform sibling in siblings)
             {
                 if (sibling == t)

@@ -1002,7 +1002,7 @@ namespace SuperSpellSaga.Backend
         public IEnumerable<int> Skins(JObject hero)
         {
             NewPlayerSetup.Hero definition;
-            return setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) ? definition.Skins.Keys : (IEnumerable<int>)new int[0];
+            return setup.Heroes.TryGetValue((int)hero["heroDefinitionId"], out definition) ? definition.Skins.Keys : new int[0];
         }
 
         /// <summary>

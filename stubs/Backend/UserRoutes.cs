@@ -442,7 +442,7 @@ namespace SuperSpellSaga.Backend
             Func<int, int?> number = index =>
             {
                 int value;
-                return index < parameters.Length && int.TryParse(parameters[index], out value) ? value : (int?)null;
+                return index < parameters.Length && int.TryParse(parameters[index], out value) ? value : null;
             };
             JObject hero = parameters.Length > 0 ? FindHero(user, parameters[0]) : null;
             switch (cheat)

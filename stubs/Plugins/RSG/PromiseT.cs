@@ -43,7 +43,7 @@ namespace RSG
         public void Done(Action<PromisedT> onResolved, Action<Exception> onRejected)
         {
             AddHandlers(
-                () => Run(onResolved == null ? null : (Action)(() => onResolved(resolveValue))),
+                () => Run(onResolved == null ? null : () => onResolved(resolveValue)),
                 ex =>
                 {
                     if (onRejected == null)

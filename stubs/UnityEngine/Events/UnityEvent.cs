@@ -56,7 +56,7 @@ namespace UnityEngine.Events
                 case PersistentListenerMode.Object: args = new object[] { m_ObjectArgument }; break;
                 case PersistentListenerMode.Int:
                     Type parameter = method.GetParameters()[0].ParameterType;
-                    args = new object[] { parameter.IsEnum ? Enum.ToObject(parameter, m_IntArgument) : (object)m_IntArgument };
+                    args = new object[] { parameter.IsEnum ? Enum.ToObject(parameter, m_IntArgument) : m_IntArgument };
                     break;
                 case PersistentListenerMode.Float: args = new object[] { m_FloatArgument }; break;
                 case PersistentListenerMode.String: args = new object[] { m_StringArgument }; break;

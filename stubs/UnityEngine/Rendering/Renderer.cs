@@ -200,7 +200,7 @@ namespace UnityEngine
                 if (!m_Instanced)
                 {
                     m_Instanced = true;
-                    m_Mesh = m_Mesh == null ? new Mesh() : (Mesh)Object.Instantiate(m_Mesh);
+                    m_Mesh = m_Mesh == null ? new Mesh() : Object.Instantiate(m_Mesh);
                 }
                 return m_Mesh;
             }

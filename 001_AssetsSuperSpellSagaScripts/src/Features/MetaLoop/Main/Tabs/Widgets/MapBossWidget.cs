@@ -28,7 +28,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Widgets
             {
                 bossNameTxt.SetText(boss != null && boss.BotCharacter != null
                     ? new LocalizedText(boss.BotCharacter.Details.CharacterName)
-                    : (ILocalizedText)EmptyText.Instance);
+                    : EmptyText.Instance);
             }
         }
 

@@ -87,7 +87,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.TutorialSteps.impl.Ge
         private static void ShowLine(DialogueTutorialPanelScript panel, DialogueLine line)
         {
             panel.SetCharacterName(string.IsNullOrEmpty(line.CharacterNameKey)
-                ? (ILocalizedText)EmptyText.Instance
+                ? EmptyText.Instance
                 : new LocalizedText(line.CharacterNameKey));
             panel.DialogTxt.SetText(new LocalizedText(line.TextKey));
 
