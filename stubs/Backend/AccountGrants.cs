@@ -41,8 +41,7 @@ namespace SuperSpellSaga.Backend
             JObject view = (JObject)user.DeepClone();
             long now = Now();
             view["winCountRewardTimePassed"] = (int)Math.Min(int.MaxValue, now - ((long?)user[WIN_COUNT_SINCE] ?? now));
-            int stacks = IdleRewardStacks(user, out int timeLeft);
-            view["currentIdleRewardStacks"] = stacks;
+            view["currentIdleRewardStacks"] = IdleRewardStacks(user, out int timeLeft);
             view["nextIdleRewardTimeLeft"] = timeLeft;
             foreach (JObject slot in view["mapSlotList"])
             {
@@ -177,7 +176,7 @@ namespace SuperSpellSaga.Backend
         /// <summary>The free hero keys' cooldown: their package's reward duration (none: 0).</summary>
         private int HeroKeysCooldown(JObject user)
         {
-            NewPlayerSetup.Reward reward = HeroKeysReward(user, out int rewardId);
+            NewPlayerSetup.Reward reward = HeroKeysReward(user, out _);
             return reward != null ? Math.Max(0, reward.Duration) : 0;
         }
 

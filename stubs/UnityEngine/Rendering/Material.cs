@@ -84,8 +84,7 @@ namespace UnityEngine
 
         internal override Object CloneForInstantiate()
         {
-            Material m = new Material(this);
-            return m;
+            return new Material(this);
         }
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }

@@ -32,8 +32,7 @@ namespace UnityEngine.UI
 
         public static float GetLayoutProperty(RectTransform rect, Func<ILayoutElement, float> property, float defaultValue)
         {
-            ILayoutElement source;
-            return GetLayoutProperty(rect, property, defaultValue, out source);
+            return GetLayoutProperty(rect, property, defaultValue, out _);
         }
 
         /// <summary>
