@@ -1,4 +1,4 @@
-// The start: the game's data (its asset files, as JSON in 001_AssetsSuperSpellSagaScripts/Data), loaded
+// The start: the game's data (its asset files, as JSON in Assets/_SuperSpellSaga/Scripts/Data), loaded
 // as the engine loads assets, and the blank placeholders of the prefabs the data lists.
 using System;
 using System.Collections;

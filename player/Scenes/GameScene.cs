@@ -1,7 +1,7 @@
 // The start: the engine's part for the Game scene (the match). Its roots, as the scene file holds them:
 // the match context with its configs, cameras (the UI camera the main one) and the back key's sender, the arena projector, the match loading controller with
 // its loader, the match UI service with its dialog canvas, and for online matches the PvP match context.
-// Assets come from the game's data (001_AssetsSuperSpellSagaScripts/Data/Match).
+// Assets come from the game's data (Assets/_SuperSpellSaga/Scripts/Data/Match).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
