@@ -99,9 +99,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Common.Widgets
                 int softCurrency = (int)GlobalContext.GetService<CurrencyService>().GetPlayerSoftCurrency();
                 // Purchasable needs enough spell points and enough soft currency; the currency is
                 // cut to an int before comparing.
-                bool trilCurrency = (int)Spell.SpellPoints >= cost.SpellPoints && softCurrency >= cost.SoftCurrency;
+                bool purchasable = (int)Spell.SpellPoints >= cost.SpellPoints && softCurrency >= cost.SoftCurrency;
 
-                purchaseableVisuals.SetActive(trilCurrency);
+                purchaseableVisuals.SetActive(purchasable);
 
                 maxLevelVisuals.SetActive(false);
 
