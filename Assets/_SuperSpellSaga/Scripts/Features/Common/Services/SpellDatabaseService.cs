@@ -168,13 +168,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Common.Services
 
 		private static void Shuffle<T>(List<T> list)
 		{
-			for (int i = list.Count - 1; i > 0; i--)
-			{
-				int j = UnityEngine.Random.Range(0, i + 1);
-				T tmp = list[i];
-				list[i] = list[j];
-				list[j] = tmp;
-			}
+			ListTools.Shuffle(list);
 		}
 
 		public SpellCategoryDefinition GetSpellCategory(ObscuredInt level)
