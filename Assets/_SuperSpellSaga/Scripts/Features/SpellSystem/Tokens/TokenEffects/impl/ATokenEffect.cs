@@ -23,11 +23,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.TokenEffect
 			if (token != null)
 			{
 				// Removes the old token's listeners, then calls the protected hook.
-				token.OnTimerResetSignal.RemoveListener(OnTimerReset);
-				token.InteractionEventDispatcher.OnConsumedSignal.RemoveListener(OnTokenConsumed);
-				token.InteractionEventDispatcher.UsedByEffectSignal.RemoveListener(OnUsedByEffect);
-				token.InteractionEventDispatcher.AddedToSpellChainSignal.RemoveListener(OnAddedToChain);
-				token.InteractionEventDispatcher.RemovedFromSpellChainSignal.RemoveListener(OnRemovedFromChain);
+				RemoveTokenListeners();
 				Detach(false);
 				token = null;
 			}
@@ -59,15 +55,20 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellSystem.Tokens.TokenEffect
 					FireEvent(ETokenEvents.Destroyed);
 				}
 				tokenEventSignal.ClearListeners();
-				token.OnTimerResetSignal.RemoveListener(OnTimerReset);
-				token.InteractionEventDispatcher.OnConsumedSignal.RemoveListener(OnTokenConsumed);
-				token.InteractionEventDispatcher.UsedByEffectSignal.RemoveListener(OnUsedByEffect);
-				token.InteractionEventDispatcher.AddedToSpellChainSignal.RemoveListener(OnAddedToChain);
-				token.InteractionEventDispatcher.RemovedFromSpellChainSignal.RemoveListener(OnRemovedFromChain);
+				RemoveTokenListeners();
 				Detach(isCleanupOnly);
 				// Cleared last so subclass Detach can still read the token.
 				token = null;
 			}
+		}
+
+		private void RemoveTokenListeners()
+		{
+			token.OnTimerResetSignal.RemoveListener(OnTimerReset);
+			token.InteractionEventDispatcher.OnConsumedSignal.RemoveListener(OnTokenConsumed);
+			token.InteractionEventDispatcher.UsedByEffectSignal.RemoveListener(OnUsedByEffect);
+			token.InteractionEventDispatcher.AddedToSpellChainSignal.RemoveListener(OnAddedToChain);
+			token.InteractionEventDispatcher.RemovedFromSpellChainSignal.RemoveListener(OnRemovedFromChain);
 		}
 
 		protected virtual void AttachTo(TokenEntryAttachment token)
