@@ -73,7 +73,7 @@ namespace SuperSpellSaga.Tests.Toolbox
         }
 
         [Fact]
-        public void LinearMachineRunsItsStatesInOrderAndUpdatesTheActiveOne()
+        public void LinearMachineRunsItsStatesInOrderUpdatingTheActiveOneAndExitingEachItLeaves()
         {
             var log = new List<string>();
             var first = new RecordingState("first", log);
@@ -91,7 +91,7 @@ namespace SuperSpellSaga.Tests.Toolbox
             second.Finish();
 
             Assert.True(finished);
-            Assert.Equal(new[] { "enter first", "update first", "enter second" }, log);
+            Assert.Equal(new[] { "enter first", "update first", "exit first", "enter second" }, log);
         }
 
         private class RecordingState : AState

@@ -96,6 +96,7 @@ namespace GameUtilities.StateMachines.Linear
                 // Detaching the previous state keeps a later Finish call on it from advancing the
                 // sequence again.
                 ActiveState.StateFinishedEvent -= OnStateFinished;
+                ActiveState.ExitState();
             }
             ActiveState = state;
             state.StateFinishedEvent += OnStateFinished;
