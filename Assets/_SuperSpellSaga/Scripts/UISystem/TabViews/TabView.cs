@@ -82,6 +82,7 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.TabViews
             // Starts at -1 so that FocusTab(0) counts as a change; with no tabs it does nothing.
             FocusedTabIndex = -1;
             IsTabViewVisible = true;
+            CollectTabPanels();
             UpdateLayout();
             FocusTab(0);
         }
