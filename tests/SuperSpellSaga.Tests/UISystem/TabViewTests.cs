@@ -12,7 +12,7 @@ namespace SuperSpellSaga.Tests.UISystem
     public class TabViewTests
     {
         [Fact]
-        public void PanelsPlacedUnderTheContentAreTakenAndTheFirstIsFocused()
+        public void PanelsPlacedUnderTheContentAreTakenAndTheFirstIsFocusedAsAfterClearing()
         {
             var root = new GameObject("tabView", typeof(RectTransform));
             root.SetActive(false);
@@ -29,6 +29,13 @@ namespace SuperSpellSaga.Tests.UISystem
             Assert.Equal(1, view.TabCount);
             Assert.Same(placed, view.FocusedTabPanel);
             Assert.True(placed.IsFocused);
+
+            // The tab bar controller clears them and adds its own; focusing the first tab focuses it.
+            view.ClearTabs(true);
+            TabPanel added = AddPanel("added", root.transform);
+            view.AddTab(added);
+            view.FocusTab(0);
+            Assert.True(added.IsFocused);
         }
 
         private static TabPanel AddPanel(string name, Transform parent)

@@ -27,8 +27,8 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.TabViews
         {
             tabView.AddTab(panel);
             tabBar.AddButton(panel.TabBarButton);
-            // Only the first tab is highlighted on adding, because the view focuses tab 0 on
-            // Awake.
+            // Only on adding the first tab is the highlight set to the view's focused panel: none,
+            // as the view was cleared, until a tab is focused and OnTabChanged highlights it.
             if (tabView.TabCount == 1)
             {
                 tabBar.SetSelectedTab(tabView.FocusedTabPanel);

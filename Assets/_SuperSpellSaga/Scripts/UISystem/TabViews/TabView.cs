@@ -231,6 +231,9 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.TabViews
                 }
             }
             tabPanels.Clear();
+            // No tab is focused any more, as on Awake, so focusing a tab added later counts as a
+            // change.
+            FocusedTabIndex = -1;
             UpdateLayout();
         }
 
