@@ -211,11 +211,14 @@ namespace Assets._SuperSpellSaga.Scripts.UISystem.TabViews
                 tabPanels.RemoveAt(tabIndex);
                 UpdateLayout();
 
-                // FocusedTabIndex may now point at another panel or past the end, so the closest
-                // tab is refocused.
-                if (FocusedTabIndex == tabIndex)
+                // FocusedTabIndex may now point at another panel or past the end, so the focused
+                // panel is refocused at its new index, or the closest tab if it was the one removed.
+                // The index is cleared first, so that refocusing the same index counts as a change.
+                if (FocusedTabIndex >= tabIndex)
                 {
-                    FocusClosestTab();
+                    int focusedIndex = FocusedTabIndex;
+                    FocusedTabIndex = -1;
+                    FocusTab(focusedIndex > tabIndex ? focusedIndex - 1 : GetClosestTabIndex());
                 }
             }
         }
