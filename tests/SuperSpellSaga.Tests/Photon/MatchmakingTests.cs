@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.BotSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Matchmaking.Components;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Game.Match.Tasks;
+using Assets._SuperSpellSaga.Scripts.Photon;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameUtilities.Communication.Registries.impl;
 using Newtonsoft.Json.Linq;
@@ -111,6 +114,41 @@ namespace SuperSpellSaga.Tests.Photon
                 Assert.Equal(EMatchmakingAbortedReason.UserCancelRequested, aborted);
                 Assert.False(finishedOrFailed);
                 Assert.False(PhotonNetwork.connected);
+            }
+        }
+
+        /// <summary>
+        /// In the room of the server's bot match, the match's replacement of a player by a bot waits for the
+        /// server's answer (event 6) with the match id; another event that reaches the client first (the match id
+        /// event, 21) is not its answer and leaves it waiting.
+        /// </summary>
+        [Fact]
+        public void ReplacingAPlayerWithABotWaitsPastAnotherEventForTheServersAnswer()
+        {
+            using (PlayerRun run = PlayerRun.Start())
+            {
+                ReachTheMenu(run);
+                string matchId = null;
+                GlobalContext.GetSignal<SetMatchIdSignal>().AddListener(id => matchId = id);
+                List<IMatchParticipant> participants = null;
+                bool ended = false;
+                GameMode(EMatchTypes.PvPMatch).MatchmakingController.StartMatchmaking(found => { participants = found; ended = true; }, reason => ended = true, () => ended = true);
+                Frames.RunUntil(() => ended, "Matchmaking did not end within a minute.");
+                SuperSpellPlayer player = participants[0].Create();
+                BotDefinition bot = GlobalContext.GetService<BotDefintionService>().GetAppropriatedBotByPlayer(player);
+                string started = matchId;
+                matchId = null;
+                EMatchmakingFailedReason? failed = null;
+                bool finished = false;
+
+                GlobalContext.GetService<PhotonPlugin>().PhotonGameObject.RaiseEvent(PhotonEventCodes.FRIEND_MATCH_ID, "other", true, new RaiseEventOptions { TargetActors = new[] { PhotonNetwork.player.ID } });
+                new Match_ReplacePlayerWithBotTask(player, bot).Execute(() => finished = true, null, reason => failed = reason);
+                Frames.RunUntil(() => finished || failed != null, "The replacement did not end.");
+
+                Assert.Null(failed);
+                Assert.True(finished);
+                Assert.NotNull(started);
+                Assert.Equal(started, matchId);
             }
         }
 

@@ -64,13 +64,13 @@ namespace Assets._SuperSpellSaga.Scripts.Game.Match.Tasks {
         public override void OnPhotonEvent(byte eventCode, object content, int senderId) {
             base.OnPhotonEvent(eventCode, content, senderId);
 
-            // Any other event code fails the task, so an unrelated event arriving first ends it
-            // with Error.
+            // Only the server's error event (199) fails the task; other events are not its answer
+            // and are ignored.
             if (eventCode == EVENT_REPLACE_WITH_BOT) {
                 string matchId = content as string;
                 GlobalContext.GetSignal<SetMatchIdSignal>().Dispatch(matchId);
                 OnFinished();
-            } else {
+            } else if (eventCode == 199) {
                 OnFailed(MatchTypes.EMatchmakingFailedReason.Error);
             }
         }
