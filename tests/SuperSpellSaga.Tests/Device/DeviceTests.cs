@@ -6,6 +6,7 @@ using Assets._SuperSpellSaga.Scripts.Constants;
 using Assets._SuperSpellSaga.Scripts.Features.Common.Services;
 using Assets._SuperSpellSaga.Scripts.Features.LocalPlayer.Models;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
@@ -13,6 +14,7 @@ using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SceneManagement.Signals;
+using Assets._SuperSpellSaga.Scripts.Photon;
 using Assets._SuperSpellSaga.Scripts.UISystem.Common.Dialogs.Contexts;
 using Assets._SuperSpellSaga.Scripts.UISystem.Signals;
 using Assets._SuperSpellSaga.Scripts.UISystem.View.impl;
@@ -122,6 +124,34 @@ namespace SuperSpellSaga.Tests.Device
                 Assert.Equal("label_ex_no_matchserver_connection", popups.Single());
                 // Back online, the popup's OK tells the backend the match was left (match/left), then the menu loads.
                 Play(() => GlobalContext.IsContextInstalled("MainMenuContext"), "online", "MatchUI/DialogController/" + PopupOk);
+            }
+        }
+
+        /// <summary>
+        /// A receive failure after the local finish of a random match (the room server's bot), before the server's
+        /// confirmation arrives, for a user with offline match tickets: the match is finished offline, once.
+        /// </summary>
+        [Fact]
+        public void AReceiveFailureAfterTheLocalFinishFinishesTheMatchOfflineOnce()
+        {
+            using (Menu("receive-failing-player"))
+            {
+                Play(() => GlobalContext.IsContextInstalled("MatchContext") && GlobalContext.GetModel<IMatchPlayerInputModel>().InputAllowed,
+                    MapTab + "fightButtonAudioComponent", MapTab + "areaBossWidget/normalFightButton");
+                GlobalContext.GetModel<IGameState>().User.OfflineMatchTickets = 3;
+                bool finished = false;
+                int completed = 0;
+                GlobalContext.GetSignal<MatchFinishedSignal>().AddListener(result => finished = true);
+                GlobalContext.GetSignal<MatchCompletedSignal>().AddListener((result, reward) => completed++);
+
+                SuperSpellPlayer opponent = GlobalContext.GetService<PlayerService>().GetOpponentOfLocalPlayer();
+                opponent.SetHitpoints(0);
+                GlobalContext.GetSignal<PlayerCheckKilledSignal>().Dispatch(opponent);
+                Run(() => finished, 600);
+                GlobalContext.GetService<PhotonPlugin>().PhotonGameObject.OnConnectionFail(DisconnectCause.InternalReceiveException);
+                Run(() => completed > 1, 600);
+
+                Assert.Equal(1, completed);
             }
         }
 

@@ -669,13 +669,14 @@ namespace Assets._SuperSpellSaga.Scripts.Game.Match
             // the confirmation will not arrive. The match is closed offline without the replay.
             if(cause == DisconnectCause.InternalReceiveException && isMatchFinished && !receivedMatchFinishFromPhoton)
             {
-                OnFailedToReconnect(EReconnectionFailReason.Error);
-                
-                // OnFailedToReconnect may already have finished the match through the offline
-                // mode, and FinishMatch is then called again here.
                 MatchResultVO result = GlobalContext.GetModel<IMatchStateModel>().MatchResult;
                 result.ReplayData = null;
-                GlobalContext.GetModel<IMatchConfigurationModel>().GameMode.FinishMatch(result, "");
+                OnFailedToReconnect(EReconnectionFailReason.Error);
+                
+                // When OnFailedToReconnect went offline it has finished the match through the
+                // offline mode already.
+                if (GlobalContext.GetModel<IMatchConfigurationModel>().GameMode.ConnectionMode != EConnectionModes.Offline)
+                    GlobalContext.GetModel<IMatchConfigurationModel>().GameMode.FinishMatch(result, "");
             }
         }
         public void OnJoinedRoom() { }
