@@ -131,6 +131,8 @@ namespace SuperSpellSaga.Tests.Dialogs
                 Open<RewardsDialog>().RequestClose();
                 int keys = Keys(account);
                 Play(() => Open<RewardsDialog>() != null && Keys(account) > keys, Main + "tabView/content/ShopTab(Clone)/categories2/availableUIPacks1/Button");
+                // The intro's name label shows the package's name.
+                Assert.Equal("SHOP_KEYS_NAME", Frames.Shown("DialogController/RewardsDialog(Clone)/introContainer/ShopRewardIntro(Clone)/packageNameTxt"));
             }
         }
 

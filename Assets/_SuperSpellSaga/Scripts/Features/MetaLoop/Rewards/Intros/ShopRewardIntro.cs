@@ -13,7 +13,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards.Intros
         {
             base.Setup(setup);
             // The null-conditional lets prefabs without a name label still work.
-            this.packageNameTxt?.SetText(setup.Package.Description.Description.Create());
+            this.packageNameTxt?.SetText(setup.Package.Description.Name.Create());
         }
     }
 }
