@@ -139,10 +139,10 @@ namespace Galbezo.MeshGeneration
                     Colors.Add(startColor);
                     break;
                 case GradientModes.Vertical:
-                    Colors.Add(endColor);
-                    Colors.Add(endColor);
                     Colors.Add(startColor);
                     Colors.Add(startColor);
+                    Colors.Add(endColor);
+                    Colors.Add(endColor);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
