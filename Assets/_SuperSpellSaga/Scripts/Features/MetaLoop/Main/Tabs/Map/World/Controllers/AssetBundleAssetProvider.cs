@@ -271,16 +271,16 @@ namespace Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main.Tabs.Map.World.C
 		{
 			entry.LoadRequest = null;
 			this.runningAssetRequests--;
-			// During unloading the result is dropped; only the last finishing request performs the
-			// unload, and earlier ones still fall through to deliver.
+			// During unloading the result is dropped, as the unload destroys it; only the last
+			// finishing request performs the unload.
 			if(this.isDisposed || this.bundleState == BundleStates.Unloading)
 			{
 				if(this.runningAssetRequests <= 0)
 				{
 					// this was the last runningAssetRequests, so bundle should be unloaded
 					CheckUnload();
-					return;
 				}
+				return;
 			}
 			var request = operation as AssetBundleRequest;
 			entry.Asset = request.asset;
