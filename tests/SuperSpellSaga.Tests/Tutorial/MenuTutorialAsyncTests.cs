@@ -44,7 +44,7 @@ namespace SuperSpellSaga.Tests.Tutorial
             using (PlayerRun run = Menu(105, 115))
             {
                 Assert.Equal("tutorial_rename_dialogue_1", Step());
-                Assert.Equal("tutorial_rename_hint1_text / tutorial_rename_hint1_title", Step());
+                Assert.Equal("tutorial_rename_hint1_title / tutorial_rename_hint1_text", Step());
                 Assert.Equal("tutorial_rename_hint2_title / tutorial_rename_hint2_text", Step());
                 Assert.NotNull(Open<GameOptionsDialog>());
                 Done(run, 105);

@@ -35,10 +35,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Menu
 
         protected override IEnumerable<ITutorialStep> GetAdditionalTutorialSteps(object interactionAnchor, ITutorialController controller)
         {
-            // Title and text keys are passed in the reverse order of the second hint.
             yield return new GuidedUiTutorialStep(uiPanelPrefab,
-                "tutorial_rename_hint1_text",
                 "tutorial_rename_hint1_title",
+                "tutorial_rename_hint1_text",
                 openSettingsDialogContextPrefab);
 
             // Opens the options dialog so the second hint can point to the rename panel.
