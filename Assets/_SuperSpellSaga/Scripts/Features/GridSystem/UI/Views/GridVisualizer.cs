@@ -171,6 +171,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.GridSystem.UI.Views
 
         private void OnGridEntryReplaced(ReplaceGridEntryVO vo)
         {
+            if (vo.Player != owner)
+            {
+                return;
+            }
             CreateVisualizer(vo.GridEntry);
         }
 
