@@ -331,6 +331,44 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             }
         }
 
+        /// <summary>
+        /// The kick line a kicker's game sends the kicked member: from a chat user who is not above A in its clan A stays
+        /// in the clan; from B, the clan's leader, A is out of it.
+        /// </summary>
+        [Fact]
+        public void AKickLineFromOneNotAboveAInItsClanLeavesAInItFromTheLeaderTakesAOut()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", InAClanArea))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                string bTag = InBsClan(run);
+                ClanService clans = GlobalContext.GetService<ClanService>();
+                IChatModel chat = GlobalContext.GetModel<IChatModel>();
+                JObject kick = new JObject { ["op"] = "sendPrivate", ["target"] = GlobalContext.GetModel<IGameState>().User.PlayerTag, ["message"] = ClanChatHandler.PlayerKickedMessage };
+
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = "CTAG0001" });
+                b.Send(kick);
+                Frames.RunUntil(() => chat.ChatClient.GetUser("CTAG0001").GetMessages().Any(), "The line did not reach A.");
+                Assert.NotNull(clans.GetPlayerClan());
+
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
+                b.Send(kick);
+                Frames.RunUntil(() => clans.GetPlayerClan() == null, "The leader's kick did not take A out of the clan.");
+            }
+        }
+
+        /// <summary>A in the clan B has created (B its leader), A's chat connected; B's tag.</summary>
+        private static string InBsClan(PlayerRun run)
+        {
+            BackendClient client = new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey);
+            string bTag = (string)client.Send("user/login", null, new JObject { ["valueOne"] = "player-b" })["user"]["tag"];
+            string clanTag = (string)client.Send("clan/create", "player-b", new JObject { ["valueOne"] = "Two of Us", ["valueTwo"] = new JObject() })["tag"];
+            ReachTheMenu(run);
+            Frames.Wait(GlobalContext.GetService<ClanService>().JoinHandler.JoinClan(clanTag, "", false));
+            Frames.RunUntil(() => GlobalContext.GetModel<IChatModel>().ChatClient.IsConnectedAndReady(), "A's chat did not connect.");
+            return bTag;
+        }
+
         /// <summary>A and B friends on the backend (each adds the other by tag); A's tag, and B's.</summary>
         private static string MakeFriends(PlayerRun run, string aId, string bId, out string bTag)
         {

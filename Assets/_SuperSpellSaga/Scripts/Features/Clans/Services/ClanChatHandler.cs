@@ -109,7 +109,10 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Clans.Services
                 return;
             }
 
-            if (chatMsg.Message as string == PlayerKickedMessage)
+            // Only a member of the player's clan who outranks the player can have kicked it.
+            var clanService = GlobalContext.GetService<ClanService>();
+            if (chatMsg.Message as string == PlayerKickedMessage
+                && clanService.GetMemberOfPlayerClan(sender.Id)?.Level > clanService.GetPlayerClanMember()?.Level)
             {
                 OnPlayerKicked();
             }
