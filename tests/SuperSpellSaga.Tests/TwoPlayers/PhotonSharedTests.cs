@@ -12,6 +12,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Chat.Models;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.Chat.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Data;
+using Assets._SuperSpellSaga.Scripts.Features.Clans.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Log.Entities;
 using Assets._SuperSpellSaga.Scripts.Features.Clans.Services;
@@ -354,6 +355,28 @@ namespace SuperSpellSaga.Tests.TwoPlayers
                 b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
                 b.Send(kick);
                 Frames.RunUntil(() => clans.GetPlayerClan() == null, "The leader's kick did not take A out of the clan.");
+            }
+        }
+
+        /// <summary>
+        /// B, in A's clan, looks for a clan match with one member and then with A: A's view of B takes the second target
+        /// under the same status too.
+        /// </summary>
+        [Fact]
+        public void AClanMembersNewStatusMessageUnderTheSameStatusReachesAsViewOfIt()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", InAClanArea))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                string bTag = InBsClan(run);
+                ClanMember member = GlobalContext.GetService<ClanService>().GetMemberOfPlayerClan(bTag);
+                string aTag = GlobalContext.GetModel<IGameState>().User.PlayerTag;
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
+
+                b.Send(new JObject { ["op"] = "setStatus", ["status"] = (int)EPlayerStatus.CLAN_MATCHMAKING, ["message"] = "CTAG0001" });
+                Frames.RunUntil(() => member.Status.statusMessage == "CTAG0001", "A does not see B's first target.");
+                b.Send(new JObject { ["op"] = "setStatus", ["status"] = (int)EPlayerStatus.CLAN_MATCHMAKING, ["message"] = aTag });
+                Frames.RunUntil(() => member.Status.statusMessage == aTag, "A does not see B's second target.");
             }
         }
 

@@ -177,8 +177,7 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Chat.PhotonClient
 			{
 				var user = GetOrAddUser(id);
 				user.IsFriend = false;
-				// Status code 0 is set on removal; since SetStatus ignores an unchanged code, a
-				// friend already at 0 keeps the old message.
+				// Status code 0, with no message, is set on removal.
 				user.SetStatus(0, null);
 			}
 

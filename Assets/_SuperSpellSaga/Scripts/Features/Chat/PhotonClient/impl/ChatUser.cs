@@ -75,9 +75,8 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Chat.PhotonClient.impl
 
 		public void SetStatus(int code, object message)
 		{
-			// A change is dropped if the code is unchanged, or if the message is the same non-null
-			// reference even with a new code.
-			if (code == Status.Code || (message == Status.Message && message != null))
+			// A change is dropped only if both the code and the message are unchanged.
+			if (code == Status.Code && Equals(message, Status.Message))
 				return;
 			Status = new ChatUserStatus(code, message);
 			statusEvent?.Invoke(Status);
