@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock;
 using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Enums;
+using Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock.Signals;
+using Assets._SuperSpellSaga.Scripts.Features.Core.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.BuyCurrency;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Main;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Rewards;
@@ -125,6 +127,25 @@ namespace SuperSpellSaga.Tests.Backend
                 Assert.Equal(EFeatureStatus.LOCKED, features.GetFeatureStatus(EFeatures.UNLOCK_TOKENS));
                 Cheat("Progression", "Next area");
                 Assert.Equal(EFeatureStatus.UNLOCKED, features.GetFeatureStatus(EFeatures.UNLOCK_TOKENS));
+            }
+        }
+
+        [Fact]
+        public void AStatusOverriddenBeforeAReloadIsTheOnlyOneItsFeatureGetsAsTheUserLoadsAgain()
+        {
+            using (PlayerRun run = Developer())
+            {
+                GlobalContext.GetService<FeatureService>().OverrideStatus(EFeatures.UNLOCK_TOKENS, EFeatureStatus.UNLOCKED);
+                var statuses = new List<EFeatureStatus>();
+                GlobalContext.GetSignal<FeatureStatusChangedSignal>().AddListener((feature, status) =>
+                {
+                    if (feature == EFeatures.UNLOCK_TOKENS) statuses.Add(status);
+                });
+
+                GlobalContext.GetSignal<ReloadGameSignal>().Dispatch();
+                Frames.RunUntil(() => Open<MainDialog>() == null, "The game did not reload.");
+                WaitForMain();
+                Assert.Equal(new[] { EFeatureStatus.UNLOCKED }, statuses);
             }
         }
 

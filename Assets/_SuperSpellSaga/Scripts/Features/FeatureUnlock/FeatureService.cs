@@ -153,9 +153,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.FeatureUnlock
             foreach (FeatureState state in states)
             {
                 state.BarrierStatus = state.Barrier.GetFeatureStatus(user);
-                // Overrides are ignored here and every feature dispatches its status, even if
-                // unchanged.
-                state.Status = state.BarrierStatus;
+                // An override wins over the barrier, as in UpdateState; every feature dispatches its
+                // status, even if unchanged.
+                state.Status = state.StatusOverride ?? state.BarrierStatus;
                 LOGGER.LogInfo("Set initial status of feature '{0}' to '{1}'", state.Feature, state.Status);
                 GlobalContext.GetSignal<FeatureStatusChangedSignal>().Dispatch(state.Feature, state.Status);
             }
