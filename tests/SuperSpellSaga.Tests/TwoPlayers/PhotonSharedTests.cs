@@ -29,6 +29,7 @@ using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.Common.Helpers;
 using Assets._SuperSpellSaga.Scripts.Features.Multiplayer.VOs;
 using Assets._SuperSpellSaga.Scripts.Network;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Entities;
+using Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Services;
 using Assets._SuperSpellSaga.Scripts.Features.PlayerSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.SpellSystem.EffectSystem.VOs;
@@ -54,6 +55,8 @@ namespace SuperSpellSaga.Tests.TwoPlayers
     {
         /// <summary>The code the player registers the clan log's chat messages under (player/RoomServer.cs).</summary>
         private const byte CLAN_LOG_MESSAGE = 200;
+        /// <summary>The code the player registers the clan updates' chat messages under (player/RoomServer.cs).</summary>
+        private const byte CLAN_UPDATE_MESSAGE = 201;
         private const string ClanTab = "DialogController/MainDialog(Clone)/tabView/content/ClanTab(Clone)/";
 
         [Fact]
@@ -380,6 +383,42 @@ namespace SuperSpellSaga.Tests.TwoPlayers
             }
         }
 
+        /// <summary>
+        /// B asks its clan for spell points; A gives one: the clan update A's game sends B carries the request's new total.
+        /// </summary>
+        [Fact]
+        public void APointSharedIntoBsRequestIsInTheTotalTheClanUpdateTellsB()
+        {
+            using (PlayerRun run = PlayerRun.Returning("player-a", account =>
+            {
+                InAClanArea(account);
+                foreach (JObject spell in account["heroList"][0]["spellTree"]["spellSlotList"]) spell["spellPoints"] = 10;
+            }))
+            using (SecondPlayer b = new SecondPlayer(PhotonRelay.Listen()))
+            {
+                string bTag = InBsClan(run);
+                JObject bAccount = run.Backend.Accounts.Find("player-b");
+                InAClanArea(bAccount);
+                JObject hero = (JObject)bAccount["heroList"][0];
+                new BackendClient(run.Backend.Endpoint, run.ApiKey, run.AesKey).Send("clan/requestspellpoints", "player-b",
+                    new JObject { ["valueOne"] = hero["id"], ["valueTwo"] = hero["spellTree"]["spellSlotList"][0]["spellSlotDefinitionId"] });
+                ClanService clans = GlobalContext.GetService<ClanService>();
+                Frames.RunUntil(() =>
+                {
+                    GlobalContext.GetService<ClanUpdateService>().UpdatePlayerClan(true);
+                    return clans.GetMemberOfPlayerClan(bTag).SpellPointRequest != null;
+                }, "A does not see B's request.");
+                string channel = "ClanUpdate_" + clans.GetPlayerClan().Tag;
+                b.Send(new JObject { ["op"] = "chatConnect", ["user"] = bTag });
+                b.Send(new JObject { ["op"] = "subscribe", ["channel"] = channel, ["history"] = 0 });
+
+                Frames.Wait(GlobalContext.GetService<SpellSharingService>().ShareSpellPoints(bTag, 1, false));
+                JObject received = b.WaitFor(line => (string)line["op"] == "messages" && (string)line["channel"] == channel
+                    && ReadClanUpdate(line["messages"]["items"].Single()) is SpellSharedClanUpdate, "A's clan update did not reach B.");
+                Assert.Equal(1, ((SpellSharedClanUpdate)ReadClanUpdate(received["messages"]["items"].Single())).TotalPoints);
+            }
+        }
+
         /// <summary>A in the clan B has created (B its leader), A's chat connected; B's tag.</summary>
         private static string InBsClan(PlayerRun run)
         {
@@ -440,6 +479,13 @@ namespace SuperSpellSaga.Tests.TwoPlayers
         {
             Assert.Equal(CLAN_LOG_MESSAGE, (byte)sent["custom"]);
             return new ClanLogMessageSerializer().Deserialize(new BinaryReader(new MemoryStream(Convert.FromBase64String((string)sent["bytes"]))));
+        }
+
+        /// <summary>A clan update as it travels (its registered code and bytes), read by the game's serializer.</summary>
+        private static IClanUpdate ReadClanUpdate(JToken sent)
+        {
+            Assert.Equal(CLAN_UPDATE_MESSAGE, (byte)sent["custom"]);
+            return new ClanUpdateSerializer().Deserialize(new BinaryReader(new MemoryStream(Convert.FromBase64String((string)sent["bytes"])))).Update;
         }
 
         /// <summary>Clans open in the second area; a clan costs soft currency.</summary>

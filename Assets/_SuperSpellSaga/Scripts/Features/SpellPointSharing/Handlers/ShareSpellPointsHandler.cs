@@ -112,11 +112,11 @@ namespace Assets._SuperSpellSaga.Scripts.Features.SpellPointSharing.Handlers
         private void OnRequestFinished(SpellSharingData spellSharingData, Reward reward)
         {
             LOGGER.LogInfo("Spellpoints shared");
-            // Reads ReceivedPoints from the member after the request has succeeded, so the clan
-            // update carries whatever value the member holds at that point.
+            // The member's ReceivedPoints is still the value from before this share, so the clan
+            // update carries it with the shared amount added.
             IClanUpdate clanUpdate = new SpellSharedClanUpdate(
                      spellSharingData.TargetMember.Tag, 
-                     spellSharingData.TargetMember.SpellPointRequest.ReceivedPoints);
+                     spellSharingData.TargetMember.SpellPointRequest.ReceivedPoints + spellSharingData.Amount);
             GlobalContext.GetService<ClanChatService>().SendClanUpdateMessage(true, clanUpdate);
 
             GlobalContext.GetSignal<SpellPointsSharedSignal>().Dispatch(spellSharingData, reward);
