@@ -251,7 +251,7 @@ namespace SuperSpellSaga.Tests.MatchFlow
         /// The user's turn on their grid, when no chain of theirs is building, queued or
         /// casting: a touch from a spell card that swipes over the cells that join it.
         /// </summary>
-        private static void CastChain()
+        internal static void CastChain()
         {
             SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
             IMatchPlayerInputModel inputModel = GlobalContext.GetModel<IMatchPlayerInputModel>();

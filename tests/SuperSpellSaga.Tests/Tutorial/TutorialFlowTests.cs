@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets._SuperSpellSaga.Scripts.Features.Common.api;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Models;
+using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.GridSystem.Scrolls;
+using Assets._SuperSpellSaga.Scripts.Features.MatchConfiguration.GameModes;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.Signals;
 using Assets._SuperSpellSaga.Scripts.Features.MatchSystem.VOs;
 using Assets._SuperSpellSaga.Scripts.Features.MetaLoop.Matchmaking;
@@ -83,6 +85,47 @@ namespace SuperSpellSaga.Tests.Tutorial
                 Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>());
                 // The match it started (the room server's bot) lets Photon go when the run ends.
                 RunFrames(() => GlobalContext.IsContextInstalled("MatchContext"), 3000, "No match from the fight.");
+            }
+        }
+
+        [Fact]
+        public void TheFourthLevelsLevelUpHintShowsWhileNoWaveComes()
+        {
+            using (PlayerRun run = PlayerRun.Start())
+            {
+                // A device that won the first three levels: its tutorial game mode, read again, takes the fourth.
+                ObscuredPrefs.SetInt("tutorial_level_index", 3);
+                TutorialGameModeDefinition tutorial = GameData.Asset<TutorialGameModeDefinition>("GameMode_Tutorial");
+                typeof(TutorialGameModeDefinition).GetMethod("OnEnable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tutorial, null);
+                run.AcceptAgreement();
+                RunFrames(() => GlobalContext.IsContextInstalled("MatchContext"), 3000, "No tutorial match.");
+                SuperSpellPlayer user = GlobalContext.GetModel<IPlayerModel>().GetLocalPlayer();
+                int waves = 0, frame = 0;
+                GlobalContext.GetSignal<SpawnNextWaveForPlayerSignal>().AddListener(player => waves++);
+
+                // Its dialogue and category hints tapped on, then a cast: the level-up and its hint.
+                RunFrames(() =>
+                {
+                    if (!Taps.MoveFinger() && !TapDialogue(new List<string>()) && user.Level < 2)
+                    {
+                        TutorialUIPanelScript hint = UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>();
+                        if (hint != null && ++frame % 30 == 0)
+                        {
+                            Taps.Tap(hint.transform.Find("clickArea").gameObject);
+                        }
+                        MatchFlow.MatchFlowTests.CastChain();
+                    }
+                    return user.Level >= 2 && UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>() != null;
+                }, 20000, "No level-up hint.");
+
+                // While the hint is on screen no wave comes.
+                waves = 0;
+                for (int i = 0; i < 1200; i++)
+                {
+                    Engine.Frame();
+                }
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<TutorialUIPanelScript>());
+                Assert.Equal(0, waves);
             }
         }
 

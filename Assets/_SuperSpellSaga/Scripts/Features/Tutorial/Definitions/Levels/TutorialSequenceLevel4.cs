@@ -141,10 +141,9 @@ namespace Assets._SuperSpellSaga.Scripts.Features.Tutorial.Definitions.Levels
             yield return new DelayTutorialStep(1.5f);
             yield return new SetPlayerInputAllowedTutorialStep(false);
             yield return new SpawnNextWaveTutorialStep();
-            // Waves restart before the hint so they keep coming while it is on screen.
-            yield return new SetAutoWaveSpawningTutorialStep(true);
             yield return new GuidedUiTutorialStep(uiPanelPrefab, title, text, contextPrefab, textImage);
             yield return new DelayTutorialStep(.25f);
+            yield return new SetAutoWaveSpawningTutorialStep(true);
             yield return new SetBotPauseTutorialStep(false);
         }
 
